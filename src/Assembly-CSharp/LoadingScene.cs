@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LoadingScene : MonoBehaviour
+{
+    void Start()
+    {
+        Manager.SceneManager.LoadNextScene();
+    }
+}

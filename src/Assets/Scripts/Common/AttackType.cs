@@ -1,0 +1,6 @@
+using System;
+
+public enum AttackType
+	{
+	Mix, Melee, Range, Heal, Summoner, NoAttack
+	}

@@ -1,0 +1,4 @@
+public enum CriticalWave
+    {
+    None, WithEffect, NoEffect
+    }

@@ -1,0 +1,1 @@
+public delegate void GenMPRateChangeHandler(UnitOwner unitOwner, float genMPRate);

@@ -1,0 +1,4 @@
+public enum LogLevel
+	{ 
+	Default, InGame, Battle
+	}

@@ -1,0 +1,4 @@
+public enum PlayerWinLose
+{
+	Normal, Win, Draw, Lose
+}

@@ -1,0 +1,6 @@
+public enum PopupAnimationType
+{
+    Alpha,
+    Position,
+    Scale
+}

@@ -1,0 +1,22 @@
+public enum PopupType
+{
+    None,
+    Message,
+    Upgrade,
+    Shop,
+    Hints,
+    Lobby,
+    Revive,
+    Result,
+    Option,
+    Dungeon,
+    Pause,
+    Transfer,
+    Unlock,
+    Info,
+    Language,
+    Banner,
+    DailyReward,
+    Reward,
+    Dialog
+}

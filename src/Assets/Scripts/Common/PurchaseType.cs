@@ -1,0 +1,4 @@
+public enum PurchaseType
+	{
+	Hero, Base, AutoHero, Unit, SpecialSkill, Item, Support
+	}

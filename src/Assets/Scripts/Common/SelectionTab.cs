@@ -1,0 +1,4 @@
+public enum SelectionTab
+	{
+	Skill, Ally, Item, PVPItem
+	}

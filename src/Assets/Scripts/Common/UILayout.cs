@@ -1,0 +1,4 @@
+public enum UILayout
+{
+	PhoneLeft, PhoneRight, Tablet01
+}

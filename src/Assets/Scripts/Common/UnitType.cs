@@ -1,0 +1,4 @@
+public enum UnitType
+	{
+	Base, Hero, SummonHero, SummonUnit, EnvUnit, ItemSummon, EnemyUnit, Boss, AllUnitType
+	}

@@ -1,0 +1,4 @@
+public enum UpgradeTab
+	{
+	Hero, Ally, Support, Item
+	}

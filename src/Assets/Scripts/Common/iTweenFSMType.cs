@@ -1,0 +1,3 @@
+public enum iTweenFSMType {
+        all, move, rotate, scale, shake, position, value, look
+    }

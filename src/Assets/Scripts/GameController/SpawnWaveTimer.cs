@@ -1,0 +1,69 @@
+using UnityEngine;
+
+public class SpawnWaveTimer : MonoBehaviour
+{
+    #region Member
+
+    private float startTime;
+    private string formatTime;
+    private bool timerTrigger;
+    private float ellapsedTime;
+    #endregion
+
+    #region  Event
+
+    // Use this for initialization
+    void Awake()
+    {
+        startTime = Time.time;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (timerTrigger)
+        {
+            UpdateTimer();
+        }
+    }
+
+    private void UpdateTimer()
+    {
+        ellapsedTime = Time.time - startTime;
+        int min = (int)ellapsedTime / 60;
+        int sec = (int)ellapsedTime % 60;
+        int cs = (int)(ellapsedTime * 100) % 100;
+        formatTime = min.ToString("00") + ":" + sec.ToString("00") + ":" + cs.ToString("00");
+    }
+
+    #endregion
+
+    #region Action
+
+    public string FormatTime
+    {
+        get
+        {
+            return this.formatTime;
+        }
+    }
+
+    public float GetTimeBaseOnSecond()
+    {
+        return ellapsedTime;
+    }
+
+    public void ResetTimer()
+    {
+        startTime = Time.time;
+        ellapsedTime = 0;
+    }
+
+    public void PauseTimer()
+    {
+        timerTrigger = !timerTrigger;
+        UpdateTimer();
+    }
+
+    #endregion
+}

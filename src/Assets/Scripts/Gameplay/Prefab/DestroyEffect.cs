@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DestroyEffect : MonoBehaviour {
+
+	//============================================
+	private void TweenFinish() {
+
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MeleeCriticalRateBuff : ActionCriticalRateBuff {
+	
+	override protected void Awake() {
+		action = GetComponent<MeleeAttack>();
+		base.Awake();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MeleePowerBuff : ActionPowerBuff {
+	
+	override protected void Awake() {
+		action = GetComponent<MeleeAttack>();
+		base.Awake();
+	}
+}

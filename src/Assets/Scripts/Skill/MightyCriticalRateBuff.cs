@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MightyCriticalRateBuff : ActionCriticalRateBuff {
+	
+	override protected void Awake() {
+		action = GetComponent<MightyAttack>();
+		base.Awake();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RangedCriticalRateBuff : ActionCriticalRateBuff {
+	
+	override protected void Awake() {
+		action = GetComponent<RangedAttack>();
+		base.Awake();
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RangedIntervalBuff : ActionIntervalBuff
+{
+	
+	override protected void Awake ()
+	{
+		action = this.GetComponent<RangedAttack>();
+		base.Awake ();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RangedPowerBuff : ActionPowerBuff {
+	
+	override protected void Awake() {
+		action = GetComponent<RangedAttack>();
+		base.Awake();
+	}
+}

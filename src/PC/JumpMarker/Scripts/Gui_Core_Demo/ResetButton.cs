@@ -1,0 +1,39 @@
+using UnityEngine;
+using Manager.PopupSetting;
+
+public class ResetButton : MonoBehaviour {
+
+    [SerializeField]
+    UserProfilePanel userProfielPanel;
+    public void OnPress(bool isPressed)
+    {
+        if (isPressed == false)
+            return;
+        ShowResetWarningPoup();
+    }
+
+    public void ShowResetWarningPoup() { }
+
+    void PressResetWarningPopup(PopupResponse response)
+    {
+        switch (response)
+        {
+            case PopupResponse.Confirm:
+
+                Manager.UserProfileManager.RestoreDefaultProfile(Manager.UserProfileManager.GetSelectedProfile().HeroKey);
+                Manager.UserProfileManager.GetSelectedProfile().ReloadUserProfile();
+
+                if (userProfielPanel != null)
+                {
+
+                    userProfielPanel.SetupUserProfile(int.Parse(Manager.UserProfileManager.GetSelectedHero().Substring(4)) - 1);
+
+                }
+                break;
+            case PopupResponse.Cancel: break;
+            case PopupResponse.Close: break;
+            default: break;
+        }
+    }
+
+}

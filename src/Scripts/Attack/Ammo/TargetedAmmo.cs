@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class TargetedAmmo : Ammo
+{
+    public Vector2 targetPosition;
+}

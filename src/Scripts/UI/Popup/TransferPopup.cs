@@ -1,0 +1,119 @@
+using System.Collections;
+using UnityEngine;
+
+public class TransferPopup : BasicPopup
+{
+	[SerializeField]
+	private UILabel transferCoinEffect;
+
+	[SerializeField]
+	private UILabel transferGemEffect;
+
+	[SerializeField]
+	private CoinInfo coinInfo;
+
+	[SerializeField]
+	private TransferPackage transferPackage;
+
+	[SerializeField]
+	private Transform package;
+
+	private Vector3 initCoinPos;
+
+	private Vector3 initGemPos;
+
+	private TweenPosition tweenTransferCoinPos;
+
+	private TweenPosition tweenTransferGemPos;
+
+	private TweenColor tweenTransferCoinColor;
+
+	private TweenColor tweenTransferGemColor;
+
+	private Definition def;
+
+	private Configuration config;
+
+	private bool moreGemsPressed;
+
+	private int transferGemNum = 1;
+
+	private int transferCoinsNum = 100;
+
+	public TransferPopup()
+	{
+	}
+
+	public override void SetupUI(Hashtable pAttributeHash)
+	{
+	}
+
+	public override void FinishHide()
+	{
+		base.FinishHide();
+		if (moreGemsPressed)
+		{
+			Manager.PopupManager.ShowPopup(PopupType.Shop, null, null);
+			moreGemsPressed = false;
+		}
+	}
+
+	private void GetGemsPressed()
+	{
+		OnClickClose(base.gameObject);
+		moreGemsPressed = true;
+	}
+
+	private void EndCoinPosTransfer()
+	{
+		tweenTransferCoinColor.Reset();
+		((Behaviour)tweenTransferCoinColor).enabled = true;
+		tweenTransferGemColor.Reset();
+		((Behaviour)tweenTransferGemColor).enabled = true;
+	}
+
+	private void TransferPressed(int gemNum, int coinNmu)
+	{
+		transferCoinsNum = coinNmu;
+		transferGemNum = gemNum;
+		if (Manager.UserProfileManager.GetSelectedProfile().Gems >= transferGemNum && transferGemNum != 0)
+		{
+			coinInfo.SetupCoinAnimation(Manager.UserProfileManager.GetSelectedProfile().Gems, Manager.UserProfileManager.GetSelectedProfile().Coins);
+			transferGemEffect.text = "- " + transferGemNum;
+			transferCoinEffect.text = "+ " + transferCoinsNum;
+			tweenTransferCoinPos.Reset();
+			((Behaviour)tweenTransferCoinPos).enabled = true;
+			tweenTransferGemPos.Reset();
+			((Behaviour)tweenTransferGemPos).enabled = true;
+			tweenTransferCoinColor.Reset();
+			((Behaviour)tweenTransferCoinColor).enabled = false;
+			tweenTransferGemColor.Reset();
+			((Behaviour)tweenTransferGemColor).enabled = false;
+			Manager.Audio.SoundControl.PlayCommonSFX(SoundControl.CommonSFX.Button02);
+			return;
+		}
+		Localization instance = Localization.instance;
+		Hashtable hashtable = new Hashtable();
+		hashtable.Add(ATTKEY_POPUP_TITLE, instance.Get("txt_NotEnoughGemsTitle"));
+		hashtable.Add(ATTKEY_POPUP_MSG, instance.Get("txt_NotEnoughGemsMsg"));
+		hashtable.Add(ATTKEY_POPUP_ICON, "icon_caution");
+		hashtable.Add(ATTKEY_POPUP_YES_BTN_LABLE, " ");
+		hashtable.Add(ATTKEY_POPUP_NO_BTN_LABLE, " ");
+		hashtable.Add(ATTKEY_POPUP_CLOSE_BTN_VISIBLE, "false");
+		Manager.PopupManager.ShowPopup(PopupType.Message, ShopPopupResponse, hashtable);
+	}
+
+	private void ShopPopupResponse(PopupResponse response)
+	{
+		switch (response)
+		{
+		case PopupResponse.Confirm:
+			Manager.PopupManager.ShowPopup(PopupType.Shop, null, null);
+			break;
+		case PopupResponse.Cancel:
+			break;
+		case PopupResponse.Close:
+			break;
+		}
+	}
+}

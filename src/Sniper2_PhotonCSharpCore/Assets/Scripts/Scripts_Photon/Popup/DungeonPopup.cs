@@ -1,0 +1,74 @@
+using UnityEngine;
+
+public class DungeonPopup : BasicPopup {
+
+	#region Implementation
+	private const string			KEY_BUY_UNIT			=	"buyUnit";
+	private const string			KEY_UPGRADE_PRICE		=	"unlockPrice";	
+	#endregion
+	
+	#region Public variables
+	#endregion
+	
+	#region Reference variables
+	[SerializeField] private TweenScale			animationObject;
+	[SerializeField] private UISprite			dungeonIcon;
+	[SerializeField] private UISprite			unitIcon;
+	[SerializeField] private UILabel			nameLabel;
+	[SerializeField] private UILabel			descriptionLabel;
+	
+	[SerializeField] private UILabel			priceLabel;
+	[SerializeField] private UILabel			messageLabel;
+	
+	[SerializeField] private UIEnhancedImageButton			buyButton;
+	[SerializeField] private UILabel			buyButtonLabel;
+	#endregion
+	
+	#region Private variables
+	private Definition			def;
+	private Configuration		config;
+	private int					unlockPrice					= 0;
+	private bool				isLocked					= false;
+	private UserProfileManager 	userProfileMgr;
+	
+	private BuyUnit				buyUnit						= BuyUnit.Gems;
+	#endregion	
+	#region Methods
+	public override PopupType GetPopupType(){
+		return PopupType.Dungeon;
+	}
+	
+	
+	public override void OnClickConfirm(GameObject go)
+	{
+		if(!confirmBtnGO.active || !confirmBtnGO.collider.enabled)
+		{
+			return;
+		}
+		
+		if(isReady && isShowing)
+		{		
+			UnlockDungeon();
+			
+			if(responseHandler != null)
+			{
+				responseHandler(PopupResponse.Confirm);
+			}
+			Manager.PopupManager.HidePopup(showTicket);	
+		}
+	}
+	
+	public void UnlockDungeon(){
+		if(isLocked == true)
+			return;
+			
+		int result = Manager.UpgradeManager.Purchase(buyUnit, unlockPrice) ;
+	 	
+		if(result < 0){
+			// rollback
+			Manager.UpgradeManager.Purchase(buyUnit, -unlockPrice);
+		}
+	}
+
+	#endregion
+}
