@@ -105,7 +105,7 @@ public class DungeonIcon : MonoBehaviour {
 	
 	public void ConfirmBuy(PopupResponse response)
 	{
-		if (response == PopupResponse.Yes)
+		if (response == PopupResponse.Confirm)
 		{ 
 			this.ChangeIcon(true, false);
 			

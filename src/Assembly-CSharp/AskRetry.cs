@@ -40,7 +40,7 @@ namespace HutongGames.PlayMaker.Actions
 				energyDisplayKey = (string)energies.AttributeMap["name"];
 			}
 
-            if (Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.Adventure
+            if (Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVE
                 || Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.FakePVP)
             {
                 Fsm.Event(EVENT_NAME_FINISHED);

@@ -66,7 +66,7 @@ namespace HutongGames.PlayMaker.Actions
             	result.Add("ResultTitle", "Victory");
 				result.Add("SelectedHero", userProfile.HeroKey);
 
-				if (userProfile.GameMode == GamePlayMode.Adventure) {
+				if (userProfile.GameMode == GamePlayMode.PVE) {
                     Definition game = Manager.GameConfig.GetDefinitionByInternalKey("game");
 
                     float lootFactor = 1f;
@@ -118,7 +118,7 @@ namespace HutongGames.PlayMaker.Actions
 				result.Add("SelectedHero", userProfile.HeroKey);
 
 
-				if (userProfile.GameMode == GamePlayMode.Adventure) {
+				if (userProfile.GameMode == GamePlayMode.PVE) {
 					result.Add("PickedCoinNum", dropItemsManager.CollectedCoins.ToString());
 				} else  {
 					awardCoins = PVP_LOSE_AWARD_POINT + levelManager.PvpAwardPoint;
@@ -144,7 +144,7 @@ namespace HutongGames.PlayMaker.Actions
 					break;
 				case PopupResponse.FinishShow:
 					Debug.Log("StartSave");
-                    if (Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.Adventure)
+                    if (Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVE)
                     {
                         Manager.Audio.StopBackgroundMusic();
 

@@ -31,7 +31,7 @@ namespace HutongGames.PlayMaker.Actions
             {
                 UserProfile userProfile = Manager.UserProfileManager.GetSelectedProfile();
 
-                if (Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.Adventure)
+                if (Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVE)
                 {
                     Definition levelSetting = Manager.LevelConfig.GetLevelSetting(
 					Manager.DungeonConfig.GetStageLevel(userProfile.CurrentDungeon, userProfile.CurrentStage));

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public struct UnitInfo {
+public class UnitInfo {
     private float life;
     private string currentAnimationaName;
     private string currentEventName;

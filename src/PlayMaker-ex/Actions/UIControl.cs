@@ -136,7 +136,7 @@ namespace HutongGames.PlayMaker.Actions
 
             if (summonUnit != null)
             {
-                Manager.Audio.SoundControl.PlaySFX(AudioSFX.SUMMON, false);
+                Manager.Audio.SoundControl.PlaySFX((int)SoundControl.InGameSFX.Summon, false);
             }
             
             return summonUnit;
@@ -318,7 +318,7 @@ namespace HutongGames.PlayMaker.Actions
 
             for (int i = 0; i < sBtn.Count; i++)
             {
-                if (Manager.UserProfileManager.LayoutSetting == UILayout.Default || Manager.UserProfileManager.LayoutSetting == UILayout.PhoneRight)
+                if (Manager.UserProfileManager.LayoutSetting == UILayout.PhoneLeft || Manager.UserProfileManager.LayoutSetting == UILayout.PhoneRight)
                 {
                     UnityEngine.Vector3 p = sBtn[i].transform.localPosition;
                     p.x = offset + sBtn[i].buttonIndex * 120f;

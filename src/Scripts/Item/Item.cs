@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 
 
-public delegate void ItemPickHandler(Item item);
 
 [RequireComponent(typeof(SkeletonComponent))]
 public abstract class Item : MonoBehaviour

@@ -47,14 +47,14 @@ namespace HutongGames.PlayMaker.Actions
         public void RefreshDirection() {
             switch (character.MoveDirection) {
             case Character.Direction.Left:
-                if (character.UnitOwner != Unit.Owner.Hero) {
+                if (character.UnitOwner != UnitOwner.Player) {
                     transform.localScale = new Vector3 (-1, 1, 1);
                 } else {
                     transform.localScale = Vector3.one;
                 }
                 break;
             case Character.Direction.Right:
-                if (character.UnitOwner == Unit.Owner.Hero) {
+                if (character.UnitOwner == UnitOwner.Player) {
                     transform.localScale = new Vector3 (-1, 1, 1);
                 } else {
                     transform.localScale = Vector3.one;
@@ -72,7 +72,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnExit() {
             if (resetOnExit && transform != null) {
-                if (character.UnitOwner == Unit.Owner.Hero) {
+                if (character.UnitOwner == UnitOwner.Player) {
                     if (transform.localScale.x < 0) {
                         transform.localScale = new Vector3 (-transform.localScale.x, transform.localScale.y, transform.localScale.z);
                     }

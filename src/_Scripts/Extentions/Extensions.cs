@@ -13,10 +13,15 @@ public static class Extensions {
         return list;
     }
 
+    public static List<Definition> ArrayToList(this ArrayList arrayList) {
+        return arrayList.ArrayToList<Definition>();
+    }
+
     /// <summary>
     /// Returns a new object that is a deep clone of the inputted object.
     /// The inputted object needs to be decoratd with [serializable] for this to work.
     /// </summary>
+#pragma warning disable SYSLIB0011
     public static T DeepClone<T>(this T a)
     {
         // obj -> binary data

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using ex2D.Detail;
-using Manager;
 using ex2D;
 
 public class SelectAlly : SelectPanel

@@ -1,5 +1,4 @@
 using ex2D;
-using Manager;
 using UnityEngine;
 
 

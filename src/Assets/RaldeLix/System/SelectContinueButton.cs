@@ -1,5 +1,4 @@
 using ex2D;
-using Manager;
 using UnityEngine;
 
 
@@ -28,9 +27,9 @@ public class SelectContinueButton : ContinueButton
 
                     if (i + 1 > panelTabSeq.Length - 1)
                     {
-                        GAME_MODE currentMode = Manager.UserProfileManager.GetSelectedProfile().GameMode;
+                        GamePlayMode currentMode = Manager.UserProfileManager.GetSelectedProfile().GameMode;
 
-                        if (currentMode == GAME_MODE.Adventure)
+                        if (currentMode == GamePlayMode.PVE)
                         {
                             Manager.SceneManager.LoadSceneWithLoadingScreen(Scene.PlayGame);
                         }

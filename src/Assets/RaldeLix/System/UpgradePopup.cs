@@ -1,4 +1,3 @@
-using Manager;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -101,7 +100,7 @@ public class UpgradePopup : BasicPopup
         // Update Info Panel.
         if (config is ArmyUnitConfiguration || config is EnvUnitConfiguration)
         {
-            GameObject model = UpgradeManager.SetUpModel(def);
+            GameObject model = Manager.UpgradeManager.SetUpModel(def);
             model.transform.parent = upgradeIcon.transform.parent;
 
             Manager.UpgradeManager.SetLayerRecursively(model, LayerMask.NameToLayer("Popup"));
@@ -305,9 +304,9 @@ public class UpgradePopup : BasicPopup
         // Update Buy Unit Info
         BuyUnit buyUnit = (BuyUnit)Enum.Parse(typeof(BuyUnit), buyUnitKey);
 
-        buyUnitIcon.spriteName = (buyUnit == BuyUnit.Coin ? "icon_money" : "icon_gems");
+        buyUnitIcon.spriteName = (buyUnit == BuyUnit.Coins ? "icon_money" : "icon_gems");
 
-        int resource = (buyUnit == BuyUnit.Coin ? Manager.UserProfileManager.GetSelectedProfile().Coins : Manager.UserProfileManager.GetSelectedProfile().Gems);
+        int resource = (buyUnit == BuyUnit.Coins ? Manager.UserProfileManager.GetSelectedProfile().Coins : Manager.UserProfileManager.GetSelectedProfile().Gems);
 
         if (resource < float.Parse(infoLabels[(int)InfoLabel.Price].text))
         {

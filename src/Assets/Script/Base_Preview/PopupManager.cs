@@ -79,7 +79,7 @@ public class PopupManager : MonoBehaviour{
 		popupMono = popupRoot.GetComponent<PopupRoot>();
 		
 		// cache popup prefab
-		for( int i=0 ; i < popupMono.preloadPopupList.Count ; i++ ){
+		for( int i=0 ; i < popupMono.preloadPopupList.Length ; i++ ){
 			popupPrefabs.Add((int)popupMono.preloadPopupList[i].GetPopupType(),
 			                 popupMono.preloadPopupList[i]);
 		}
@@ -122,7 +122,7 @@ public class PopupManager : MonoBehaviour{
 		else
 			popupPrefabs = new Dictionary<int, BasicPopup>();
 		
-		for( int i=0 ; i < popupMono.preloadPopupList.Count ; i++ ){
+		for( int i=0 ; i < popupMono.preloadPopupList.Length ; i++ ){
 			popupPrefabs.Add((int)popupMono.preloadPopupList[i].GetPopupType(),
 			                 popupMono.preloadPopupList[i]);
 		}

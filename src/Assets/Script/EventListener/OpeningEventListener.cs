@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DataTable;
-using com.ootii.Messages;
 
 public class OpeningEventListener : MonoBehaviour {
 	

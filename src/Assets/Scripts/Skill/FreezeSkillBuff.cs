@@ -27,7 +27,7 @@ public class FreezeSkillBuff : Buff {
 		base.AddBuff (buff);
 		
 		try {
-			if(this.GetComponent<Character>().UnitOwner == UnitOwner.Hero) {
+			if(this.GetComponent<Character>().UnitOwner == UnitOwner.Player) {
 				for(int i = 0; i < skillButtons.Count; i++) {
 					skillButtons[i].PlayDebuffEffect(true);
 				}
@@ -40,7 +40,7 @@ public class FreezeSkillBuff : Buff {
 	override protected void Reset() {
 		fsm.FsmVariables.GetFsmBool("freezeSkill").Value = originalFreezeSkill;
 		
-		if(this.GetComponent<Character>().UnitOwner == UnitOwner.Hero) {
+		if(this.GetComponent<Character>().UnitOwner == UnitOwner.Player) {
 			for(int i = 0; i < skillButtons.Count; i++) {
 				skillButtons[i].PlayDebuffEffect(false);
 			}

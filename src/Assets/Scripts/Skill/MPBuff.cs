@@ -23,7 +23,7 @@ public class MPBuff : Buff {
 	public override void AddBuff(BuffData buff)
 	{
 		base.AddBuff (buff);
-		if(buff.value == 0 && this.cc.UnitOwner == UnitOwner.Hero) {
+		if(buff.value == 0 && this.cc.UnitOwner == UnitOwner.Player) {
 			mpGenerator.PlayDebuffEffect(true);
 		}
 	}
@@ -31,16 +31,16 @@ public class MPBuff : Buff {
 	public override void AddStack(BuffData buff)
 	{
 		base.AddBuff (buff);
-		if(buff.value == 0 && this.cc.UnitOwner == UnitOwner.Hero) {
+		if(buff.value == 0 && this.cc.UnitOwner == UnitOwner.Player) {
 			mpGenerator.PlayDebuffEffect(true);
 		}
 	}
 	
 	override protected void Reset() {
-		if(this.cc.UnitOwner == UnitOwner.Hero) {
+		if(this.cc.UnitOwner == UnitOwner.Player) {
 			mpGenerator.GenMPRate = this.orginialGenMPRate;
 		}
-		if(this.cc.UnitOwner == UnitOwner.Hero) {
+		if(this.cc.UnitOwner == UnitOwner.Player) {
 			mpGenerator.PlayDebuffEffect(false);
 		}
 		
@@ -48,7 +48,7 @@ public class MPBuff : Buff {
 	}
 	
 	override protected void UpdateValue(float value) {
-		if(this.cc.UnitOwner == UnitOwner.Hero) {
+		if(this.cc.UnitOwner == UnitOwner.Player) {
 			mpGenerator.GenMPRate = value;
 		}
 	}

@@ -22,7 +22,7 @@ public class SpeedBuff : Buff {
 		unitManager = GameObject.Find("GameCore").GetComponent<UnitManager>();
 		inGamePanel = GameObject.Find("InGamePanel").GetComponent<InGamePanel>();
 		resetSpawnList = new Dictionary<string, float>();
-		if(character.UnitOwner == UnitOwner.Hero) {
+		if(character.UnitOwner == UnitOwner.Player) {
 			currentSpawnList = unitManager.UnitCounter.PlayerSpawnList;
 		} else {
 			currentSpawnList = unitManager.UnitCounter.EnemySpawnList;
@@ -40,7 +40,7 @@ public class SpeedBuff : Buff {
 			GameObject effectObject = (GameObject)Instantiate (Resources.Load(RESOURCE_EFFECT ,typeof(GameObject)));
 			itemEffect = effectObject.GetComponent<ItemEffect>();
 			itemEffect.SetupEffect("CI_25");
-			if(character.UnitOwner == UnitOwner.Hero) {
+			if(character.UnitOwner == UnitOwner.Player) {
 				effectObject.transform.parent = inGamePanel.HeroLife.transform;
 			} else {
 				effectObject.transform.parent = inGamePanel.EnemyLife.transform;
@@ -55,7 +55,7 @@ public class SpeedBuff : Buff {
 	override protected void Reset() {
 
 		Dictionary<string, Character> currentSpawnList;
-		if(character.UnitOwner == UnitOwner.Hero) {
+		if(character.UnitOwner == UnitOwner.Player) {
 			currentSpawnList = unitManager.UnitCounter.PlayerSpawnList;
 		} else {
 			currentSpawnList = unitManager.UnitCounter.EnemySpawnList;
@@ -77,7 +77,7 @@ public class SpeedBuff : Buff {
 	override protected void UpdateValue(float value) {
 		
 		Dictionary<string, Character> currentSpawnList;
-		if(character.UnitOwner == UnitOwner.Hero) {
+		if(character.UnitOwner == UnitOwner.Player) {
 			currentSpawnList = unitManager.UnitCounter.PlayerSpawnList;
 		} else {
 			currentSpawnList = unitManager.UnitCounter.EnemySpawnList;

@@ -30,7 +30,7 @@ public class SummonCoolDownBuff : Buff {
 		base.AddBuff (buff);
 		
 		if(buff.value == -10 || buff.effectOnly) {
-			if(unit.UnitOwner == UnitOwner.Hero) {
+			if(unit.UnitOwner == UnitOwner.Player) {
 				for(int i = 0; i < summonButtons.Count; i++) {
 					summonButtons[i].PlayDebuffEffect(true);
 				}
@@ -40,7 +40,7 @@ public class SummonCoolDownBuff : Buff {
 	
 	override protected void Reset() {
 		fsm.FsmVariables.GetFsmFloat("summonInterval").Value = (float)originalCoolDown;
-		if(unit.UnitOwner == UnitOwner.Hero) {
+		if(unit.UnitOwner == UnitOwner.Player) {
 			for(int i = 0; i < summonButtons.Count; i++) {
 				summonButtons[i].PlayDebuffEffect(false);
 			}

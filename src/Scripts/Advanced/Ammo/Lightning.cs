@@ -122,7 +122,7 @@ public class Lightning : Ammo
 			}
 			
 			// Do damage
-            if (BuffDataList != null && target.UnitType != UnitType.PlayerUnit)
+            if (BuffDataList != null && target.UnitType != UnitType.SummonUnit)
             {
                 // Add buff effects
                 foreach(BuffData currentBuffData in BuffDataList)
@@ -149,7 +149,7 @@ public class Lightning : Ammo
         {
         	foreach (KeyValuePair<string, Character> entry in unitManager.UnitCounter.EnemySpawnList)
         	{
-                if(entry.Value.UnitType != UnitType.PlayerUnit)
+                if(entry.Value.UnitType != UnitType.SummonUnit)
                 {
                     entry.Value.DoRepulse(0, 450);
                 }

@@ -72,7 +72,7 @@ public class MPButton : MonoBehaviour {
 	
 	private void UpdateLevelUpIndicator(){
 		if(!this.mpGenerator.IsMaxMPLevel()){
-			this.mpLevelIndicator.localPosition = new Vector3 (this.mpLevelIndicatorStartX + this.mpBarMaxWidth [3] * this.mpGenerator.RequireMP / this.mpGenerator.Capacity, this.mpLevelIndicator.localPosition.y, this.mpLevelIndicator.localPosition.z);
+			this.mpLevelIndicator.localPosition = new Vector3 ((float)(this.mpLevelIndicatorStartX + this.mpBarMaxWidth [3] * this.mpGenerator.RequireMP / this.mpGenerator.Capacity), this.mpLevelIndicator.localPosition.y, this.mpLevelIndicator.localPosition.z);
 		} else {
 			this.mpLevelIndicator.gameObject.SetActive(false);
 		}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Manager;
 
 public class InfoPanel : MonoBehaviour {
 	#region Inspector Variables
@@ -74,7 +73,7 @@ public class InfoPanel : MonoBehaviour {
 
 		levelDef = Manager.LevelConfig.GetLevel(Manager.DungeonConfig.GetStageLevel(currentProfile.CurrentDungeon, currentProfile.CurrentStage));
 
-		if(Manager.UserProfileManager.GetSelectedProfile().GameMode == GAME_MODE.Adventure){
+		if(Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVE){
 			setupDisplayEnemy();
 			changeBackground();
 		}
@@ -114,7 +113,7 @@ public class InfoPanel : MonoBehaviour {
 	public void setupInfo(SelectionTab currentTab, Definition def){
 		if(currentTab == SelectionTab.Ally){
 			imageBG.color = UpgradeManager.COLOR_UNIT_ICON;
-		}else if(currentTab == SelectionTab.SpecialSkill){
+		}else if(currentTab == SelectionTab.Skill){
 			imageBG.color = UpgradeManager.COLOR_SKILL_ICON;
 		}else{
 			imageBG.color = UpgradeManager.COLOR_ITEM_ICON;

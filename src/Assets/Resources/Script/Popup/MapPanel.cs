@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using com.ootii.Messages;
 
 public class MapPanel : MonoBehaviour {
 	[SerializeField] GameObject linePrefabs;

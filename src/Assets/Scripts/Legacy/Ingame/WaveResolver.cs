@@ -1,5 +1,4 @@
 using UnityEngine;
-using Manager;
 using System.Collections;
 
 public class WaveResolver : MonoBehaviour
@@ -34,7 +33,7 @@ public class WaveResolver : MonoBehaviour
         unitManager = GetComponent<UnitManager>();
         wavetimer = GameObject.Find("Timer").GetComponent<GameTimer>();
         levelConfig = Manager.LevelConfig;
-        UserProfile profile = UserProfileManager.GetSelectedProfile();
+        UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
         currentLevel = Manager.DungeonConfig.GetStageLevel(profile.CurrentDungeon, profile.CurrentStage);
         if (profile.GameMode == GamePlayMode.PVE)
         {

@@ -244,7 +244,7 @@ public class EnvManager : MonoBehaviour
 
 	public Vector3 ConvertPositionToOtherSide(UnitOwner owner, Vector3 position){
 		Vector3 posOnOtherSide = position;
-		if(owner == UnitOwner.Mine){
+		if(owner == UnitOwner.Player){
 			posOnOtherSide.x = -210 - (position.x - 240);
 		}
 		else{

@@ -87,14 +87,14 @@ public class SlotGroupControl : MonoBehaviour
 		}
 		else if(tabHost.CurrentTab.Panel.name == "Item")
 		{
-			if(user.GameMode == GameManager.GameMode.TapMania)
+			if(user.GameMode == GamePlayMode.PVE)
 			{
 				currentSlotLimit = 1;
 				selectedKeyList = user.ActivatedItem;
 			}
 			else
 			{
-				List<string> itemKeyList = user.SlotItemKey[(int)GameManager.GameMode.BrickBreaker];
+				List<string> itemKeyList = user.SlotItemKey[(int)GamePlayMode.PVP];
 				selectedKeyList = itemKeyList.GetRange(4, itemKeyList.Count - 4);
 				
 				currentSlotLimit = 4;
@@ -244,7 +244,7 @@ public class SlotGroupControl : MonoBehaviour
 		}
 		else if(tabHost.CurrentTab.Panel.name == "Item")
 		{
-			if(user.GameMode == GameManager.GameMode.TapMania)
+			if(user.GameMode == GamePlayMode.PVE)
 			{
 				user.ActivatedItem = selectedList;
 				user.SaveUsedItem();
@@ -261,7 +261,7 @@ public class SlotGroupControl : MonoBehaviour
 				
 				itemKeyList.AddRange(selectedList);
 				
-				user.SlotItemKey[(int)GameManager.GameMode.BrickBreaker] = itemKeyList;
+				user.SlotItemKey[(int)GamePlayMode.PVP] = itemKeyList;
 				Manager.UserProfileManager.GetSelectedProfile().SaveSlotItemKey();
 			}
 		}

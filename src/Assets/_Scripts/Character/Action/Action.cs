@@ -153,13 +153,13 @@ public class Action : MonoBehaviour
             switch ((CustomLayer)ammo.gameObject.layer)
             {
                 case CustomLayer.EnemySight:
-                    ammo.gameObject.layer = (int)CustomLayer.PlayerSight;
+                    ammo.gameObject.layer = (int)CustomLayer.AllySight;
                     break;
                 case CustomLayer.EnemyPortalSight:
-                    ammo.gameObject.layer = (int)CustomLayer.PlayerPortalSight;
+                    ammo.gameObject.layer = (int)CustomLayer.AllyPortalSight;
                     break;
                 case CustomLayer.EnemyWildSight:
-                    ammo.gameObject.layer = (int)CustomLayer.PlayerWildSight;
+                    ammo.gameObject.layer = (int)CustomLayer.AllyWildSight;
                     break;
             }
         }

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Manager;
 
-public delegate void UnitEventHandler(Unit sender);
 
 public class Character : Unit
 {
@@ -113,7 +111,7 @@ public class Character : Unit
 	
 	public override void SendDeathEvent()
     {
-        if (!this.donotRevive && isMainUnit && Manager.UserProfileManager.GetSelectedProfile().GameMode == GameMode.Tutorial
+        if (!this.donotRevive && isMainUnit && Manager.UserProfileManager.ActiveTutorial
             && beforeDeadEvent != null)
         {
             beforeDeadEvent(this);

@@ -105,7 +105,7 @@ public abstract class Ammo : MonoBehaviour
                     Instantiate (hitEffect, position, Quaternion.identity);
                 }
 
-                if (BuffDataList != null && tempUnit.UnitType != Unit.Type.Boss) {
+                if (BuffDataList != null && tempUnit.UnitType != UnitType.Boss) {
                     foreach (var buffData in BuffDataList) {
                         BuffManager.AddBuff (buffData, tempUnit);
                     }

@@ -107,7 +107,7 @@ public class Combustion : Ammo
                     Instantiate (hitEffect, position, Quaternion.identity);
                 }
 
-                if (BuffDataList != null && target.UnitType != Unit.Type.Boss) {
+                if (BuffDataList != null && target.UnitType != UnitType.Boss) {
                     foreach (var buffData in BuffDataList) {
                         BuffManager.AddBuff (buffData, target);
                     }
@@ -131,7 +131,7 @@ public class Combustion : Ammo
         if (unitManager != null) {
             foreach (var tempUnit in unitManager.UnitCounter.EnemySpawnList)
             {
-                if (tempUnit.Value.UnitType != Unit.Type.Boss) {
+                if (tempUnit.Value.UnitType != UnitType.Boss) {
                     tempUnit.Value.DoRepulse (0f, 450.0f);
                 }
             }

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 
-using Manager.PopupSetting;
 
 public class BackButton : MonoBehaviour
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Character;
-using Character.ObjectDatas;
 using HutongGames.PlayMaker.Actions;
 
 public class DummyHeroReceiver : MonoBehaviour {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Manager.PopupSetting;
 
 public class ResetButton : MonoBehaviour {
 

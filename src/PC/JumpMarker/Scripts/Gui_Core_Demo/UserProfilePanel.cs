@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Manager.PopupSetting;
 using System.Collections.Generic;
-using Manager;
 public class UserProfilePanel : MonoBehaviour {
     [SerializeField]
     GameObject backButton;

@@ -2,7 +2,6 @@ using UnityEngine;
 
 
 
-using Manager.PopupSetting;
 public class BuyButton : MonoBehaviour {
 
     [SerializeField]

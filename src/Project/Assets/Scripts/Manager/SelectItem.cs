@@ -25,8 +25,8 @@ public class SelectItem : SelectPanel
 		
 		uiTabHost = NGUITools.FindInParents<UITabHost>(this.gameObject);
 		
-		ItemConfiguration itemConfig = GameApp.GetInstance().GameManager.ItemConfig;
-		UserProfileManager profileMgr = GameApp.GetInstance().GameManager.UserProfileManager;
+		ItemConfiguration itemConfig = Manager.ItemConfig;
+		UserProfileManager profileMgr = Manager.UserProfileManager;
 		
 		buttonDict = new Dictionary<string, SelectButton>();
 		selectableItem = new Dictionary<string, Int32>();

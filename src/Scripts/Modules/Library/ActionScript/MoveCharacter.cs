@@ -94,7 +94,7 @@ namespace HutongGames.PlayMaker.Actions
         // when it is computer's unit, only friend in tutorial mode will bounded
         else
         {
-          if (Manager.UserProfileManager.GetSelectedProfile().GameMode == StudyMode.Tutorial)
+          if (Manager.UserProfileManager.ActiveTutorial)
           {
             envManager.BoundInMap(transform.gameObject, -1, 0);
           }

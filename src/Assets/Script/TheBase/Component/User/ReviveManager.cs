@@ -298,7 +298,7 @@ public class ReviveManager : MonoBehaviour {
 		}
 		
 		foreach (Character enemy in unitManager.UnitCounter.EnemySpawnList.Values) {
-			if (!enemy.IsDead && enemy.UnitType != Character.TYPE_HERO)
+			if (!enemy.IsDead && enemy.UnitType != UnitType.Hero)
 				enemy.DoRepulse (0f, 150f);
 		}
 		

@@ -42,7 +42,7 @@ public class UpgradeItem : UITabController
 
 		Dictionary<string, int> inGameItem = new Dictionary<string, int> (userProfile.InGameItemQty);
 		List<Definition> spIngamelIst;
-		if (userProfile.GameMode == GamePlayMode.ModePVE) {
+		if (userProfile.GameMode == GamePlayMode.PVE) {
 			spIngamelIst = Manager.ItemConfig.GetSharedInGameItemList ().ArrayToList ();;
 			spIngamelIst.AddRange (Manager.ItemConfig.GetPVEInGameItemList ().ArrayToList ());
 		}

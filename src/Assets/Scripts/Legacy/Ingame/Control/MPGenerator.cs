@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Manager;
 
 public class MPGenerator : MonoBehaviour
 {
@@ -77,7 +76,7 @@ public class MPGenerator : MonoBehaviour
     public void Awake()
     {
         Debug.Log("MPGenerator - Awake");
-        UserProfile profile = UserProfileManager.GetSelectedProfile();
+        UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
         currentLevel = Manager.DungeonConfig.GetStageLevel(profile.CurrentDungeon, profile.CurrentStage);
         currentGameMode = profile.GameMode;
         levelConfig = Manager.LevelConfig;

@@ -139,7 +139,7 @@ public class PausePopup : BasicPopup {
 	}
 	
 	public void OnGUI2(){ // 테스트 용
-		if(Manager.UserProfileManager.GetSelectedProfile().GameMode == GameMode.EndlessMode){
+		if(Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVE){
 			GUI.color=new Color(0,0,0,0);
 			if(GUI.Button(new Rect(Screen.width-100, Screen.height/2-50 ,100 ,100),"Win")){
 				pressWin = true;

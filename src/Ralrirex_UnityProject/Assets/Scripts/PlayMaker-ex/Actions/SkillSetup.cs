@@ -27,7 +27,7 @@ namespace HutongGames.PlayMaker.Actions
                 }
                 else
                 {
-                    if (Manager.UserProfileManager.LayoutSetting == UILayout.Default || Manager.UserProfileManager.LayoutSetting == UILayout.PhoneRight)
+                    if (Manager.UserProfileManager.LayoutSetting == UILayout.PhoneLeft || Manager.UserProfileManager.LayoutSetting == UILayout.PhoneRight)
                     {
                         UnityEngine.Vector3 p = skillButtons[i].transform.localPosition;
                         p.x = offset + skillButtons[i].buttonIndex * 138f;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using Com.Mansion.Eternity;
 
 public class OptionPanel : MonoBehaviour
 {	

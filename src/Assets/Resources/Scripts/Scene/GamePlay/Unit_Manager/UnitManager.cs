@@ -552,7 +552,7 @@ public class UnitManager : MonoBehaviour {
 		{
 			resourcePath = RESOURCE_ARMY_DIR + style + summonKey ;
 		}
-		else if (utyepe ==  UnitType.Portal)
+		else if (utyepe ==  UnitType.Base)
 		{
 		    Definition levelDef = Manager.LevelConfig.GetLevelSetting(LevelManager.CurrentLevel);
 			resourcePath = RESOURCE_ARMY_DIR + levelDef.GetAttributeValue("portalResourceName");
@@ -566,7 +566,7 @@ public class UnitManager : MonoBehaviour {
 			resourcePath = RESOURCE_ARMY_DIR + summonKey ;
 		}
         
-		if( owner == UnitOwner.Enemy && playMode == GamePlayMode.Story ) 
+		if( owner == UnitOwner.Enemy && playMode == GamePlayMode.PVE ) 
 		{	
 	        resourcePath = RESOURCE_ENEMY_DIR + summonKey ; 
 	    }
@@ -625,7 +625,7 @@ public class UnitManager : MonoBehaviour {
             }
 		}
 		
-		if(userProfile.GameMode == GamePlayMode.Story)
+		if(userProfile.GameMode == GamePlayMode.PVE)
 		{
 			unitDefList = new List<Definition>();
 			// Select Level
@@ -693,7 +693,7 @@ public class UnitManager : MonoBehaviour {
 
         this.unitCounter.ReduceSummonCounter(deadUnit);
 
-        if (this.playerWinLose == PlayerWinLose.NoWinNoLose)
+        if (this.playerWinLose == PlayerWinLose.Normal)
         {
             if (deadUnit.UnitOwner == UnitOwner.Player)
             {
@@ -784,7 +784,7 @@ public class UnitManager : MonoBehaviour {
         List<string> spawnList = new List<string>(this.unitCounter.EnemySpawnList.Keys);
         foreach( string spawn in spawnList )
         {
-            if (this.unitCounter.EnemySpawnList[spawn].UnitType != UnitType.Portal)
+            if (this.unitCounter.EnemySpawnList[spawn].UnitType != UnitType.Base)
             {
                 this.unitCounter.EnemySpawnList[spawn].DealDamage(10000);
             }
@@ -801,7 +801,7 @@ public class UnitManager : MonoBehaviour {
             spawnList = this.unitCounter.PlayerSpawnList;
             foreach (KeyValuePair<string, Character> item in spawnList)
             {
-                if (item.Value != this.summonedHero && item.Value.UnitType != UnitType.Portal)
+                if (item.Value != this.summonedHero && item.Value.UnitType != UnitType.Base)
                 { // skip hero and portal
                     if (this.playerWinLose == PlayerWinLose.Win || playerWinLose == PlayerWinLose.Draw)
                     {
@@ -825,7 +825,7 @@ public class UnitManager : MonoBehaviour {
 
             foreach (KeyValuePair<string, Character> item in spawnList)
             {
-                if (item.Value.UnitType != UnitType.Portal)
+                if (item.Value.UnitType != UnitType.Base)
                 {
                     if (winLose == PlayerWinLose.Win || winLose == PlayerWinLose.Draw)
                     {

@@ -1,3 +1,4 @@
+// NGUI 2.x AnimationOrTween (NGUI's own enums file): triggers, play directions and enable/disable conditions.
 using UnityEngine;
 
 namespace AnimationOrTween

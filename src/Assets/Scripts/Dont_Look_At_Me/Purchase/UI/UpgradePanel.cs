@@ -1,0 +1,17 @@
+// The upgrade menu's panel: which tab is shown and which grid cell of it is centred.
+using UnityEngine;
+
+public class UpgradePanel : MonoBehaviour
+{
+	public UpgradeTab currentTab;
+
+	private int currentGrid;
+	public int CurrentGrid {
+		get {
+			return this.currentGrid;
+		}
+		set {
+			this.currentGrid = value;
+		}
+	}
+}

@@ -1,0 +1,26 @@
+// The result popup's win effect: the rain objects shown while it rains.
+using UnityEngine;
+
+public class Raining : MonoBehaviour
+{
+	[SerializeField]
+	private GameObject[] rainObjects;
+
+	private bool startRaining;
+
+	public bool StartRaining
+	{
+		get
+		{
+			return startRaining;
+		}
+		set
+		{
+			startRaining = value;
+			for (int i = 0; i < rainObjects.Length; i++)
+			{
+				rainObjects[i].SetActive(value);
+			}
+		}
+	}
+}

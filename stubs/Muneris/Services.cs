@@ -1,0 +1,197 @@
+// Stand-in for the Muneris SDK services (analytics events, virtual store, takeovers, banner ads, push, Facebook, crash
+// report, version check, app state): events are logged, no ad or offer is ever available, and every purchase answers
+// failed unless a test sets VirtualStore.TestPurchasesSucceed.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Muneris.AppEvent {
+	public interface IAppEventCallback : IMunerisCallback { void OnEvent(string eventName, Hashtable args); }
+
+	public static class AppEvents {
+		public static void report(string eventName) { report(eventName, null); }
+
+		public static void report(string eventName, Hashtable args) {
+			string values = args == null ? "" : string.Join(", ", args.Keys.Cast<object>().Select(k => k + "=" + args[k]).OrderBy(s => s));
+			Debug.Log("[Muneris] AppEvent " + eventName + " {" + values + "}");
+		}
+	}
+}
+
+namespace Muneris.VirtualStore {
+	public interface IProductPurchaseStatusCallback : IMunerisCallback {
+		void OnProductPurchaseComplete(ProductPackage productPackage);
+		void OnProductPurchaseFail(ProductPackage productPackage, VirtualStoreException e);
+		void OnProductPurchaseCancel(ProductPackage productPackage);
+		void OnProductRestoreComplete(ArrayList productPackages);
+		void OnProductRestoreFail(VirtualStoreException e);
+	}
+
+	public interface IProductMessageCallback : IMunerisCallback { void OnProductMessageReceive(ProductMessage productMessage); }
+
+	public class Product {
+		public string Id { get; set; }
+	}
+
+	public class ProductMessage : Message {
+		public string Source { get; set; }
+		public int Quantity { get; set; }
+		public Product Product { get; set; }
+		public string GetText() { return Text; }
+	}
+
+	public class ProductPackage {
+		public string Name { get; set; }
+		public string ObjectId { get; set; }
+		public string PackageId { get; set; }
+	}
+
+	public class VirtualStoreException : MunerisException {
+		public VirtualStoreException(string message) : base(message) { }
+	}
+
+	public static class VirtualStore {
+		// set only by a test: the store then answers that purchases are paid, until Engine.Reset
+		public static bool TestPurchasesSucceed {
+			get { return global::Muneris.MunerisHost.Current.purchasesSucceed; }
+			set { global::Muneris.MunerisHost.Current.purchasesSucceed = value; }
+		}
+
+		public static void Purchase(string packageId) {
+			Debug.Log("[Muneris] VirtualStore.Purchase " + packageId);
+			ProductPackage package = new ProductPackage { Name = packageId, ObjectId = packageId, PackageId = packageId };
+			if (TestPurchasesSucceed)
+				global::Muneris.Muneris.Answer<IProductPurchaseStatusCallback>(c => c.OnProductPurchaseComplete(package));
+			else
+				global::Muneris.Muneris.Answer<IProductPurchaseStatusCallback>(c => c.OnProductPurchaseFail(package, new VirtualStoreException("No store is available: " + packageId + " was not paid")));
+		}
+	}
+}
+
+namespace Muneris.Takeover {
+	public class TakeoverEvent { }
+
+	public interface ITakeoverCallback : IMunerisCallback {
+		void OnTakeoverRequestStart(TakeoverEvent takeoverEvent);
+		void OnTakeoverLoaded(TakeoverEvent takeoverEvent);
+		void OnTakeoverDismiss(TakeoverEvent takeoverEvent);
+		void OnTakeoverFail(TakeoverEvent takeoverEvent, MunerisException munerisException);
+		void OnTakeoveRequestEnd(TakeoverEvent takeoverEvent);
+	}
+
+	public static class Takeovers {
+		public static bool ShowBuiltinUI { get; set; }
+
+		// no takeover (ad or offer) is ever loaded for any zone
+		public static bool HasTakeover(string zone) {
+			Debug.Log("[Muneris] no takeover for " + zone);
+			return false;
+		}
+	}
+}
+
+namespace Muneris.BannerAd {
+	public enum BannerPosition { BOTTOM }
+	public enum BannerSize { IPHONE }
+	public class BannerAdEvent { }
+
+	public class BannerAdResponse {
+		public bool Visible { get; private set; }
+		public void Hide() { Visible = false; }
+	}
+
+	public interface IBannerAdCallback : IMunerisCallback {
+		void OnBannerAdInit(BannerAdEvent bannerAdEvent);
+		void OnBannerAdLoad(BannerAdEvent bannerAdEvent, BannerAdResponse bannerAdResponse);
+		void OnBannerAdDismiss(BannerAdEvent bannerAdEvent);
+		void OnBannerAdFail(BannerAdEvent bannerAdEvent, MunerisException e);
+	}
+
+	// banner zones are registered, but no banner ever loads
+	public static class BannerAds {
+		public static readonly Dictionary<string, BannerPosition> Zones = new Dictionary<string, BannerPosition>();
+
+		public static void SetDefaultBannerAd(BannerPosition position, BannerSize size, bool autoRefresh) {
+			RegisterBannerAd("default", position, size, autoRefresh);
+		}
+
+		public static void RegisterBannerAd(string zone, BannerPosition position, BannerSize size, bool autoRefresh) {
+			Zones[zone] = position;
+			Debug.Log("[Muneris] banner zone " + zone + " at " + position);
+		}
+	}
+}
+
+namespace Muneris.PushNotification {
+	public class PushMessage : Message { }
+
+	public class PushRegistrationException : MunerisException {
+		public PushRegistrationException(string message) : base(message) { }
+	}
+
+	public interface IPushMessageCallback : IMunerisCallback { void OnPushMessageReceive(PushMessage pushMessage); }
+
+	public interface IPushNotificationCallback : IMunerisCallback {
+		void OnGooglePushRegister(string registrationId);
+		void OnGooglePushUnregister(string registrationId);
+		void OnGooglePushRegistrationFail(PushRegistrationException e);
+		void OnPushRegister(string registrationId);
+		void OnPushRegistrationFail(PushRegistrationException e);
+	}
+}
+
+namespace Muneris.Facebook {
+	public class FacebookApiException : MunerisException {
+		public FacebookApiException(string message) : base(message) { }
+	}
+
+	public interface IFacebookSessionCallback : IMunerisCallback {
+		void OnFacebookLogin();
+		void OnFacebookLogout();
+		void OnFacebookCancelLogin();
+		void OnFacebookSessionFail(Exception e);
+	}
+
+	public interface IFacebookDialogCallback : IMunerisCallback {
+		void OnFacebookDialogDialogResponse(Hashtable value, Hashtable cargo);
+		void OnFacebookDialogFail(Exception e, Hashtable cargo);
+		void OnFacebookDialogCancel(Hashtable cargo);
+	}
+
+	public interface IFacebookApiCallback : IMunerisCallback {
+		void OnFacebookApiResponse(Hashtable graphObject, Hashtable cargo);
+		void OnFacebookApiFail(FacebookApiException e, Hashtable cargo);
+	}
+}
+
+namespace Muneris.CrashReport {
+	public interface ICrashReportCallback : IMunerisCallback { void OnPreviousCrashDetect(); }
+}
+
+namespace Muneris.AppVersionCheck {
+	public class NewAppVersion { }
+	public interface IAppVersionCheckCallback : IMunerisCallback { void OnNewVersionAvailable(NewAppVersion newAppVersion); }
+}
+
+namespace Muneris.AppState {
+	public class AppStateException : MunerisException {
+		public AppStateException(string message) : base(message) { }
+	}
+
+	// a conflict between the local app state and its backup: the game keeps one of them
+	public class AppStateConflict {
+		public bool? Replaced { get; private set; }
+		public void Replace() { Replaced = true; }
+		public void Restore() { Replaced = false; }
+	}
+
+	public interface IAppStateCallback : IMunerisCallback {
+		void OnAppStateBackupComplete(string owner);
+		void OnAppStateBackupFail(string owner, AppStateException e);
+		void OnAppStateRestoreComplete(string owner);
+		void OnAppStateRestoreFail(string owner, AppStateException e);
+		void OnAppStateConflict(string owner, AppStateConflict appStateConflict);
+	}
+}

@@ -1,0 +1,51 @@
+// Stand-in for Unity's PlayerPrefs (UnityEngine): a real store, one JSON file "PlayerPrefs.json" in Application.persistentDataPath, written on every change.
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, object> prefs;
+		static string loadedFrom;
+		static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+
+		internal static void Drop() { prefs = null; loadedFrom = null; }
+
+		static Dictionary<string, object> Prefs
+		{
+			get
+			{
+				if (prefs != null && loadedFrom == FilePath) return prefs;
+				prefs = new Dictionary<string, object>();
+				loadedFrom = FilePath;
+				if (File.Exists(loadedFrom))
+					foreach (var p in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(loadedFrom)))
+						prefs[p.Key] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString()
+							: p.Value.TryGetProperty("i", out JsonElement i) ? i.GetInt32() : (object)p.Value.GetProperty("f").GetSingle();
+				return prefs;
+			}
+		}
+
+		static void Set(string key, object value) { Prefs[key] = value; Save(); }
+		static T Get<T>(string key, T defaultValue) => Prefs.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
+
+		public static void SetInt(string key, int value) => Set(key, value);
+		public static void SetFloat(string key, float value) => Set(key, value);
+		public static void SetString(string key, string value) => Set(key, value ?? "");
+		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
+		public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
+		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
+		public static bool HasKey(string key) => Prefs.ContainsKey(key);
+		public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
+		public static void DeleteAll() { Prefs.Clear(); Save(); }
+		public static void Save()
+		{
+			Dictionary<string, object> data = new Dictionary<string, object>();
+			foreach (var p in Prefs) data[p.Key] = p.Value is string s ? s : p.Value is int i ? new { i } : (object)new { f = (float)p.Value };
+			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(data));
+		}
+	}
+}
