@@ -507,7 +507,7 @@ public class UserProfile {
         }
         SaveSelectedArmy();
         foreach(KeyValuePair<string, ObjectLevelDefinition> temp in allArmyLevel) {
-            userProfileMgr.AddListConfig(heroKey + "_" + temp.Key, temp.Value.LevelNum.ToString());
+            userProfileMgr.AddKeyPairConfig(heroKey + "_" + temp.Key, temp.Value.LevelNum.ToString());
         }
 
         SaveUsedItem();
@@ -516,7 +516,7 @@ public class UserProfile {
         SaveInGameQty();
 
         foreach(KeyValuePair<string, ObjectLevelDefinition> temp in allSupportLevel) {
-            userProfileMgr.AddListConfig(heroKey + "_" + temp.Key, temp.Value.LevelNum.ToString());
+            userProfileMgr.AddKeyPairConfig(heroKey + "_" + temp.Key, temp.Value.LevelNum.ToString());
         }
 
         SaveLevelProgress();

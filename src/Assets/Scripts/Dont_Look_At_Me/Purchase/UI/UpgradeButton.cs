@@ -51,7 +51,7 @@ public class UpgradeButton : MonoBehaviour
 		int price = Manager.UpgradeManager.GetUpgradePrice (def, levelDef, out buyUnit);
 		buyUnitBool = buyUnit == BuyUnit.Coins;
 		buyAmountLabel = isMaxLevel ? "---" : price.ToString ();
-		buttonLabel = Localization.instance.Get (isLocked ? "txt_Unlock" : "txt_LevelUp");
+		buttonLabel = Localization.instance.Get (isLocked ? "txt_Buy" : "txt_LevelUp");
 		notEnoughCash = !isMaxLevel && Manager.UpgradeManager.GetCash (buyUnit) < price;
 		if (upgradeIcon != null && def.AttributeMap ["icon"] != null) {
 			upgradeIcon.spriteName = def.GetAttributeValue ("icon");

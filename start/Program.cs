@@ -1,0 +1,31 @@
+// The start: the host's part of Unity for this game. It points the save folder (argument 1,
+// default ./save), sets the screen, loads InitScene, puts the Manager in it as the scene does,
+// runs frames until the Title scene is loaded and prints the result.
+using System;
+using System.IO;
+using UnityEngine;
+
+static class Program
+{
+	static int Main(string[] args)
+	{
+		Application.persistentDataPath = Path.GetFullPath(args.Length > 0 ? args[0] : "save");
+		Directory.CreateDirectory(Application.persistentDataPath);
+		bool firstRun = !PlayerPrefs.HasKey("SelectedHero");
+		Screen.SetResolution(720, 1280, true);
+		Screen.dpi = 320;
+		Application.LoadLevel("InitScene");
+		Engine.Frame();
+		UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Core/Manager"));
+		int frames = 0;
+		while (Application.loadedLevelName != "Title" && frames < 300) {
+			Engine.Frame();
+			frames++;
+		}
+		Engine.Run(1f);
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+		Console.WriteLine("{0} run: scene {1} after {2} frames; {3} level {4}, coins {5}, gems {6}",
+			firstRun ? "First" : "Later", Application.loadedLevelName, frames, profile.HeroKey, profile.HeroLevel, profile.Coins, profile.Gems);
+		return Application.loadedLevelName == "Title" ? 0 : 1;
+	}
+}

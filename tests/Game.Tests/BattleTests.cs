@@ -1,0 +1,221 @@
+using System;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class BattleTests : GameTest
+{
+	// Starts the Manager (configurations from the shipped data) in a battle scene and spawns a unit from its prefab as UnitManager.UnitSpawn does.
+	static Character Spawn(string key, int level)
+	{
+		Object.Instantiate(Resources.Load("Prefabs/Core/Manager"));
+		Definition unitDef = Manager.ArmyUnitConfig.GetDefinitionByInternalKey(key);
+		GameObject unit = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Creatures/Enemies/Units/" + key, typeof(GameObject)));
+		unit.name = "Summon_00_" + key;
+		Character character = unit.GetComponentInChildren<Character>();
+		character.SummonKey = unitDef.Key;
+		character.UnitType = (UnitType)Enum.Parse(typeof(UnitType), (string)unitDef.AttributeMap["unitType"], true);
+		character.SummonName = unit.name;
+		character.UnitOwner = UnitOwner.Enemy;
+		character.ResetUnit();
+		return Manager.ArmyUnitConfig.SetupConfig(unitDef, character, level);
+	}
+
+	static BuffData Data(string id, string buffName, float value, float length)
+	{
+		BuffData data = new BuffData();
+		data.id = id;
+		data.name = buffName;
+		data.chance = 1;
+		data.value = value;
+		data.length = length;
+		return data;
+	}
+
+	[Fact]
+	public void UnitTakesDamageThroughDefenseAndCriticalDiesOnceAndHealsUpToItsMaximum()
+	{
+		Character enemy = Spawn("E01", 1);
+		int dead = 0, hits = 0;
+		enemy.unitDeadEvent += sender => dead++;
+		enemy.dealDamageDelegate += () => hits++;
+		Assert.Equal(80, enemy.MaxHp);
+		enemy.Defense = 5;
+
+		enemy.DealDamage(20, 0, 0);
+		Assert.Equal(65, enemy.Hp);
+		enemy.DealDamage(20, 1, 0);
+		Assert.Equal(30, enemy.Hp);
+		enemy.HealDamage(30);
+		Assert.Equal(60, enemy.Hp);
+		enemy.HealDamage(100);
+		Assert.Equal(80, enemy.Hp);
+
+		enemy.DealDamage(500, 0, 0);
+		enemy.DealDamage(500, 0, 0);
+		Assert.True(enemy.IsDead);
+		Assert.Equal(0, enemy.Hp);
+		Assert.Equal(1, dead);
+		Assert.Equal(3, hits);
+		Assert.Single(enemy.Fsm.Fsm.Events, Unit.DEATH_EVENT_NAME);
+		enemy.HealDamage(50);
+		Assert.Equal(0, enemy.Hp);
+	}
+
+	[Fact]
+	public void ResistCriticalTakesFromTheCriticalChance()
+	{
+		Character enemy = Spawn("E01", 1);
+		enemy.ResistCritical = 0.5f;
+		for (int i = 0; i < 5; i++) enemy.DealDamage(10, 0.5f, 0);
+		Assert.Equal(30, enemy.Hp);
+	}
+
+	[Fact]
+	public void KnockbackKnocksDownALivingUnitButNotAHeroNorTheDead()
+	{
+		Character enemy = Spawn("E01", 1);
+		enemy.DealDamage(10, 0, 200);
+		Assert.Equal(Unit.KNOCKDOWN_EVENT_NAME, enemy.Fsm.Fsm.LastEventName);
+		Character hero = Spawn("E01", 1);
+		hero.UnitType = UnitType.Hero;
+		hero.DealDamage(10, 0, 200);
+		Assert.Empty(hero.Fsm.Fsm.Events);
+		enemy.DealDamage(100, 0, 200);
+		Assert.Equal(Unit.DEATH_EVENT_NAME, enemy.Fsm.Fsm.LastEventName);
+	}
+
+	[Fact]
+	public void MeleeAttackSplitsItsPowerOverTheUnitsInSight()
+	{
+		Character attacker = Spawn("E01", 2);
+		Character first = Spawn("E01", 1), second = Spawn("E01", 1);
+		GameObject sight = attacker.transform.Find("Sight").gameObject;
+		sight.SendMessage("OnTriggerEnter", first.BodyCollider);
+		sight.SendMessage("OnTriggerEnter", second.BodyCollider);
+		sight.SendMessage("OnTriggerEnter", second.BodyCollider);
+		MeleeAttack melee = attacker.GetComponent<MeleeAttack>();
+		Assert.True(melee.HasTarget);
+
+		melee.DoMeleeDamage();
+		Assert.Equal(74, first.Hp);
+		Assert.Equal(74, second.Hp);
+		sight.SendMessage("OnTriggerExit", second.BodyCollider);
+		melee.DoMeleeDamage();
+		Assert.Equal(62, first.Hp);
+		Assert.Equal(74, second.Hp);
+	}
+
+	[Fact]
+	public void GoingToHellRaisesTheDestroyEventOnceAndRemovesTheUnitAfterItsDuration()
+	{
+		Character enemy = Spawn("E01", 1);
+		GameObject root = enemy.transform.parent.gameObject;
+		int destroyed = 0;
+		enemy.unitDestroyEvent += sender => destroyed++;
+		var boss = new HutongGames.PlayMaker.Actions.BossGoToHell {
+			gameObject = new HutongGames.PlayMaker.FsmOwnerDefault(),
+			dieInHeroFloor = new HutongGames.PlayMaker.FsmBool(), useLastStand = new HutongGames.PlayMaker.FsmBool { Value = true },
+			deadDuration = new HutongGames.PlayMaker.FsmFloat { Value = 2 } };
+		enemy.Fsm.RunAction(boss);
+		enemy.GoToHell();
+		Assert.Equal(1, destroyed);
+		Assert.True(enemy.IsDead);
+		Engine.Run(1.5f);
+		Assert.True(root != null);
+		Engine.Run(0.6f);
+		Assert.True(root == null);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void BuffAppliesStacksAndEndsAfterItsLength()
+	{
+		Character enemy = Spawn("E01", 1);
+		BuffManager.AddBuff(Data("Armor", "DefenseBuff", 10, 1), enemy);
+		Assert.Equal(10, enemy.Defense);
+		BuffManager.AddBuff(Data("Shield", "DefenseBuff", 5, 2), enemy);
+		Assert.Equal(15, enemy.Defense);
+		enemy.DealDamage(20);
+		Assert.Equal(75, enemy.Hp);
+
+		Engine.Run(1.1f);
+		Assert.Equal(5, enemy.Defense);
+		Engine.Run(1);
+		Assert.Equal(0, enemy.Defense);
+		Engine.Frame();
+		Assert.Null(enemy.GetComponent<DefenseBuff>());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheSameBuffIdRefreshesWhileAStackAddsItsValue()
+	{
+		Character enemy = Spawn("E01", 1);
+		BuffManager.AddBuff(Data("Armor", "DefenseBuff", 10, 1), enemy);
+		Engine.Run(0.5f);
+		BuffManager.AddBuff(Data("Armor", "DefenseBuff", 10, 1), enemy);
+		Assert.Equal(10, enemy.Defense);
+		Engine.Run(0.7f);
+		Assert.Equal(10, enemy.Defense);
+
+		enemy.GetComponent<DefenseBuff>().AddStack(Data("Armor", "DefenseBuff", 4, 1));
+		Assert.Equal(14, enemy.Defense);
+		Engine.Run(1.1f);
+		Assert.Equal(0, enemy.Defense);
+	}
+
+	[Fact]
+	public void InvincibleBuffBlocksDamageAndShowsItsEffectUntilItEnds()
+	{
+		Character enemy = Spawn("E01", 1);
+		BuffData armor = Data("Armor", "InvincibleBuff", InvincibleBuff.INVINCIBLE_ARMOR, 1);
+		armor.visualEffectName = "Invulnerable";
+		armor.visualEffectAnchor = "Top";
+		BuffManager.AddBuff(armor, enemy);
+		enemy.DealDamage(5000, 1, 0);
+		Assert.Equal(80, enemy.Hp);
+		GameObject effect = enemy.transform.Find("Top").GetChild(0).gameObject;
+		Assert.Equal("Invulnerable(Clone)", effect.name);
+
+		Engine.Run(1.1f);
+		Assert.True(effect == null);
+		enemy.DealDamage(5);
+		Assert.Equal(75, enemy.Hp);
+	}
+
+	[Fact]
+	public void ABuffOfLengthZeroAppliesOnceAndOneOfMinusOneLastsUntilRemoved()
+	{
+		Character enemy = Spawn("E01", 1);
+		BuffManager.AddBuff(Data("Growth", "MaxHpBuff", 20, 0), enemy);
+		enemy.HealDamage(20);
+		Assert.Equal(100, enemy.Hp);
+		Engine.Frame();
+		Assert.Equal(80, enemy.MaxHp);
+		Assert.Equal(80, enemy.Hp);
+
+		BuffData never = Data("Never", "DefenseBuff", 10, -1);
+		never.chance = 0;
+		BuffManager.AddBuff(never, enemy);
+		Assert.Null(enemy.GetComponent<DefenseBuff>());
+		BuffManager.AddBuff(Data("Forever", "DefenseBuff", 10, -1), enemy);
+		Engine.Run(5);
+		Assert.Equal(10, enemy.Defense);
+		BuffManager.RemoveAllBuff(enemy);
+		Engine.Frame();
+		Assert.Equal(0, enemy.Defense);
+		Assert.Null(enemy.GetComponent<DefenseBuff>());
+	}
+
+	[Fact]
+	public void CurrentHpBuffHurtsEverySecondOfItsLength()
+	{
+		Character enemy = Spawn("E01", 1);
+		enemy.Defense = 2;
+		BuffManager.AddBuff(Data("Poison", "CurrentHpBuff", -10, 3.5f), enemy);
+		Engine.Run(5);
+		Assert.Equal(56, enemy.Hp);
+		Assert.Null(enemy.GetComponent<CurrentHpBuff>());
+	}
+}
