@@ -100,7 +100,7 @@ public class DungeonIcon : MonoBehaviour {
 	{
 			
     	Definition handler = Manager.DungeonConfig.getDungeonSetting(dungeonID);
-		Manager.PopupManager.ShowPopup(PopupType.Dungeon, this.ConfirmBuy, handler.AttributeMap);
+		Manager.PopupManager.ShowPopup(PopupType.Dungeon, this.ConfirmBuy, (System.Collections.Hashtable)handler.AttributeMap.Clone());
 	}	
 	
 	public void ConfirmBuy(PopupResponse response)

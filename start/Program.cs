@@ -1,6 +1,7 @@
 // The start: the host's part of Unity for this game. It points the save folder (argument 1,
 // default ./save), sets the screen, loads InitScene, puts the Manager in it as the scene does,
-// runs frames until the Title scene is loaded and prints the result.
+// runs frames until the Title scene is loaded and prints the result: the log, then the selected
+// profile (its first reading stores the SelectedHero pref, so a later run keeps the profiles).
 using System;
 using System.IO;
 using UnityEngine;
@@ -26,6 +27,6 @@ static class Program
 		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
 		Console.WriteLine("{0} run: scene {1} after {2} frames; {3} level {4}, coins {5}, gems {6}",
 			firstRun ? "First" : "Later", Application.loadedLevelName, frames, profile.HeroKey, profile.HeroLevel, profile.Coins, profile.Gems);
-		return Application.loadedLevelName == "Title" ? 0 : 1;
+		return Application.loadedLevelName == "Title" && Engine.Exceptions.Count == 0 ? 0 : 1;
 	}
 }

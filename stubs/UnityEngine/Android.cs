@@ -22,7 +22,6 @@ namespace UnityEngine
 			return result is T t ? t : default;
 		}
 		public T Call<T>(string methodName, params object[] args) => Answer<T>(className, methodName);
-		public void Call(string methodName, params object[] args) => Answer<object>(className, methodName);
 		public T CallStatic<T>(string methodName, params object[] args) => Answer<T>(className, methodName);
 		public void Dispose() { }
 	}

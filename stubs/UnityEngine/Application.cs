@@ -6,9 +6,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
 	public static class Application
 	{
@@ -16,22 +15,23 @@ namespace UnityEngine
 		static readonly List<string> levels = new List<string>();
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int loadedLevel { get; internal set; }
-		public static bool isLoadingLevel => Engine.pendingLevel != null;
 		public static bool isPlaying => true;
-		public static bool isEditor => false;
 		public static bool runInBackground { get; set; }
-		public static int targetFrameRate { get; set; } = -1;
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
 		public static string persistentDataPath
 		{
 			get => dataPath ??= Path.Combine(Path.GetTempPath(), "unity-stand-in-prefs");
-			set => dataPath = value;
+			set { PlayerPrefs.Flush(); dataPath = value; }
 		}
 		public static bool quitRequested { get; private set; }
 		public static string lastOpenedURL { get; private set; }
 
-		internal static void Reset() { loadedLevelName = ""; loadedLevel = 0; quitRequested = false; lastOpenedURL = null; }
+		internal static void Reset()
+		{
+			loadedLevelName = ""; loadedLevel = 0; quitRequested = false; lastOpenedURL = null; runInBackground = false;
+			platform = RuntimePlatform.Android; internetReachability = NetworkReachability.NotReachable;
+		}
 		internal static int LevelIndex(string name) { if (!levels.Contains(name)) levels.Add(name); return levels.IndexOf(name); }
 
 		public static void LoadLevel(string name) => Engine.pendingLevel = name;
@@ -43,6 +43,7 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			quitRequested = true;
+			PlayerPrefs.Flush();
 			Engine.Message(Engine.SceneObjects(), "OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver);
 		}
 		public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("OpenURL " + url); }
@@ -53,20 +54,14 @@ namespace UnityEngine
 		public static int width { get; set; }
 		public static int height { get; set; }
 		public static float dpi { get; set; }
-		public static int sleepTimeout { get; set; }
-		public static ScreenOrientation orientation { get; set; }
-		public static bool fullScreen { get; set; } = true;
-		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
-		internal static void Reset() { width = 720; height = 1280; dpi = 320; orientation = ScreenOrientation.Portrait; }
+		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
+		internal static void Reset() { width = 720; height = 1280; dpi = 320; }
 		static Screen() => Reset();
 	}
 
 	public struct LayerMask
 	{
 		static readonly string[] names = new[] { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" }.Concat(new string[26]).ToArray();
-		public int value;
-		public static implicit operator int(LayerMask m) => m.value;
-		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 		// The project's layer settings are not shipped: a name not yet known takes the highest free layer (31, 30, ...), clear of the game's numbered layers.
 		public static int NameToLayer(string name)
 		{
@@ -78,6 +73,5 @@ namespace UnityEngine
 			names[i] = name;
 			return i;
 		}
-		public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
 	}
 }

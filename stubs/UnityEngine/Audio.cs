@@ -9,17 +9,11 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, time;
-		public bool loop, mute, playOnAwake = true, ignoreListenerVolume;
+		public float volume = 1f, pitch = 1f;
+		public bool loop, playOnAwake = true;
 		public bool isPlaying { get; private set; }
-		public AudioClip lastOneShot { get; private set; }
-		public void Play() { isPlaying = clip != null; time = 0; }
-		public void Play(ulong delay) => Play();
-		public void Stop() { isPlaying = false; time = 0; }
-		public void Pause() => isPlaying = false;
-		public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
-		public void PlayOneShot(AudioClip clip, float volumeScale) => lastOneShot = clip;
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) { }
+		public void Play() => isPlaying = clip != null;
+		public void Stop() => isPlaying = false;
 	}
 
 	public class AudioListener : Behaviour

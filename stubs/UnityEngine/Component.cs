@@ -12,13 +12,10 @@ namespace UnityEngine
 		public Transform transform => go?.transform;
 		public override string name { get => go?.name; set { if (go != null) go.name = value; } }
 		public string tag { get => go.tag; set => go.tag = value; }
-		public bool CompareTag(string t) => go.CompareTag(t);
 		public Renderer renderer => go.renderer;
 		public Collider collider => go.collider;
 		public Rigidbody rigidbody => go.rigidbody;
 		public Animation animation => go.animation;
-		public AudioSource audio => go.audio;
-		public Camera camera => go.camera;
 
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public Component GetComponent(Type type) => go.GetComponent(type);
@@ -60,13 +57,10 @@ namespace UnityEngine
 				if (go != null && go.inScene && go.activeInHierarchy && awoken) Engine.Call(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled => enabledFlag && go != null && go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
-		public static void print(object message) => Debug.Log(message);
 
 		public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
@@ -83,7 +77,6 @@ namespace UnityEngine
 			if (!found) Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 			return e == null ? null : Engine.StartCoroutine(this, e, methodName);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 		public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.methodName == methodName);
 		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.root == routine);
 		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);

@@ -32,8 +32,6 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public sealed class WWW : System.IDisposable
@@ -41,8 +39,6 @@ namespace UnityEngine
 		public WWW(string url) { this.url = url; }
 		public string url { get; }
 		public bool isDone => true;
-		public float progress => 1f;
-		public string error => "No network in this host: " + url;
 		public string text => "";
 		public byte[] bytes => new byte[0];
 		public Texture2D texture => null;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop (the host part of UnityEngine): scene registry, life cycle by reflection, frames, Invoke, coroutines, destroys, level loads.
-// Host API: Engine.Reset(), Engine.Frame(), Engine.Run(seconds), Engine.FrameTime, Engine.Exceptions (exceptions caught in game callbacks,
+// Host API: Engine.Reset(), Engine.Frame(), Engine.Run(seconds), Engine.FrameTime (1/30 s, again after Reset), Engine.Exceptions (caught in game callbacks,
 // which Unity logs and survives), Engine.Logs (every Debug.Log* line of the run), Engine.ExecutionOrder (Script Execution Order settings).
 using System;
 using System.Collections;
@@ -33,8 +33,9 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in scene.Where(g => g.transform.parent is null).ToList()) DestroyNow(go);
 			scene.Clear(); live.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); Exceptions.Clear(); Logs.Clear();
-			pendingLevel = null; pendingAsync = null; fixedAccum = 0;
+			pendingLevel = null; pendingAsync = null; fixedAccum = 0; FrameTime = 1f / 30f;
 			Time.Reset(); Random.seed = 0; Input.Reset(); Screen.Reset(); Application.Reset(); PlayerPrefs.Drop(); Resources.Drop();
+			AudioListener.pause = false; AudioListener.volume = 1f;
 		}
 
 		public static void Run(float seconds)
@@ -65,6 +66,7 @@ namespace UnityEngine
 			Resume(c => c.kind == Wait.EndOfFrame);
 			EndOfFrame();
 			Input.EndFrame();
+			PlayerPrefs.Flush();
 		}
 
 		static void RunStarts()
@@ -89,7 +91,6 @@ namespace UnityEngine
 				foreach (GameObject go in scene.Where(g => g.transform.parent is null && !g.dontDestroy).ToList()) DestroyNow(go);
 				Application.loadedLevelName = level;
 				Application.loadedLevel = Application.LevelIndex(level);
-				Time.levelLoadTime = Time.time;
 				if (pendingAsync != null) { pendingAsync.isDone = true; pendingAsync.progress = 1f; pendingAsync = null; }
 				Message(scene.ToList(), "OnLevelWasLoaded", Application.loadedLevel, SendMessageOptions.DontRequireReceiver);
 			}
@@ -240,14 +241,22 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
 
+		static ILookup<string, Type> componentTypes;
+		static int assemblyCount;
 		internal static Type FindType(string name)
 		{
 			if (types.TryGetValue(name, out Type found)) return found;
 			for (int pass = 0; pass < 2 && found == null; pass++)
 			{
 				if (pass == 1) LoadBaseAssemblies();
-				List<Type> all = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
-					.Where(t => typeof(Component).IsAssignableFrom(t) && (t.Name == name || t.FullName == name)).ToList();
+				Assembly[] loaded = AppDomain.CurrentDomain.GetAssemblies();
+				if (componentTypes == null || loaded.Length != assemblyCount)
+				{
+					assemblyCount = loaded.Length;
+					componentTypes = loaded.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+						.Where(t => typeof(Component).IsAssignableFrom(t)).SelectMany(t => new[] { (t.Name, t), (t.FullName, t) }).ToLookup(p => p.Item1, p => p.t);
+				}
+				List<Type> all = componentTypes[name].ToList();
 				found = all.FirstOrDefault(t => t.Namespace == null) ?? all.FirstOrDefault(t => t.Namespace == "UnityEngine") ?? all.FirstOrDefault();
 			}
 			if (found != null) types[name] = found;

@@ -29,11 +29,9 @@ namespace UnityEngine
 		public Transform transform => (Transform)components[0];
 		public GameObject gameObject => this;
 		public string tag { get => tagName; set => tagName = value ?? "Untagged"; }
-		public bool CompareTag(string t) => tagName == t;
 		public bool activeSelf => activeSelfFlag;
 		public bool activeInHierarchy => activeSelfFlag && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 		public bool active { get => activeInHierarchy; set => SetActive(value); }
-		public bool isStatic { get; set; }
 		public void SetActive(bool value)
 		{
 			if (activeSelfFlag == value) return;
@@ -106,8 +104,6 @@ namespace UnityEngine
 		public Collider collider => GetComponent<Collider>();
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 		public Animation animation => GetComponent<Animation>();
-		public AudioSource audio => GetComponent<AudioSource>();
-		public Camera camera => GetComponent<Camera>();
 
 		public static GameObject Find(string name)
 		{
@@ -122,7 +118,6 @@ namespace UnityEngine
 			return !rooted || t is null;
 		}
 		public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 	}
 

@@ -39,7 +39,7 @@ namespace UnityEngine
 		{
 			bool was = Engine.loadingAsset;
 			Engine.loadingAsset = true;
-			GameObject go = new GameObject(src.name) { layer = src.layer, tag = src.tag, activeSelfFlag = src.activeSelfFlag, hideFlags = src.hideFlags };
+			GameObject go = new GameObject(src.name) { layer = src.layer, tag = src.tag, activeSelfFlag = src.activeSelfFlag };
 			Engine.loadingAsset = was;
 			map[src] = go;
 			Transform st = src.transform, t = go.transform;

@@ -5,7 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 
 	public class Object
 	{
@@ -13,10 +12,8 @@ namespace UnityEngine
 		readonly int instanceId = ++nextId;
 		string objName;
 		internal bool destroyed;
-		public HideFlags hideFlags;
 
 		public virtual string name { get => objName; set => objName = value; }
-		public int GetInstanceID() => instanceId;
 		public override int GetHashCode() => instanceId;
 		public override bool Equals(object o) => o is Object ob ? this == ob : o == null && destroyed;
 		public override string ToString() => (name ?? "") + " (" + GetType().FullName + ")";
@@ -36,7 +33,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) { if (Alive(obj)) Engine.ScheduleDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { if (Alive(obj)) Engine.DestroyNow(obj); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
-		public static void DestroyObject(Object obj) => Destroy(obj);
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -64,6 +60,5 @@ namespace UnityEngine
 			for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
 			return (Object[])arr;
 		}
-		public static Object[] FindSceneObjectsOfType(Type type) => FindObjectsOfType(type);
 	}
 }

@@ -1,4 +1,5 @@
-// Stand-in for Unity's PlayerPrefs (UnityEngine): a real store, one JSON file "PlayerPrefs.json" in Application.persistentDataPath, written on every change.
+// Stand-in for Unity's PlayerPrefs (UnityEngine): a real store, one JSON file "PlayerPrefs.json" in Application.persistentDataPath;
+// changes are written by Save, at the end of every frame, on Engine.Reset, on a change of persistentDataPath, on Quit and at process exit.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -9,15 +10,18 @@ namespace UnityEngine
 	{
 		static Dictionary<string, object> prefs;
 		static string loadedFrom;
+		static bool dirty;
+		static PlayerPrefs() => System.AppDomain.CurrentDomain.ProcessExit += (s, e) => Flush();
 		static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 
-		internal static void Drop() { prefs = null; loadedFrom = null; }
+		internal static void Drop() { Flush(); prefs = null; loadedFrom = null; }
 
 		static Dictionary<string, object> Prefs
 		{
 			get
 			{
 				if (prefs != null && loadedFrom == FilePath) return prefs;
+				Flush();
 				prefs = new Dictionary<string, object>();
 				loadedFrom = FilePath;
 				if (File.Exists(loadedFrom))
@@ -28,7 +32,7 @@ namespace UnityEngine
 			}
 		}
 
-		static void Set(string key, object value) { Prefs[key] = value; Save(); }
+		static void Set(string key, object value) { Prefs[key] = value; dirty = true; }
 		static T Get<T>(string key, T defaultValue) => Prefs.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
 
 		public static void SetInt(string key, int value) => Set(key, value);
@@ -38,14 +42,17 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
 		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
 		public static bool HasKey(string key) => Prefs.ContainsKey(key);
-		public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
-		public static void Save()
+		public static void DeleteKey(string key) => dirty |= Prefs.Remove(key);
+		public static void DeleteAll() { Prefs.Clear(); dirty = true; }
+		public static void Save() => Flush();
+		internal static void Flush()
 		{
+			if (!dirty || prefs == null) return;
 			Dictionary<string, object> data = new Dictionary<string, object>();
-			foreach (var p in Prefs) data[p.Key] = p.Value is string s ? s : p.Value is int i ? new { i } : (object)new { f = (float)p.Value };
-			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-			File.WriteAllText(FilePath, JsonSerializer.Serialize(data));
+			foreach (var p in prefs) data[p.Key] = p.Value is string s ? s : p.Value is int i ? new { i } : (object)new { f = (float)p.Value };
+			Directory.CreateDirectory(Path.GetDirectoryName(loadedFrom));
+			File.WriteAllText(loadedFrom, JsonSerializer.Serialize(data));
+			dirty = false;
 		}
 	}
 }

@@ -5,19 +5,25 @@ using Object = UnityEngine.Object;
 
 public class BattleTests : GameTest
 {
-	// Starts the Manager (configurations from the shipped data) in a battle scene and spawns a unit from its prefab as UnitManager.UnitSpawn does.
+	// Starts the Manager (configurations from the shipped data) once and spawns a unit from its prefab as UnitManager.UnitSpawn does.
 	static Character Spawn(string key, int level)
 	{
-		Object.Instantiate(Resources.Load("Prefabs/Core/Manager"));
+		return Spawn(UnitManager.RESOURCE_ENEMY_DIR, key, UnitOwner.Enemy, level);
+	}
+
+	static Character Spawn(string dir, string key, UnitOwner owner, int level)
+	{
+		if (GameObject.Find("Manager(Clone)") == null) Object.Instantiate(Resources.Load("Prefabs/Core/Manager"));
 		Definition unitDef = Manager.ArmyUnitConfig.GetDefinitionByInternalKey(key);
-		GameObject unit = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Creatures/Enemies/Units/" + key, typeof(GameObject)));
+		GameObject unit = (GameObject)Object.Instantiate(Resources.Load(dir + key, typeof(GameObject)));
 		unit.name = "Summon_00_" + key;
 		Character character = unit.GetComponentInChildren<Character>();
 		character.SummonKey = unitDef.Key;
 		character.UnitType = (UnitType)Enum.Parse(typeof(UnitType), (string)unitDef.AttributeMap["unitType"], true);
 		character.SummonName = unit.name;
-		character.UnitOwner = UnitOwner.Enemy;
+		character.UnitOwner = owner;
 		character.ResetUnit();
+		character.SummonLevel = level;
 		return Manager.ArmyUnitConfig.SetupConfig(unitDef, character, level);
 	}
 
@@ -217,5 +223,121 @@ public class BattleTests : GameTest
 		Engine.Run(5);
 		Assert.Equal(56, enemy.Hp);
 		Assert.Null(enemy.GetComponent<CurrentHpBuff>());
+	}
+
+	[Fact]
+	public void AHeroTakesNoDamageDuringItsSpecialAttackAndReportsItsLife()
+	{
+		Hero hero = (Hero)Spawn(UnitManager.RESOURCE_ARMY_DIR, "Hero1", UnitOwner.Player, 1);
+		float reported = -1;
+		hero.updateHPDelegate = (ratio, regen) => reported = ratio;
+		hero.DealDamage(100, 0, 0);
+		Assert.Equal(400, hero.Hp);
+		Assert.Equal(0.8f, reported);
+		hero.Fsm.Fsm.EnterState("Special Attack", new HutongGames.PlayMaker.Actions.CoolDownMeleeAttack { gameObject = new HutongGames.PlayMaker.FsmOwnerDefault() });
+		hero.DealDamage(100, 0, 0);
+		Assert.Equal(400, hero.Hp);
+	}
+
+	[Fact]
+	public void TheHeroPicksACoinThatCountsItsValueOnce()
+	{
+		Character hero = Spawn(UnitManager.RESOURCE_ARMY_DIR, "Hero1", UnitOwner.Player, 1);
+		DropItemsManager drops = new GameObject("GameCore").AddComponent<DropItemsManager>();
+		drops.enabled = false;
+		GameObject source = (GameObject)Resources.Load("Prefabs/Item/Coins", typeof(GameObject));
+		Coins coin = drops.LoadItemResource(source, Manager.ItemConfig.GetDefinitionByInternalKey("Coins")).GetComponent<Coins>();
+		Character enemy = Spawn("E01", 1);
+		coin.OnTriggerEnter(enemy.BodyCollider);
+		Assert.Equal(0, drops.CollectedCoins);
+
+		coin.OnTriggerEnter(hero.BodyCollider);
+		Assert.Equal(10, drops.CollectedCoins);
+		Assert.False(coin.collider.enabled);
+		Assert.Equal("Item/HERO_PICKED", coin.GetComponent<PlayMakerFSM>().Fsm.LastEventName);
+	}
+
+	[Fact]
+	public void ASummonerCastsOnceAtEachMarkerItReaches()
+	{
+		Character summoner = Spawn("E01", 1);
+		summoner.gameObject.AddComponent<SummoningSpell>();
+		var check = new HutongGames.PlayMaker.Actions.CheckMarker {
+			gameObject = new HutongGames.PlayMaker.FsmOwnerDefault(), summoningEvent = new HutongGames.PlayMaker.FsmEvent("SUMMON") };
+		summoner.Fsm.Fsm.HandleFixedUpdate = true;
+		summoner.Fsm.RunAction(check);
+		Engine.Frame();
+		Assert.Empty(summoner.Fsm.Fsm.Events);
+
+		GameObject marker = new GameObject("Marker");
+		marker.AddComponent<Marker>();
+		BoxCollider area = marker.AddComponent<BoxCollider>();
+		summoner.SendMessage("OnTriggerEnter", area);
+		Engine.Frame();
+		Assert.Equal("SUMMON", summoner.Fsm.Fsm.LastEventName);
+		summoner.SendMessage("OnTriggerExit", area);
+		summoner.SendMessage("OnTriggerEnter", area);
+		summoner.Fsm.RunAction(check);
+		Engine.Frame();
+		Assert.Single(summoner.Fsm.Fsm.Events, "SUMMON");
+	}
+
+	[Fact]
+	public void AFakeHeroStepsBackWhileItsVisionSeesAUnitOnItsRight()
+	{
+		Character fake = Spawn("E01", 1);
+		new GameObject("GameCore").AddComponent<EnvManager>().enabled = false;
+		GameObject eyes = new GameObject("Vision");
+		eyes.transform.parent = fake.transform;
+		Vision vision = eyes.AddComponent<Vision>();
+		fake.transform.parent.position = new Vector3(-100, 0, 0);
+		var owner = new HutongGames.PlayMaker.FsmOwnerDefault();
+		var check = new HutongGames.PlayMaker.Actions.CheckFakeHeroTarget {
+			root = new HutongGames.PlayMaker.FsmOwnerDefault { OwnerOption = HutongGames.PlayMaker.OwnerDefaultOption.SpecifyGameObject,
+				GameObject = new HutongGames.PlayMaker.FsmGameObject { Value = fake.transform.parent.gameObject } },
+			gameObject = owner,
+			visionObject = new HutongGames.PlayMaker.FsmOwnerDefault { OwnerOption = HutongGames.PlayMaker.OwnerDefaultOption.SpecifyGameObject,
+				GameObject = new HutongGames.PlayMaker.FsmGameObject { Value = eyes } },
+			goForwardEvent = new HutongGames.PlayMaker.FsmEvent("GO_FORWARD"), goBackwardEvent = new HutongGames.PlayMaker.FsmEvent("GO_BACKWARD") };
+		fake.Fsm.Fsm.HandleFixedUpdate = true;
+		Character left = Spawn("E01", 1), right = Spawn("E01", 1);
+		left.transform.parent.position = new Vector3(-300, 0, 0);
+		right.transform.parent.position = new Vector3(200, 0, 0);
+
+		eyes.SendMessage("OnTriggerEnter", left.BodyCollider);
+		fake.Fsm.RunAction(check);
+		Engine.Frame();
+		Assert.Equal("GO_FORWARD", fake.Fsm.Fsm.LastEventName);
+		eyes.SendMessage("OnTriggerEnter", right.BodyCollider);
+		fake.Fsm.RunAction(check);
+		Engine.Frame();
+		Assert.Equal("GO_BACKWARD", fake.Fsm.Fsm.LastEventName);
+		Assert.True(vision.HasRightTarget);
+	}
+
+	[Fact]
+	public void DrainingEffectTailsFlyFromTheHomePortalToTheDrainerOneAfterAnother()
+	{
+		Character drainer = Spawn("E01", 1), portal = Spawn("E01", 1);
+		GameObject core = new GameObject("GameCore");
+		UnitManager units = core.AddComponent<UnitManager>();
+		units.enabled = false;
+		units.HomePortal = portal;
+		core.AddComponent<MPGenerator>().enabled = false;
+		portal.transform.parent.position = new Vector3(300, 0, 0);
+		drainer.transform.parent.position = new Vector3(-300, 100, 0);
+		var owner = new HutongGames.PlayMaker.FsmOwnerDefault { OwnerOption = HutongGames.PlayMaker.OwnerDefaultOption.SpecifyGameObject,
+			GameObject = new HutongGames.PlayMaker.FsmGameObject { Value = drainer.gameObject } };
+		drainer.Fsm.RunAction(new HutongGames.PlayMaker.Actions.DrainMP { gameObject = owner,
+			isEffect = new HutongGames.PlayMaker.FsmBool { Value = true }, effectPrefab = (GameObject)Resources.Load("Prefabs/Effects/MPTail") });
+
+		TailTargetEffect[] tails = (TailTargetEffect[])Object.FindObjectsOfType(typeof(TailTargetEffect));
+		Assert.Equal(3, tails.Length);
+		Engine.Run(0.4f);
+		float[] xs = Array.ConvertAll(tails, tail => tail.transform.position.x);
+		Array.Sort(xs);
+		Assert.True(xs[0] < 60 && xs[1] < 300 && xs[2] == 300);
+		Engine.Run(0.6f);
+		Assert.Empty(Object.FindObjectsOfType(typeof(TailTargetEffect)));
 	}
 }

@@ -21,8 +21,13 @@ public class BootTests : GameTest
 	public void FirstBootRestoresTheDefaultsAndALaterBootKeepsTheSavedProfile()
 	{
 		string log = Boot();
+		Assert.True(Manager.PanelManager.ScreenPlaneClone.activeSelf);
+		Engine.Run(1f);
+		Assert.False(Manager.PanelManager.ScreenPlaneClone.activeSelf);
 		UserProfileManager upm = Manager.UserProfileManager;
 		Assert.Equal(UILayout.PhoneLeft, upm.LayoutSetting);
+		Assert.Equal("English", Localization.instance.currentLanguage);
+		Assert.Equal("Garfield", Localization.instance.Get(Manager.ArmyUnitConfig.GetDefinitionByInternalKey("Hero1").GetAttributeValue("name")));
 		Assert.Equal("0", upm.GetKeyPairConfig("PvpWin"));
 		foreach (string hero in new[] { "Hero1", "Hero2", "Hero3" }) {
 			Assert.Contains("Finish restore " + hero + " profile", log);

@@ -49,6 +49,8 @@ public class AchievementManager : MonoBehaviour {
 				if(currentDungeon > achDungeon || (currentDungeon == achDungeon && currentStage > achStage))
 				{
 					Debug.Log("get map achievement "+mapAchievements[i].Key);
+					unlockedAchievements.Add(mapAchievements[i].Key);
+					isNewAchievementAdded = true;
 					if(Manager.CurrentStore == Enum.GetName(typeof(Manager.Store), Manager.Store.Amazon))
 					{
 						

@@ -101,7 +101,7 @@ public class WaveResolver : MonoBehaviour
                 nextWave.MoveToNextArmy();
 
                 string spawnEnemyName = GetSpawnEnemyName(levelDefinition.GetCursor(), nextWave.GetCursor(), armyDef.Key);
-                unitManager.UnitSpawn(spawnEnemyName, armyDef, unitManager.GetNextSpawnPosition(armyDef, UnitOwner.Enemy), UnitOwner.Enemy, true);
+                unitManager.UnitSpawn(spawnEnemyName, armyDef, unitManager.GetNextSpawnPosition(armyDef, UnitOwner.Enemy), UnitOwner.Enemy, currentArmyLv, true);
                 lastSpawnTime = wavetimer.GetTimeBaseOnSecond();
             }
 

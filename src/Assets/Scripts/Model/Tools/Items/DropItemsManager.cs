@@ -307,7 +307,7 @@ public class DropItemsManager : MonoBehaviour
 		string resourcePath = null;
 		try{
 			if(gameObject == null){
-				resourcePath = RESOURCE_ITEM_DIR + "/" + itemDef.Key;
+				resourcePath = RESOURCE_ITEM_DIR + itemDef.Key;
 				
 				if(itemDef.AttributeMap.ContainsKey("hidden") && (string)itemDef.AttributeMap["hidden"] != "0"){
 					resourcePath = "Prefabs/Item/Box";

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class DungeonPopup : BasicPopup {
 
@@ -36,6 +37,12 @@ public class DungeonPopup : BasicPopup {
 	#region Methods
 	public override PopupType GetPopupType(){
 		return PopupType.Dungeon;
+	}
+	
+	public override void SetupUI(Hashtable pAttributeHash){
+		base.SetupUI(pAttributeHash);
+		buyUnit = (BuyUnit)System.Enum.Parse(typeof(BuyUnit), (string)pAttributeHash[KEY_BUY_UNIT]);
+		unlockPrice = int.Parse((string)pAttributeHash[KEY_UPGRADE_PRICE]);
 	}
 	
 	
