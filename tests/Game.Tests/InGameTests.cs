@@ -1,0 +1,245 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class InGameTests : GameTest
+{
+	static List<string> Units(string side)
+	{
+		List<string> names = new List<string>();
+		foreach (Transform unit in GameObject.Find("Unit/" + side).transform) names.Add(unit.name);
+		return names;
+	}
+
+	static void Press(GameObject button)
+	{
+		button.SendMessage("OnPress", true);
+		button.SendMessage("OnPress", false);
+	}
+
+	// The GameCore FSM's GameEnd state once LevelManager has sent GAME_END: the result popup, shown, saves the result.
+	static ResultPopup EndGame(GameObject core)
+	{
+		Engine.Run(5);
+		Assert.Equal("GameCore/GAME_END", core.GetComponent<PlayMakerFSM>().Fsm.LastEventName);
+		GameCoreScene.EndGame(core);
+		Engine.Run(1);
+		return (ResultPopup)Object.FindObjectOfType(typeof(ResultPopup));
+	}
+
+	[Fact]
+	public void TheStageSetsBothSidesAndSpawnsEachEnemyWaveAfterItsInterval()
+	{
+		GameObject core = GameCoreScene.Start(1);
+		UnitManager units = core.GetComponent<UnitManager>();
+		Assert.Equal(new[] { "PortalA", "Hero_Hero1" }, Units("Player"));
+		Assert.Equal("Hero1", units.SummonedHero.HeroKey);
+		Assert.Equal(new[] { "U01" }, Units("Enemy"));
+		Assert.Equal(1000, units.EnemyPortal.MaxHp);
+
+		Engine.Run(3.2f);
+		Assert.Equal(new[] { "U01", "Wave01_01_E01", "Wave01_02_E01", "Wave01_03_E01" }, Units("Enemy"));
+		Assert.All(units.UnitCounter.EnemySpawnList.Values, enemy => Assert.True(enemy.transform.position.x < -200));
+		Engine.Run(14.5f);
+		Assert.Equal(4, Units("Enemy").Count);
+		Engine.Run(5);
+		Assert.Equal(new[] { "Wave02_01_E01", "Wave02_02_E01", "Wave02_03_E02", "Wave02_04_E02" }, Units("Enemy").GetRange(4, 4));
+		Assert.True(core.GetComponent<WaveResolver>().IsFinishWave);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void WaveUnitsComeAtTheirLevelAndACriticalWaveWaitsForAClearedField()
+	{
+		GameCoreScene.Start(2);
+		Engine.Run(3.2f);
+		Character first = GameObject.Find("Unit/Enemy/Wave01_01_E01").GetComponentInChildren<Character>();
+		Assert.Equal(120, first.MaxHp);
+		Assert.Equal(2, first.SummonLevel);
+		Engine.Run(20);
+		Assert.Equal(4, Units("Enemy").Count);
+
+		GameCoreScene.Kill(first);
+		GameCoreScene.Kill(GameObject.Find("Unit/Enemy/Wave01_02_E01").GetComponentInChildren<Character>());
+		Assert.Equal("", GameObject.Find("InGamePanel/MessageLabel").GetComponent<UILabel>().text);
+		GameCoreScene.Kill(GameObject.Find("Unit/Enemy/Wave01_03_E01").GetComponentInChildren<Character>());
+		Assert.Equal("Here they come!", GameObject.Find("InGamePanel/MessageLabel").GetComponent<UILabel>().text);
+		Engine.Run(1.5f);
+		Assert.Equal(new[] { "U01" }, Units("Enemy"));
+		Engine.Run(1.5f);
+		Assert.Equal(new[] { "U01", "Wave02_01_E02" }, Units("Enemy"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ADefenceUnitThePlayerUnlockedStandsAtItsSpawnPositionWithItsLevel()
+	{
+		GameCoreScene.Boot();
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+		profile.AllArmyLevel["D01"] = Manager.EnvUnitConfig.GetSpecificLevel("D01", 2);
+		profile.SaveUserProfile();
+		GameCoreScene.Start(1);
+		Character tower = GameObject.Find("Unit/Player/Summon_02_D01").GetComponentInChildren<Character>();
+		Assert.Equal(400, tower.MaxHp);
+		Assert.Equal(200, tower.transform.position.x);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void MPGrowsToItsCapacityAndASummonSpendsItOnTheCreature()
+	{
+		GameCoreScene.Start(1, "Hero1", "C01");
+		GameObject button = GameObject.Find("SummonControl/SummonButton2");
+		Engine.Run(2);
+		Assert.InRange(MPGenerator.PlayerMP, 60, 61);
+
+		Press(button);
+		Assert.InRange(MPGenerator.PlayerMP, 30, 31);
+		Character creature = GameObject.Find("Unit/Player/Summon_02_C01").GetComponentInChildren<Character>();
+		Assert.Equal(UnitOwner.Player, creature.UnitOwner);
+		Assert.Equal(100, creature.MaxHp);
+		Assert.True(creature.transform.position.x > 200);
+		Engine.Run(20);
+		Assert.Equal(100, MPGenerator.PlayerMP);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ASummonWaitsForItsCoolDown()
+	{
+		GameCoreScene.Start(1, "Hero1", "C01");
+		GameObject button = GameObject.Find("SummonControl/SummonButton2");
+		Press(button);
+		Engine.Run(2.6f);
+		Assert.True(MPGenerator.PlayerMP > 30);
+		Press(button);
+		Assert.Equal(3, Units("Player").Count);
+		Engine.Run(0.5f);
+		Press(button);
+		Assert.Equal(4, Units("Player").Count);
+	}
+
+	[Fact]
+	public void UpgradingTheMPLevelSpendsMPSoASummonWaitsUntilItRegrows()
+	{
+		GameObject core = GameCoreScene.Start(1, "Hero1", "C01");
+		MPGenerator mp = core.GetComponent<MPGenerator>();
+		GameObject.Find("MPButton").SendMessage("OnClick");
+		Assert.Equal(1, mp.CurrentMPLevel);
+		Assert.Equal(7, mp.GenMPRate);
+		Assert.InRange(MPGenerator.PlayerMP, 10, 11);
+		Assert.Equal("Lv 2", GameObject.Find("MPButton/mpLvText").GetComponent<UILabel>().text);
+		GameObject.Find("MPButton").SendMessage("OnClick");
+		Assert.Equal(1, mp.CurrentMPLevel);
+
+		GameObject button = GameObject.Find("SummonControl/SummonButton2");
+		Press(button);
+		Assert.Equal(2, Units("Player").Count);
+		Engine.Run(3);
+		Press(button);
+		Assert.Equal(3, Units("Player").Count);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AnAssistantHeroTakesAFullerMPBarAndComesOnceAtATime()
+	{
+		GameCoreScene.Boot();
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+		profile.AllAutoHeroLevel["B02"] = Manager.ArmyUnitConfig.GetSpecificLevel("B02", 1);
+		profile.SaveUserProfile();
+		GameCoreScene.Start(1);
+		GameObject button = GameObject.Find("SummonControl/SummonButton0");
+		Engine.Run(10);
+		Press(button);
+		Assert.Equal(2, Units("Player").Count);
+		GameObject.Find("MPButton").SendMessage("OnClick");
+		Engine.Run(14);
+		Press(button);
+		Character assistant = GameObject.Find("Unit/Player/Summon_02_B02").GetComponentInChildren<Character>();
+		Assert.Equal(300, assistant.MaxHp);
+
+		Engine.Run(31);
+		Press(button);
+		Assert.Equal(3, Units("Player").Count);
+		GameCoreScene.Kill(assistant);
+		Engine.Run(2);
+		Press(button);
+		Assert.Equal("Summon_03_B02", Units("Player")[2]);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void DestroyingTheEnemyPortalWinsAndSavesTheAwardInTheProfile()
+	{
+		GameObject core = GameCoreScene.Start(1);
+		Engine.Run(1.1f);
+		GameCoreScene.Kill(core.GetComponent<UnitManager>().EnemyPortal);
+		Assert.Equal(PlayerWinLose.Win, core.GetComponent<LevelManager>().playerWinLose);
+
+		ResultPopup result = EndGame(core);
+		Assert.Equal("Victory!", result.transform.Find("Frame/Title").GetComponent<UILabel>().text);
+		Assert.Equal("100", result.transform.Find("Frame/Coins").GetComponent<UILabel>().text);
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+		Assert.Equal(100, profile.Coins);
+		Assert.Equal(2, profile.CurrentStage);
+		Assert.Equal("100", Manager.UserProfileManager.GetKeyPairConfig("CoinTotal"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheHeroDyingWithNothingToReviveItLosesWithoutAward()
+	{
+		GameObject core = GameCoreScene.Start(1);
+		GameCoreScene.Kill(core.GetComponent<UnitManager>().SummonedHero);
+		Assert.Equal(PlayerWinLose.Lose, core.GetComponent<LevelManager>().playerWinLose);
+
+		ResultPopup result = EndGame(core);
+		Assert.Equal("Defeated", result.transform.Find("Frame/Title").GetComponent<UILabel>().text);
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+		Assert.Equal(0, profile.Coins);
+		Assert.Equal(1, profile.CurrentStage);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AFallenHeroIsOfferedARevivalThatPausesTheGameAndAPotionBoughtWithGemsRevivesIt()
+	{
+		GameCoreScene.Boot();
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+		profile.Coins = 100;
+		profile.Gems = 7;
+		GameObject core = GameCoreScene.Start(1);
+		Hero hero = core.GetComponent<UnitManager>().SummonedHero;
+		hero.DealDamage(100000);
+		Assert.Equal(0, Time.timeScale);
+		RevivePopup popup = (RevivePopup)Object.FindObjectOfType(typeof(RevivePopup));
+		popup.transform.Find("ConfirmButton").gameObject.SendMessage("OnClick");
+
+		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(2, profile.Gems);
+		Assert.Equal(0, profile.InGameItemQty["RI01"]);
+		Assert.Equal(500, hero.Hp);
+		hero.DealDamage(100);
+		Assert.Equal(500, hero.Hp);
+		Engine.Run(1);
+		Assert.Equal(PlayerWinLose.Normal, core.GetComponent<LevelManager>().playerWinLose);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void KillingEveryEnemyAfterTheLastWaveWins()
+	{
+		GameObject core = GameCoreScene.Start(1);
+		UnitManager units = core.GetComponent<UnitManager>();
+		Engine.Run(22.5f);
+		foreach (Character enemy in new List<Character>(units.UnitCounter.EnemySpawnList.Values))
+			if (enemy != units.EnemyPortal) {
+				Assert.Equal(PlayerWinLose.Normal, units.CheckWinLose());
+				GameCoreScene.Kill(enemy);
+			}
+		Assert.Equal(PlayerWinLose.Win, core.GetComponent<LevelManager>().playerWinLose);
+		Assert.Equal("0%", GameObject.Find("ProgressBar/progressLabel").GetComponent<UILabel>().text);
+		Assert.Empty(Engine.Exceptions);
+	}
+}

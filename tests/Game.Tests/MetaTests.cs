@@ -1,0 +1,325 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Out of battle: the daily gift, map achievements, the shop, the map and dungeon selection and the popups, over the shipped Manager
+// prefab, data and popup prefabs, for the default Hero1 profile.
+public class MetaTests : GameTest
+{
+	// What a menu scene holds: the PopupRoot with its camera and preloaded popups, then the Manager and a Hero1 profile.
+	static UserProfile Scene(params string[] popups)
+	{
+		return SceneOf("Map", popups);
+	}
+
+	static UserProfile SceneOf(string level, params string[] popups)
+	{
+		Application.LoadLevel(level);
+		Engine.Frame();
+		GameObject root = new GameObject("PopupRoot");
+		root.AddComponent<PopupRoot>().preloadPopupList = popups.Select(p => Resources.Load<BasicPopup>("Prefabs/Popup/" + p)).ToArray();
+		new GameObject("Camera").AddComponent<Camera>().transform.parent = root.transform;
+		Manager.UserProfileManager.RestoreDefaultProfile("Hero1");
+		Engine.Frame();
+		return Manager.UserProfileManager.GetSelectedProfile();
+	}
+
+	static void Escape()
+	{
+		Input.SetKey(KeyCode.Escape, true);
+		Engine.Frame();
+		Input.SetKey(KeyCode.Escape, false);
+		Engine.Frame();
+	}
+
+	static void Click(BasicPopup popup, string button)
+	{
+		popup.transform.Find(button).gameObject.SendMessage("OnClick");
+		Engine.Frame();
+	}
+
+	[Fact]
+	public void AYesNoMessageAnswersTheHandlerWithThePressedButton()
+	{
+		Scene("MessagePopup");
+		List<PopupResponse> answers = new List<PopupResponse>();
+		Hashtable hash = Manager.PopupConfig.GetMessageSettingHash("exit");
+		BasicPopup popup = Manager.PopupManager.ShowPopup(r => answers.Add(r), hash);
+		Engine.Frame();
+		Assert.Equal("Leave this stage?", popup.transform.Find("Message").GetComponent<UILabel>().text);
+		Assert.Equal("Yes", popup.transform.Find("ConfirmButton/Label").GetComponent<UILabel>().text);
+		Assert.True(Manager.PopupManager.IsShowing);
+		Click(popup, "CancelButton");
+		Assert.Equal(new[] { PopupResponse.FinishShow, PopupResponse.Cancel, PopupResponse.FinishHide }, answers);
+		Assert.False(Manager.PopupManager.IsShowing);
+		Assert.True(popup == null);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheFirstDailyGiftIsDayOnesAndIsGivenOnceADay()
+	{
+		UserProfile profile = Scene("DailyRewardPopup");
+		Assert.True(Manager.DailyRewardManager.HasDailyReward());
+		Manager.DailyRewardManager.ShowDailyRewardPopup();
+		Engine.Frame();
+		BasicPopup popup = Manager.PopupManager.GetPopupByType(PopupType.DailyReward);
+		Assert.Equal("Day 1", popup.transform.Find("Day1/DayLabel").GetComponent<UILabel>().text);
+		Assert.Equal("5", popup.transform.Find("Day7/GemsLabel").GetComponent<UILabel>().text);
+		Assert.Equal(Color.white, popup.transform.Find("Day1/Gems").GetComponent<UISprite>().color);
+		Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), popup.transform.Find("Day2/Gems").GetComponent<UISprite>().color);
+		profile.ReloadUserProfile();
+		Assert.Equal(200, profile.Coins);
+		Assert.Equal(1, Manager.UserProfileManager.LastAwardDay);
+		Assert.False(Manager.DailyRewardManager.HasDailyReward());
+		Click(popup, "CloseButton");
+		Manager.DailyRewardManager.ShowDailyRewardPopup();
+		Engine.Frame();
+		profile.ReloadUserProfile();
+		Assert.Equal(200, profile.Coins);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A visit to the map on the given day of the gifts' cycle, the last gift having been given on lastDay; the profile as it is saved then.
+	static UserProfile VisitOnDay(int day, int lastDay)
+	{
+		UserProfile profile = Scene("DailyRewardPopup");
+		Manager.UserProfileManager.FirstAwardDayTime = System.DateTime.Today.AddDays(1 - day);
+		Manager.UserProfileManager.LastAwardDay = lastDay;
+		Manager.DailyRewardManager.ShowDailyRewardPopup();
+		Engine.Frame();
+		profile.ReloadUserProfile();
+		return profile;
+	}
+
+	[Fact]
+	public void TheNextDayGivesTheSecondGiftWithItsItem()
+	{
+		UserProfile profile = VisitOnDay(2, 1);
+		Assert.Equal(300, profile.Coins);
+		Assert.Equal(1, profile.InGameItemQty["CI01"]);
+		Assert.Equal(2, Manager.UserProfileManager.LastAwardDay);
+	}
+
+	[Fact]
+	public void AComebackAfterAMissedDayStartsTheGiftsAgain()
+	{
+		UserProfile profile = VisitOnDay(4, 2);
+		Assert.Equal(200, profile.Coins);
+		Assert.Equal(System.DateTime.Today, Manager.UserProfileManager.FirstAwardDayTime);
+		Assert.Equal(1, Manager.UserProfileManager.LastAwardDay);
+	}
+
+	// The shop popup's package of the given key, as the player sees it.
+	static ShopPackage Package(string key)
+	{
+		BasicPopup shop = Manager.PopupManager.ShowPopup(PopupType.Shop);
+		Engine.Frame();
+		Assert.False(shop.transform.Find("FreeCoinsButton").gameObject.activeSelf);
+		return shop.GetComponentsInChildren<ShopPackage>().Single(p => p.name.EndsWith("_" + key));
+	}
+
+	[Fact]
+	public void AShopPackagePaidForCreditsItsCoins()
+	{
+		UserProfile profile = Scene("ShopPopup", "MessagePopup");
+		ShopPackage package = Package("package2");
+		Assert.Equal("6000", package.transform.Find("Quantity").GetComponent<UILabel>().text);
+		Muneris.VirtualStore.VirtualStore.TestPurchasesSucceed = true;
+		package.SendMessage("OnClick");
+		Assert.NotNull(Manager.PopupManager.GetPopupByType(PopupType.Message));
+		Engine.Frame();
+		profile.ReloadUserProfile();
+		Assert.Equal(6000, profile.Coins);
+		Assert.Equal("4.99", Manager.UserProfileManager.GetKeyPairConfig("PaidMoneyTotal"));
+		Assert.Equal("You got 6000.", Manager.PopupManager.GetPopupByType(PopupType.Message).transform.Find("Message").GetComponent<UILabel>().text);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AFailedPurchaseCreditsNothing()
+	{
+		UserProfile profile = Scene("ShopPopup", "MessagePopup");
+		Package("package5").SendMessage("OnClick");
+		Engine.Frame();
+		profile.ReloadUserProfile();
+		Assert.Equal(0, profile.Gems);
+		Assert.Null(Manager.UserProfileManager.GetKeyPairConfig("PaidMoneyTotal"));
+		Assert.Equal("Purchase failed", Manager.PopupManager.GetPopupByType(PopupType.Message).transform.Find("Title").GetComponent<UILabel>().text);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ClearingTheFirstDungeonReachesItsMapAchievement()
+	{
+		UserProfile profile = Scene();
+		profile.CurrentStage = 3;
+		profile.LevelProgress[1] = 3;
+		profile.Advance();
+		Manager.AchManager.ProcessMapAchievemnt();
+		Manager.AchManager.ProcessMapAchievemnt();
+		Assert.Equal(new[] { "ach_map01" }, Manager.UserProfileManager.loadAchievementList());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheGoogleStoreRecordsOneNewAchievementACall()
+	{
+		UserProfile profile = Scene();
+		profile.LevelProgress[2] = 2;
+		Manager.AchManager.ProcessMapAchievemnt();
+		Assert.Equal(new[] { "ach_map01" }, Manager.UserProfileManager.loadAchievementList());
+		Manager.AchManager.ProcessMapAchievemnt();
+		Assert.Equal(new[] { "ach_map01", "ach_map02" }, Manager.UserProfileManager.loadAchievementList());
+	}
+
+	// The Map scene's panel for the profile's current stage; it returns the stage label.
+	static string MapPanel()
+	{
+		Object.Instantiate(Resources.Load("Prefabs/Map/MapPanel"));
+		Engine.Run(2f);
+		return GameObject.Find("MapPanel(Clone)/StageLabel").GetComponent<UILabel>().text;
+	}
+
+	// What the Loading scene does once the screen has faded in: it loads the next scene.
+	static void ThroughLoading()
+	{
+		Engine.Run(1f);
+		Assert.Equal("Loading", Application.loadedLevelName);
+		new GameObject("Loading").AddComponent<LoadingScene>();
+		Engine.Run(1f);
+	}
+
+	[Fact]
+	public void TheMapsFirstStageStartsTheGameThroughTheLoadingScene()
+	{
+		Scene("DailyRewardPopup");
+		Assert.Equal("Stage 1", MapPanel());
+		Assert.True(GameObject.Find("MapPanel(Clone)/RewardButton").activeSelf);
+		GameObject.Find("MapPanel(Clone)/ContinueButton").SendMessage("OnClick");
+		ThroughLoading();
+		Assert.Equal("InGame", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ALaterStageShowsItsLevelAndGoesToTheUpgradeMenu()
+	{
+		UserProfile profile = Scene();
+		profile.LevelProgress[2] = 1;
+		profile.CurrentDungeon = 2;
+		profile.CurrentStage = 1;
+		Assert.Equal("Stage 4", MapPanel());
+		Assert.Equal(4, GameObject.Find("MapPanel(Clone)").GetComponentsInChildren<UIEnhancedImageButton>().Length);
+		GameObject.Find("MapPanel(Clone)/ContinueButton").SendMessage("OnClick");
+		ThroughLoading();
+		Assert.Equal("Upgrade", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	static DungeonIcon Icon(int dungeon, bool selected)
+	{
+		DungeonIcon icon = ((GameObject)Object.Instantiate(Resources.Load("Prefabs/Map/DungeonIcon"))).GetComponent<DungeonIcon>();
+		icon.setupIcon(Manager.DungeonConfig.getDungeonSetting(dungeon), dungeon - 1);
+		icon.ChangeIcon(selected, false);
+		return icon;
+	}
+
+	[Fact]
+	public void ALockedDungeonIsShownLockedAndTakesNoClick()
+	{
+		Scene();
+		DungeonIcon locked = Icon(2, false), open = Icon(1, true);
+		Assert.True(locked.lockImage.enabled);
+		Assert.False(locked.collider.enabled);
+		Assert.Equal("map_icon02_off", locked.iconImage.spriteName);
+		Assert.Equal("Cellar", locked.nameLabel.text);
+		Assert.False(open.lockImage.enabled);
+		Assert.Equal("map_icon01_on", open.iconImage.spriteName);
+	}
+
+	[Fact]
+	public void BuyingTheSelectedLockedDungeonChargesItsGems()
+	{
+		UserProfile profile = Scene("DungeonPopup");
+		profile.Gems = 70;
+		DungeonIcon icon = Icon(2, true);
+		Assert.True(icon.collider.enabled);
+		for (int i = 0; i < 2; i++) {
+			icon.SendMessage("OnClick");
+			Engine.Frame();
+			Click(Manager.PopupManager.GetPopupByType(PopupType.Dungeon), "ConfirmButton");
+		}
+		profile.ReloadUserProfile();
+		Assert.Equal(10, profile.Gems);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ShortOfGemsTheDungeonPurchaseIsRolledBack()
+	{
+		UserProfile profile = Scene("DungeonPopup");
+		profile.Gems = 20;
+		Icon(2, true).SendMessage("OnClick");
+		Engine.Frame();
+		Click(Manager.PopupManager.GetPopupByType(PopupType.Dungeon), "ConfirmButton");
+		profile.ReloadUserProfile();
+		Assert.Equal(20, profile.Gems);
+		Assert.False(Manager.PopupManager.IsShowing);
+	}
+
+	[Fact]
+	public void ConfirmingTheOptionsResetRestoresTheDefaultProfile()
+	{
+		UserProfile profile = SceneOf("Options", "MessagePopup");
+		profile.HeroLevel = 3;
+		profile.LevelProgress[2] = 1;
+		profile.SaveUserProfile();
+		Object.Instantiate(Resources.Load("Prefabs/Menu/OptionPanel"));
+		Engine.Frame();
+		GameObject.Find("OptionPanel(Clone)/ResetButton").SendMessage("OnClick");
+		BasicPopup popup = Manager.PopupManager.GetPopupByType(PopupType.Message);
+		Assert.Equal("Reset", popup.transform.Find("Title").GetComponent<UILabel>().text);
+		Click(popup, "ConfirmButton");
+		Assert.Equal(1, profile.HeroLevel);
+		Assert.Equal(1, profile.GetLastDungeon());
+		Assert.False(Manager.PopupManager.IsShowing);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void EscapeOnTheMapClosesThePopupFirstAndThenGoesBackToTheTitle()
+	{
+		Scene("DailyRewardPopup");
+		MapPanel();
+		GameObject reward = GameObject.Find("MapPanel(Clone)/RewardButton");
+		reward.SendMessage("OnClick");
+		Assert.False(reward.activeSelf);
+		Assert.True(Manager.PopupManager.IsShowing);
+		Escape();
+		Assert.False(Manager.PopupManager.IsShowing);
+		Assert.Equal("Map", Application.loadedLevelName);
+		Escape();
+		ThroughLoading();
+		Assert.Equal("Title", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void EscapeOnTheTitleAsksToQuitAndTheBackButtonCancelsIt()
+	{
+		SceneOf("Title", "MessagePopup");
+		Object.Instantiate(Resources.Load("Prefabs/Menu/Title"));
+		Escape();
+		BasicPopup popup = Manager.PopupManager.GetPopupByType(PopupType.Message);
+		Assert.Equal("Do you want to quit the game?", popup.transform.Find("Message").GetComponent<UILabel>().text);
+		Escape();
+		Assert.False(Manager.PopupManager.IsShowing);
+		Escape();
+		Click(Manager.PopupManager.GetPopupByType(PopupType.Message), "ConfirmButton");
+		Assert.Equal("Quit", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
