@@ -36,8 +36,8 @@ public class BootTests : GameTest
 			Assert.NotEmpty(upm.GetListConfig(hero + "_SelectedSP"));
 			Assert.Equal(7, upm.GetListConfig(hero + "_SummonList").Count);
 			Assert.NotEmpty(upm.GetListConfig(hero + "_0_SlotItem"));
-			Assert.Equal("0", upm.GetKeyPairConfig(hero + "_CoinTotal"));
 		}
+		Assert.Equal("0", upm.GetKeyPairConfig("CoinTotal"));
 		UserProfile profile = upm.GetSelectedProfile();
 		Assert.True(PlayerPrefs.HasKey("SelectedHero"));
 		Assert.Equal("Hero1", profile.HeroKey);

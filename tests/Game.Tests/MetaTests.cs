@@ -275,6 +275,7 @@ public class MetaTests : GameTest
 	{
 		UserProfile profile = SceneOf("Options", "MessagePopup");
 		profile.HeroLevel = 3;
+		profile.Coins = 500;
 		profile.LevelProgress[2] = 1;
 		profile.SaveUserProfile();
 		Object.Instantiate(Resources.Load("Prefabs/Menu/OptionPanel"));
@@ -284,6 +285,7 @@ public class MetaTests : GameTest
 		Assert.Equal("Reset", popup.transform.Find("Title").GetComponent<UILabel>().text);
 		Click(popup, "ConfirmButton");
 		Assert.Equal(1, profile.HeroLevel);
+		Assert.Equal(0, profile.Coins);
 		Assert.Equal(1, profile.GetLastDungeon());
 		Assert.False(Manager.PopupManager.IsShowing);
 		Assert.Empty(Engine.Exceptions);

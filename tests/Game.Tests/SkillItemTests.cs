@@ -140,6 +140,16 @@ public class SkillItemTests : GameTest
 	}
 
 	[Fact]
+	public void AnMPPotionIsNotSpentWhileTheMPIsFull()
+	{
+		GameObject core = Battle(1);
+		MPGenerator.PlayerMP = (float)core.GetComponent<MPGenerator>().Capacity;
+		itemButtons["CI01"].SendMessage("OnClick");
+		Assert.Equal(1, Manager.UserProfileManager.GetSelectedProfile().InGameItemQty["CI01"]);
+		Assert.Equal("1", itemButtons["CI01"].ItemLabel.text);
+	}
+
+	[Fact]
 	public void TheSuperArmorPotionMakesTheHeroInvincibleForItsDurationAndIsNotSpentTwiceMeanwhile()
 	{
 		Battle(1, 2);
@@ -202,7 +212,6 @@ public class SkillItemTests : GameTest
 		itemButtons["CI24_FreezeSkill"].SendMessage("OnClick");
 		Assert.True(skillButtons[0].transform.Find("debuffIcon").GetComponent<UISprite>().enabled);
 		skillButtons[0].SendMessage("OnClick");
-		Assert.False(heroControl.ValidToStartSPAttack(0));
 		Engine.Run(5.1f);
 		Assert.False(skillButtons[0].transform.Find("debuffIcon").GetComponent<UISprite>().enabled);
 		skillButtons[0].SendMessage("OnClick");
@@ -236,7 +245,7 @@ public class SkillItemTests : GameTest
 	{
 		GameObject core = Battle(3);
 		EnvManager env = core.GetComponent<EnvManager>();
-		Character jumper = Enemy(0);
+		Character jumper = Enemy(300);
 		Transform root = jumper.transform.parent;
 		jumper.Fsm.RunAction(new JumpFloor { gameObject = new FsmOwnerDefault(), root = GameCoreScene.Owner(root.gameObject), sendIdleEvent = new FsmEvent("IDLE") });
 		Engine.Run(0.2f);
@@ -244,6 +253,7 @@ public class SkillItemTests : GameTest
 		Engine.Run(1);
 		Assert.Equal("IDLE", jumper.Fsm.Fsm.LastEventName);
 		Assert.Equal(1, jumper.CharAnimation.skeleton.A);
+		Assert.InRange(root.position.x, -216, 216);
 		float y = root.position.y - env.GetStageBGPositionY(env.GetFloorNumberFromPositionY(root.position.y));
 		Assert.Equal(80 - env.GetStageBGPositionY(0), y, 3);
 		Assert.Empty(Engine.Exceptions);

@@ -464,7 +464,7 @@ public class UserProfileManager : MonoBehaviour
             RemoveKeyPairConfig(heroKey + "_" + KEY_LEVEL_PROGRESS);
         }
         AddKeyPairConfig(heroKey + "_" + KEY_CURRENT_DUNGEON, "1");
-        AddKeyPairConfig(heroKey + "_" + KEY_COIN_TOTAL, "0");
+        AddKeyPairConfig(KEY_COIN_TOTAL, "0");
 
         //initial slot item list
         ResetListConfig(heroKey + "_" + KEY_USED_ITEM);
