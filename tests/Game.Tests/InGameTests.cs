@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using Xunit;
 
@@ -240,6 +242,34 @@ public class InGameTests : GameTest
 			}
 		Assert.Equal(PlayerWinLose.Win, core.GetComponent<LevelManager>().playerWinLose);
 		Assert.Equal("0%", GameObject.Find("ProgressBar/progressLabel").GetComponent<UILabel>().text);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheThirdHerosSecondSkillSummonsCreaturesOfItsPoolAtTheirStrongestLevelUnderItsLimitForNoMP()
+	{
+		GameCoreScene.Boot();
+		Manager.UserProfileManager.SetSelectedHero("Hero3");
+		Manager.UserProfileManager.GetSelectedProfile().SelectedSP.Add("Hero3_SP02");
+		GameObject core = GameCoreScene.Start(1, "Hero3");
+		Hero hero = core.GetComponent<UnitManager>().SummonedHero;
+		float mp = MPGenerator.PlayerMP;
+		hero.DoHeroSPAttack(1, 1);
+		Assert.Equal("START_SPECIAL_ATTACK", hero.Fsm.Fsm.LastEventName);
+		hero.Fsm.Fsm.EnterState("Special Attack", new DoSpecialAttack { gameObject = new FsmOwnerDefault() });
+		hero.SendMessage("FireSpecialShot", 1);
+		Engine.Frame();
+
+		List<string> player = Units("Player");
+		Assert.Equal(4, player.Count);
+		foreach (string name in player.GetRange(2, 2)) {
+			Character creature = GameObject.Find("Unit/Player/" + name).GetComponentInChildren<Character>();
+			Assert.Contains(creature.SummonKey, new[] { "C01", "C02" });
+			Assert.Equal(180, creature.MaxHp);
+			Assert.InRange(creature.transform.position.x, hero.transform.position.x - 120, hero.transform.position.x - 40);
+		}
+		Assert.InRange(MPGenerator.PlayerMP, mp, mp + 1);
+		Assert.Null(GameObject.Find("SummonShot(Clone)"));
 		Assert.Empty(Engine.Exceptions);
 	}
 }
