@@ -14,7 +14,7 @@ namespace UnityEngine
 
 		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
 		{
-			if (!Object.Alive(original)) { Debug.LogError("The Object you want to instantiate is null."); return null; }
+			if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			if (source is null)
 			{
