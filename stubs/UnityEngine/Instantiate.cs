@@ -1,5 +1,6 @@
-// Stand-in for Unity's Object.Instantiate (UnityEngine): deep copy of a GameObject tree and its components' serialized fields,
-// references inside the copied tree pointing at the copies; the copy is a scene object (Awake/OnEnable when active).
+// Stand-in for Unity's Object.Instantiate (UnityEngine): deep copy of a GameObject tree and its components' fields, public and private:
+// values, strings, Object references (re-pointed at the copies inside the tree), new arrays/lists, deep copies of [Serializable] objects;
+// [NonSerialized] fields, delegates and other references keep the copy's own value. The copy is a scene object (Awake/OnEnable when active).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -68,7 +69,6 @@ namespace UnityEngine
 				}
 		}
 
-		// Unity copies serialized data: values, strings, Object refs (re-pointed), arrays/lists and [Serializable] classes. Other references keep the copy's own value.
 		static bool CopyValue(object value, Type type, Dictionary<Object, Object> map, int depth, out object result)
 		{
 			result = value;
