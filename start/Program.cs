@@ -4,6 +4,7 @@
 // profile (its first reading stores the SelectedHero pref, so a later run keeps the profiles).
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 static class Program
@@ -25,8 +26,10 @@ static class Program
 		}
 		Engine.Run(1f);
 		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
-		Console.WriteLine("{0} run: scene {1} after {2} frames; {3} level {4}, coins {5}, gems {6}",
-			firstRun ? "First" : "Later", Application.loadedLevelName, frames, profile.HeroKey, profile.HeroLevel, profile.Coins, profile.Gems);
+		Console.WriteLine("{0} run: scene {1} after {2} frames; layout {3}; {4} level {5}, coins {6}, gems {7}",
+			firstRun ? "First" : "Later", Application.loadedLevelName, frames, Manager.UserProfileManager.LayoutSetting, profile.HeroKey, profile.HeroLevel, profile.Coins, profile.Gems);
+		Console.WriteLine("skills {0}; units {1}; slot SP {2}, summon slots {3}; slot items {4}",
+			string.Join(",", profile.SelectedSP), string.Join(",", profile.AllArmyLevel.Where(u => u.Value.LevelNum != "-1").Select(u => u.Key)), profile.SpSlotLimit, profile.SummonLimit, string.Join(",", profile.SlotItemKey[0]));
 		return Application.loadedLevelName == "Title" && Engine.Exceptions.Count == 0 ? 0 : 1;
 	}
 }
