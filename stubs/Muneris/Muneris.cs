@@ -8,8 +8,8 @@ using UnityEngine;
 
 namespace Muneris {
 	public interface IMunerisCallback { }
-	public interface IUntypedMessagecallback : IMunerisCallback { void OnUntypedMessageReceive(Message message); }
-	public interface ITextMessageCallback : IMunerisCallback { void OnTextMessageReceive(TextMessage textMessage); }
+	public interface IUntypedMessagecallback : IMunerisCallback { }
+	public interface ITextMessageCallback : IMunerisCallback { }
 
 	public class Message {
 		public string Text { get; protected set; }

@@ -1,14 +1,13 @@
 // Stand-in for the Muneris SDK services (analytics events, virtual store, takeovers, banner ads, push, Facebook, crash
 // report, version check, app state): events are logged, no ad or offer is ever available, and every purchase answers
 // failed unless a test sets VirtualStore.TestPurchasesSucceed.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
 namespace Muneris.AppEvent {
-	public interface IAppEventCallback : IMunerisCallback { void OnEvent(string eventName, Hashtable args); }
+	public interface IAppEventCallback : IMunerisCallback { }
 
 	public static class AppEvents {
 		public static void report(string eventName) { report(eventName, null); }
@@ -24,12 +23,9 @@ namespace Muneris.VirtualStore {
 	public interface IProductPurchaseStatusCallback : IMunerisCallback {
 		void OnProductPurchaseComplete(ProductPackage productPackage);
 		void OnProductPurchaseFail(ProductPackage productPackage, VirtualStoreException e);
-		void OnProductPurchaseCancel(ProductPackage productPackage);
-		void OnProductRestoreComplete(ArrayList productPackages);
-		void OnProductRestoreFail(VirtualStoreException e);
 	}
 
-	public interface IProductMessageCallback : IMunerisCallback { void OnProductMessageReceive(ProductMessage productMessage); }
+	public interface IProductMessageCallback : IMunerisCallback { }
 
 	public class Product {
 		public string Id { get; set; }
@@ -73,13 +69,7 @@ namespace Muneris.VirtualStore {
 namespace Muneris.Takeover {
 	public class TakeoverEvent { }
 
-	public interface ITakeoverCallback : IMunerisCallback {
-		void OnTakeoverRequestStart(TakeoverEvent takeoverEvent);
-		void OnTakeoverLoaded(TakeoverEvent takeoverEvent);
-		void OnTakeoverDismiss(TakeoverEvent takeoverEvent);
-		void OnTakeoverFail(TakeoverEvent takeoverEvent, MunerisException munerisException);
-		void OnTakeoveRequestEnd(TakeoverEvent takeoverEvent);
-	}
+	public interface ITakeoverCallback : IMunerisCallback { }
 
 	public static class Takeovers {
 		public static bool ShowBuiltinUI { get; set; }
@@ -102,12 +92,7 @@ namespace Muneris.BannerAd {
 		public void Hide() { Visible = false; }
 	}
 
-	public interface IBannerAdCallback : IMunerisCallback {
-		void OnBannerAdInit(BannerAdEvent bannerAdEvent);
-		void OnBannerAdLoad(BannerAdEvent bannerAdEvent, BannerAdResponse bannerAdResponse);
-		void OnBannerAdDismiss(BannerAdEvent bannerAdEvent);
-		void OnBannerAdFail(BannerAdEvent bannerAdEvent, MunerisException e);
-	}
+	public interface IBannerAdCallback : IMunerisCallback { }
 
 	// banner zones are registered, but no banner ever loads
 	public static class BannerAds {
@@ -131,15 +116,9 @@ namespace Muneris.PushNotification {
 		public PushRegistrationException(string message) : base(message) { }
 	}
 
-	public interface IPushMessageCallback : IMunerisCallback { void OnPushMessageReceive(PushMessage pushMessage); }
+	public interface IPushMessageCallback : IMunerisCallback { }
 
-	public interface IPushNotificationCallback : IMunerisCallback {
-		void OnGooglePushRegister(string registrationId);
-		void OnGooglePushUnregister(string registrationId);
-		void OnGooglePushRegistrationFail(PushRegistrationException e);
-		void OnPushRegister(string registrationId);
-		void OnPushRegistrationFail(PushRegistrationException e);
-	}
+	public interface IPushNotificationCallback : IMunerisCallback { }
 }
 
 namespace Muneris.Facebook {
@@ -147,32 +126,20 @@ namespace Muneris.Facebook {
 		public FacebookApiException(string message) : base(message) { }
 	}
 
-	public interface IFacebookSessionCallback : IMunerisCallback {
-		void OnFacebookLogin();
-		void OnFacebookLogout();
-		void OnFacebookCancelLogin();
-		void OnFacebookSessionFail(Exception e);
-	}
+	public interface IFacebookSessionCallback : IMunerisCallback { }
 
-	public interface IFacebookDialogCallback : IMunerisCallback {
-		void OnFacebookDialogDialogResponse(Hashtable value, Hashtable cargo);
-		void OnFacebookDialogFail(Exception e, Hashtable cargo);
-		void OnFacebookDialogCancel(Hashtable cargo);
-	}
+	public interface IFacebookDialogCallback : IMunerisCallback { }
 
-	public interface IFacebookApiCallback : IMunerisCallback {
-		void OnFacebookApiResponse(Hashtable graphObject, Hashtable cargo);
-		void OnFacebookApiFail(FacebookApiException e, Hashtable cargo);
-	}
+	public interface IFacebookApiCallback : IMunerisCallback { }
 }
 
 namespace Muneris.CrashReport {
-	public interface ICrashReportCallback : IMunerisCallback { void OnPreviousCrashDetect(); }
+	public interface ICrashReportCallback : IMunerisCallback { }
 }
 
 namespace Muneris.AppVersionCheck {
 	public class NewAppVersion { }
-	public interface IAppVersionCheckCallback : IMunerisCallback { void OnNewVersionAvailable(NewAppVersion newAppVersion); }
+	public interface IAppVersionCheckCallback : IMunerisCallback { }
 }
 
 namespace Muneris.AppState {
@@ -187,11 +154,5 @@ namespace Muneris.AppState {
 		public void Restore() { Replaced = false; }
 	}
 
-	public interface IAppStateCallback : IMunerisCallback {
-		void OnAppStateBackupComplete(string owner);
-		void OnAppStateBackupFail(string owner, AppStateException e);
-		void OnAppStateRestoreComplete(string owner);
-		void OnAppStateRestoreFail(string owner, AppStateException e);
-		void OnAppStateConflict(string owner, AppStateConflict appStateConflict);
-	}
+	public interface IAppStateCallback : IMunerisCallback { }
 }

@@ -16,8 +16,6 @@ public class ActiveAnimation : IgnoreTimeScale
 	DisableCondition mDisableDirection = DisableCondition.DoNotDisable;
 	bool mNotify = false;
 
-	public bool isPlaying { get { return mAnim != null && mAnim.isPlaying; } }
-
 	void Update()
 	{
 		if (mAnim == null || mAnim.isPlaying || !mNotify) return;

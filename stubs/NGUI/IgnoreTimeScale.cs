@@ -8,8 +8,6 @@ public class IgnoreTimeScale : MonoBehaviour
 	float mTimeDelta = 0f;
 	bool mTimeStarted = false;
 
-	public float realTimeDelta { get { return mTimeDelta; } }
-
 	protected virtual void OnEnable() { mTimeStarted = true; mTimeDelta = 0f; mTimeStart = Time.realtimeSinceStartup; }
 
 	// Real seconds since the previous call (at most one second).

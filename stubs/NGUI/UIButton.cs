@@ -40,13 +40,6 @@ public class UIButton : MonoBehaviour
 		TweenColor.Begin(tweenTarget, 0f, shouldBeEnabled ? mColor : disabledColor);
 	}
 
-	void OnHover(bool isOver)
-	{
-		if (!isEnabled) return;
-		Init();
-		TweenColor.Begin(tweenTarget, duration, isOver ? hover : mColor);
-	}
-
 	void OnPress(bool isPressed)
 	{
 		if (!isEnabled) return;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
-	public enum ClickNotification { None, Always, BasedOnDelta }
+	public enum ClickNotification { Always, BasedOnDelta }
 
 	public class MouseOrTouch
 	{

@@ -1,14 +1,11 @@
 // Replacement for NGUI 2.x UIDraggablePanel and UIDragPanelContents: a clipped panel whose contents are
-// moved (MoveRelative/MoveAbsolute, dragged by its contents) and put back by ResetPosition.
+// moved (MoveRelative/MoveAbsolute) and put back by ResetPosition.
 using UnityEngine;
 
 public class UIDraggablePanel : MonoBehaviour
 {
-	public Vector3 scale = Vector3.one;
-
 	UIPanel mPanel;
 	bool mInit = false;
-	bool mPressed = false;
 	Vector3 mStartPos;
 
 	void Init()
@@ -47,14 +44,6 @@ public class UIDraggablePanel : MonoBehaviour
 		Init();
 		MoveRelative(mStartPos - transform.localPosition);
 	}
-
-	public void Press(bool pressed) { if (enabled) mPressed = pressed; }
-
-	public void Drag(Vector2 delta)
-	{
-		if (!enabled || !mPressed) return;
-		MoveRelative(new Vector3(delta.x * scale.x, delta.y * scale.y, 0f));
-	}
 }
 
 public class UIDragPanelContents : MonoBehaviour
@@ -64,15 +53,5 @@ public class UIDragPanelContents : MonoBehaviour
 	void Start()
 	{
 		if (draggablePanel == null) draggablePanel = NGUITools.FindInParents<UIDraggablePanel>(gameObject);
-	}
-
-	void OnPress(bool pressed)
-	{
-		if (enabled && draggablePanel != null) draggablePanel.Press(pressed);
-	}
-
-	void OnDrag(Vector2 delta)
-	{
-		if (enabled && draggablePanel != null) draggablePanel.Drag(delta);
 	}
 }

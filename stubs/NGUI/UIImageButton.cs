@@ -39,11 +39,6 @@ public class UIImageButton : MonoBehaviour
 		target.MakePixelPerfect();
 	}
 
-	void OnHover(bool isOver)
-	{
-		if (enabled && isEnabled) SetSprite(isOver ? hoverSprite : normalSprite);
-	}
-
 	void OnPress(bool pressed)
 	{
 		if (!enabled || !isEnabled) return;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class UIRoot : MonoBehaviour
 {
-	public enum Scaling { PixelPerfect, FixedSize }
+	public enum Scaling { FixedSize }
 
 	static public List<UIRoot> list = new List<UIRoot>();
 

@@ -4,10 +4,8 @@ using UnityEngine;
 
 public class UISlider : MonoBehaviour
 {
-	public enum Direction { Horizontal, Vertical }
+	public enum Direction { Horizontal }
 	public delegate void OnValueChange(float val);
-
-	static public UISlider current;
 
 	public Transform foreground;
 	public Transform thumb;
@@ -41,9 +39,7 @@ public class UISlider : MonoBehaviour
 		UpdateVisuals(after);
 		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
 		{
-			current = this;
 			eventReceiver.SendMessage(functionName, after, SendMessageOptions.DontRequireReceiver);
-			current = null;
 		}
 		if (onValueChange != null) onValueChange(after);
 	}

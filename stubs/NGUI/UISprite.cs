@@ -11,9 +11,8 @@ public class UISprite : UIWidget
 	[SerializeField] Type mType = Type.Simple;
 	[SerializeField] float mFillAmount = 1f;
 	protected Rect mOuterUV = new Rect(0f, 0f, 1f, 1f);
-	protected Rect mInnerUV = new Rect(0f, 0f, 1f, 1f);
 
-	public virtual Type type { get { return mType; } set { if (mType != value) { mType = value; mChanged = true; } } }
+	public virtual Type type { get { return mType; } set { if (mType != value) { mType = value; } } }
 	public UIAtlas atlas { get { return mAtlas; } set { if (mAtlas != value) { mAtlas = value; UpdateUVs(); } } }
 
 	public string spriteName
@@ -29,7 +28,7 @@ public class UISprite : UIWidget
 	public float fillAmount
 	{
 		get { return mFillAmount; }
-		set { float v = Mathf.Clamp01(value); if (mFillAmount != v) { mFillAmount = v; mChanged = true; } }
+		set { float v = Mathf.Clamp01(value); if (mFillAmount != v) { mFillAmount = v; } }
 	}
 
 	public UIAtlas.Sprite GetAtlasSprite() { return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null; }
@@ -38,8 +37,6 @@ public class UISprite : UIWidget
 	{
 		UIAtlas.Sprite sp = GetAtlasSprite();
 		mOuterUV = sp != null ? sp.outer : new Rect(0f, 0f, 1f, 1f);
-		mInnerUV = sp != null ? sp.inner : mOuterUV;
-		mChanged = true;
 	}
 
 	protected virtual void Start() { UpdateUVs(); }
@@ -53,7 +50,7 @@ public class UISprite : UIWidget
 		base.MakePixelPerfect();
 	}
 
-	public override void OnFill(BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols)
+	public virtual void OnFill(BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols)
 	{
 		float w = type == Type.Filled ? mFillAmount : 1f;
 		verts.Add(new Vector3(w, 0f, 0f));

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class UITable : MonoBehaviour
 {
-	public enum Direction { Down, Up }
+	public enum Direction { Down }
 	public delegate void OnReposition();
 
 	public int columns = 0;

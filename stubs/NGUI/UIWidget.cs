@@ -9,12 +9,11 @@ public abstract class UIWidget : MonoBehaviour
 	[SerializeField] protected Pivot mPivot = Pivot.Center;
 	[SerializeField] protected int mDepth = 0;
 	protected Transform mTrans;
-	protected bool mChanged = true;
 
-	public Color color { get { return mColor; } set { if (mColor != value) { mColor = value; mChanged = true; } } }
+	public Color color { get { return mColor; } set { if (mColor != value) { mColor = value; } } }
 	public float alpha { get { return mColor.a; } set { Color c = mColor; c.a = value; color = c; } }
-	public int depth { get { return mDepth; } set { if (mDepth != value) { mDepth = value; mChanged = true; } } }
-	public Pivot pivot { get { return mPivot; } set { if (mPivot != value) { mPivot = value; mChanged = true; } } }
+	public int depth { get { return mDepth; } set { if (mDepth != value) { mDepth = value; } } }
+	public Pivot pivot { get { return mPivot; } set { if (mPivot != value) { mPivot = value; } } }
 	public Transform cachedTransform { get { if (mTrans == null) mTrans = transform; return mTrans; } }
 
 	// Offset of the widget's 1x1 local rectangle relative to its pivot (x right, y down).
@@ -35,6 +34,4 @@ public abstract class UIWidget : MonoBehaviour
 		Vector3 s = t.localScale;
 		t.localScale = new Vector3(Mathf.Max(1f, Mathf.Round(s.x)), Mathf.Max(1f, Mathf.Round(s.y)), 1f);
 	}
-
-	public abstract void OnFill(BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols);
 }

@@ -5,7 +5,7 @@ namespace HutongGames.PlayMaker
 {
 	public enum ActionCategory { Animation, Character, Game, GameLogic, Input, Logic, ScriptControl }
 
-	public enum UIHint { None, Animation }
+	public enum UIHint { Animation }
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ActionCategoryAttribute : Attribute

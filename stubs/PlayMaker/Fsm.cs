@@ -38,7 +38,6 @@ namespace HutongGames.PlayMaker
 		public FsmInt GetFsmInt(string name) { return Variables.GetFsmInt(name); }
 		public FsmFloat GetFsmFloat(string name) { return Variables.GetFsmFloat(name); }
 		public FsmString GetFsmString(string name) { return Variables.GetFsmString(name); }
-		public FsmGameObject GetFsmGameObject(string name) { return Variables.GetFsmGameObject(name); }
 
 		public void Event(FsmEvent fsmEvent) {
 			if (fsmEvent != null) Event(fsmEvent.Name);

@@ -7,7 +7,6 @@ namespace HutongGames.PlayMaker
 {
 	public abstract class NamedVariable
 	{
-		public string Name;
 	}
 
 	[Serializable]
@@ -21,7 +20,6 @@ namespace HutongGames.PlayMaker
 	public class FsmInt : NamedVariable
 	{
 		public int Value;
-		public static implicit operator FsmInt(int value) { return new FsmInt { Value = value }; }
 	}
 
 	[Serializable]
@@ -35,14 +33,12 @@ namespace HutongGames.PlayMaker
 	public class FsmString : NamedVariable
 	{
 		public string Value = "";
-		public static implicit operator FsmString(string value) { return new FsmString { Value = value }; }
 	}
 
 	[Serializable]
 	public class FsmGameObject : NamedVariable
 	{
 		public GameObject Value;
-		public static implicit operator FsmGameObject(GameObject value) { return new FsmGameObject { Value = value }; }
 	}
 
 	public enum OwnerDefaultOption { UseOwner, SpecifyGameObject }
@@ -58,16 +54,9 @@ namespace HutongGames.PlayMaker
 	[Serializable]
 	public class FsmEvent
 	{
-		static readonly Dictionary<string, FsmEvent> events = new Dictionary<string, FsmEvent>();
 		public readonly string Name;
 
 		public FsmEvent(string name) { Name = name; }
-
-		public static FsmEvent GetFsmEvent(string name) {
-			FsmEvent e;
-			if (!events.TryGetValue(name, out e)) events[name] = e = new FsmEvent(name);
-			return e;
-		}
 
 		public override string ToString() { return Name; }
 	}
@@ -79,7 +68,7 @@ namespace HutongGames.PlayMaker
 
 		T Get<T>(string name) where T : NamedVariable, new() {
 			NamedVariable v;
-			if (!variables.TryGetValue(name, out v)) variables[name] = v = new T { Name = name };
+			if (!variables.TryGetValue(name, out v)) variables[name] = v = new T();
 			return (T)v;
 		}
 

@@ -12,7 +12,6 @@ public class SpawnPoolsDict {
 
 	public SpawnPool Create(string poolName) {
 		SpawnPool pool = new GameObject(poolName + "Pool").AddComponent<SpawnPool>();
-		pool.poolName = poolName;
 		pools[poolName] = pool;
 		return pool;
 	}
@@ -32,7 +31,6 @@ public class SpawnPoolsDict {
 }
 
 public class SpawnPool : MonoBehaviour {
-	public string poolName;
 	readonly List<PrefabPool> prefabPools = new List<PrefabPool>();
 
 	public Transform group { get { return transform; } }
@@ -66,18 +64,6 @@ public class SpawnPool : MonoBehaviour {
 		}
 		prefabPool.spawned.Add(inst);
 		return inst;
-	}
-
-	public void Despawn(Transform inst) {
-		PrefabPool prefabPool = prefabPools.Find(p => p.spawned.Contains(inst));
-		if (prefabPool == null) {
-			Debug.LogError(poolName + " did not spawn " + inst.name);
-			return;
-		}
-		prefabPool.spawned.Remove(inst);
-		prefabPool.despawned.Add(inst);
-		inst.parent = group;
-		inst.gameObject.SetActive(false);
 	}
 
 	Transform NewInstance(PrefabPool prefabPool, Vector3 pos, Quaternion rot) {

@@ -1,5 +1,5 @@
 // Stand-in for the Spine runtime's SkeletonComponent / SkeletonAnimation (Spine Unity runtime): no skeleton is drawn;
-// keeps the tint and the animation state (current animation, loop, time advancing each frame, complete after its duration).
+// keeps the tint and the animation state (current animation, time advancing each frame, complete after its duration).
 using System;
 using Spine;
 using UnityEngine;
@@ -20,7 +20,7 @@ public class SkeletonComponent : MonoBehaviour
 	public Spine.AnimationState state { get { if (stateValue == null) Initialize(); return stateValue; } }
 
 	public void Initialize() {
-		skeletonValue = new Skeleton { Skin = initialSkinName };
+		skeletonValue = new Skeleton();
 		stateValue = new Spine.AnimationState(this);
 	}
 
@@ -41,7 +41,6 @@ namespace Spine
 	public class Skeleton
 	{
 		public float R = 1, G = 1, B = 1, A = 1;
-		public string Skin;
 	}
 
 	public class Animation
@@ -55,14 +54,12 @@ namespace Spine
 	{
 		readonly SkeletonComponent owner;
 		public Animation Animation { get; private set; }
-		public bool Loop { get; private set; }
 		public float Time { get; private set; }
 
 		public AnimationState(SkeletonComponent owner) { this.owner = owner; }
 
 		public void SetAnimation(string animationName, bool loop) {
 			Animation = new Animation(animationName, owner.animationDuration);
-			Loop = loop;
 			Time = 0;
 		}
 

@@ -8,23 +8,11 @@ public class UISysFontLabel : UIWidget {
 
 	public string Text {
 		get { return _text; }
-		set { if (value == null) value = string.Empty; if (_text != value) { _text = value; mChanged = true; } }
+		set { if (value == null) value = string.Empty; if (_text != value) { _text = value; } }
 	}
 
 	public int FontSize {
 		get { return _fontSize; }
-		set { if (_fontSize != value) { _fontSize = value; mChanged = true; } }
-	}
-
-	public override void OnFill(BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols) {
-		verts.Add(new Vector3(1f, 0f, 0f));
-		verts.Add(new Vector3(1f, -1f, 0f));
-		verts.Add(new Vector3(0f, -1f, 0f));
-		verts.Add(new Vector3(0f, 0f, 0f));
-		uvs.Add(new Vector2(1f, 1f));
-		uvs.Add(new Vector2(1f, 0f));
-		uvs.Add(new Vector2(0f, 0f));
-		uvs.Add(new Vector2(0f, 1f));
-		for (int i = 0; i < 4; ++i) cols.Add(color);
+		set { if (_fontSize != value) { _fontSize = value; } }
 	}
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public int layer;
 		string tagName = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;

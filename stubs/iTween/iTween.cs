@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour {
 	public enum EaseType { linear, spring, easeInQuad, easeOutSine }
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 
 	public string type;
 	public float time, delay;

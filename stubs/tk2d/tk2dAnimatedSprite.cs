@@ -13,7 +13,7 @@ public class tk2dSpriteAnimationFrame
 [Serializable]
 public class tk2dSpriteAnimationClip
 {
-	public enum WrapMode { Loop, Once }
+	public enum WrapMode { Once }
 	public string name = "";
 	public float fps = 30;
 	public WrapMode wrapMode = WrapMode.Once;
@@ -43,7 +43,6 @@ public class tk2dAnimatedSprite : tk2dSprite
 	int frame = -1;
 
 	public bool Playing { get; private set; }
-	public tk2dSpriteAnimationClip CurrentClip { get { return currentClip; } }
 	public float ClipTimeSeconds { get { var c = currentClip ?? Clip(clipId, null); return FrameCount(c) / c.fps; } }
 
 	static int FrameCount(tk2dSpriteAnimationClip clip) { return Math.Max(1, clip.frames.Length); }
@@ -67,10 +66,6 @@ public class tk2dAnimatedSprite : tk2dSprite
 		Playing = true;
 		AdvanceTo(0);
 	}
-
-	public void Stop() { Playing = false; }
-
-	public bool IsPlaying(string name) { return Playing && currentClip.name == name; }
 
 	void Update() { if (Playing) AdvanceTo(clipTime + Time.deltaTime); }
 
