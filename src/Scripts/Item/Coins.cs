@@ -2,11 +2,6 @@ using UnityEngine;
 
 public class Coins : Item {
 	
-	public Coins(){
-		
-		
-	}
-	
 	public override void TriggerEffect(Collider collider)
 	{
 		string affectedKey = "affectedValue";

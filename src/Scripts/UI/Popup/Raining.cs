@@ -6,17 +6,10 @@ public class Raining : MonoBehaviour
 	[SerializeField]
 	private GameObject[] rainObjects;
 
-	private bool startRaining;
-
 	public bool StartRaining
 	{
-		get
-		{
-			return startRaining;
-		}
 		set
 		{
-			startRaining = value;
 			for (int i = 0; i < rainObjects.Length; i++)
 			{
 				rainObjects[i].SetActive(value);
