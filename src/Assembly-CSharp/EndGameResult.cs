@@ -190,6 +190,7 @@ namespace HutongGames.PlayMaker.Actions
                     else {
                         Manager.UserProfileManager.GetSelectedProfile().Coins += awardCoins;
                         Manager.UserProfileManager.GetSelectedProfile().Gems += awardGems;
+                        Manager.UserProfileManager.SavePVPRecord(levelManager.playerWinLose);
                         if (levelManager.playerWinLose == PlayerWinLose.Win)
                         {
                             //Do one off daily reward

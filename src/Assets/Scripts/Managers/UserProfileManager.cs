@@ -73,7 +73,7 @@ public class UserProfileManager : MonoBehaviour
     private int pvpWin = -1;
     private int pvpLose = -1;
     private bool receivedWelcomeGift;
-    private float sfxVolume = 0.5f;
+    private float sfxVolume = 1f;
     private float bgmVolume = 0.5f;
     private bool autoLogin = true;
     private float ratingPopupPercentrage = -1;
@@ -556,12 +556,12 @@ public class UserProfileManager : MonoBehaviour
     {
         if (winLose == PlayerWinLose.Win)
         {
-            pvpWin++;
+            pvpWin = int.Parse(GetKeyPairConfig(KEY_PVP_WIN)) + 1;
             AddKeyPairConfig(KEY_PVP_WIN, pvpWin.ToString());
         }
         else if (winLose == PlayerWinLose.Lose)
         {
-            pvpLose++;
+            pvpLose = int.Parse(GetKeyPairConfig(KEY_PVP_LOSE)) + 1;
             AddKeyPairConfig(KEY_PVP_LOSE, pvpLose.ToString());
         }
     }

@@ -89,6 +89,8 @@ public class MPGenerator : MonoBehaviour
         switch (currentGameMode)
         {
             case GamePlayMode.PVE:
+            case GamePlayMode.PVP:
+            case GamePlayMode.FakePVP:
                 // level config
                 LevelDefinition levelDef = levelConfig.GetLevel(currentLevel);
                 playerMP = float.Parse(levelDef.LevelSetting["defaultMP"]);
@@ -104,9 +106,6 @@ public class MPGenerator : MonoBehaviour
                 enemyData.GenMPRate = genMPRate;
                 enemyData.RequireMP = requireMP;
                 enemyData.Capacity = capacity;
-                break;
-            case GamePlayMode.PVP:
-            case GamePlayMode.FakePVP:
                 break;
         }
 
