@@ -46,7 +46,7 @@ public class OpeningEventListener : MonoBehaviour {
 	}
 	
 	bool canUseBackButton = true;
-	void Update()
+	void OnUpdate()
 	{
 		if(UnityEngine.Input.GetKeyDown(KeyCode.Escape) 
 		&& canUseBackButton

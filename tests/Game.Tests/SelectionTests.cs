@@ -1,0 +1,231 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The selection screen before a stage (allies, skills, item) and the upgrade menu, over the shipped Manager prefab, data and prefabs,
+// for the default Hero1 profile.
+public class SelectionTests : GameTest
+{
+	// A menu scene: the PopupRoot with its camera and preloaded popups, the scene's SoundControl, the Manager and a Hero1 profile with
+	// the given coins.
+	static UserProfile Scene(string level, int coins, params string[] popups)
+	{
+		Application.LoadLevel(level);
+		Engine.Frame();
+		GameObject root = new GameObject("PopupRoot");
+		root.AddComponent<PopupRoot>().preloadPopupList = popups.Select(p => Resources.Load<BasicPopup>("Prefabs/Popup/" + p)).ToArray();
+		new GameObject("Camera").AddComponent<Camera>().transform.parent = root.transform;
+		SoundControl sound = new GameObject("SoundControl").AddComponent<SoundControl>();
+		GameCoreScene.Set(sound, "CommonSFXList", new AudioClip[0]);
+		Manager.UserProfileManager.RestoreDefaultProfile("Hero1");
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+		profile.Coins = coins;
+		profile.SaveUserProfile();
+		Engine.Frame();
+		return profile;
+	}
+
+	// The scene's panel from its prefab, started.
+	static void Open(string panel)
+	{
+		Object.Instantiate(Resources.Load("Prefabs/Menu/" + panel));
+		Engine.Frame();
+		Engine.Frame();
+	}
+
+	static UserProfile Menu(string level, string panel, int coins, params string[] popups)
+	{
+		UserProfile profile = Scene(level, coins, popups);
+		Open(panel);
+		return profile;
+	}
+
+	static UserProfile SelectMenu()
+	{
+		return Menu("SelectMenu", "SelectionPanel", 0, "MessagePopup");
+	}
+
+	static GameObject Panel(string path)
+	{
+		return GameObject.Find("SelectionPanel(Clone)/" + path);
+	}
+
+	static List<SelectTableCell> Cells()
+	{
+		return Panel("Table").GetComponent<SelectTableController>().cellList;
+	}
+
+	static void ClickCell(string key)
+	{
+		Cells().Single(c => c.Def.Key == key).transform.Find("Button").gameObject.SendMessage("OnClick");
+		Engine.Frame();
+	}
+
+	static void Next()
+	{
+		Panel("NextButton").SendMessage("OnClick");
+		Engine.Frame();
+	}
+
+	// What the Loading scene does once the screen has faded in: it loads the next scene.
+	static void ThroughLoading()
+	{
+		Engine.Run(1f);
+		Assert.Equal("Loading", Application.loadedLevelName);
+		new GameObject("Loading").AddComponent<LoadingScene>();
+		Engine.Run(1f);
+	}
+
+	[Fact]
+	public void TheChosenAlliesSkillAndItemAreSavedForTheBattleAndContinueLoadsIt()
+	{
+		UserProfile profile = SelectMenu();
+		profile.BeforeGameItemQty["BI01"] = 2;
+		Assert.Equal("Stage 1", Panel("StageLabel").GetComponent<UILabel>().text);
+		Assert.Equal("Select Allies", Panel("Title").GetComponent<UILabel>().text);
+		Assert.Equal(new[] { "C01", "C02" }, Cells().Select(c => c.Def.Key));
+		ClickCell("C02");
+		ClickCell("C01");
+		Assert.Equal("Alley Cat", Panel("InfoPanel/Name").GetComponent<UILabel>().text);
+		Assert.True(Cells().All(c => c.isLocked));
+		Next();
+		Assert.Equal("Select Skills", Panel("Title").GetComponent<UILabel>().text);
+		Assert.Equal(new[] { "Hero1_SP01" }, Cells().Select(c => c.Def.Key));
+		Next();
+		Assert.Equal(new[] { "BI01" }, Cells().Select(c => c.Def.Key));
+		ClickCell("BI01");
+		Next();
+		ThroughLoading();
+		Assert.Equal("InGame", Application.loadedLevelName);
+		UserProfile saved = new UserProfile(Manager.UserProfileManager, "Hero1");
+		Assert.Equal(new[] { "C02", "C01" }, saved.SelectedArmy);
+		Assert.Equal(new[] { "Lock", "Lock", "C02", "C01", "Lock", "Lock", "Lock" }, saved.SelectedSummonArmy);
+		Assert.Equal(new[] { "Hero1_SP01" }, saved.SelectedSP);
+		Assert.Equal(new[] { "BI01" }, saved.ActivatedItem);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void WithoutAnAllyNextWarnsAndStaysOnTheAllies()
+	{
+		SelectMenu();
+		Next();
+		BasicPopup popup = Manager.PopupManager.GetPopupByType(PopupType.Message);
+		Assert.Equal("Choose at least one ally.", popup.transform.Find("Message").GetComponent<UILabel>().text);
+		Assert.Equal("Select Allies", Panel("Title").GetComponent<UILabel>().text);
+		Assert.Empty(Manager.UserProfileManager.GetListConfig("Hero1_ArmySummonList"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AnAllyTakenOutOfItsSlotFreesTheTableAndBackSavesTheRestForTheUpgradeMenu()
+	{
+		SelectMenu();
+		ClickCell("C01");
+		ClickCell("C02");
+		Panel("Slots").GetComponentsInChildren<Slot>().Single(s => s.Def.Key == "C01").transform.Find("Button").gameObject.SendMessage("OnClick");
+		Engine.Frame();
+		Assert.False(Cells().Single(c => c.Def.Key == "C01").isLocked);
+		Assert.True(Cells().Single(c => c.Def.Key == "C02").isLocked);
+		Panel("BackButton").SendMessage("OnClick");
+		ThroughLoading();
+		Assert.Equal("Upgrade", Application.loadedLevelName);
+		Assert.Equal(new[] { "C02" }, new UserProfile(Manager.UserProfileManager, "Hero1").SelectedArmy);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	static string Center(string label)
+	{
+		return GameObject.Find("UpgradeMenu(Clone)/Center/" + label).GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void TheAlliesTabShowsEachAllyWithItsModelAndBuysTheCentredOnesNextLevel()
+	{
+		UserProfile profile = Menu("Upgrade", "UpgradeMenu", 250);
+		UpgradeAlliesButton[] buttons = GameObject.Find("UpgradeMenu(Clone)/List/Grid").GetComponentsInChildren<UpgradeAlliesButton>();
+		Assert.Equal(new[] { "C01", "C02", "C03" }, buttons.Select(b => b.transform.parent.Cast<Transform>().Single(t => t != b.transform).name));
+		Assert.NotNull(buttons[0].transform.parent.GetComponentInChildren<Character>());
+		Assert.Equal("100", Center("PriceLabel"));
+		Assert.Equal("100", Center("HealthLabel"));
+		Assert.Equal("10", Center("AtkLabel"));
+		buttons[0].SendMessage("OnClick");
+		Engine.Frame();
+		Assert.Equal(150, profile.Coins);
+		Assert.Equal("2", new UserProfile(Manager.UserProfileManager, "Hero1").AllArmyLevel["C01"].LevelNum);
+		Assert.Equal("200", Center("PriceLabel"));
+		Assert.Equal("140", Center("HealthLabel"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AnAllysInfoPopupShowsItsModelAndItsLevelsAndAnswersTheBuyButton()
+	{
+		Scene("Upgrade", 50, "UpgradePopup");
+		Hashtable hash = new Hashtable {
+			{ UpgradePopup.ATTKEY_POPUP_CONFIG, Manager.ArmyUnitConfig }, { UpgradePopup.ATTKEY_POPUP_DEFINITION, Manager.ArmyUnitConfig.GetDefinitionByInternalKey("C02") }
+		};
+		List<PopupResponse> answers = new List<PopupResponse>();
+		BasicPopup popup = Manager.PopupManager.ShowPopup(PopupType.Upgrade, r => answers.Add(r), hash);
+		Engine.Frame();
+		System.Func<string, string> label = path => popup.transform.Find(path).GetComponent<UILabel>().text;
+		Assert.NotNull(popup.transform.Find("Icon/C02").GetComponentInChildren<Character>());
+		Assert.Equal("Archer Cat", label("Name"));
+		Assert.Equal("Lv. 1", label("Level/Label"));
+		Assert.Equal(new[] { "100", "2" }, new[] { label("BuyButton/Price"), label("Level/Next") });
+		Assert.Equal(new[] { "10", "100", "15", "140" }, new[] { "CurrentAtk", "CurrentHP", "NextAtk", "NextHP" }.Select(i => label("Info/" + i + "/Label")));
+		Assert.Equal(Color.red, popup.transform.Find("BuyButton/Price").GetComponent<UILabel>().color);
+		popup.transform.Find("BuyButton").gameObject.SendMessage("OnClick");
+		Engine.Frame();
+		Assert.Contains(PopupResponse.Confirm, answers);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheTabbedSelectionSavesEachTabAndContinueLoadsTheGame()
+	{
+		Scene("SelectMenu", 0).BeforeGameItemQty["BI01"] = 1;
+		Open("SelectTabPanel");
+		GameObject panel = GameObject.Find("SelectTabPanel(Clone)");
+		System.Func<string, string, SelectButton> button = (tab, key) => panel.transform.Find(tab).GetComponentsInChildren<SelectButton>().Single(b => b.Def.Key == key);
+		Assert.Equal("Select Allies", panel.transform.Find("Title").GetComponent<UILabel>().text);
+		button("Ally", "C01").SendMessage("OnClick");
+		button("Ally", "C02").SendMessage("OnClick");
+		panel.transform.Find("ContinueButton").SendMessage("OnClick");
+		Engine.Frame();
+		Assert.Equal("Select Skills", panel.transform.Find("Title").GetComponent<UILabel>().text);
+		panel.transform.Find("ContinueButton").SendMessage("OnClick");
+		Engine.Frame();
+		button("Item", "BI01").SendMessage("OnClick");
+		panel.transform.Find("ContinueButton").SendMessage("OnClick");
+		ThroughLoading();
+		Assert.Equal("InGame", Application.loadedLevelName);
+		UserProfile saved = new UserProfile(Manager.UserProfileManager, "Hero1");
+		Assert.Equal(new[] { "C01", "C02" }, saved.SelectedArmy);
+		Assert.Equal(new[] { "Hero1_SP01" }, saved.SelectedSP);
+		Assert.Equal(new[] { "BI01" }, saved.ActivatedItem);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheTabbedSkillsTabWithItsSkillTakenOutWarnsAndKeepsTheSavedSkill()
+	{
+		Menu("SelectMenu", "SelectTabPanel", 0, "MessagePopup");
+		GameObject panel = GameObject.Find("SelectTabPanel(Clone)");
+		panel.transform.Find("Ally").GetComponentsInChildren<SelectButton>().Single(b => b.Def.Key == "C01").SendMessage("OnClick");
+		panel.transform.Find("ContinueButton").SendMessage("OnClick");
+		Engine.Frame();
+		SlotButton slot = panel.transform.Find("Slots").GetComponentsInChildren<SlotButton>().Single(b => b.Def != null);
+		Assert.Equal("Hero1_SP01", slot.Def.Key);
+		slot.SendMessage("OnPress", true);
+		panel.transform.Find("ContinueButton").SendMessage("OnClick");
+		Engine.Frame();
+		Assert.Equal("Select Skills", panel.transform.Find("Title").GetComponent<UILabel>().text);
+		BasicPopup popup = Manager.PopupManager.GetPopupByType(PopupType.Message);
+		Assert.Equal("Select at least one skill before the battle.", popup.transform.Find("Message").GetComponent<UILabel>().text);
+		Assert.Equal(new[] { "Hero1_SP01" }, new UserProfile(Manager.UserProfileManager, "Hero1").SelectedSP);
+		Assert.Empty(Engine.Exceptions);
+	}
+}

@@ -1,0 +1,222 @@
+using System.Collections.Generic;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using UnityEngine;
+using Xunit;
+
+// The story (DramaDirector's storyboard shots, the opening) and the tutorial of a new player, as the game's code joins them.
+public class StoryTests : GameTest
+{
+	// The InGame scene with what the story needs of it: the camera that follows the actors, the dialog among the
+	// preloaded popups, a two-floor tower's staircase icons; then the GameCore FSM's states up to the battle, as GameCoreScene.Start plays them.
+	static GameObject StoryScene(int level)
+	{
+		GameObject core = GameCoreScene.Build(level, "Hero1", "C01");
+		GameObject.Find("Main Camera").AddComponent<CameraMovePortrait>();
+		InGamePanel panel = GameObject.Find("InGamePanel").GetComponent<InGamePanel>();
+		GameObject.Find("PopupRoot").GetComponent<InGameObjectCollector>().ingamePanel = panel;
+		GameCoreScene.Set(panel, "staircaseIconPrefab", Resources.Load<StaircaseIcon>("Prefabs/UI/InGame/StaircaseIcon"));
+		GameCoreScene.Set(panel, "staircaseIconGroupLeft", new GameObject("StaircaseIconsLeft").transform);
+		GameCoreScene.Set(panel, "staircaseIconGroupRight", new GameObject("StaircaseIconsRight").transform);
+		Manager.PopupManager.AddPopController(Resources.Load<DialogPopup>("Prefabs/Popup/DialogPopup"));
+		Manager.DramaDirector.OnLevelWasLoaded(Application.loadedLevel);
+		PlayMakerFSM fsm = core.GetComponent<PlayMakerFSM>();
+		fsm.RunAction(new LoadStage { gameCoreObject = new FsmOwnerDefault(), sendEvent = new FsmEvent("LOADED") });
+		for (int i = 0; i < 10 && fsm.ActiveStateName == "LoadStage"; i++) Engine.Frame();
+		fsm.RunAction(new SummonSetup { UnitManagerObject = new FsmOwnerDefault() });
+		fsm.Fsm.EnterState("InGame", new StartInGame { spawnTimerObject = GameCoreScene.Owner(GameObject.Find("Timer")), mpGeneratorObject = new FsmOwnerDefault() },
+			new SummonControl { UnitManagerObject = new FsmOwnerDefault() }, new HeroControl { gameObject = new FsmOwnerDefault() });
+		core.SendMessage("StartWave");
+		return core;
+	}
+
+	static List<string> Units(string side)
+	{
+		List<string> names = new List<string>();
+		foreach (Transform unit in GameObject.Find("Unit/" + side).transform) names.Add(unit.name);
+		return names;
+	}
+
+	// The actor FSM's states (its graph is an asset): on ACTION it checks the behaviour, then walks or talks, then stops acting.
+	static void Act(PlayMakerFSM actor, bool last)
+	{
+		FsmInt actionID = actor.FsmVariables.GetFsmInt("actionID");
+		Assert.Equal("ACTION", actor.Fsm.LastEventName);
+		actor.RunAction(new CheckActorBehavior { gameObject = new FsmOwnerDefault(), actionID = actionID, walkEvent = new FsmEvent("WALK"), talkEvent = new FsmEvent("TALK") });
+		if (actor.Fsm.LastEventName == "WALK") {
+			actor.RunAction(new MoveActor { gameObject = GameCoreScene.Owner(actor.FsmVariables.GetFsmGameObject("root").Value),
+				characterObject = GameCoreScene.Owner(actor.FsmVariables.GetFsmGameObject("script").Value), actionID = actionID, sendEvent = new FsmEvent("ARRIVED") });
+			for (int i = 0; i < 30 && actor.ActiveStateName == "MoveActor"; i++) Engine.Frame();
+			Assert.Equal("ARRIVED", actor.Fsm.LastEventName);
+		}
+		else {
+			Assert.Equal("TALK", actor.Fsm.LastEventName);
+			actor.RunAction(new TriggerDialog { actionID = actionID, sendEvent = new FsmEvent("TALKED") });
+			Engine.Run(3);
+			DialogPopup dialog = (DialogPopup)Object.FindObjectOfType(typeof(DialogPopup));
+			UILabel message = dialog.transform.Find("Frame/Message").GetComponent<UILabel>();
+			GameObject confirm = dialog.transform.Find("Frame/ConfirmButton").gameObject;
+			Assert.Equal("The mice have taken over the tower!", message.text);
+			confirm.SendMessage("OnClick");
+			Engine.Run(3);
+			Assert.Equal("Let's climb it floor by floor and win it back.", message.text);
+			Assert.Equal("TALK", actor.Fsm.LastEventName);
+			confirm.SendMessage("OnClick");
+			Assert.Equal("TALKED", actor.Fsm.LastEventName);
+		}
+		actor.RunAction(new StopActing { ownerObject = new FsmOwnerDefault(), scriptObject = actor.FsmVariables.GetFsmGameObject("script"), actionID = actionID, waitForNext = !last });
+	}
+
+	[Fact]
+	public void AStoryWavePlaysItsShotThroughTheDialogWaitsForTheSummonItAsksAndHandsBackToTheBattle()
+	{
+		StoryScene(3);
+		Engine.Frame();
+		PlayMakerFSM actor = GameObject.Find("Unit/Player/A01/ActorFSM(Clone)").GetComponent<PlayMakerFSM>();
+		Assert.Equal(300, actor.transform.parent.position.x);
+		float mp = MPGenerator.PlayerMP;
+		Act(actor, false);
+		Assert.Equal(100, actor.transform.parent.position.x);
+		Act(actor, true);
+		Assert.Equal(mp, MPGenerator.PlayerMP);
+		Engine.Run(1);
+		Assert.Null(Object.FindObjectOfType(typeof(DialogPopup)));
+		Assert.True(MPGenerator.PlayerMP > mp);
+		// the shot's checking: it waits for the player's summon before handing back
+		Engine.Run(12);
+		Assert.Equal(new[] { "U01" }, Units("Enemy"));
+		GameObject button = GameObject.Find("SummonControl/SummonButton2");
+		button.SendMessage("OnPress", true);
+		button.SendMessage("OnPress", false);
+		Assert.Equal("Summon_03_C01", Units("Player")[3]);
+		Engine.Run(10);
+		Assert.Equal(new[] { "U01", "Wave02_01_E01", "Wave02_02_E01" }, Units("Enemy").GetRange(0, 3));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	static void ThroughLoading(string scene)
+	{
+		Engine.Run(1);
+		Assert.Equal("Loading", Application.loadedLevelName);
+		new GameObject("Loading").AddComponent<LoadingScene>();
+		Engine.Run(1);
+		Assert.Equal(scene, Application.loadedLevelName);
+	}
+
+	// The Title's start button: after a short wait the game goes on to the opening or the map.
+	static void StartFromTitle()
+	{
+		GameCoreScene.Boot();
+		GameObject title = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Menu/Title"));
+		title.transform.Find("StartButton").gameObject.SendMessage("OnClick");
+	}
+
+	// The Opening scene: the scrolled story in a clipped panel under the UI root, its skip and (hidden) next buttons, the popups.
+	static OpeningEventListener OpeningScene()
+	{
+		GameObject popupRoot = new GameObject("PopupRoot");
+		popupRoot.AddComponent<PopupRoot>().preloadPopupList = new BasicPopup[] { Resources.Load<MessagePopup>("Prefabs/Popup/MessagePopup") };
+		new GameObject("Camera").AddComponent<Camera>().transform.parent = popupRoot.transform;
+		Manager.PopupManager.OnLevelWasLoaded(Application.loadedLevel);
+		GameObject uiRoot = new GameObject("UI Root (2D)");
+		uiRoot.AddComponent<UIRoot>().manualHeight = 1280;
+		GameObject opening = new GameObject("Opening");
+		opening.SetActive(false);
+		opening.transform.parent = uiRoot.transform;
+		OpeningEventListener listener = opening.AddComponent<OpeningEventListener>();
+		GameObject next = new GameObject("NextButton"), skip = new GameObject("SkipButton"), scroller = new GameObject("Scroller");
+		foreach (GameObject child in new[] { next, skip, scroller }) child.transform.parent = opening.transform;
+		next.SetActive(false);
+		GameCoreScene.Set(listener, "nextButton", next.AddComponent<UIButtonEventDispatcher>());
+		GameCoreScene.Set(listener, "skipButton", skip.AddComponent<UIButtonEventDispatcher>());
+		GameCoreScene.Set(listener, "openingScroller", scroller.AddComponent<TweenPosition>());
+		GameCoreScene.Set(listener, "clippedPanel", opening.AddComponent<UIPanel>());
+		opening.SetActive(true);
+		return listener;
+	}
+
+	[Fact]
+	public void ANewPlayerSeesTheOpeningWhichTheSkipButtonSkipsAndItsLayoutChoiceLeadsIntoTheFirstStage()
+	{
+		StartFromTitle();
+		ThroughLoading("Opening");
+		OpeningEventListener opening = OpeningScene();
+		Engine.Frame();
+		opening.SendMessage("EnableSkip"); // the opening animation's event
+		opening.transform.Find("SkipButton").gameObject.SendMessage("OnPress", true);
+		Assert.Equal(2080, opening.transform.Find("Scroller").localPosition.y);
+		GameObject next = opening.transform.Find("NextButton").gameObject;
+		Assert.True(next.activeSelf);
+		next.SendMessage("OnClick");
+		Engine.Frame();
+		BasicPopup layout = Manager.PopupManager.GetPopupByType(PopupType.Message);
+		Assert.Equal("Right", layout.transform.Find("ConfirmButton/Label").GetComponent<UILabel>().text);
+		layout.transform.Find("ConfirmButton").gameObject.SendMessage("OnClick");
+		Assert.Equal(UILayout.PhoneRight, Manager.UserProfileManager.LayoutSetting);
+		Assert.Equal(1, EncryptedPlayerPrefs.GetInt(UserProfileManager.KEY_WATCHED_OPENING));
+		ThroughLoading("InGame");
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AWatchedOpeningIsNotShownAgain()
+	{
+		GameCoreScene.Boot();
+		Manager.UserProfileManager.isWatchedOpening = true;
+		StartFromTitle();
+		ThroughLoading("Map");
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The in-game pause button (with the Pause and Message popups the scene preloads): exit, and yes to leave the stage.
+	static void LeaveThroughThePause()
+	{
+		Manager.PopupManager.AddPopController(Resources.Load<PausePopup>("Prefabs/Popup/PausePopup"));
+		Manager.PopupManager.AddPopController(Resources.Load<MessagePopup>("Prefabs/Popup/MessagePopup"));
+		PauseButton pause = new GameObject("PauseButton").AddComponent<PauseButton>();
+		Engine.Frame();
+		pause.OnClick();
+		Engine.Frame();
+		Manager.PopupManager.GetPopupByType(PopupType.Pause).transform.Find("ExitButton").gameObject.SendMessage("OnClick");
+		Engine.Frame();
+		Manager.PopupManager.GetPopupByType(PopupType.Message).transform.Find("ConfirmButton").gameObject.SendMessage("OnClick");
+	}
+
+	[Fact]
+	public void ANewPlayersBattleIsTheTutorialWithFirstLevelSkillsAndLeavingItMarksItPassed()
+	{
+		GameObject core = GameCoreScene.Start(1);
+		Assert.True(Manager.UserProfileManager.ActiveTutorial);
+		Assert.Equal(70, core.GetComponent<UnitManager>().SummonedHero.DoHeroSPAttack(0, 3).GetComponent<SpecialAttack>().Power);
+
+		LeaveThroughThePause();
+		Assert.Equal(1, EncryptedPlayerPrefs.GetInt(UserProfileManager.KEY_PASSED_TUTORIAL));
+		Assert.False(Manager.UserProfileManager.ActiveTutorial);
+		ThroughLoading("Map");
+
+		core = GameCoreScene.Start(1);
+		Assert.Equal(120, core.GetComponent<UnitManager>().SummonedHero.DoHeroSPAttack(0, 3).GetComponent<SpecialAttack>().Power);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ThePassedTutorialReplaysFromTheOptionsAndLeavingItGoesBackThere()
+	{
+		GameCoreScene.Boot();
+		Manager.UserProfileManager.isPassedTutorial = true;
+		Assert.False(Manager.UserProfileManager.ActiveTutorial);
+		Application.LoadLevel("Options");
+		Engine.Frame();
+		GameObject options = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Menu/OptionPanel"));
+		Engine.Frame();
+		options.transform.Find("TutorialButton").gameObject.SendMessage("OnClick");
+		ThroughLoading("InGame");
+
+		GameObject core = GameCoreScene.Start(1);
+		Assert.Equal(70, core.GetComponent<UnitManager>().SummonedHero.DoHeroSPAttack(0, 3).GetComponent<SpecialAttack>().Power);
+		LeaveThroughThePause();
+		Assert.False(Manager.UserProfileManager.ActiveTutorial);
+		ThroughLoading("Options");
+		Assert.Empty(Engine.Exceptions);
+	}
+}
