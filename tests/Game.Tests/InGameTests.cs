@@ -6,13 +6,6 @@ using Xunit;
 
 public class InGameTests : GameTest
 {
-	static List<string> Units(string side)
-	{
-		List<string> names = new List<string>();
-		foreach (Transform unit in GameObject.Find("Unit/" + side).transform) names.Add(unit.name);
-		return names;
-	}
-
 	static void Press(GameObject button)
 	{
 		button.SendMessage("OnPress", true);
@@ -34,18 +27,18 @@ public class InGameTests : GameTest
 	{
 		GameObject core = GameCoreScene.Start(1);
 		UnitManager units = core.GetComponent<UnitManager>();
-		Assert.Equal(new[] { "PortalA", "Hero_Hero1" }, Units("Player"));
+		Assert.Equal(new[] { "PortalA", "Hero_Hero1" }, GameCoreScene.Units("Player"));
 		Assert.Equal("Hero1", units.SummonedHero.HeroKey);
-		Assert.Equal(new[] { "U01" }, Units("Enemy"));
+		Assert.Equal(new[] { "U01" }, GameCoreScene.Units("Enemy"));
 		Assert.Equal(1000, units.EnemyPortal.MaxHp);
 
 		Engine.Run(3.2f);
-		Assert.Equal(new[] { "U01", "Wave01_01_E01", "Wave01_02_E01", "Wave01_03_E01" }, Units("Enemy"));
+		Assert.Equal(new[] { "U01", "Wave01_01_E01", "Wave01_02_E01", "Wave01_03_E01" }, GameCoreScene.Units("Enemy"));
 		Assert.All(units.UnitCounter.EnemySpawnList.Values, enemy => Assert.True(enemy.transform.position.x < -200));
 		Engine.Run(14.5f);
-		Assert.Equal(4, Units("Enemy").Count);
+		Assert.Equal(4, GameCoreScene.Units("Enemy").Count);
 		Engine.Run(5);
-		Assert.Equal(new[] { "Wave02_01_E01", "Wave02_02_E01", "Wave02_03_E02", "Wave02_04_E02" }, Units("Enemy").GetRange(4, 4));
+		Assert.Equal(new[] { "Wave02_01_E01", "Wave02_02_E01", "Wave02_03_E02", "Wave02_04_E02" }, GameCoreScene.Units("Enemy").GetRange(4, 4));
 		Assert.True(core.GetComponent<WaveResolver>().IsFinishWave);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -59,7 +52,7 @@ public class InGameTests : GameTest
 		Assert.Equal(120, first.MaxHp);
 		Assert.Equal(2, first.SummonLevel);
 		Engine.Run(20);
-		Assert.Equal(4, Units("Enemy").Count);
+		Assert.Equal(4, GameCoreScene.Units("Enemy").Count);
 
 		GameCoreScene.Kill(first);
 		GameCoreScene.Kill(GameObject.Find("Unit/Enemy/Wave01_02_E01").GetComponentInChildren<Character>());
@@ -67,9 +60,9 @@ public class InGameTests : GameTest
 		GameCoreScene.Kill(GameObject.Find("Unit/Enemy/Wave01_03_E01").GetComponentInChildren<Character>());
 		Assert.Equal("Here they come!", GameObject.Find("InGamePanel/MessageLabel").GetComponent<UILabel>().text);
 		Engine.Run(1.5f);
-		Assert.Equal(new[] { "U01" }, Units("Enemy"));
+		Assert.Equal(new[] { "U01" }, GameCoreScene.Units("Enemy"));
 		Engine.Run(1.5f);
-		Assert.Equal(new[] { "U01", "Wave02_01_E02" }, Units("Enemy"));
+		Assert.Equal(new[] { "U01", "Wave02_01_E02" }, GameCoreScene.Units("Enemy"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -115,10 +108,10 @@ public class InGameTests : GameTest
 		Engine.Run(2.6f);
 		Assert.True(MPGenerator.PlayerMP > 30);
 		Press(button);
-		Assert.Equal(3, Units("Player").Count);
+		Assert.Equal(3, GameCoreScene.Units("Player").Count);
 		Engine.Run(0.5f);
 		Press(button);
-		Assert.Equal(4, Units("Player").Count);
+		Assert.Equal(4, GameCoreScene.Units("Player").Count);
 	}
 
 	[Fact]
@@ -136,10 +129,10 @@ public class InGameTests : GameTest
 
 		GameObject button = GameObject.Find("SummonControl/SummonButton2");
 		Press(button);
-		Assert.Equal(2, Units("Player").Count);
+		Assert.Equal(2, GameCoreScene.Units("Player").Count);
 		Engine.Run(3);
 		Press(button);
-		Assert.Equal(3, Units("Player").Count);
+		Assert.Equal(3, GameCoreScene.Units("Player").Count);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -154,7 +147,7 @@ public class InGameTests : GameTest
 		GameObject button = GameObject.Find("SummonControl/SummonButton0");
 		Engine.Run(10);
 		Press(button);
-		Assert.Equal(2, Units("Player").Count);
+		Assert.Equal(2, GameCoreScene.Units("Player").Count);
 		GameObject.Find("MPButton").SendMessage("OnClick");
 		Engine.Run(14);
 		Press(button);
@@ -163,11 +156,11 @@ public class InGameTests : GameTest
 
 		Engine.Run(31);
 		Press(button);
-		Assert.Equal(3, Units("Player").Count);
+		Assert.Equal(3, GameCoreScene.Units("Player").Count);
 		GameCoreScene.Kill(assistant);
 		Engine.Run(2);
 		Press(button);
-		Assert.Equal("Summon_03_B02", Units("Player")[2]);
+		Assert.Equal("Summon_03_B02", GameCoreScene.Units("Player")[2]);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -260,7 +253,7 @@ public class InGameTests : GameTest
 		hero.SendMessage("FireSpecialShot", 1);
 		Engine.Frame();
 
-		List<string> player = Units("Player");
+		List<string> player = GameCoreScene.Units("Player");
 		Assert.Equal(4, player.Count);
 		foreach (string name in player.GetRange(2, 2)) {
 			Character creature = GameObject.Find("Unit/Player/" + name).GetComponentInChildren<Character>();

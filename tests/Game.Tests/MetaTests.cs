@@ -183,15 +183,6 @@ public class MetaTests : GameTest
 		return GameObject.Find("MapPanel(Clone)/StageLabel").GetComponent<UILabel>().text;
 	}
 
-	// What the Loading scene does once the screen has faded in: it loads the next scene.
-	static void ThroughLoading()
-	{
-		Engine.Run(1f);
-		Assert.Equal("Loading", Application.loadedLevelName);
-		new GameObject("Loading").AddComponent<LoadingScene>();
-		Engine.Run(1f);
-	}
-
 	[Fact]
 	public void TheMapsFirstStageStartsTheGameThroughTheLoadingScene()
 	{
@@ -199,7 +190,7 @@ public class MetaTests : GameTest
 		Assert.Equal("Stage 1", MapPanel());
 		Assert.True(GameObject.Find("MapPanel(Clone)/RewardButton").activeSelf);
 		GameObject.Find("MapPanel(Clone)/ContinueButton").SendMessage("OnClick");
-		ThroughLoading();
+		GameCoreScene.ThroughLoading();
 		Assert.Equal("InGame", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -214,7 +205,7 @@ public class MetaTests : GameTest
 		Assert.Equal("Stage 4", MapPanel());
 		Assert.Equal(4, GameObject.Find("MapPanel(Clone)").GetComponentsInChildren<UIEnhancedImageButton>().Length);
 		GameObject.Find("MapPanel(Clone)/ContinueButton").SendMessage("OnClick");
-		ThroughLoading();
+		GameCoreScene.ThroughLoading();
 		Assert.Equal("Upgrade", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -304,7 +295,7 @@ public class MetaTests : GameTest
 		Assert.False(Manager.PopupManager.IsShowing);
 		Assert.Equal("Map", Application.loadedLevelName);
 		Escape();
-		ThroughLoading();
+		GameCoreScene.ThroughLoading();
 		Assert.Equal("Title", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}

@@ -63,10 +63,7 @@ public class ModeTests : GameTest
 		Assert.Equal("Leave this stage?", ask.transform.Find("Message").GetComponent<UILabel>().text);
 		Click(ask, "ConfirmButton");
 		Assert.Equal(1, Time.timeScale);
-		Engine.Run(1f);
-		Assert.Equal("Loading", Application.loadedLevelName);
-		new GameObject("Loading").AddComponent<LoadingScene>();
-		Engine.Run(1f);
+		GameCoreScene.ThroughLoading();
 		Assert.Equal("Map", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -80,9 +77,7 @@ public class ModeTests : GameTest
 		Click(Manager.PopupManager.GetPopupByType(PopupType.Pause), "RestartButton");
 		Click(Manager.PopupManager.GetPopupByType(PopupType.Message), "ConfirmButton");
 		Assert.Equal(1, Time.timeScale);
-		Engine.Run(1f);
-		new GameObject("Loading").AddComponent<LoadingScene>();
-		Engine.Run(1f);
+		GameCoreScene.ThroughLoading();
 		Assert.Equal("InGame", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -268,10 +263,7 @@ public class ModeTests : GameTest
 		result.transform.Find("Frame/OkButton").gameObject.SendMessage("OnClick");
 		core.GetComponent<PlayMakerFSM>().Fsm.EnterState("GameEnd", new LoadStage { gameCoreObject = new FsmOwnerDefault() });
 		Assert.Equal(new[] { "CI01", "CI03", "CI23_SkillSpeedUp", "RI01", "CI24_FreezeSkill" }, profile.SlotItemKey[1]);
-		Engine.Run(1f);
-		Assert.Equal("Loading", Application.loadedLevelName);
-		new GameObject("Loading").AddComponent<LoadingScene>();
-		Engine.Run(1f);
+		GameCoreScene.ThroughLoading();
 		Assert.Equal("Lobby", Application.loadedLevelName);
 		Assert.Equal(GamePlayMode.PVP, profile.GameMode);
 		Assert.Empty(Engine.Exceptions);

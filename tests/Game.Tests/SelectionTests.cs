@@ -69,15 +69,6 @@ public class SelectionTests : GameTest
 		Engine.Frame();
 	}
 
-	// What the Loading scene does once the screen has faded in: it loads the next scene.
-	static void ThroughLoading()
-	{
-		Engine.Run(1f);
-		Assert.Equal("Loading", Application.loadedLevelName);
-		new GameObject("Loading").AddComponent<LoadingScene>();
-		Engine.Run(1f);
-	}
-
 	[Fact]
 	public void TheChosenAlliesSkillAndItemAreSavedForTheBattleAndContinueLoadsIt()
 	{
@@ -97,7 +88,7 @@ public class SelectionTests : GameTest
 		Assert.Equal(new[] { "BI01" }, Cells().Select(c => c.Def.Key));
 		ClickCell("BI01");
 		Next();
-		ThroughLoading();
+		GameCoreScene.ThroughLoading();
 		Assert.Equal("InGame", Application.loadedLevelName);
 		UserProfile saved = new UserProfile(Manager.UserProfileManager, "Hero1");
 		Assert.Equal(new[] { "C02", "C01" }, saved.SelectedArmy);
@@ -130,7 +121,7 @@ public class SelectionTests : GameTest
 		Assert.False(Cells().Single(c => c.Def.Key == "C01").isLocked);
 		Assert.True(Cells().Single(c => c.Def.Key == "C02").isLocked);
 		Panel("BackButton").SendMessage("OnClick");
-		ThroughLoading();
+		GameCoreScene.ThroughLoading();
 		Assert.Equal("Upgrade", Application.loadedLevelName);
 		Assert.Equal(new[] { "C02" }, new UserProfile(Manager.UserProfileManager, "Hero1").SelectedArmy);
 		Assert.Empty(Engine.Exceptions);
@@ -200,7 +191,7 @@ public class SelectionTests : GameTest
 		Engine.Frame();
 		button("Item", "BI01").SendMessage("OnClick");
 		panel.transform.Find("ContinueButton").SendMessage("OnClick");
-		ThroughLoading();
+		GameCoreScene.ThroughLoading();
 		Assert.Equal("InGame", Application.loadedLevelName);
 		UserProfile saved = new UserProfile(Manager.UserProfileManager, "Hero1");
 		Assert.Equal(new[] { "C01", "C02" }, saved.SelectedArmy);

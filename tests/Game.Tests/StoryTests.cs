@@ -30,13 +30,6 @@ public class StoryTests : GameTest
 		return core;
 	}
 
-	static List<string> Units(string side)
-	{
-		List<string> names = new List<string>();
-		foreach (Transform unit in GameObject.Find("Unit/" + side).transform) names.Add(unit.name);
-		return names;
-	}
-
 	// The actor FSM's states (its graph is an asset): on ACTION it checks the behaviour, then walks or talks, then stops acting.
 	static void Act(PlayMakerFSM actor, bool last)
 	{
@@ -84,23 +77,14 @@ public class StoryTests : GameTest
 		Assert.True(MPGenerator.PlayerMP > mp);
 		// the shot's checking: it waits for the player's summon before handing back
 		Engine.Run(12);
-		Assert.Equal(new[] { "U01" }, Units("Enemy"));
+		Assert.Equal(new[] { "U01" }, GameCoreScene.Units("Enemy"));
 		GameObject button = GameObject.Find("SummonControl/SummonButton2");
 		button.SendMessage("OnPress", true);
 		button.SendMessage("OnPress", false);
-		Assert.Equal("Summon_03_C01", Units("Player")[3]);
+		Assert.Equal("Summon_03_C01", GameCoreScene.Units("Player")[3]);
 		Engine.Run(10);
-		Assert.Equal(new[] { "U01", "Wave02_01_E01", "Wave02_02_E01" }, Units("Enemy").GetRange(0, 3));
+		Assert.Equal(new[] { "U01", "Wave02_01_E01", "Wave02_02_E01" }, GameCoreScene.Units("Enemy").GetRange(0, 3));
 		Assert.Empty(Engine.Exceptions);
-	}
-
-	static void ThroughLoading(string scene)
-	{
-		Engine.Run(1);
-		Assert.Equal("Loading", Application.loadedLevelName);
-		new GameObject("Loading").AddComponent<LoadingScene>();
-		Engine.Run(1);
-		Assert.Equal(scene, Application.loadedLevelName);
 	}
 
 	// The Title's start button: after a short wait the game goes on to the opening or the map.
@@ -139,7 +123,8 @@ public class StoryTests : GameTest
 	public void ANewPlayerSeesTheOpeningWhichTheSkipButtonSkipsAndItsLayoutChoiceLeadsIntoTheFirstStage()
 	{
 		StartFromTitle();
-		ThroughLoading("Opening");
+		GameCoreScene.ThroughLoading();
+		Assert.Equal("Opening", Application.loadedLevelName);
 		OpeningEventListener opening = OpeningScene();
 		Engine.Frame();
 		opening.SendMessage("EnableSkip"); // the opening animation's event
@@ -154,7 +139,8 @@ public class StoryTests : GameTest
 		layout.transform.Find("ConfirmButton").gameObject.SendMessage("OnClick");
 		Assert.Equal(UILayout.PhoneRight, Manager.UserProfileManager.LayoutSetting);
 		Assert.Equal(1, EncryptedPlayerPrefs.GetInt(UserProfileManager.KEY_WATCHED_OPENING));
-		ThroughLoading("InGame");
+		GameCoreScene.ThroughLoading();
+		Assert.Equal("InGame", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -164,7 +150,8 @@ public class StoryTests : GameTest
 		GameCoreScene.Boot();
 		Manager.UserProfileManager.isWatchedOpening = true;
 		StartFromTitle();
-		ThroughLoading("Map");
+		GameCoreScene.ThroughLoading();
+		Assert.Equal("Map", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -192,7 +179,8 @@ public class StoryTests : GameTest
 		LeaveThroughThePause();
 		Assert.Equal(1, EncryptedPlayerPrefs.GetInt(UserProfileManager.KEY_PASSED_TUTORIAL));
 		Assert.False(Manager.UserProfileManager.ActiveTutorial);
-		ThroughLoading("Map");
+		GameCoreScene.ThroughLoading();
+		Assert.Equal("Map", Application.loadedLevelName);
 
 		core = GameCoreScene.Start(1);
 		Assert.Equal(120, core.GetComponent<UnitManager>().SummonedHero.DoHeroSPAttack(0, 3).GetComponent<SpecialAttack>().Power);
@@ -210,13 +198,15 @@ public class StoryTests : GameTest
 		GameObject options = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Menu/OptionPanel"));
 		Engine.Frame();
 		options.transform.Find("TutorialButton").gameObject.SendMessage("OnClick");
-		ThroughLoading("InGame");
+		GameCoreScene.ThroughLoading();
+		Assert.Equal("InGame", Application.loadedLevelName);
 
 		GameObject core = GameCoreScene.Start(1);
 		Assert.Equal(70, core.GetComponent<UnitManager>().SummonedHero.DoHeroSPAttack(0, 3).GetComponent<SpecialAttack>().Power);
 		LeaveThroughThePause();
 		Assert.False(Manager.UserProfileManager.ActiveTutorial);
-		ThroughLoading("Options");
+		GameCoreScene.ThroughLoading();
+		Assert.Equal("Options", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
