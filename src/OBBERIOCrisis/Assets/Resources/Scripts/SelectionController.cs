@@ -68,7 +68,7 @@ public class SelectionController : MonoBehaviour {
 			Debug.Log ("emptySlotCount:" + slotController.emptySlotCount);
 		}
 
-		Definition def = Manager.ArmyUnitConfig.GetDefinitionByInternalKey (currentProfile.HeroKey);
+		Definition def = Manager.ArmyUnitConfig.GetDefinitionByInternalKey ("G01");
 		infoPanel.setupInfo(SelectionTab.Ally, def);
 	}
 
@@ -396,12 +396,12 @@ public class SelectionController : MonoBehaviour {
 			return;
 		case SelectionTab.Skill:
 			currentTab = SelectionTab.Ally;
-			infoDef = Manager.ArmyUnitConfig.GetDefinitionByInternalKey (currentProfile.HeroKey);
+			infoDef = Manager.ArmyUnitConfig.GetDefinitionByInternalKey ("G01");
 			break;
 		case SelectionTab.PVPItem:
 		case SelectionTab.Item:
 			currentTab = SelectionTab.Skill;
-			infoDef = Manager.SpConfig.GetDefinitionByInternalKey(currentProfile.HeroKey + "_SP01");
+			infoDef = Manager.SpConfig.GetDefinitionByInternalKey("HEROSP01");
 			break;
 		}
 
@@ -431,7 +431,7 @@ public class SelectionController : MonoBehaviour {
 			}
 			currentTab = SelectionTab.Skill;
 			LockAllSelectedCell ();
-			infoDef = Manager.SpConfig.GetDefinitionByInternalKey(currentProfile.HeroKey + "_SP01");
+			infoDef = Manager.SpConfig.GetDefinitionByInternalKey("HEROSP01");
 			break;
 		case SelectionTab.Skill:	// 沒有技能防禁止遊戲
 			if (selectedKeyCount < 1) {
