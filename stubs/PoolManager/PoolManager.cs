@@ -1,5 +1,5 @@
 // Replacement for Path-o-logical Games' PoolManager (PoolManager.Pools, SpawnPool, PrefabPool) as UnitManager calls it:
-// named pools whose Spawn reuses a despawned copy of the prefab or instantiates a new one; Despawn deactivates.
+// named pools whose Spawn reuses a preloaded (inactive) copy of the prefab or instantiates a new one.
 using System.Collections.Generic;
 using UnityEngine;
 

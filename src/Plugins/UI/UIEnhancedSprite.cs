@@ -29,10 +29,10 @@ public class UIEnhancedSprite : UISprite
 		}
 		else if(vflip && hflip)
 		{
-	        uvs.Add(new Vector2(uvMin.x, uvMax.y));
 	        uvs.Add(uvMin);
-	        uvs.Add(new Vector2(uvMax.x, uvMin.y));
+	        uvs.Add(new Vector2(uvMin.x, uvMax.y));
 	        uvs.Add(uvMax);
+	        uvs.Add(new Vector2(uvMax.x, uvMin.y));
 		}
 		else if(hflip)
 		{

@@ -86,7 +86,7 @@ public class UISpriteAnimationAdvanced : MonoBehaviour {
                         }
                     case AnimationMode.Reverse: {
                             ////To next frame
-                            if (--mIndex <= 0) { ;
+                            if (--mIndex < 0) { ;
                                 if (!loop) {
                                     mIndex = 0;
                                     //Stop Anim
