@@ -174,6 +174,36 @@ public class SelectionTests : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// The upgrade scene's UnlockWatcher with its NEW labels (unit, env unit, skill, item) on a visit after reaching the level; its notice, if any.
+	static BasicPopup UnlockVisit(UserProfile profile, int level, UILabel[] labels)
+	{
+		profile.LevelProgress[1] = level;
+		for (int i = 0; i < 4; i++) (labels[i] = new GameObject("New" + i).AddComponent<UILabel>()).enabled = false;
+		GameCoreScene.Set(new GameObject("UnlockWatcher").AddComponent<UnlockWatcher>(), "newLabels", labels);
+		Engine.Run(0.5f);
+		return Manager.PopupManager.GetPopupByType(PopupType.Unlock);
+	}
+
+	[Fact]
+	public void ReachingLevelsTwoAndThreeShowsTheirUnlockNoticesOnce()
+	{
+		UserProfile profile = Scene("Upgrade", 0, "InfoPopup");
+		UILabel[] labels = new UILabel[4];
+		foreach (int level in new[] { 2, 3 }) {
+			BasicPopup popup = UnlockVisit(profile, level, labels);
+			Assert.Equal("Unlocked!", popup.transform.Find("Title").GetComponent<UILabel>().text);
+			Assert.Equal(level == 2 ? "Wizard Cat" : "Lazy Stare", popup.transform.Find("ImageText").GetComponent<UILabel>().text);
+			Assert.Equal(level == 2, popup.transform.Find("C03") != null);
+			Assert.True(labels[level == 2 ? 0 : 2].enabled);
+			popup.transform.Find("ConfirmButton").gameObject.SendMessage("OnClick");
+			Engine.Frame();
+		}
+		Assert.Null(UnlockVisit(profile, 3, labels));
+		profile.ReloadUserProfile();
+		Assert.Equal(3, profile.UnlockNotificationLevel);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	[Fact]
 	public void TheTabbedSelectionSavesEachTabAndContinueLoadsTheGame()
 	{
