@@ -112,6 +112,27 @@ public class MetaTests : GameTest
 		Assert.Equal(1, Manager.UserProfileManager.LastAwardDay);
 	}
 
+	// The first PVP win's one-off reward, pending until the player next reaches the map: given there once, with its popup.
+	[Fact]
+	public void APendingOneOffRewardIsGivenOnceWhenTheMapIsNextReached()
+	{
+		UserProfile profile = Scene("RewardPopup");
+		for (int visit = 0; visit < 2; visit++) {
+			Manager.DailyRewardManager.ProcessOneOffReward(DailyRewardManager.KEY_PVP_FIRST_WON);
+			MapPanel();
+			profile.ReloadUserProfile();
+			Assert.Equal(new[] { 500, 5, 1 }, new[] { profile.Coins, profile.Gems, profile.InGameItemQty["RI01"] });
+			BasicPopup popup = Manager.PopupManager.GetPopupByType(PopupType.Reward);
+			Assert.Equal(visit == 0, popup != null);
+			if (popup != null) {
+				Assert.Equal("You won a reward!", popup.transform.Find("Message").GetComponent<UILabel>().text);
+				Click(popup, "ConfirmButton");
+			}
+		}
+		Assert.Empty(Manager.UserProfileManager.PendRewardList);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// The shop popup's package of the given key, as the player sees it.
 	static ShopPackage Package(string key)
 	{

@@ -180,6 +180,8 @@ public class MapPanel : MonoBehaviour {
 		}
 
 		RefreshRewardButton();
+		if (userProfileMgr.PendRewardList.Count > 0)
+			Manager.DailyRewardManager.ShowRewardPopup(userProfileMgr.PendRewardList[0]);
 	}
 	void MovePanelToPoint(float pointY){
 		
