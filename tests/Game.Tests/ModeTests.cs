@@ -145,35 +145,24 @@ public class ModeTests : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// The options' language buttons: each shipped language in its own name; the chosen one is saved, used and marked, also after a reboot.
 	[Fact]
-	public void TheLanguageChoiceShowsTheShippedLanguageMarkedAsTheSavedOne()
+	public void ChoosingJapaneseSavesItAndReloadsTheOptionsInItAlsoAfterAReboot()
 	{
-		GameCoreScene.Boot();
-		Assert.Equal("English", EncryptedPlayerPrefs.GetString("GameLanguage"));
-		Assert.Equal("English", Localization.instance.currentLanguage);
-		Localization.instance.languages = new[] { Resources.Load<TextAsset>("Localization/English") };
-		GameObject root = new GameObject("LanguageButtons");
-		root.SetActive(false);
-		LanguageButtonControl control = root.AddComponent<LanguageButtonControl>();
-		UIButtonEventDispatcher[] buttons = new UIButtonEventDispatcher[2];
-		for (int i = 0; i < 2; i++) {
-			buttons[i] = new GameObject("Language" + i).AddComponent<UIButtonEventDispatcher>();
-			buttons[i].transform.parent = root.transform;
-			buttons[i].transform.localPosition = new Vector3(0, -60 * i, 0);
-			new GameObject("Label").AddComponent<UISysFontLabel>().transform.parent = buttons[i].transform;
-		}
-		GameCoreScene.Set(control, "langButtonDispatchers", buttons);
-		GameCoreScene.Set(control, "currentLangBar", new GameObject("Bar").AddComponent<UISprite>());
-		root.SetActive(true);
-
-		UISysFontLabel english = buttons[0].GetComponentInChildren<UISysFontLabel>();
-		Assert.Equal("English", english.Text);
-		Assert.Equal(new Color(0.94140625f, 0.20703125f, 0.90625f), english.color);
-		Assert.False(buttons[1].gameObject.activeSelf);
-		buttons[0].SendMessage("OnClick");
-		Engine.Run(1);
-		Assert.Equal("Title", Application.loadedLevelName);
-		Assert.Equal(GameLanguage.English, Manager.UserProfileManager.CurrentLanguage);
+		GameObject panel = OptionsScene();
+		UISysFontLabel[] names = panel.transform.Find("Language").GetComponentsInChildren<UISysFontLabel>();
+		Assert.Equal(new[] { "English", "日本語" }, new[] { names[0].Text, names[1].Text });
+		panel.transform.Find("Language/Japanese").gameObject.SendMessage("OnClick");
+		GameCoreScene.ThroughLoading();
+		Assert.Equal("Options", Application.loadedLevelName);
+		Assert.Equal("はい", Localization.instance.Get("txt_Yes"));
+		Engine.Reset();
+		Application.persistentDataPath = prefsFolder;
+		panel = OptionsScene();
+		Assert.Equal(GameLanguage.Japanese, Manager.UserProfileManager.CurrentLanguage);
+		Assert.Equal("はい", Localization.instance.Get("txt_Yes"));
+		Assert.Equal(panel.transform.Find("Language/Japanese").localPosition, panel.transform.Find("Language/CurrentBar").localPosition);
+		Assert.Equal(new Color(0.94140625f, 0.20703125f, 0.90625f), panel.transform.Find("Language/Japanese/Label").GetComponent<UISysFontLabel>().color);
 		Assert.Empty(Engine.Exceptions);
 	}
 
