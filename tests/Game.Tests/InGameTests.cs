@@ -223,6 +223,33 @@ public class InGameTests : GameTest
 	}
 
 	[Fact]
+	public void PastTheTutorialAFallenHeroWaitsForTheRevivalWhichGemsAllowAndDiesWhenItIsRefused()
+	{
+		GameCoreScene.Boot();
+		Manager.UserProfileManager.isPassedTutorial = true;
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+		profile.Gems = 10;
+		profile.InGameItemQty["RI01"] = 1;
+		GameObject core = GameCoreScene.Start(1);
+		Hero hero = core.GetComponent<UnitManager>().SummonedHero;
+		hero.DealDamage(100000);
+		Assert.DoesNotContain("DEATH", hero.Fsm.Fsm.Events);
+		RevivePopup popup = (RevivePopup)Object.FindObjectOfType(typeof(RevivePopup));
+		popup.transform.Find("ConfirmButton").gameObject.SendMessage("OnClick");
+		Assert.Equal(0, profile.InGameItemQty["RI01"]);
+		Assert.Equal(500, hero.Hp);
+
+		Engine.Run(6);
+		hero.DealDamage(100000);
+		Assert.DoesNotContain("DEATH", hero.Fsm.Fsm.Events);
+		popup = (RevivePopup)Object.FindObjectOfType(typeof(RevivePopup));
+		popup.transform.Find("CancelButton").gameObject.SendMessage("OnClick");
+		Assert.Equal("DEATH", hero.Fsm.Fsm.LastEventName);
+		Assert.Equal(10, profile.Gems);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void KillingEveryEnemyAfterTheLastWaveWins()
 	{
 		GameObject core = GameCoreScene.Start(1);

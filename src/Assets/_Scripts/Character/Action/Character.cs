@@ -111,7 +111,7 @@ public class Character : Unit
 	
 	public override void SendDeathEvent()
     {
-        if (!this.donotRevive && isMainUnit && Manager.UserProfileManager.ActiveTutorial
+        if (!this.donotRevive && isMainUnit && Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVE
             && beforeDeadEvent != null)
         {
             beforeDeadEvent(this);

@@ -59,7 +59,7 @@ public class ReviveManager : MonoBehaviour {
 			diamondPrice = int.Parse (def.GetAttributeValue ("upgradePrice"));
 		}
 		
-		if ( userProfile.Coins < diamondPrice ){
+		if ( userProfile.Gems < diamondPrice ){
 			//報脆，錢不夠就當不復生囉
 			targetUnit.ProcessRevive(false);
 			isReviving = false;
