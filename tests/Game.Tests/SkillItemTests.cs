@@ -150,6 +150,16 @@ public class SkillItemTests : GameTest
 	}
 
 	[Fact]
+	public void TheRevivePotionPressedInItsSlotIsRefusedAndKeptForTheRevival()
+	{
+		Battle(1);
+		itemButtons["RI01"].SendMessage("OnClick");
+		Assert.Equal(1, Manager.UserProfileManager.GetSelectedProfile().InGameItemQty["RI01"]);
+		Assert.Equal("1", itemButtons["RI01"].ItemLabel.text);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void TheSuperArmorPotionMakesTheHeroInvincibleForItsDurationAndIsNotSpentTwiceMeanwhile()
 	{
 		Battle(1, 2);

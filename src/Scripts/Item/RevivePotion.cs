@@ -1,0 +1,2 @@
+public class RevivePotion : Item {
+}
