@@ -209,4 +209,25 @@ public class StoryTests : GameTest
 		Assert.Equal("Options", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void TheFirstStagesHintsShowItsDialogThenPointAtTheCreaturesSummonButtonUntilTapped()
+	{
+		GameCoreScene.Start(1, "Hero1", "C01");
+		Manager.PopupManager.AddPopController(Resources.Load<DialogPopup>("Prefabs/Popup/DialogPopup"));
+		Manager.PopupManager.AddPopController(Resources.Load<HintsPopup>("Prefabs/Popup/HintsPopup"));
+		Object.Instantiate(Resources.Load("Prefabs/UI/InGame/StageHints"));
+		Engine.Run(3);
+		DialogPopup dialog = (DialogPopup)Object.FindObjectOfType(typeof(DialogPopup));
+		Assert.Equal("Summon creatures to hold back the mice.", dialog.transform.Find("Frame/Message").GetComponent<UILabel>().text);
+		dialog.transform.Find("Frame/ConfirmButton").gameObject.SendMessage("OnClick");
+		Engine.Run(1);
+		HintsPopup hints = (HintsPopup)Object.FindObjectOfType(typeof(HintsPopup));
+		Assert.Equal("SummonButton2", hints.tapPoint.GetComponent<UIFollowTarget>().target.name);
+		Assert.Equal(new[] { true, true, false }, new[] { hints.tapPoint.activeSelf, hints.arrowPoint.activeSelf, hints.image.activeSelf });
+		hints.transform.Find("CloseButton").gameObject.SendMessage("OnClick");
+		Engine.Run(1);
+		Assert.Null(Object.FindObjectOfType(typeof(HintsPopup)));
+		Assert.Empty(Engine.Exceptions);
+	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class HintsController : MonoBehaviour {
 	private UserProfile currentProfile;
@@ -6,6 +7,7 @@ public class HintsController : MonoBehaviour {
 	public int targetStage;
 	public string[] dialogKeyList;
 	public string[] hintsKeyList;
+	private int hintIndex = 0;
 
 	void Start()
 	{
@@ -23,6 +25,29 @@ public class HintsController : MonoBehaviour {
 
 	void StartHints()
 	{
+		ShowNextHint(PopupResponse.FinishHide);
+	}
 
+	void ShowNextHint(PopupResponse response)
+	{
+		if(response != PopupResponse.FinishHide)
+		{
+			return;
+		}
+		Hashtable popupSetting = null;
+		if(hintIndex < dialogKeyList.Length)
+		{
+			popupSetting = Manager.PopupConfig.GetDialogSettingHash(int.Parse(dialogKeyList[hintIndex]));
+		}
+		else if(hintIndex < dialogKeyList.Length + hintsKeyList.Length)
+		{
+			popupSetting = Manager.PopupConfig.GetPopupSettingHash(hintsKeyList[hintIndex - dialogKeyList.Length]);
+		}
+		else
+		{
+			return;
+		}
+		hintIndex++;
+		Manager.PopupManager.ShowPopup(ShowNextHint, popupSetting);
 	}
 }
