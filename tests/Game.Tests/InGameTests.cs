@@ -243,7 +243,7 @@ public class InGameTests : GameTest
 	{
 		GameCoreScene.Boot();
 		Manager.UserProfileManager.SetSelectedHero("Hero3");
-		Manager.UserProfileManager.GetSelectedProfile().SelectedSP.Add("Hero3_SP02");
+		Manager.UserProfileManager.GetSelectedProfile().SelectedSP.Add("HERO3SP02");
 		GameObject core = GameCoreScene.Start(1, "Hero3");
 		Hero hero = core.GetComponent<UnitManager>().SummonedHero;
 		float mp = MPGenerator.PlayerMP;

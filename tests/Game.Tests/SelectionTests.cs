@@ -83,7 +83,7 @@ public class SelectionTests : GameTest
 		Assert.True(Cells().All(c => c.isLocked));
 		Next();
 		Assert.Equal("Select Skills", Panel("Title").GetComponent<UILabel>().text);
-		Assert.Equal(new[] { "Hero1_SP01" }, Cells().Select(c => c.Def.Key));
+		Assert.Equal(new[] { "HERO1SP01" }, Cells().Select(c => c.Def.Key));
 		Next();
 		Assert.Equal(new[] { "BI01" }, Cells().Select(c => c.Def.Key));
 		ClickCell("BI01");
@@ -93,7 +93,7 @@ public class SelectionTests : GameTest
 		UserProfile saved = new UserProfile(Manager.UserProfileManager, "Hero1");
 		Assert.Equal(new[] { "C02", "C01" }, saved.SelectedArmy);
 		Assert.Equal(new[] { "Lock", "Lock", "C02", "C01", "Lock", "Lock", "Lock" }, saved.SelectedSummonArmy);
-		Assert.Equal(new[] { "Hero1_SP01" }, saved.SelectedSP);
+		Assert.Equal(new[] { "HERO1SP01" }, saved.SelectedSP);
 		Assert.Equal(new[] { "BI01" }, saved.ActivatedItem);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -195,7 +195,7 @@ public class SelectionTests : GameTest
 		Assert.Equal("InGame", Application.loadedLevelName);
 		UserProfile saved = new UserProfile(Manager.UserProfileManager, "Hero1");
 		Assert.Equal(new[] { "C01", "C02" }, saved.SelectedArmy);
-		Assert.Equal(new[] { "Hero1_SP01" }, saved.SelectedSP);
+		Assert.Equal(new[] { "HERO1SP01" }, saved.SelectedSP);
 		Assert.Equal(new[] { "BI01" }, saved.ActivatedItem);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -209,14 +209,14 @@ public class SelectionTests : GameTest
 		panel.transform.Find("ContinueButton").SendMessage("OnClick");
 		Engine.Frame();
 		SlotButton slot = panel.transform.Find("Slots").GetComponentsInChildren<SlotButton>().Single(b => b.Def != null);
-		Assert.Equal("Hero1_SP01", slot.Def.Key);
+		Assert.Equal("HERO1SP01", slot.Def.Key);
 		slot.SendMessage("OnPress", true);
 		panel.transform.Find("ContinueButton").SendMessage("OnClick");
 		Engine.Frame();
 		Assert.Equal("Select Skills", panel.transform.Find("Title").GetComponent<UILabel>().text);
 		BasicPopup popup = Manager.PopupManager.GetPopupByType(PopupType.Message);
 		Assert.Equal("Select at least one skill before the battle.", popup.transform.Find("Message").GetComponent<UILabel>().text);
-		Assert.Equal(new[] { "Hero1_SP01" }, new UserProfile(Manager.UserProfileManager, "Hero1").SelectedSP);
+		Assert.Equal(new[] { "HERO1SP01" }, new UserProfile(Manager.UserProfileManager, "Hero1").SelectedSP);
 		Assert.Empty(Engine.Exceptions);
 	}
 }

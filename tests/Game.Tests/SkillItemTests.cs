@@ -264,8 +264,8 @@ public class SkillItemTests : GameTest
 	{
 		Battle(1, 1, profile => {
 			profile.SpSlotLimit = 2;
-			profile.SelectedSP.Add("Hero1_SP02");
-			profile.SPLevel["Hero1_SP02"] = Manager.SpConfig.GetSpecificLevel("Hero1_SP02", 1);
+			profile.SelectedSP.Add("HERO1SP02");
+			profile.SPLevel["HERO1SP02"] = Manager.SpConfig.GetSpecificLevel("HERO1SP02", 1);
 		});
 		Hero hero = units.SummonedHero;
 		List<Character> enemies = new List<Character>();

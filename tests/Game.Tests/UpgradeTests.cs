@@ -70,12 +70,12 @@ public class UpgradeTests : GameTest
 	public void ClickUpgradeBuysTheNextLevelThatTheProfileReloads()
 	{
 		UserProfile profile = Profile(0, 25);
-		Definition def = Manager.SpConfig.GetDefinitionByInternalKey("Hero1_SP01");
+		Definition def = Manager.SpConfig.GetDefinitionByInternalKey("HERO1SP01");
 		UpgradeButton button = Button(Manager.SpConfig, def, 1);
 		button.SendMessage("OnClick");
 		Assert.Equal(15, profile.Gems);
-		Assert.Equal("2", profile.SPLevel["Hero1_SP01"].LevelNum);
-		Assert.Equal("2", new UserProfile(Manager.UserProfileManager, "Hero1").GetCurrectLevel(Manager.SpConfig, "Hero1_SP01").LevelNum);
+		Assert.Equal("2", profile.SPLevel["HERO1SP01"].LevelNum);
+		Assert.Equal("2", new UserProfile(Manager.UserProfileManager, "Hero1").GetCurrectLevel(Manager.SpConfig, "HERO1SP01").LevelNum);
 		Assert.Equal("20", button.BuyAmountLabel);
 	}
 
@@ -83,8 +83,8 @@ public class UpgradeTests : GameTest
 	public void ClickUpgradeShortOfGemsRaisesNotEnoughCash()
 	{
 		UserProfile profile = Profile(500, 15);
-		Manager.UserProfileManager.AddKeyPairConfig("Hero1_Hero1_SP01", "2");
-		Definition def = Manager.SpConfig.GetDefinitionByInternalKey("Hero1_SP01");
+		Manager.UserProfileManager.AddKeyPairConfig("Hero1_HERO1SP01", "2");
+		Definition def = Manager.SpConfig.GetDefinitionByInternalKey("HERO1SP01");
 		UpgradeButton button = Button(Manager.SpConfig, def, 2);
 		bool raised = false;
 		BuyUnit raisedUnit = BuyUnit.Coins;
@@ -95,7 +95,7 @@ public class UpgradeTests : GameTest
 		Assert.True(button.NotEnoughCash);
 		profile.ReloadUserProfile();
 		Assert.Equal(15, profile.Gems);
-		Assert.Equal("2", profile.SPLevel["Hero1_SP01"].LevelNum);
+		Assert.Equal("2", profile.SPLevel["HERO1SP01"].LevelNum);
 	}
 
 	[Fact]
@@ -111,12 +111,12 @@ public class UpgradeTests : GameTest
 	public void ClickUpgradeAtTheMaxLevelBuysNothing()
 	{
 		UserProfile profile = Profile(0, 100);
-		Manager.UserProfileManager.AddKeyPairConfig("Hero1_Hero1_SP01", "3");
-		UpgradeButton button = Button(Manager.SpConfig, Manager.SpConfig.GetDefinitionByInternalKey("Hero1_SP01"), 3);
+		Manager.UserProfileManager.AddKeyPairConfig("Hero1_HERO1SP01", "3");
+		UpgradeButton button = Button(Manager.SpConfig, Manager.SpConfig.GetDefinitionByInternalKey("HERO1SP01"), 3);
 		button.ClickUpgrade();
 		Assert.Equal("---", button.BuyAmountLabel);
 		profile.ReloadUserProfile();
 		Assert.Equal(100, profile.Gems);
-		Assert.Equal("3", profile.SPLevel["Hero1_SP01"].LevelNum);
+		Assert.Equal("3", profile.SPLevel["HERO1SP01"].LevelNum);
 	}
 }
