@@ -1,16 +1,15 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The selection screen before a stage (allies, skills, item) and the upgrade menu, over the shipped Manager prefab, data and prefabs,
-// for the default Hero1 profile.
+// The selection screen before a stage (allies, skills, item), over the shipped Manager prefab, data and prefabs, for the default Hero1
+// profile.
 public class SelectionTests : GameTest
 {
 	// A menu scene: the PopupRoot with its camera and preloaded popups, the scene's SoundControl, the Manager and a Hero1 profile with
 	// the given coins.
-	static UserProfile Scene(string level, int coins, params string[] popups)
+	internal static UserProfile Scene(string level, int coins, params string[] popups)
 	{
 		Application.LoadLevel(level);
 		Engine.Frame();
@@ -28,7 +27,7 @@ public class SelectionTests : GameTest
 	}
 
 	// The scene's panel from its prefab, started.
-	static void Open(string panel)
+	internal static void Open(string panel)
 	{
 		Object.Instantiate(Resources.Load("Prefabs/Menu/" + panel));
 		Engine.Frame();
@@ -124,53 +123,6 @@ public class SelectionTests : GameTest
 		GameCoreScene.ThroughLoading();
 		Assert.Equal("Upgrade", Application.loadedLevelName);
 		Assert.Equal(new[] { "C02" }, new UserProfile(Manager.UserProfileManager, "Hero1").SelectedArmy);
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	static string Center(string label)
-	{
-		return GameObject.Find("UpgradeMenu(Clone)/Center/" + label).GetComponent<UILabel>().text;
-	}
-
-	[Fact]
-	public void TheAlliesTabShowsEachAllyWithItsModelAndBuysTheCentredOnesNextLevel()
-	{
-		UserProfile profile = Menu("Upgrade", "UpgradeMenu", 250);
-		UpgradeAlliesButton[] buttons = GameObject.Find("UpgradeMenu(Clone)/List/Grid").GetComponentsInChildren<UpgradeAlliesButton>();
-		Assert.Equal(new[] { "C01", "C02", "C03" }, buttons.Select(b => b.transform.parent.Cast<Transform>().Single(t => t != b.transform).name));
-		Assert.NotNull(buttons[0].transform.parent.GetComponentInChildren<Character>());
-		Assert.Equal("100", Center("PriceLabel"));
-		Assert.Equal("100", Center("HealthLabel"));
-		Assert.Equal("10", Center("AtkLabel"));
-		buttons[0].SendMessage("OnClick");
-		Engine.Frame();
-		Assert.Equal(150, profile.Coins);
-		Assert.Equal("2", new UserProfile(Manager.UserProfileManager, "Hero1").AllArmyLevel["C01"].LevelNum);
-		Assert.Equal("200", Center("PriceLabel"));
-		Assert.Equal("140", Center("HealthLabel"));
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
-	public void AnAllysInfoPopupShowsItsModelAndItsLevelsAndAnswersTheBuyButton()
-	{
-		Scene("Upgrade", 50, "UpgradePopup");
-		Hashtable hash = new Hashtable {
-			{ UpgradePopup.ATTKEY_POPUP_CONFIG, Manager.ArmyUnitConfig }, { UpgradePopup.ATTKEY_POPUP_DEFINITION, Manager.ArmyUnitConfig.GetDefinitionByInternalKey("C02") }
-		};
-		List<PopupResponse> answers = new List<PopupResponse>();
-		BasicPopup popup = Manager.PopupManager.ShowPopup(PopupType.Upgrade, r => answers.Add(r), hash);
-		Engine.Frame();
-		System.Func<string, string> label = path => popup.transform.Find(path).GetComponent<UILabel>().text;
-		Assert.NotNull(popup.transform.Find("Icon/C02").GetComponentInChildren<Character>());
-		Assert.Equal("Archer Cat", label("Name"));
-		Assert.Equal("Lv. 1", label("Level/Label"));
-		Assert.Equal(new[] { "100", "2" }, new[] { label("BuyButton/Price"), label("Level/Next") });
-		Assert.Equal(new[] { "10", "100", "15", "140" }, new[] { "CurrentAtk", "CurrentHP", "NextAtk", "NextHP" }.Select(i => label("Info/" + i + "/Label")));
-		Assert.Equal(Color.red, popup.transform.Find("BuyButton/Price").GetComponent<UILabel>().color);
-		popup.transform.Find("BuyButton").gameObject.SendMessage("OnClick");
-		Engine.Frame();
-		Assert.Contains(PopupResponse.Confirm, answers);
 		Assert.Empty(Engine.Exceptions);
 	}
 

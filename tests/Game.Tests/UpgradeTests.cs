@@ -1,122 +1,152 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The upgrade shop's purchases over the shipped Manager prefab and data, for the default Hero1 profile.
+// The upgrade menu from its shipped prefab: the hero, allies and item tabs, the info popup and the gems-to-coins transfer, for the
+// default Hero1 profile.
 public class UpgradeTests : GameTest
 {
-	static UserProfile Profile(int coins, int gems)
+	// The Upgrade scene with its popups and the menu, for a Hero1 profile with these coins, gems and skill level.
+	static UserProfile Menu(int coins, int gems, int skillLevel = 1)
 	{
-		Manager.UserProfileManager.RestoreDefaultProfile("Hero1");
-		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
-		profile.Coins = coins;
+		UserProfile profile = SelectionTests.Scene("Upgrade", coins, "UpgradePopup", "TransferPopup", "MessagePopup", "ShopPopup");
 		profile.Gems = gems;
+		profile.SPLevel["HERO1SP01"] = Manager.SpConfig.GetSpecificLevel("HERO1SP01", skillLevel);
 		profile.SaveUserProfile();
+		SelectionTests.Open("UpgradeMenu");
 		return profile;
 	}
 
-	static UpgradeButton Button(Configuration config, Definition def, int level)
+	static Transform Find(string path)
 	{
-		UpgradeButton button = new GameObject("UpgradeButton").AddComponent<UpgradeButton>();
-		button.SetupButton(null, PurchaseType.SpecialSkill, config, def, level);
-		return button;
+		return GameObject.Find("UpgradeMenu(Clone)").transform.Find(path);
 	}
 
-	[Fact]
-	public void PurchaseSpendsCoinsAndSavesThem()
+	// The tab's buttons, once the tab is clicked.
+	static UpgradeButton[] Tab(string tab)
 	{
-		UserProfile profile = Profile(100, 7);
-		Assert.Equal(70, Manager.UpgradeManager.Purchase(BuyUnit.Coins, 30));
-		Assert.Equal(12, Manager.UpgradeManager.Purchase(BuyUnit.Gems, -5));
-		profile.ReloadUserProfile();
-		Assert.Equal(70, profile.Coins);
-		Assert.Equal(12, profile.Gems);
+		Find(tab).SendMessage("OnClick");
+		Engine.Frame();
+		return Find("List/Grid").GetComponentsInChildren<UpgradeButton>();
 	}
 
-	[Fact]
-	public void PurchaseShortOfCoinsAnswersNegativeAndTheRefundRestoresThem()
+	static string Label(Component parent, string path)
 	{
-		UserProfile profile = Profile(50, 0);
-		int result = Manager.UpgradeManager.Purchase(BuyUnit.Coins, 80);
-		Assert.True(result < 0);
-		Manager.UpgradeManager.Purchase(BuyUnit.Coins, -80);
-		profile.ReloadUserProfile();
-		Assert.Equal(50, profile.Coins);
+		return parent.transform.Find(path).GetComponent<UILabel>().text;
 	}
 
-	[Fact]
-	public void PurchaseItemAddsOneAtItsPriceAndSavesIt()
+	// The info popup that a click on the button shows.
+	static BasicPopup Info(UpgradeButton button)
 	{
-		UserProfile profile = Profile(250, 0);
-		Assert.True(Manager.UpgradeManager.PurchaseItem("CI01"));
-		Assert.Equal(1, profile.InGameItemQty["CI01"]);
-		Assert.Equal(150, profile.Coins);
-		profile.ReloadUserProfile();
-		Assert.Equal(1, profile.InGameItemQty["CI01"]);
-		Assert.Equal(150, profile.Coins);
-	}
-
-	[Fact]
-	public void PurchaseItemShortOfCashBuysNothing()
-	{
-		UserProfile profile = Profile(1000, 4);
-		Assert.False(Manager.UpgradeManager.PurchaseItem("RI01"));
-		profile.ReloadUserProfile();
-		Assert.Equal(0, profile.InGameItemQty["RI01"]);
-		Assert.Equal(4, profile.Gems);
-		Assert.Equal(1000, profile.Coins);
-	}
-
-	[Fact]
-	public void ClickUpgradeBuysTheNextLevelThatTheProfileReloads()
-	{
-		UserProfile profile = Profile(0, 25);
-		Definition def = Manager.SpConfig.GetDefinitionByInternalKey("HERO1SP01");
-		UpgradeButton button = Button(Manager.SpConfig, def, 1);
 		button.SendMessage("OnClick");
+		Engine.Frame();
+		return Manager.PopupManager.GetPopupByType(PopupType.Upgrade);
+	}
+
+	static void Buy(BasicPopup info)
+	{
+		info.transform.Find("BuyButton").gameObject.SendMessage("OnClick");
+		Engine.Frame();
+	}
+
+	[Fact]
+	public void TheAlliesTabShowsEachAllyWithItsModelAndItsInfoPopupBuysTheNextLevel()
+	{
+		UserProfile profile = Menu(250, 0);
+		UpgradeButton[] buttons = Tab("AllyTab");
+		Assert.Equal(new[] { "C01", "C02", "C03" }, buttons.Select(b => b.transform.parent.Cast<Transform>().Single(t => t != b.transform).name));
+		Assert.Equal(new[] { "100", "100", "10" }, new[] { "PriceLabel", "HealthLabel", "AtkLabel" }.Select(l => Label(Find("Center"), l)));
+		BasicPopup info = Info(buttons[0]);
+		Assert.NotNull(info.transform.Find("Icon/C01").GetComponentInChildren<Character>());
+		Assert.Equal(new[] { "Alley Cat", "Lv. 1", "100", "2" }, new[] { "Name", "Level/Label", "BuyButton/Price", "Level/Next" }.Select(l => Label(info, l)));
+		Assert.Equal(new[] { "10", "100", "15", "140" }, new[] { "CurrentAtk", "CurrentHP", "NextAtk", "NextHP" }.Select(i => Label(info, "Info/" + i + "/Label")));
+		Buy(info);
+		Assert.Equal(150, profile.Coins);
+		Assert.Equal("2", new UserProfile(Manager.UserProfileManager, "Hero1").AllArmyLevel["C01"].LevelNum);
+		Assert.Equal(new[] { "200", "140" }, new[] { "PriceLabel", "HealthLabel" }.Select(l => Label(Find("Center"), l)));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheHeroTabLevelsTheHeroAndItsSkill()
+	{
+		UserProfile profile = Menu(300, 10);
+		UpgradeButton[] buttons = Tab("HeroTab");
+		BasicPopup info = Info(buttons[0]);
+		Assert.Equal(new[] { "Garfield", "300" }, new[] { Label(info, "Name"), Label(info, "BuyButton/Price") });
+		Buy(info);
+		info = Info(buttons[1]);
+		Assert.Equal(new[] { "Lasagna Slam", "10" }, new[] { Label(info, "Name"), Label(info, "BuyButton/Price") });
+		Buy(info);
+		UserProfile saved = new UserProfile(Manager.UserProfileManager, "Hero1");
+		Assert.Equal(2, saved.HeroLevel);
+		Assert.Equal("2", saved.SPLevel["HERO1SP01"].LevelNum);
+		Assert.Equal(new[] { 0, 0 }, new[] { profile.Coins, profile.Gems });
+		Assert.Equal("20", buttons[1].BuyAmountLabel);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ASkillLevelShortOfGemsBuysNothingAndOpensTheShop()
+	{
+		UserProfile profile = Menu(500, 15, 2);
+		Buy(Info(Tab("HeroTab")[1]));
+		Assert.NotNull(Manager.PopupManager.GetPopupByType(PopupType.Shop));
 		Assert.Equal(15, profile.Gems);
-		Assert.Equal("2", profile.SPLevel["HERO1SP01"].LevelNum);
-		Assert.Equal("2", new UserProfile(Manager.UserProfileManager, "Hero1").GetCurrectLevel(Manager.SpConfig, "HERO1SP01").LevelNum);
-		Assert.Equal("20", button.BuyAmountLabel);
+		Assert.Equal("2", new UserProfile(Manager.UserProfileManager, "Hero1").SPLevel["HERO1SP01"].LevelNum);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
-	public void ClickUpgradeShortOfGemsRaisesNotEnoughCash()
+	public void ASkillAtItsMaxLevelShowsNoPriceAndNoInfoPopup()
 	{
-		UserProfile profile = Profile(500, 15);
-		Manager.UserProfileManager.AddKeyPairConfig("Hero1_HERO1SP01", "2");
-		Definition def = Manager.SpConfig.GetDefinitionByInternalKey("HERO1SP01");
-		UpgradeButton button = Button(Manager.SpConfig, def, 2);
-		bool raised = false;
-		BuyUnit raisedUnit = BuyUnit.Coins;
-		button.OnNotEnoughCash = unit => { raised = true; raisedUnit = unit; };
-		button.ClickUpgrade();
-		Assert.True(raised);
-		Assert.Equal(BuyUnit.Gems, raisedUnit);
-		Assert.True(button.NotEnoughCash);
-		profile.ReloadUserProfile();
-		Assert.Equal(15, profile.Gems);
-		Assert.Equal("2", profile.SPLevel["HERO1SP01"].LevelNum);
-	}
-
-	[Fact]
-	public void HeroLevelUpRaisesTheProfilesHeroLevel()
-	{
-		UserProfile profile = Profile(1000, 0);
-		Assert.True(Manager.UpgradeManager.PurchaseLevel(Manager.ArmyUnitConfig, Manager.ArmyUnitConfig.GetDefinitionByInternalKey("Hero1")));
-		Assert.Equal(2, profile.HeroLevel);
-		Assert.Equal(700, profile.Coins);
-	}
-
-	[Fact]
-	public void ClickUpgradeAtTheMaxLevelBuysNothing()
-	{
-		UserProfile profile = Profile(0, 100);
-		Manager.UserProfileManager.AddKeyPairConfig("Hero1_HERO1SP01", "3");
-		UpgradeButton button = Button(Manager.SpConfig, Manager.SpConfig.GetDefinitionByInternalKey("HERO1SP01"), 3);
-		button.ClickUpgrade();
-		Assert.Equal("---", button.BuyAmountLabel);
-		profile.ReloadUserProfile();
+		UserProfile profile = Menu(0, 100, 3);
+		UpgradeButton skill = Tab("HeroTab")[1];
+		Assert.Equal("---", skill.BuyAmountLabel);
+		Assert.Null(Info(skill));
 		Assert.Equal(100, profile.Gems);
-		Assert.Equal("3", profile.SPLevel["HERO1SP01"].LevelNum);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheItemTabBuysAnItemForCoinsAndOneForGemsEachShownWithItsCurrencyAndNoneShortOfCash()
+	{
+		UserProfile profile = Menu(100, 5);
+		UpgradeButton[] items = Tab("ItemTab");
+		UpgradeUICenterController center = Find("Center").GetComponent<UpgradeUICenterController>();
+		foreach (int i in new[] { 0, 2, 0 }) {
+			center.Recenter(items[i].transform);
+			BasicPopup info = Info(items[i]);
+			Assert.Equal(info.transform.Find("BuyButton/Unit").GetComponent<UISprite>().spriteName, Find("Center/BuyUnitIcon").GetComponent<UISprite>().spriteName);
+			Assert.Equal(i == 0 ? "icon_money" : "icon_gems", Find("Center/BuyUnitIcon").GetComponent<UISprite>().spriteName);
+			Buy(info);
+		}
+		UserProfile saved = new UserProfile(Manager.UserProfileManager, "Hero1");
+		Assert.Equal(new[] { 1, 1 }, new[] { saved.InGameItemQty["CI01"], saved.InGameItemQty["RI01"] });
+		Assert.Equal(new[] { 0, 0 }, new[] { profile.Coins, profile.Gems });
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AnAllyShortOfCoinsOpensTheTransferThatMovesGemsToCoinsUntilTheGemsRunOut()
+	{
+		Menu(50, 1);
+		BasicPopup info = Info(Tab("AllyTab")[0]);
+		Assert.Equal(Color.red, info.transform.Find("BuyButton/Price").GetComponent<UILabel>().color);
+		Buy(info);
+		BasicPopup transfer = Manager.PopupManager.GetPopupByType(PopupType.Transfer);
+		Assert.Equal(new[] { "1", "100" }, new[] { Label(transfer, "Package/Gems"), Label(transfer, "Package/Coins") });
+		for (int i = 0; i < 2; i++) {
+			transfer.transform.Find("Package/Button").SendMessage("OnPress", false);
+			Engine.Run(1f);
+		}
+		Assert.Equal("150", Label(transfer, "CoinInfo/Coins"));
+		Assert.Equal("You do not have enough gems. Get more in the shop?", Label(Manager.PopupManager.GetPopupByType(PopupType.Message), "Message"));
+		Assert.Empty(Engine.Exceptions);
+		Engine.Reset();
+		Application.persistentDataPath = prefsFolder;
+		GameCoreScene.Boot();
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+		Assert.Equal(new[] { 150, 0 }, new[] { profile.Coins, profile.Gems });
 	}
 }

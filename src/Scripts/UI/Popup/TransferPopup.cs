@@ -46,6 +46,11 @@ public class TransferPopup : BasicPopup
 
 	public override void SetupUI(Hashtable pAttributeHash)
 	{
+		tweenTransferCoinPos = transferCoinEffect.GetComponent<TweenPosition>();
+		tweenTransferGemPos = transferGemEffect.GetComponent<TweenPosition>();
+		tweenTransferCoinColor = transferCoinEffect.GetComponent<TweenColor>();
+		tweenTransferGemColor = transferGemEffect.GetComponent<TweenColor>();
+		transferPackage.SetupPackage(transferGemNum, transferCoinsNum, TransferPressed);
 	}
 
 	public override void FinishHide()
@@ -78,6 +83,7 @@ public class TransferPopup : BasicPopup
 		transferGemNum = gemNum;
 		if (Manager.UserProfileManager.GetSelectedProfile().Gems >= transferGemNum && transferGemNum != 0)
 		{
+			Manager.M3Wrapper.TransferGemToCoin(transferGemNum, transferCoinsNum);
 			coinInfo.SetupCoinAnimation(Manager.UserProfileManager.GetSelectedProfile().Gems, Manager.UserProfileManager.GetSelectedProfile().Coins);
 			transferGemEffect.text = "- " + transferGemNum;
 			transferCoinEffect.text = "+ " + transferCoinsNum;

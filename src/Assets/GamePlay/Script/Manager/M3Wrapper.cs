@@ -250,7 +250,8 @@ public class M3Wrapper : MonoBehaviour {
 	 * 改由Virtual Store控管
 	 */
 	public void TransferGemToCoin(int gemNum, int coinNum) {
-		
+		Manager.UpgradeManager.Purchase(BuyUnit.Gems, gemNum);
+		Manager.UpgradeManager.Purchase(BuyUnit.Coins, -coinNum);
 	}
 	
 	public void PurchasePackage(string packageKey) {

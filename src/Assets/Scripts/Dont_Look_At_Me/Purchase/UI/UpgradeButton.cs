@@ -1,4 +1,5 @@
-// Base of the upgrade shop's buttons: one unit, skill, support or item, its next level's price, and buying it on click.
+// Base of the upgrade shop's buttons: one unit, skill, support or item, its next level's price; a click shows its info popup, whose Buy buys it.
+using System.Collections;
 using UnityEngine;
 
 public class UpgradeButton : MonoBehaviour
@@ -78,6 +79,19 @@ public class UpgradeButton : MonoBehaviour
 
 	void OnClick ()
 	{
-		ClickUpgrade ();
+		if (isMaxLevel) {
+			return;
+		}
+		Hashtable hash = new Hashtable (def.AttributeMap);
+		hash [UpgradePopup.ATTKEY_POPUP_CONFIG] = config;
+		hash [UpgradePopup.ATTKEY_POPUP_DEFINITION] = def;
+		Manager.PopupManager.ShowPopup (PopupType.Upgrade, OnUpgradePopupClose, hash);
+	}
+
+	void OnUpgradePopupClose (PopupResponse response)
+	{
+		if (response == PopupResponse.Confirm) {
+			ClickUpgrade ();
+		}
 	}
 }

@@ -99,7 +99,7 @@ public class UpgradeItemObj :UpgradeButton
 		int upgradePrice = def.AttributeMap [KEY_UPGRADE_PRICE] == null ? 0 : int.Parse (def.AttributeMap [KEY_UPGRADE_PRICE].ToString ());
 		BuyUnit buyUnit = (BuyUnit)System.Enum.Parse (typeof(BuyUnit), buyUnitString);
 
-		buyUnitBool = true;
+		buyUnitBool = buyUnit == BuyUnit.Coins;
 		
 		buyAmountLabel = upgradePrice.ToString ();
 		
