@@ -1,4 +1,3 @@
-// The result popup's win effect: the rain objects shown while it rains.
 using UnityEngine;
 
 public class Raining : MonoBehaviour

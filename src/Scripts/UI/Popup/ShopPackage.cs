@@ -1,4 +1,3 @@
-// A package of the shop popup: shows one PackageConfiguration package and buys it on click.
 using UnityEngine;
 
 public class ShopPackage : MonoBehaviour

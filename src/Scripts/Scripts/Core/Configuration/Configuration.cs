@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-// Base of every configuration: the definitions of one XML TextAsset, indexed by key.
 public class Configuration : MonoBehaviour {
 	protected ConfigType configType;
 	private Hashtable definitionMap;

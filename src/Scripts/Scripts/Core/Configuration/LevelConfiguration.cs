@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-// The stages: per level its settings, backgrounds, items and enemy waves.
 public class LevelConfiguration : Configuration {
 	private const string KEY_LEVEL_INTERNAL_KEY = "level";
 	private const string KEY_LEVEL_SETTING = "LevelSetting";

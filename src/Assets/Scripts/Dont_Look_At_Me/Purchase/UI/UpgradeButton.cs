@@ -1,9 +1,10 @@
-// Base of the upgrade shop's buttons: one unit, skill, support or item, its next level's price; a click shows its info popup, whose Buy buys it.
 using System.Collections;
 using UnityEngine;
 
 public class UpgradeButton : MonoBehaviour
 {
+	private const string KEY_UNLOCK_PRICE = "unlockPrice";
+
 	public delegate void NotEnoughCashHandler (BuyUnit buyUnit);
 
 	public NotEnoughCashHandler OnNotEnoughCash;
@@ -47,9 +48,9 @@ public class UpgradeButton : MonoBehaviour
 	{
 		bool leveled = purType != PurchaseType.Item;
 		isLocked = currentLevel == -1;
-		isMaxLevel = leveled && Manager.UpgradeManager.IsMaxLevel (def, currentLevel);
+		isMaxLevel = leveled && IsMaxLevel (def, currentLevel);
 		ObjectLevelDefinition levelDef = isLocked || !leveled ? null : config.GetSpecificLevel (def.Key, currentLevel);
-		int price = Manager.UpgradeManager.GetUpgradePrice (def, levelDef, out buyUnit);
+		int price = GetUpgradePrice (def, levelDef, out buyUnit);
 		buyUnitBool = buyUnit == BuyUnit.Coins;
 		buyAmountLabel = isMaxLevel ? "---" : price.ToString ();
 		buttonLabel = Localization.instance.Get (isLocked ? "txt_Buy" : "txt_LevelUp");
@@ -68,7 +69,7 @@ public class UpgradeButton : MonoBehaviour
 			if (OnNotEnoughCash != null) {
 				OnNotEnoughCash (buyUnit);
 			}
-		} else if (Manager.UpgradeManager.PurchaseLevel (config, def)) {
+		} else if (PurchaseLevel (config, def)) {
 			currentLevel = int.Parse (Manager.UserProfileManager.GetSelectedProfile ().GetCurrectLevel (config, def.Key).LevelNum);
 		}
 		RefreshButton ();
@@ -93,5 +94,47 @@ public class UpgradeButton : MonoBehaviour
 		if (response == PopupResponse.Confirm) {
 			ClickUpgrade ();
 		}
+	}
+
+	/// <summary>
+	/// Price and buy unit of the next level: the unlock price when locked (-1), else the current level's upgrade price.
+	/// </summary>
+	private int GetUpgradePrice(Definition def, ObjectLevelDefinition levelDef, out BuyUnit buyUnit) {
+		string unit = null;
+		string price = null;
+		if (levelDef == null || levelDef.LevelNum == "-1") {
+			unit = def.AttributeMap[UpgradeManager.KEY_BUY_UNIT] as string;
+			price = (def.AttributeMap[KEY_UNLOCK_PRICE] ?? def.AttributeMap[UpgradeManager.KEY_UPGRADE_PRICE]) as string;
+		} else {
+			unit = levelDef.GetAttributeValue(UpgradeManager.KEY_BUY_UNIT);
+			price = levelDef.GetAttributeValue(UpgradeManager.KEY_UPGRADE_PRICE);
+		}
+		buyUnit = (BuyUnit)System.Enum.Parse(typeof(BuyUnit), unit ?? "0");
+		return price == null ? 0 : int.Parse(price);
+	}
+
+	private bool IsMaxLevel(Definition def, int level) {
+		return level >= def.LevelArray.Count;
+	}
+
+	/// <summary>
+	/// Buys the next level of a unit, special skill or support and saves it as the profile's level for its key.
+	/// </summary>
+	private bool PurchaseLevel(Configuration config, Definition def) {
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+		ObjectLevelDefinition levelDef = profile.GetCurrectLevel(config, def.Key);
+		int level = levelDef == null ? -1 : int.Parse(levelDef.LevelNum);
+		if (IsMaxLevel(def, level)) {
+			return false;
+		}
+		BuyUnit buyUnit;
+		int price = GetUpgradePrice(def, levelDef, out buyUnit);
+		if (Manager.UpgradeManager.GetCash(buyUnit) < price) {
+			return false;
+		}
+		Manager.UpgradeManager.Purchase(buyUnit, price);
+		Manager.UserProfileManager.AddKeyPairConfig(profile.HeroKey + "_" + def.Key, (level < 1 ? 1 : level + 1).ToString());
+		profile.ReloadUserProfile();
+		return true;
 	}
 }

@@ -1,4 +1,3 @@
-// The upgrade menu's panel: which tab is shown and which grid cell of it is centred.
 using UnityEngine;
 
 public class UpgradePanel : MonoBehaviour

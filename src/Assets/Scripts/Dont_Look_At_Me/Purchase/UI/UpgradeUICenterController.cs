@@ -1,4 +1,3 @@
-// Centres the upgrade list's clipped panel on a button and shows the centred button's info and price.
 using UnityEngine;
 
 public class UpgradeUICenterController : MonoBehaviour

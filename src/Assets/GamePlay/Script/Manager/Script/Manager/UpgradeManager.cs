@@ -1,4 +1,3 @@
-// The upgrade shop's purchases: coins/gems, items and level-ups of the selected profile, and the display models.
 using UnityEngine;
 
 public class UpgradeManager : MonoBehaviour {
@@ -11,9 +10,8 @@ public class UpgradeManager : MonoBehaviour {
 	public static readonly Color COLOR_SKILL_ICON = new Color(0.35f, 0.6f, 0.95f, 1f);
 	public static readonly Color COLOR_ITEM_ICON = new Color(0.45f, 0.8f, 0.35f, 1f);
 
-	private const string KEY_BUY_UNIT = "buyUnit";
-	private const string KEY_UPGRADE_PRICE = "upgradePrice";
-	private const string KEY_UNLOCK_PRICE = "unlockPrice";
+	public const string KEY_BUY_UNIT = "buyUnit";
+	public const string KEY_UPGRADE_PRICE = "upgradePrice";
 
 	/// <summary>
 	/// Spends amount coins or gems (a negative amount credits them) and saves; returns what is left, negative when short.
@@ -57,48 +55,6 @@ public class UpgradeManager : MonoBehaviour {
 			profile.BeforeGameItemQty[key] = profile.BeforeGameItemQty.ContainsKey(key) ? profile.BeforeGameItemQty[key] + 1 : 1;
 			profile.SaveBeforeGameItemQty();
 		}
-		return true;
-	}
-
-	/// <summary>
-	/// Price and buy unit of the next level: the unlock price when locked (-1), else the current level's upgrade price.
-	/// </summary>
-	public int GetUpgradePrice(Definition def, ObjectLevelDefinition levelDef, out BuyUnit buyUnit) {
-		string unit = null;
-		string price = null;
-		if (levelDef == null || levelDef.LevelNum == "-1") {
-			unit = def.AttributeMap[KEY_BUY_UNIT] as string;
-			price = (def.AttributeMap[KEY_UNLOCK_PRICE] ?? def.AttributeMap[KEY_UPGRADE_PRICE]) as string;
-		} else {
-			unit = levelDef.GetAttributeValue(KEY_BUY_UNIT);
-			price = levelDef.GetAttributeValue(KEY_UPGRADE_PRICE);
-		}
-		buyUnit = (BuyUnit)System.Enum.Parse(typeof(BuyUnit), unit ?? "0");
-		return price == null ? 0 : int.Parse(price);
-	}
-
-	public bool IsMaxLevel(Definition def, int level) {
-		return level >= def.LevelArray.Count;
-	}
-
-	/// <summary>
-	/// Buys the next level of a unit, special skill or support and saves it as the profile's level for its key.
-	/// </summary>
-	public bool PurchaseLevel(Configuration config, Definition def) {
-		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
-		ObjectLevelDefinition levelDef = profile.GetCurrectLevel(config, def.Key);
-		int level = levelDef == null ? -1 : int.Parse(levelDef.LevelNum);
-		if (IsMaxLevel(def, level)) {
-			return false;
-		}
-		BuyUnit buyUnit;
-		int price = GetUpgradePrice(def, levelDef, out buyUnit);
-		if (GetCash(buyUnit) < price) {
-			return false;
-		}
-		Purchase(buyUnit, price);
-		Manager.UserProfileManager.AddKeyPairConfig(profile.HeroKey + "_" + def.Key, (level < 1 ? 1 : level + 1).ToString());
-		profile.ReloadUserProfile();
 		return true;
 	}
 
