@@ -100,14 +100,16 @@ public class DungeonIcon : MonoBehaviour {
 	{
 			
     	Definition handler = Manager.DungeonConfig.getDungeonSetting(dungeonID);
-		Manager.PopupManager.ShowPopup(PopupType.Dungeon, this.ConfirmBuy, (System.Collections.Hashtable)handler.AttributeMap.Clone());
+		System.Collections.Hashtable hash = (System.Collections.Hashtable)handler.AttributeMap.Clone();
+		hash["dungeonID"] = dungeonID;
+		Manager.PopupManager.ShowPopup(PopupType.Dungeon, this.ConfirmBuy, hash);
 	}	
 	
 	public void ConfirmBuy(PopupResponse response)
 	{
 		if (response == PopupResponse.Confirm)
 		{ 
-			this.ChangeIcon(true, false);
+			SendMessageUpwards("ConfirmUnlockDungeon", response);
 			
 		}
 	}

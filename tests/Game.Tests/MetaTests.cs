@@ -210,19 +210,19 @@ public class MetaTests : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	static DungeonIcon Icon(int dungeon, bool selected)
+	// The dungeon icons of the Map scene's panel, first dungeon first.
+	static DungeonIcon[] MapIcons()
 	{
-		DungeonIcon icon = ((GameObject)Object.Instantiate(Resources.Load("Prefabs/Map/DungeonIcon"))).GetComponent<DungeonIcon>();
-		icon.setupIcon(Manager.DungeonConfig.getDungeonSetting(dungeon), dungeon - 1);
-		icon.ChangeIcon(selected, false);
-		return icon;
+		MapPanel();
+		return GameObject.Find("MapPanel(Clone)/DungeonIcons").GetComponentsInChildren<DungeonIcon>();
 	}
 
 	[Fact]
 	public void ALockedDungeonIsShownLockedAndTakesNoClick()
 	{
 		Scene();
-		DungeonIcon locked = Icon(2, false), open = Icon(1, true);
+		DungeonIcon[] icons = MapIcons();
+		DungeonIcon open = icons[0], locked = icons[1];
 		Assert.True(locked.lockImage.enabled);
 		Assert.False(locked.collider.enabled);
 		Assert.Equal("map_icon02_off", locked.iconImage.spriteName);
@@ -231,34 +231,57 @@ public class MetaTests : GameTest
 		Assert.Equal("map_icon01_on", open.iconImage.spriteName);
 	}
 
+	// The map of a profile that has reached the priced dungeon 2 with the given gems; it returns dungeon 2's icon.
+	static DungeonIcon ReachedDungeonTwo(int gems)
+	{
+		UserProfile profile = Scene("DungeonPopup");
+		profile.LevelProgress[2] = 1;
+		profile.CurrentDungeon = 2;
+		profile.Gems = gems;
+		profile.SaveUserProfile();
+		DungeonIcon icon = MapIcons()[1];
+		Assert.True(icon.lockImage.enabled);
+		Assert.True(icon.collider.enabled);
+		icon.SendMessage("OnClick");
+		Engine.Frame();
+		Click(Manager.PopupManager.GetPopupByType(PopupType.Dungeon), "ConfirmButton");
+		return icon;
+	}
+
 	[Fact]
 	public void BuyingTheSelectedLockedDungeonChargesItsGems()
 	{
-		UserProfile profile = Scene("DungeonPopup");
-		profile.Gems = 70;
-		DungeonIcon icon = Icon(2, true);
-		Assert.True(icon.collider.enabled);
-		for (int i = 0; i < 2; i++) {
-			icon.SendMessage("OnClick");
-			Engine.Frame();
-			Click(Manager.PopupManager.GetPopupByType(PopupType.Dungeon), "ConfirmButton");
-		}
+		DungeonIcon icon = ReachedDungeonTwo(70);
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
 		profile.ReloadUserProfile();
-		Assert.Equal(10, profile.Gems);
+		Assert.Equal(40, profile.Gems);
+		Assert.True(profile.IsDungeonUnlocked(2));
+		Assert.False(icon.lockImage.enabled);
+		Assert.False(icon.collider.enabled);
+		Assert.Equal("map_icon02_on", icon.iconImage.spriteName);
+		Engine.Reset();
+		Application.persistentDataPath = prefsFolder;
+		Application.LoadLevel("Map");
+		Engine.Frame();
+		icon = MapIcons()[1];
+		Assert.False(icon.lockImage.enabled);
+		Assert.False(icon.collider.enabled);
+		Assert.Equal(40, Manager.UserProfileManager.GetSelectedProfile().Gems);
 		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
 	public void ShortOfGemsTheDungeonPurchaseIsRolledBack()
 	{
-		UserProfile profile = Scene("DungeonPopup");
-		profile.Gems = 20;
-		Icon(2, true).SendMessage("OnClick");
-		Engine.Frame();
-		Click(Manager.PopupManager.GetPopupByType(PopupType.Dungeon), "ConfirmButton");
+		DungeonIcon icon = ReachedDungeonTwo(20);
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
 		profile.ReloadUserProfile();
 		Assert.Equal(20, profile.Gems);
+		Assert.False(profile.IsDungeonUnlocked(2));
+		Assert.True(icon.lockImage.enabled);
+		Assert.True(icon.collider.enabled);
 		Assert.False(Manager.PopupManager.IsShowing);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]

@@ -273,7 +273,7 @@ public class UserProfile {
     }
 
     public bool IsDungeonUnlocked(int dungeonId) {
-        return levelProgress.ContainsKey(dungeonId);
+        return levelProgress.ContainsKey(dungeonId) && userProfileMgr.GetKeyPairConfig(UserProfileManager.KEY_DUNGEON_UNLOCK)[dungeonId - 1] == '1';
     }
 
     public void ResetDungeonLock(){
@@ -478,6 +478,7 @@ public class UserProfile {
 
         var unlockNoteDungeon = Manager.UserProfileManager.GetKeyPairConfig(heroKey + "_" + "UnlockNotificationDungeon");
         this.unlockNoteDungeon = unlockNoteDungeon == null ? this.unlockNoteDungeon : int.Parse(unlockNoteDungeon);
+        if (userProfileMgr.GetKeyPairConfig(UserProfileManager.KEY_DUNGEON_UNLOCK) == null) ResetDungeonLock();
         Debug.Log("Completely load " + heroKey + " profile");
     }
 

@@ -6,6 +6,7 @@ public class MapPanel : MonoBehaviour {
 	[SerializeField] GameObject linePrefabs;
 	[SerializeField] GameObject pointPrefabs;
 	[SerializeField] GameObject charaLabelPrefabs;
+	[SerializeField] GameObject dungeonIconPrefabs;
 	
 
 	
@@ -14,10 +15,12 @@ public class MapPanel : MonoBehaviour {
 	
 	public GameObject lineGroup;
 	public GameObject pointGroup;
+	public GameObject dungeonIconGroup;
 	
 	List<UIEnhancedImageButton> pointList;
 	List<UISprite> lineList;
 	List<MapCharacterLable> charaLableList;
+	List<DungeonIcon> dungeonIconList;
 	
 	UserProfileManager userProfileMgr;
 	UserProfile userProfile;
@@ -138,6 +141,14 @@ public class MapPanel : MonoBehaviour {
 			lastStage = 20;
 		}
 		CreateMap(userProfile.CurrentDungeon);	
+		
+		dungeonIconList = new List<DungeonIcon>();
+		for (int i = 0; i < config.GetTotalDungeons(); i++) {
+			DungeonIcon icon = NGUITools.AddChild(dungeonIconGroup, dungeonIconPrefabs).GetComponent<DungeonIcon>();
+			icon.setupIcon(config.getDungeonSetting(i + 1), i);
+			dungeonIconList.Add(icon);
+		}
+		LoadNextDungeon(lastDungeon);
 	}
 	
 	[SerializeField] UILabel stageLabel;
@@ -326,9 +337,13 @@ public class MapPanel : MonoBehaviour {
 	}
 	
 	public void ConfirmUnlockDungeon(PopupResponse response) {
+		LoadNextDungeon(lastDungeon);
 	}
 	
 	private void LoadNextDungeon(int nextDungeon){
+		for (int i = 0; i < dungeonIconList.Count; i++) {
+			dungeonIconList[i].ChangeIcon(i + 1 == nextDungeon, i + 1 > nextDungeon);
+		}
 	}
 	
 	private void DisplayRatingPopup ()

@@ -6,6 +6,7 @@ public class DungeonPopup : BasicPopup {
 	#region Implementation
 	private const string			KEY_BUY_UNIT			=	"buyUnit";
 	private const string			KEY_UPGRADE_PRICE		=	"unlockPrice";	
+	private const string			KEY_DUNGEON_ID			=	"dungeonID";
 	#endregion
 	
 	#region Public variables
@@ -29,6 +30,7 @@ public class DungeonPopup : BasicPopup {
 	private Definition			def;
 	private Configuration		config;
 	private int					unlockPrice					= 0;
+	private int					dungeonID					= 0;
 	private bool				isLocked					= false;
 	private UserProfileManager 	userProfileMgr;
 	
@@ -43,6 +45,7 @@ public class DungeonPopup : BasicPopup {
 		base.SetupUI(pAttributeHash);
 		buyUnit = (BuyUnit)System.Enum.Parse(typeof(BuyUnit), (string)pAttributeHash[KEY_BUY_UNIT]);
 		unlockPrice = int.Parse((string)pAttributeHash[KEY_UPGRADE_PRICE]);
+		dungeonID = (int)pAttributeHash[KEY_DUNGEON_ID];
 	}
 	
 	
@@ -74,6 +77,10 @@ public class DungeonPopup : BasicPopup {
 		if(result < 0){
 			// rollback
 			Manager.UpgradeManager.Purchase(buyUnit, -unlockPrice);
+		}
+		else {
+			string unlock = Manager.UserProfileManager.GetKeyPairConfig(UserProfileManager.KEY_DUNGEON_UNLOCK);
+			Manager.UserProfileManager.AddKeyPairConfig(UserProfileManager.KEY_DUNGEON_UNLOCK, unlock.Remove(dungeonID - 1, 1).Insert(dungeonID - 1, "1"));
 		}
 	}
 
