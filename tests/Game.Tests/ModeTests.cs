@@ -130,7 +130,7 @@ public class ModeTests : GameTest
 	public void TheOptionSlidersSaveTheVolumesAndPlayAtThem()
 	{
 		GameObject panel = OptionsScene();
-		Assert.Equal(0.5f, Playing("menu").volume);
+		Assert.Equal(0.4f, Playing("menu").volume);
 		Assert.Equal(1f, panel.transform.Find("SFXSlider").GetComponent<UISlider>().sliderValue);
 
 		panel.transform.Find("SFXSlider").GetComponent<UISlider>().sliderValue = 0.2f;
@@ -142,6 +142,24 @@ public class ModeTests : GameTest
 		Assert.Equal(0.2f, EncryptedPlayerPrefs.GetFloat("SFXVolume"));
 		Assert.Equal(0.8f, EncryptedPlayerPrefs.GetFloat("BGMVolume"));
 		Assert.Equal(0.2f, Manager.Audio.Play(Clip("coin")).volume);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheOptionStepButtonsMoveTheVolumesOneClawStep()
+	{
+		GameObject panel = OptionsScene();
+		panel.transform.Find("SFXDecreaseButton").SendMessage("OnClick");
+		Assert.Equal(0.8f, Playing("warning").volume, 3);
+		Assert.Equal(new Vector3(265, 0, 0), panel.transform.Find("SFXSlider/Claw").localPosition);
+		panel.transform.Find("SFXDecreaseButton").SendMessage("OnClick");
+		panel.transform.Find("SFXIncreaseButton").SendMessage("OnClick");
+		Assert.Equal(0.8f, EncryptedPlayerPrefs.GetFloat("SFXVolume"), 3);
+		panel.transform.Find("BGMIncreaseButton").SendMessage("OnClick");
+		Assert.Equal(0.6f, Playing("menu").volume, 3);
+		for (int i = 0; i < 4; i++) panel.transform.Find("BGMDecreaseButton").SendMessage("OnClick");
+		Assert.Equal(0f, EncryptedPlayerPrefs.GetFloat("BGMVolume"), 3);
+		Assert.Equal(Vector3.zero, panel.transform.Find("BGMSlider/Claw").localPosition);
 		Assert.Empty(Engine.Exceptions);
 	}
 
