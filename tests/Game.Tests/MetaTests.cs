@@ -307,6 +307,32 @@ public class MetaTests : GameTest
 	}
 
 	[Fact]
+	public void TheHeroScreenDescribesThePickedHeroResetsItAndContinuesWithIt()
+	{
+		SceneOf("Profile", "MessagePopup");
+		GameObject sound = new GameObject("SoundControl");
+		sound.SetActive(false);
+		GameCoreScene.Set(sound.AddComponent<SoundControl>(), "CommonSFXList", new AudioClip[0]);
+		GameCoreScene.Set(sound.GetComponent<SoundControl>(), "SFXList", new AudioClip[0]);
+		sound.SetActive(true);
+		Manager.UserProfileManager.ReceivedWelcomeGift = true;
+		Manager.UserProfileManager.AddKeyPairConfig("Hero3_Hero3", "2");
+		GameObject screen = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Menu/UserProfilePanel"));
+		Engine.Frame();
+		UILabel description = screen.transform.Find("Description").GetComponent<UILabel>();
+		Assert.StartsWith("Garfield is a lazy cat", description.text);
+		screen.transform.Find("Hero3Button").SendMessage("OnClick");
+		Assert.StartsWith("Nermal is the cutest kitten", description.text);
+		Assert.Equal("Lv. 2", screen.transform.Find("Info").GetComponent<UILabel>().text);
+		screen.transform.Find("ResetButton").SendMessage("OnPress", true);
+		Click(Manager.PopupManager.GetPopupByType(PopupType.Message), "ConfirmButton");
+		Assert.Equal("Lv. 1", screen.transform.Find("Info").GetComponent<UILabel>().text);
+		screen.transform.Find("ContinueButton").SendMessage("OnClick");
+		Assert.Equal("Hero3", Manager.UserProfileManager.GetSelectedHero());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void EscapeOnTheMapClosesThePopupFirstAndThenGoesBackToTheTitle()
 	{
 		Scene("DailyRewardPopup");

@@ -11,7 +11,10 @@ public class ResetButton : MonoBehaviour {
         ShowResetWarningPoup();
     }
 
-    public void ShowResetWarningPoup() { }
+    public void ShowResetWarningPoup()
+    {
+        Manager.PopupManager.ShowPopup(PressResetWarningPopup, Manager.PopupConfig.GetMessageSettingHash("reset"));
+    }
 
     void PressResetWarningPopup(PopupResponse response)
     {

@@ -129,6 +129,7 @@ public class UserProfilePanel : MonoBehaviour {
 
 
 
+        selectHeroIndex = summonIndex;
         string heroIndex = ConvertIndexToHeroName(summonIndex);
 
         userProfileMgr.SetSelectedHero(heroIndex);
