@@ -231,19 +231,19 @@ public class MetaTests : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	static DungeonIcon Icon(int dungeon, bool selected)
+	// The dungeon icons of the Map scene's panel, first dungeon first.
+	static DungeonIcon[] MapIcons()
 	{
-		DungeonIcon icon = ((GameObject)Object.Instantiate(Resources.Load("Prefabs/Map/DungeonIcon"))).GetComponent<DungeonIcon>();
-		icon.setupIcon(Manager.DungeonConfig.getDungeonSetting(dungeon), dungeon - 1);
-		icon.ChangeIcon(selected, false);
-		return icon;
+		MapPanel();
+		return GameObject.Find("MapPanel(Clone)/DungeonIcons").GetComponentsInChildren<DungeonIcon>();
 	}
 
 	[Fact]
 	public void ALockedDungeonIsShownLockedAndTakesNoClick()
 	{
 		Scene();
-		DungeonIcon locked = Icon(2, false), open = Icon(1, true);
+		DungeonIcon[] icons = MapIcons();
+		DungeonIcon open = icons[0], locked = icons[1];
 		Assert.True(locked.lockImage.enabled);
 		Assert.False(locked.collider.enabled);
 		Assert.Equal("map_icon02_off", locked.iconImage.spriteName);
@@ -252,34 +252,57 @@ public class MetaTests : GameTest
 		Assert.Equal("map_icon01_on", open.iconImage.spriteName);
 	}
 
+	// The map of a profile that has reached the priced dungeon 2 with the given gems; it returns dungeon 2's icon.
+	static DungeonIcon ReachedDungeonTwo(int gems)
+	{
+		UserProfile profile = Scene("DungeonPopup");
+		profile.LevelProgress[2] = 1;
+		profile.CurrentDungeon = 2;
+		profile.Gems = gems;
+		profile.SaveUserProfile();
+		DungeonIcon icon = MapIcons()[1];
+		Assert.True(icon.lockImage.enabled);
+		Assert.True(icon.collider.enabled);
+		icon.SendMessage("OnClick");
+		Engine.Frame();
+		Click(Manager.PopupManager.GetPopupByType(PopupType.Dungeon), "ConfirmButton");
+		return icon;
+	}
+
 	[Fact]
 	public void BuyingTheSelectedLockedDungeonChargesItsGems()
 	{
-		UserProfile profile = Scene("DungeonPopup");
-		profile.Gems = 70;
-		DungeonIcon icon = Icon(2, true);
-		Assert.True(icon.collider.enabled);
-		for (int i = 0; i < 2; i++) {
-			icon.SendMessage("OnClick");
-			Engine.Frame();
-			Click(Manager.PopupManager.GetPopupByType(PopupType.Dungeon), "ConfirmButton");
-		}
+		DungeonIcon icon = ReachedDungeonTwo(70);
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
 		profile.ReloadUserProfile();
-		Assert.Equal(10, profile.Gems);
+		Assert.Equal(40, profile.Gems);
+		Assert.True(profile.IsDungeonUnlocked(2));
+		Assert.False(icon.lockImage.enabled);
+		Assert.False(icon.collider.enabled);
+		Assert.Equal("map_icon02_on", icon.iconImage.spriteName);
+		Engine.Reset();
+		Application.persistentDataPath = prefsFolder;
+		Application.LoadLevel("Map");
+		Engine.Frame();
+		icon = MapIcons()[1];
+		Assert.False(icon.lockImage.enabled);
+		Assert.False(icon.collider.enabled);
+		Assert.Equal(40, Manager.UserProfileManager.GetSelectedProfile().Gems);
 		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
 	public void ShortOfGemsTheDungeonPurchaseIsRolledBack()
 	{
-		UserProfile profile = Scene("DungeonPopup");
-		profile.Gems = 20;
-		Icon(2, true).SendMessage("OnClick");
-		Engine.Frame();
-		Click(Manager.PopupManager.GetPopupByType(PopupType.Dungeon), "ConfirmButton");
+		DungeonIcon icon = ReachedDungeonTwo(20);
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
 		profile.ReloadUserProfile();
 		Assert.Equal(20, profile.Gems);
+		Assert.False(profile.IsDungeonUnlocked(2));
+		Assert.True(icon.lockImage.enabled);
+		Assert.True(icon.collider.enabled);
 		Assert.False(Manager.PopupManager.IsShowing);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -295,11 +318,38 @@ public class MetaTests : GameTest
 		GameObject.Find("OptionPanel(Clone)/ResetButton").SendMessage("OnClick");
 		BasicPopup popup = Manager.PopupManager.GetPopupByType(PopupType.Message);
 		Assert.Equal("Reset", popup.transform.Find("Title").GetComponent<UILabel>().text);
+		Assert.Equal("Reset all progress of Garfield?", popup.transform.Find("Message").GetComponent<UILabel>().text);
 		Click(popup, "ConfirmButton");
 		Assert.Equal(1, profile.HeroLevel);
 		Assert.Equal(0, profile.Coins);
 		Assert.Equal(1, profile.GetLastDungeon());
 		Assert.False(Manager.PopupManager.IsShowing);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheHeroScreenDescribesThePickedHeroResetsItAndContinuesWithIt()
+	{
+		SceneOf("Profile", "MessagePopup");
+		GameObject sound = new GameObject("SoundControl");
+		sound.SetActive(false);
+		GameCoreScene.Set(sound.AddComponent<SoundControl>(), "CommonSFXList", new AudioClip[0]);
+		GameCoreScene.Set(sound.GetComponent<SoundControl>(), "SFXList", new AudioClip[0]);
+		sound.SetActive(true);
+		Manager.UserProfileManager.ReceivedWelcomeGift = true;
+		Manager.UserProfileManager.AddKeyPairConfig("Hero3_Hero3", "2");
+		GameObject screen = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Menu/UserProfilePanel"));
+		Engine.Frame();
+		UILabel description = screen.transform.Find("Description").GetComponent<UILabel>();
+		Assert.StartsWith("Garfield is a lazy cat", description.text);
+		screen.transform.Find("Hero3Button").SendMessage("OnClick");
+		Assert.StartsWith("Nermal is the cutest kitten", description.text);
+		Assert.Equal("Lv. 2", screen.transform.Find("Info").GetComponent<UILabel>().text);
+		screen.transform.Find("ResetButton").SendMessage("OnPress", true);
+		Click(Manager.PopupManager.GetPopupByType(PopupType.Message), "ConfirmButton");
+		Assert.Equal("Lv. 1", screen.transform.Find("Info").GetComponent<UILabel>().text);
+		screen.transform.Find("ContinueButton").SendMessage("OnClick");
+		Assert.Equal("Hero3", Manager.UserProfileManager.GetSelectedHero());
 		Assert.Empty(Engine.Exceptions);
 	}
 
