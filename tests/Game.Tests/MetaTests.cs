@@ -313,6 +313,7 @@ public class MetaTests : GameTest
 		profile.Coins = 500;
 		profile.LevelProgress[2] = 1;
 		profile.SaveUserProfile();
+		GameCoreScene.MenuSound();
 		Object.Instantiate(Resources.Load("Prefabs/Menu/OptionPanel"));
 		Engine.Frame();
 		GameObject.Find("OptionPanel(Clone)/ResetButton").SendMessage("OnClick");

@@ -95,25 +95,13 @@ public class ModeTests : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	static AudioClip Clip(string name)
-	{
-		return new AudioClip { name = name };
-	}
-
 	// The Options scene: its SoundControl (the scene's menu music and common sounds) and the option panel.
 	static GameObject OptionsScene()
 	{
 		GameCoreScene.Boot();
 		Application.LoadLevel("Options");
 		Engine.Frame();
-		GameObject sound = new GameObject("SoundControl");
-		sound.SetActive(false);
-		SoundControl control = sound.AddComponent<SoundControl>();
-		GameCoreScene.Set(control, "CommonSFXList", new[] { Clip("unlock"), Clip("message"), Clip("warning") });
-		GameCoreScene.Set(control, "SFXList", new AudioClip[0]);
-		GameCoreScene.Set(control, "bgmSound", Clip("menu"));
-		GameCoreScene.Set(control, "automaticalPlayBGM", true);
-		sound.SetActive(true);
+		GameCoreScene.MenuSound();
 		GameObject panel = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Menu/OptionPanel"));
 		Engine.Frame();
 		return panel;
@@ -141,7 +129,7 @@ public class ModeTests : GameTest
 
 		Assert.Equal(0.2f, EncryptedPlayerPrefs.GetFloat("SFXVolume"));
 		Assert.Equal(0.8f, EncryptedPlayerPrefs.GetFloat("BGMVolume"));
-		Assert.Equal(0.2f, Manager.Audio.Play(Clip("coin")).volume);
+		Assert.Equal(0.2f, Manager.Audio.Play(GameCoreScene.Clip("coin")).volume);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -195,6 +195,7 @@ public class StoryTests : GameTest
 		Assert.False(Manager.UserProfileManager.ActiveTutorial);
 		Application.LoadLevel("Options");
 		Engine.Frame();
+		GameCoreScene.MenuSound();
 		GameObject options = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Menu/OptionPanel"));
 		Engine.Frame();
 		options.transform.Find("TutorialButton").gameObject.SendMessage("OnClick");

@@ -74,7 +74,7 @@ public class UserProfileManager : MonoBehaviour
     private int pvpLose = -1;
     private bool receivedWelcomeGift;
     private float sfxVolume = 1f;
-    private float bgmVolume = 0.4f;
+    private float bgmVolume = 0.5f;
     private bool autoLogin = true;
     private float ratingPopupPercentrage = -1;
     private List<string> pRewardList;
@@ -593,7 +593,7 @@ public class UserProfileManager : MonoBehaviour
         {
             if (!EncryptedPlayerPrefs.HasKey(KEY_BGM_VOLUME))
             {
-                bgmVolume = 0.4f;
+                bgmVolume = 0.5f;
                 EncryptedPlayerPrefs.SetFloat(KEY_BGM_VOLUME, bgmVolume);
             }
             bgmVolume = EncryptedPlayerPrefs.GetFloat(KEY_BGM_VOLUME);
