@@ -113,6 +113,20 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void AnEnemySeesTheUnitsInFrontOfItNotThoseBehindIt()
+	{
+		GameCoreScene.Triggers();
+		Transform creature = Spawn(UnitManager.RESOURCE_ARMY_DIR, "C01", UnitOwner.Player, 1).transform.parent;
+		Action[] attacks = Array.ConvertAll(new[] { "E01", "E02", "E03" }, key => Spawn(key, 1).GetComponent<Action>());
+		creature.position = new Vector3(-100, 0, 0);
+		Engine.Frame();
+		Assert.All(attacks, attack => Assert.False(attack.HasTarget));
+		creature.position = new Vector3(100, 0, 0);
+		Engine.Frame();
+		Assert.All(attacks, attack => Assert.True(attack.HasTarget));
+	}
+
+	[Fact]
 	public void GoingToHellRaisesTheDestroyEventOnceAndRemovesTheUnitAfterItsDuration()
 	{
 		Character enemy = Spawn("E01", 1);
