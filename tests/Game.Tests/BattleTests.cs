@@ -126,6 +126,49 @@ public class BattleTests : GameTest
 		Assert.All(attacks, attack => Assert.True(attack.HasTarget));
 	}
 
+	// The army units' FSM graph (an asset, not shipped) as PlayMaker plays it: Move (MoveCharacter, CheckTarget) until a target is
+	// in sight, Attack (its clip's DoMeleeDamage event), Cooldown (CoolDownMeleeAttack, CheckTarget) back to Attack, or to Move
+	// once no target is left, Death (GoToHell) on DEATH.
+	static void Play(Character unit)
+	{
+		HutongGames.PlayMaker.Fsm fsm = unit.Fsm.Fsm;
+		var self = new HutongGames.PlayMaker.FsmOwnerDefault();
+		var attack = new HutongGames.PlayMaker.FsmEvent("MELEE_ATTACK");
+		if (fsm.ActiveState != null) return;
+		if (fsm.LastEventName == Unit.DEATH_EVENT_NAME) fsm.EnterState("Death", new HutongGames.PlayMaker.Actions.GoToHell { gameObject = self });
+		else if (fsm.LastEventName == "MELEE_ATTACK" || fsm.LastEventName == "COOLDOWN") {
+			if (fsm.LastEventName == "MELEE_ATTACK") unit.SendMessage("DoMeleeDamage");
+			fsm.EnterState("Cooldown", new HutongGames.PlayMaker.Actions.CoolDownMeleeAttack { gameObject = self },
+				new HutongGames.PlayMaker.Actions.CheckTarget { gameObject = self, meleeAttackEvent = attack, noTargetsEvent = new HutongGames.PlayMaker.FsmEvent("NO_TARGETS") });
+		}
+		else fsm.EnterState("Move", new HutongGames.PlayMaker.Actions.MoveCharacter { gameObject = GameCoreScene.Owner(unit.transform.parent.gameObject), characterObject = self },
+			new HutongGames.PlayMaker.Actions.CheckTarget { gameObject = self, meleeAttackEvent = attack, cooldownEvent = new HutongGames.PlayMaker.FsmEvent("COOLDOWN") });
+	}
+
+	[Fact]
+	public void ACreatureWalksUpToTheEnemiesAndTheyFightUntilOneDies()
+	{
+		UnitManager units = GameCoreScene.Start(1, "Hero1", "C01").GetComponent<UnitManager>();
+		GameCoreScene.Triggers();
+		GameObject.Find("SummonControl/SummonButton2").SendMessage("OnPress", true);
+		GameObject.Find("SummonControl/SummonButton2").SendMessage("OnPress", false);
+		Character creature = GameObject.Find("Unit/Player/Summon_02_C01").GetComponentInChildren<Character>();
+		float start = creature.transform.position.x, walked = 0;
+		Character[] fighters = { };
+		for (int frame = 1; frame < 900 && !Array.Exists(fighters, unit => unit.Fsm.ActiveStateName == "Death"); frame++) {
+			fighters = Array.FindAll(GameObject.Find("Unit").GetComponentsInChildren<Character>(),
+				unit => unit.UnitType == UnitType.SummonUnit || unit.UnitType == UnitType.EnemyUnit && unit != units.EnemyPortal);
+			Array.ForEach(fighters, Play);
+			Engine.Frame();
+			if (frame == 30) walked = start - creature.transform.position.x;
+		}
+		Assert.InRange(walked, 80, 120);
+		Assert.Single(fighters, unit => unit.IsDead && unit.Fsm.ActiveStateName == "Death");
+		Assert.All(fighters, unit => Assert.True(unit.Hp < unit.MaxHp));
+		Assert.All(fighters, unit => Assert.True(unit == creature || unit.transform.position.x < creature.transform.position.x));
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	[Fact]
 	public void GoingToHellRaisesTheDestroyEventOnceAndRemovesTheUnitAfterItsDuration()
 	{

@@ -27,6 +27,9 @@ public class SkillItemTests : GameTest
 		items.transform.parent = layout;
 		for (int i = 0; i < 4; i++) Button<SlotItemButton>("SlotItemButton", items.transform).buttonIndex = i;
 		new GameObject("MoveLeft").AddComponent<HeroControlButton>().transform.parent = GameObject.Find("MovementControl").transform;
+		HeroControlButton moveRight = new GameObject("MoveRight").AddComponent<HeroControlButton>();
+		moveRight.isLeftButton = false;
+		moveRight.transform.parent = GameObject.Find("MovementControl").transform;
 		InGamePanel panel = Object.FindObjectOfType(typeof(InGamePanel)) as InGamePanel;
 		InGameObjectCollector collector = GameObject.Find("PopupRoot").GetComponent<InGameObjectCollector>();
 		collector.mainUICamera = GameObject.Find("UI Root (2D)/Camera").GetComponent<Camera>();
@@ -205,6 +208,28 @@ public class SkillItemTests : GameTest
 	}
 
 	[Fact]
+	public void EveryDoorThatLeadsNowhereKeepsTheHeroOnItsFloor()
+	{
+		for (int level = 1; level <= 4; level++) {
+			Battle(level);
+			GameCoreScene.Triggers();
+			Transform root = units.SummonedHero.transform.parent;
+			foreach (Staircase stairs in GameObject.Find("StageBG").GetComponentsInChildren<Staircase>()) {
+				if (stairs.exitStaircase != null) continue;
+				float inward = stairs.isLeft ? 1 : -1;
+				root.position = new Vector3(stairs.doorSight.position.x + inward * 100, stairs.doorSight.position.y + 30, 5);
+				GameObject button = GameObject.Find(stairs.isLeft ? "MoveLeft" : "MoveRight");
+				button.SendMessage("OnPress", true);
+				units.SummonedHero.Fsm.Fsm.EnterState("Move", new MoveCharacter { gameObject = GameCoreScene.Owner(root.gameObject), characterObject = new FsmOwnerDefault() });
+				Engine.Run(1.5f);
+				button.SendMessage("OnPress", false);
+				Assert.InRange(inward * (root.position.x - stairs.doorSight.position.x), 50, 52);
+			}
+		}
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void TheFreezeSkillItemHoldsTheSkillsAndShowsTheDebuffForItsDuration()
 	{
 		Battle(1, 1, profile => profile.SlotItemKey[0] = new List<string> { "CI24_FreezeSkill" });
@@ -282,8 +307,8 @@ public class SkillItemTests : GameTest
 		Assert.All(enemies, enemy => Assert.Equal(enemy.MaxHp - 70 / 4f, enemy.Hp));
 		List<Character> slowed = enemies.FindAll(enemy => enemy.GetComponent<MoveSpeedBuff>() != null);
 		Assert.InRange(slowed.Count, 1, 3);
-		Assert.All(slowed, enemy => Assert.Equal(12, enemy.MoveSpeed, 3));
+		Assert.All(slowed, enemy => Assert.Equal(0.08f, enemy.MoveSpeed, 3));
 		Engine.Run(2.1f);
-		Assert.All(enemies, enemy => Assert.Equal(120, enemy.MoveSpeed));
+		Assert.All(enemies, enemy => Assert.Equal(0.8f, enemy.MoveSpeed));
 	}
 }

@@ -90,6 +90,7 @@ public class ArmyUnitConfiguration : Configuration, IConfiguration {
 			paramChar.Hp = paramChar.MaxHp;
 		}
 		paramChar.ResistCritical = Stat(stats, "resistCritical", paramChar.ResistCritical);
+		paramChar.MoveSpeed = Stat(stats, "moveSpeed", paramChar.MoveSpeed);
 		SetupDropItems(unitDef, paramChar);
 
 		List<BuffData> buffs = RetrieveBuffData(unitDef, stats);
