@@ -170,6 +170,36 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void TheBossStrikesTheHerosFloorForATenthOfEachAllysLifeOnceInItsInterval()
+	{
+		UnitManager units = GameCoreScene.Start(4).GetComponent<UnitManager>();
+		GameCoreScene.Triggers();
+		Character boss = units.UnitSpawn("E03", new Vector3(-210, 80, 10), UnitOwner.Enemy).GetComponentInChildren<Character>();
+		var self = new HutongGames.PlayMaker.FsmOwnerDefault();
+		var bossAction = new HutongGames.PlayMaker.FsmEvent("BOSS_ACTION");
+		boss.Fsm.Fsm.EnterState("Idle", new HutongGames.PlayMaker.Actions.SECheckTarget { gameObject = self, bossActionEvent = bossAction });
+		Engine.Frame();
+		Assert.Equal("BOSS_ACTION", boss.Fsm.Fsm.LastEventName);
+		boss.Fsm.Fsm.EnterState("Floor Attack", new HutongGames.PlayMaker.Actions.FloorAttack { gameObject = self, center = new HutongGames.PlayMaker.FsmBool { Value = true },
+			LoopToUpperFloor = new HutongGames.PlayMaker.FsmBool(), sendIdleEvent = new HutongGames.PlayMaker.FsmEvent("IDLE") });
+		Engine.Frame();
+		boss.SendMessage("DoFloorDamage");
+		Assert.Equal(450, units.SummonedHero.Hp);
+		Assert.Equal(900, units.HomePortal.Hp);
+		Assert.Equal(units.EnemyPortal.MaxHp, units.EnemyPortal.Hp);
+		boss.Fsm.Fsm.Event("FINISHED");
+		Assert.Equal("IDLE", boss.Fsm.Fsm.LastEventName);
+
+		boss.Fsm.Fsm.EnterState("Cooldown", new HutongGames.PlayMaker.Actions.CoolDownBossAction { gameObject = self },
+			new HutongGames.PlayMaker.Actions.SECheckTarget { gameObject = self, bossActionEvent = bossAction });
+		Engine.Run(9.8f);
+		Assert.Equal("IDLE", boss.Fsm.Fsm.LastEventName);
+		Engine.Run(0.3f);
+		Assert.Equal("BOSS_ACTION", boss.Fsm.Fsm.LastEventName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void GoingToHellRaisesTheDestroyEventOnceAndRemovesTheUnitAfterItsDuration()
 	{
 		Character enemy = Spawn("E01", 1);
