@@ -113,6 +113,93 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void AnEnemySeesTheUnitsInFrontOfItNotThoseBehindIt()
+	{
+		GameCoreScene.Triggers();
+		Transform creature = Spawn(UnitManager.RESOURCE_ARMY_DIR, "C01", UnitOwner.Player, 1).transform.parent;
+		Action[] attacks = Array.ConvertAll(new[] { "E01", "E02", "E03" }, key => Spawn(key, 1).GetComponent<Action>());
+		creature.position = new Vector3(-100, 0, 0);
+		Engine.Frame();
+		Assert.All(attacks, attack => Assert.False(attack.HasTarget));
+		creature.position = new Vector3(100, 0, 0);
+		Engine.Frame();
+		Assert.All(attacks, attack => Assert.True(attack.HasTarget));
+	}
+
+	// The army units' FSM graph (an asset, not shipped) as PlayMaker plays it: Move (MoveCharacter, CheckTarget) until a target is
+	// in sight, Attack (its clip's DoMeleeDamage event), Cooldown (CoolDownMeleeAttack, CheckTarget) back to Attack, or to Move
+	// once no target is left, Death (GoToHell) on DEATH.
+	static void Play(Character unit)
+	{
+		HutongGames.PlayMaker.Fsm fsm = unit.Fsm.Fsm;
+		var self = new HutongGames.PlayMaker.FsmOwnerDefault();
+		var attack = new HutongGames.PlayMaker.FsmEvent("MELEE_ATTACK");
+		if (fsm.ActiveState != null) return;
+		if (fsm.LastEventName == Unit.DEATH_EVENT_NAME) fsm.EnterState("Death", new HutongGames.PlayMaker.Actions.GoToHell { gameObject = self });
+		else if (fsm.LastEventName == "MELEE_ATTACK" || fsm.LastEventName == "COOLDOWN") {
+			if (fsm.LastEventName == "MELEE_ATTACK") unit.SendMessage("DoMeleeDamage");
+			fsm.EnterState("Cooldown", new HutongGames.PlayMaker.Actions.CoolDownMeleeAttack { gameObject = self },
+				new HutongGames.PlayMaker.Actions.CheckTarget { gameObject = self, meleeAttackEvent = attack, noTargetsEvent = new HutongGames.PlayMaker.FsmEvent("NO_TARGETS") });
+		}
+		else fsm.EnterState("Move", new HutongGames.PlayMaker.Actions.MoveCharacter { gameObject = GameCoreScene.Owner(unit.transform.parent.gameObject), characterObject = self },
+			new HutongGames.PlayMaker.Actions.CheckTarget { gameObject = self, meleeAttackEvent = attack, cooldownEvent = new HutongGames.PlayMaker.FsmEvent("COOLDOWN") });
+	}
+
+	[Fact]
+	public void ACreatureWalksUpToTheEnemiesAndTheyFightUntilOneDies()
+	{
+		UnitManager units = GameCoreScene.Start(1, "Hero1", "C01").GetComponent<UnitManager>();
+		GameCoreScene.Triggers();
+		GameObject.Find("SummonControl/SummonButton2").SendMessage("OnPress", true);
+		GameObject.Find("SummonControl/SummonButton2").SendMessage("OnPress", false);
+		Character creature = GameObject.Find("Unit/Player/Summon_02_C01").GetComponentInChildren<Character>();
+		float start = creature.transform.position.x, walked = 0;
+		Character[] fighters = { };
+		for (int frame = 1; frame < 900 && !Array.Exists(fighters, unit => unit.Fsm.ActiveStateName == "Death"); frame++) {
+			fighters = Array.FindAll(GameObject.Find("Unit").GetComponentsInChildren<Character>(),
+				unit => unit.UnitType == UnitType.SummonUnit || unit.UnitType == UnitType.EnemyUnit && unit != units.EnemyPortal);
+			Array.ForEach(fighters, Play);
+			Engine.Frame();
+			if (frame == 30) walked = start - creature.transform.position.x;
+		}
+		Assert.InRange(walked, 80, 120);
+		Assert.Single(fighters, unit => unit.IsDead && unit.Fsm.ActiveStateName == "Death");
+		Assert.All(fighters, unit => Assert.True(unit.Hp < unit.MaxHp));
+		Assert.All(fighters, unit => Assert.True(unit == creature || unit.transform.position.x < creature.transform.position.x));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheBossStrikesTheHerosFloorForATenthOfEachAllysLifeOnceInItsInterval()
+	{
+		UnitManager units = GameCoreScene.Start(4).GetComponent<UnitManager>();
+		GameCoreScene.Triggers();
+		Character boss = units.UnitSpawn("E03", new Vector3(-210, 80, 10), UnitOwner.Enemy).GetComponentInChildren<Character>();
+		var self = new HutongGames.PlayMaker.FsmOwnerDefault();
+		var bossAction = new HutongGames.PlayMaker.FsmEvent("BOSS_ACTION");
+		boss.Fsm.Fsm.EnterState("Idle", new HutongGames.PlayMaker.Actions.SECheckTarget { gameObject = self, bossActionEvent = bossAction });
+		Engine.Frame();
+		Assert.Equal("BOSS_ACTION", boss.Fsm.Fsm.LastEventName);
+		boss.Fsm.Fsm.EnterState("Floor Attack", new HutongGames.PlayMaker.Actions.FloorAttack { gameObject = self, center = new HutongGames.PlayMaker.FsmBool { Value = true },
+			LoopToUpperFloor = new HutongGames.PlayMaker.FsmBool(), sendIdleEvent = new HutongGames.PlayMaker.FsmEvent("IDLE") });
+		Engine.Frame();
+		boss.SendMessage("DoFloorDamage");
+		Assert.Equal(450, units.SummonedHero.Hp);
+		Assert.Equal(900, units.HomePortal.Hp);
+		Assert.Equal(units.EnemyPortal.MaxHp, units.EnemyPortal.Hp);
+		boss.Fsm.Fsm.Event("FINISHED");
+		Assert.Equal("IDLE", boss.Fsm.Fsm.LastEventName);
+
+		boss.Fsm.Fsm.EnterState("Cooldown", new HutongGames.PlayMaker.Actions.CoolDownBossAction { gameObject = self },
+			new HutongGames.PlayMaker.Actions.SECheckTarget { gameObject = self, bossActionEvent = bossAction });
+		Engine.Run(9.8f);
+		Assert.Equal("IDLE", boss.Fsm.Fsm.LastEventName);
+		Engine.Run(0.3f);
+		Assert.Equal("BOSS_ACTION", boss.Fsm.Fsm.LastEventName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void GoingToHellRaisesTheDestroyEventOnceAndRemovesTheUnitAfterItsDuration()
 	{
 		Character enemy = Spawn("E01", 1);
