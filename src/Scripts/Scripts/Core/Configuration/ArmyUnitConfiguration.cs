@@ -2,13 +2,10 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
-// The units that fight: heroes, auto-heroes, summonable creatures and enemies, with their levels.
 public class ArmyUnitConfiguration : Configuration, IConfiguration {
 	private const string KEY_UNIT_TYPE = "unitType";
 	private const string KEY_UNLOCK_LEVEL = "unlockLevel";
-	private const string KEY_BUFF = "buff";
 	private const string KEY_BASIC_ITEM = "basicItem";
 	private const string KEY_DROP_ITEM = "dropItem";
 
@@ -79,84 +76,57 @@ public class ArmyUnitConfiguration : Configuration, IConfiguration {
 		return SetupConfig(unitDef, paramChar, -1);
 	}
 
-	// The unit's own attributes, overridden by those of the given level (-1: none).
 	public Character SetupConfig(Definition unitDef, Character paramChar, int level) {
-		Hashtable stats = new Hashtable(unitDef.AttributeMap);
+		Character generatedChar = paramChar;
+
+		ObjectLevelDefinition levelDef = new ObjectLevelDefinition(level.ToString());
+		levelDef.AttributeMap = new Hashtable(unitDef.AttributeMap);
 		foreach (DictionaryEntry entry in GetSpecificLevel(unitDef.Key, level).AttributeMap) {
-			stats[entry.Key] = entry.Value;
+			levelDef.AttributeMap[entry.Key] = entry.Value;
 		}
-		if (stats["maxLife"] != null) {
-			paramChar.MaxHp = Stat(stats, "maxLife", 0);
-			paramChar.Hp = paramChar.MaxHp;
+
+		if (levelDef.GetAttributeValue("maxLife") != null) {
+			generatedChar.MaxHp = float.Parse(levelDef.GetAttributeValue("maxLife"));
+			generatedChar.Hp = generatedChar.MaxHp;
 		}
-		paramChar.ResistCritical = Stat(stats, "resistCritical", paramChar.ResistCritical);
-		paramChar.MoveSpeed = Stat(stats, "moveSpeed", paramChar.MoveSpeed);
-		SetupDropItems(unitDef, paramChar);
+		generatedChar.ResistCritical = float.Parse((string) levelDef.GetAttributeValue("resistCritical", generatedChar.ResistCritical));
+		generatedChar.MoveSpeed = float.Parse((string) levelDef.GetAttributeValue("moveSpeed", generatedChar.MoveSpeed));
 
-		List<BuffData> buffs = RetrieveBuffData(unitDef, stats);
-		SetupAction(paramChar.GetComponent<MeleeAttack>(), stats, "attackDamage", "attackCritical", "attackIntervalTime", buffs);
-		SetupAction(paramChar.GetComponent<RangedAttack>(), stats, "rangeAtkDamage", "rangeAtkCritical", "rangeAtkIntervalTime", buffs);
-		SetupAction(paramChar.GetComponent<PowerAttack>(), stats, "powerAtkDamage", "powerAtkCritical", "powerAtkIntervalTime", buffs);
-		SetupAction(paramChar.GetComponent<HealingSpell>(), stats, "rangeHeal", "rangeAtkCritical", "rangeAtkIntervalTime", buffs);
-		return paramChar;
-	}
-
-	// basicItem: per item (Coins, Gems, MP) its quantity and prob; dropItem: item key -> prob.
-	private void SetupDropItems(Definition unitDef, Character character) {
-		character.BasicItemDict = new Dictionary<string, Dictionary<string, string>>();
-		character.ItemList = new Dictionary<string, float>();
-		Definition basicItems = ChildDefinition(unitDef, KEY_BASIC_ITEM);
-		if (basicItems != null && basicItems.ChildObjectMap != null) {
-			foreach (Definition item in basicItems.ChildObjectMap.Values.Cast<Definition>().OrderBy(d => d.Key, StringComparer.Ordinal)) {
-				character.BasicItemDict.Add(item.Key, item.AttributeMap.Cast<DictionaryEntry>().ToDictionary(e => (string) e.Key, e => (string) e.Value));
+		generatedChar.BasicItemDict = new Dictionary<string, Dictionary<string, string>>();
+		generatedChar.ItemList = new Dictionary<string, float>();
+		if (unitDef.ChildObjectMap != null && unitDef.ChildObjectMap.ContainsKey(KEY_BASIC_ITEM)) {
+			Hashtable basicItems = ((Definition) unitDef.ChildObjectMap[KEY_BASIC_ITEM]).ChildObjectMap;
+			ArrayList itemKeys = new ArrayList(basicItems.Keys);
+			itemKeys.Sort(StringComparer.Ordinal);
+			foreach (string itemKey in itemKeys) {
+				Dictionary<string, string> itemAttributes = new Dictionary<string, string>();
+				foreach (DictionaryEntry entry in ((Definition) basicItems[itemKey]).AttributeMap) {
+					itemAttributes.Add((string) entry.Key, (string) entry.Value);
+				}
+				generatedChar.BasicItemDict.Add(itemKey, itemAttributes);
 			}
 		}
-		Definition dropItems = ChildDefinition(unitDef, KEY_DROP_ITEM);
-		if (dropItems != null) {
-			foreach (DictionaryEntry entry in dropItems.AttributeMap) {
-				character.ItemList.Add((string) entry.Key, float.Parse((string) entry.Value));
+		if (unitDef.ChildObjectMap != null && unitDef.ChildObjectMap.ContainsKey(KEY_DROP_ITEM)) {
+			foreach (DictionaryEntry entry in ((Definition) unitDef.ChildObjectMap[KEY_DROP_ITEM]).AttributeMap) {
+				generatedChar.ItemList.Add((string) entry.Key, float.Parse((string) entry.Value));
 			}
 		}
+
+		List<BuffData> buffDataList = EnvUnitConfiguration.RetrieveBuffData(unitDef, levelDef);
+		SetupAction(paramChar.GetComponent<MeleeAttack>(), levelDef, "attackDamage", "attackCritical", "attackIntervalTime", buffDataList);
+		SetupAction(paramChar.GetComponent<RangedAttack>(), levelDef, "rangeAtkDamage", "rangeAtkCritical", "rangeAtkIntervalTime", buffDataList);
+		SetupAction(paramChar.GetComponent<PowerAttack>(), levelDef, "powerAtkDamage", "powerAtkCritical", "powerAtkIntervalTime", buffDataList);
+		SetupAction(paramChar.GetComponent<HealingSpell>(), levelDef, "rangeHeal", "rangeAtkCritical", "rangeAtkIntervalTime", buffDataList);
+		return generatedChar;
 	}
 
-	private Definition ChildDefinition(Definition def, string key) {
-		return def.ChildObjectMap == null ? null : (Definition) def.ChildObjectMap[key];
-	}
-
-	private void SetupAction(Action action, Hashtable stats, string powerKey, string criticalKey, string intervalKey, List<BuffData> buffs) {
-		if (action == null) {
-			return;
+	private void SetupAction(Action action, ObjectLevelDefinition levelDef, string powerKey, string criticalKey, string intervalKey, List<BuffData> buffDataList) {
+		if (action != null) {
+			action.ClearTarget();
+			action.Power = float.Parse((string) levelDef.GetAttributeValue(powerKey, action.Power));
+			action.CriticalRate = float.Parse((string) levelDef.GetAttributeValue(criticalKey, action.CriticalRate));
+			action.interval = float.Parse((string) levelDef.GetAttributeValue(intervalKey, action.interval));
+			action.BuffDataList = buffDataList;
 		}
-		action.ClearTarget();
-		action.Power = Stat(stats, powerKey, action.Power);
-		action.CriticalRate = Stat(stats, criticalKey, action.CriticalRate);
-		action.interval = Stat(stats, intervalKey, action.interval);
-		action.BuffDataList = buffs;
-	}
-
-	private float Stat(Hashtable stats, string key, float defaultValue) {
-		return stats[key] == null ? defaultValue : float.Parse((string) stats[key]);
-	}
-
-	private List<BuffData> RetrieveBuffData(Definition unitDef, Hashtable stats) {
-		Definition buffDef = ChildDefinition(unitDef, KEY_BUFF);
-		if (buffDef == null) {
-			return null;
-		}
-		Hashtable buffStats = new Hashtable(buffDef.AttributeMap);
-		foreach (string key in new string[] { "duration", "chance", "value" }) {
-			if (stats[key] != null) {
-				buffStats[key] = stats[key];
-			}
-		}
-		BuffData buffData = new BuffData();
-		buffData.id = buffDef.GetAttributeValue("id");
-		buffData.name = buffDef.GetAttributeValue("name");
-		buffData.visualEffectName = buffDef.GetAttributeValue("visualEffectName");
-		buffData.visualEffectAnchor = buffDef.AttributeMap.ContainsKey("visualEffectAnchor") ? buffDef.GetAttributeValue("visualEffectAnchor") : "Top";
-		buffData.length = Stat(buffStats, "duration", 0);
-		buffData.chance = Stat(buffStats, "chance", 0);
-		buffData.value = Stat(buffStats, "value", 0);
-		return new List<BuffData> { buffData };
 	}
 }

@@ -147,7 +147,7 @@ public class EnvUnitConfiguration : Configuration , IConfiguration{
 		return envUnitUndersetList;
 	}
 
-	private List<BuffData> RetrieveBuffData(Definition def,ObjectLevelDefinition levelDef){
+	public static List<BuffData> RetrieveBuffData(Definition def,ObjectLevelDefinition levelDef){
 		if( def.ChildObjectMap != null && def.ChildObjectMap.ContainsKey("buff")){
 			List<BuffData> returnList = new List<BuffData>();
 			Definition buffDef = (Definition) def.ChildObjectMap["buff"];
