@@ -1,11 +1,10 @@
 // Stand-in for Unity's Android JNI bridge (UnityEngine AndroidJavaClass/AndroidJavaObject): the host answers java.util.Locale
 // from its own culture; other Java calls are logged and answer default values.
-using System;
 using System.Globalization;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		protected readonly string className;
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
@@ -23,7 +22,6 @@ namespace UnityEngine
 		}
 		public T Call<T>(string methodName, params object[] args) => Answer<T>(className, methodName);
 		public T CallStatic<T>(string methodName, params object[] args) => Answer<T>(className, methodName);
-		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

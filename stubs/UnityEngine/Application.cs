@@ -6,8 +6,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+	public enum RuntimePlatform { Android = 11 }
+	public enum NetworkReachability { NotReachable = 0 }
 
 	public static class Application
 	{
@@ -24,12 +24,10 @@ namespace UnityEngine
 			get => dataPath ??= Path.Combine(Path.GetTempPath(), "unity-stand-in-prefs");
 			set { PlayerPrefs.Flush(); dataPath = value; }
 		}
-		public static bool quitRequested { get; private set; }
-		public static string lastOpenedURL { get; private set; }
 
 		internal static void Reset()
 		{
-			loadedLevelName = ""; loadedLevel = 0; quitRequested = false; lastOpenedURL = null; runInBackground = false;
+			loadedLevelName = ""; loadedLevel = 0; runInBackground = false;
 			platform = RuntimePlatform.Android; internetReachability = NetworkReachability.NotReachable;
 		}
 		internal static int LevelIndex(string name) { if (!levels.Contains(name)) levels.Add(name); return levels.IndexOf(name); }
@@ -42,11 +40,10 @@ namespace UnityEngine
 		}
 		public static void Quit()
 		{
-			quitRequested = true;
 			PlayerPrefs.Flush();
 			Engine.Message(Engine.SceneObjects(), "OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver);
 		}
-		public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("OpenURL " + url); }
+		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}
 
 	public static class Screen

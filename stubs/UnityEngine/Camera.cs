@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 5f, depth;
+		public float orthographicSize = 5f;
 		public Rect rect = new Rect(0, 0, 1, 1);
 
 		public static Camera main => Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
@@ -23,11 +23,6 @@ namespace UnityEngine
 		}
 		public Vector3 ViewportToWorldPoint(Vector3 v) =>
 			transform.position + transform.rotation * new Vector3((v.x - 0.5f) * 2f * orthographicSize * Width / Height, (v.y - 0.5f) * 2f * orthographicSize, v.z);
-		public Vector3 WorldToScreenPoint(Vector3 world)
-		{
-			Vector3 v = WorldToViewportPoint(world);
-			return new Vector3(v.x * Width + rect.x * Screen.width, v.y * Height + rect.y * Screen.height, v.z);
-		}
 		public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(new Vector3((s.x - rect.x * Screen.width) / Width, (s.y - rect.y * Screen.height) / Height, s.z));
 		public Ray ScreenPointToRay(Vector3 s) => new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, 0f)), transform.forward);
 	}

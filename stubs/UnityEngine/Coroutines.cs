@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal string methodName;
-		internal IEnumerator root;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done, stopped;
 		internal Engine.Wait kind;
@@ -31,16 +30,12 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
 	}
 
 	public sealed class WWW : System.IDisposable
 	{
-		public WWW(string url) { this.url = url; }
-		public string url { get; }
+		public WWW(string url) { }
 		public bool isDone => true;
-		public string text => "";
-		public byte[] bytes => new byte[0];
 		public Texture2D texture => null;
 		public void Dispose() { }
 	}

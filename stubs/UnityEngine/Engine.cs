@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop (the host part of UnityEngine): scene registry, life cycle by reflection, frames, Invoke, coroutines, destroys, level loads.
 // Host API: Engine.Reset(), Engine.Frame(), Engine.Run(seconds), Engine.FrameTime (1/30 s, again after Reset), Engine.Exceptions (caught in game callbacks,
-// which Unity logs and survives), Engine.Logs (every Debug.Log* line of the run), Engine.ExecutionOrder (Script Execution Order settings).
+// which Unity logs and survives), Engine.Logs (every Debug.Log* line of the run).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,7 +27,7 @@ namespace UnityEngine
 		internal static AsyncOperation pendingAsync;
 		static float fixedAccum;
 
-		class Inv { public MonoBehaviour mb; public string name; public float at, rate; }
+		class Inv { public MonoBehaviour mb; public string name; public float at; }
 
 		public static void Reset()
 		{
@@ -71,13 +71,13 @@ namespace UnityEngine
 
 		static void RunStarts()
 		{
-			foreach (MonoBehaviour mb in InOrder(live))
+			foreach (MonoBehaviour mb in live.ToList())
 				if (!mb.started && Object.Alive(mb) && mb.enabled && mb.go.activeInHierarchy) { mb.started = true; Call(mb, "Start"); }
 		}
 
 		static void Each(string method)
 		{
-			foreach (MonoBehaviour mb in InOrder(live))
+			foreach (MonoBehaviour mb in live.ToList())
 				if (mb.started && !mb.destroyed && mb.enabledFlag && mb.go.activeInHierarchy) Call(mb, method);
 		}
 
@@ -91,7 +91,7 @@ namespace UnityEngine
 				foreach (GameObject go in scene.Where(g => g.transform.parent is null && !g.dontDestroy).ToList()) DestroyNow(go);
 				Application.loadedLevelName = level;
 				Application.loadedLevel = Application.LevelIndex(level);
-				if (pendingAsync != null) { pendingAsync.isDone = true; pendingAsync.progress = 1f; pendingAsync = null; }
+				if (pendingAsync != null) { pendingAsync.isDone = true; pendingAsync = null; }
 				Message(scene.ToList(), "OnLevelWasLoaded", Application.loadedLevel, SendMessageOptions.DontRequireReceiver);
 			}
 		}
@@ -121,7 +121,7 @@ namespace UnityEngine
 			bool now = go.activeInHierarchy;
 			if (was == now || !go.inScene) return;
 			List<Component> all = go.transform.Walk().Where(t => ActiveBelow(t, go.transform)).SelectMany(t => t.go.components).ToList();
-			foreach (Component c in now ? InOrder(all) : all)
+			foreach (Component c in all)
 			{
 				if (now && !c.awoken) { Awaken(c); continue; }
 				if (!(c is MonoBehaviour mb) || !c.awoken || c.destroyed) continue;
@@ -129,15 +129,6 @@ namespace UnityEngine
 				if (mb.enabledFlag) Call(mb, now ? "OnEnable" : "OnDisable");
 			}
 		}
-
-		// Stand-in for the project's Script Execution Order settings (not shipped): the host may give a type (and its subclasses) an order; default 0.
-		public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
-		static int OrderOf(Component c)
-		{
-			for (Type t = c.GetType(); t != null; t = t.BaseType) if (ExecutionOrder.TryGetValue(t, out int o)) return o;
-			return 0;
-		}
-		internal static IEnumerable<T> InOrder<T>(IEnumerable<T> list) where T : Component => ExecutionOrder.Count == 0 ? list.ToList() : list.OrderBy(OrderOf).ToList();
 
 		internal static void ScheduleDestroy(Object obj, float delay)
 		{
@@ -275,18 +266,16 @@ namespace UnityEngine
 
 		internal static bool TypeNamed(Type t, string name) { for (; t != null; t = t.BaseType) if (t.Name == name) return true; return false; }
 
-		// Invoke / InvokeRepeating
-		internal static void AddInvoke(MonoBehaviour mb, string name, float time, float rate) =>
-			invokes.Add(new Inv { mb = mb, name = name, at = Time.time + time, rate = rate });
-		internal static void CancelInvoke(MonoBehaviour mb, string name) => invokes.RemoveAll(i => i.mb == mb && (name == null || i.name == name));
-		internal static bool IsInvoking(MonoBehaviour mb, string name) => invokes.Any(i => i.mb == mb && (name == null || i.name == name));
+		// Invoke
+		internal static void AddInvoke(MonoBehaviour mb, string name, float time) =>
+			invokes.Add(new Inv { mb = mb, name = name, at = Time.time + time });
 		static void RunInvokes()
 		{
 			foreach (Inv i in invokes.ToList())
 			{
 				if (!invokes.Contains(i) || Time.time < i.at - 1e-5f) continue;
-				if (i.rate >= 0) i.at += Mathf.Max(i.rate, 1e-4f); else invokes.Remove(i);
-				if (!Object.Alive(i.mb)) { invokes.Remove(i); continue; }
+				invokes.Remove(i);
+				if (!Object.Alive(i.mb)) continue;
 				CallWith(i.mb, i.name, null, out bool found);
 				if (!found) Debug.LogError("Trying to Invoke method: " + i.mb.GetType().Name + "." + i.name + " couldn't be called.");
 			}
@@ -303,7 +292,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { owner = mb, root = routine, methodName = name };
+			Coroutine c = new Coroutine { owner = mb, methodName = name };
 			c.stack.Push(routine);
 			coroutines.Add(c);
 			Step(c);

@@ -46,8 +46,7 @@ namespace UnityEngine
 		{
 			if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract) { Debug.LogError("AddComponent: invalid type " + type); return null; }
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && GetComponent(req) is null) AddComponent(req);
+				if (GetComponent(rc.m_Type0) is null) AddComponent(rc.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			if (inScene && activeInHierarchy) Engine.Awaken(c);
@@ -63,7 +62,6 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type) => GetComponentsInChildren(type, false).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-		public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive) =>
 			transform.Walk().Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.GetComponents(type)).ToArray();
 		public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
@@ -73,29 +71,12 @@ namespace UnityEngine
 				if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent(type) is Component c) return c;
 			return null;
 		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> all = new List<T>();
-			for (Transform t = transform; t != null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) all.AddRange(t.gameObject.GetComponents<T>());
-			return all.ToArray();
-		}
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) =>
 			Engine.Message(new[] { this }, methodName, value, options);
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			List<GameObject> chain = new List<GameObject>();
-			for (Transform t = transform; t != null; t = t.parent) chain.Add(t.gameObject);
-			Engine.Message(chain, methodName, value, options);
-		}
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) => SendMessageUpwards(methodName, null, options);
-		public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object value) => BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) =>
 			Engine.Message(transform.Walk().Select(t => t.gameObject).ToList(), methodName, value, options);
 
@@ -116,8 +97,6 @@ namespace UnityEngine
 				if (t is null || t.name != parts[i]) return false;
 			return !rooted || t is null;
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 	}
 
 }

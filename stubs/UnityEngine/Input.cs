@@ -1,18 +1,17 @@
 // Stand-in for Unity's Input (UnityEngine): keys that the host sets.
-// Host API: Input.SetKey(KeyCode, bool) (KeyCode.Mouse0.. for mouse buttons). GetKeyDown/GetKeyUp are true in the frame where the
+// Host API: Input.SetKey(KeyCode, bool). GetKeyDown/GetKeyUp are true in the frame where the
 // state changed from the previous frame; touches are delivered by the host with SendMessage, as DESIGN.md says.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), previous = new HashSet<KeyCode>();
 
 		public static void SetKey(KeyCode key, bool down) { if (down) keys.Add(key); else keys.Remove(key); }
-		public static bool GetKey(KeyCode key) => keys.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !previous.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && previous.Contains(key);
 

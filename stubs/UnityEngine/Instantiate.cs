@@ -31,7 +31,7 @@ namespace UnityEngine
 			foreach (var pair in map)
 				if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
 			foreach (Transform t in clone.transform.Walk()) { t.go.inScene = true; Engine.Register(t.go); }
-			foreach (Component c in Engine.InOrder(clone.transform.Walk().Where(t => t.go.activeInHierarchy).SelectMany(t => t.go.components)))
+			foreach (Component c in clone.transform.Walk().Where(t => t.go.activeInHierarchy).SelectMany(t => t.go.components).ToList())
 				if (!c.destroyed) Engine.Awaken(c);
 			return original is GameObject ? clone : map[original];
 		}

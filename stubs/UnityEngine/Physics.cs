@@ -4,7 +4,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
 	}
 	public class MeshRenderer : Renderer { }
 
@@ -24,17 +23,11 @@ namespace UnityEngine
 	{
 		public Vector3 velocity, angularVelocity;
 		public bool useGravity = true, isKinematic;
-		bool sleeping;
-		public void Sleep() => sleeping = true;
-		public void WakeUp() => sleeping = false;
-		public bool IsSleeping() => sleeping;
+		public void Sleep() { }
+		public void WakeUp() { }
 	}
 
-	public class Collision
-	{
-		public Collider collider { get; set; }
-		public GameObject gameObject => collider?.gameObject;
-	}
+	public class Collision { }
 
 	public struct RaycastHit
 	{

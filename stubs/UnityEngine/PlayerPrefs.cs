@@ -1,5 +1,5 @@
 // Stand-in for Unity's PlayerPrefs (UnityEngine): a real store, one JSON file "PlayerPrefs.json" in Application.persistentDataPath;
-// changes are written by Save, at the end of every frame, on Engine.Reset, on a change of persistentDataPath, on Quit and at process exit.
+// changes are written at the end of every frame, on Engine.Reset, on a change of persistentDataPath, on Quit and at process exit.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -26,8 +26,7 @@ namespace UnityEngine
 				loadedFrom = FilePath;
 				if (File.Exists(loadedFrom))
 					foreach (var p in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(loadedFrom)))
-						prefs[p.Key] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString()
-							: p.Value.TryGetProperty("i", out JsonElement i) ? i.GetInt32() : (object)p.Value.GetProperty("f").GetSingle();
+						prefs[p.Key] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : (object)p.Value.GetProperty("i").GetInt32();
 				return prefs;
 			}
 		}
@@ -36,20 +35,15 @@ namespace UnityEngine
 		static T Get<T>(string key, T defaultValue) => Prefs.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
 
 		public static void SetInt(string key, int value) => Set(key, value);
-		public static void SetFloat(string key, float value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value ?? "");
-		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-		public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
 		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
 		public static bool HasKey(string key) => Prefs.ContainsKey(key);
 		public static void DeleteKey(string key) => dirty |= Prefs.Remove(key);
-		public static void DeleteAll() { Prefs.Clear(); dirty = true; }
-		public static void Save() => Flush();
 		internal static void Flush()
 		{
 			if (!dirty || prefs == null) return;
 			Dictionary<string, object> data = new Dictionary<string, object>();
-			foreach (var p in prefs) data[p.Key] = p.Value is string s ? s : p.Value is int i ? new { i } : (object)new { f = (float)p.Value };
+			foreach (var p in prefs) data[p.Key] = p.Value is string s ? s : (object)new { i = (int)p.Value };
 			Directory.CreateDirectory(Path.GetDirectoryName(loadedFrom));
 			File.WriteAllText(loadedFrom, JsonSerializer.Serialize(data));
 			dirty = false;

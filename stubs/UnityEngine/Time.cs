@@ -35,9 +35,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static int seedValue;
 		static System.Random rng = new System.Random(0);
-		public static int seed { get => seedValue; set { seedValue = value; rng = new System.Random(value); } }
+		public static int seed { set => rng = new System.Random(value); }
 		public static float value => (float)rng.NextDouble();
 		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
