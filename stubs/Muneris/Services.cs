@@ -2,7 +2,6 @@
 // report, version check, app state): events are logged, no ad or offer is ever available, and every purchase answers
 // failed unless a test sets VirtualStore.TestPurchasesSucceed.
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -88,22 +87,18 @@ namespace Muneris.BannerAd {
 	public class BannerAdEvent { }
 
 	public class BannerAdResponse {
-		public bool Visible { get; private set; }
-		public void Hide() { Visible = false; }
+		public void Hide() { }
 	}
 
 	public interface IBannerAdCallback : IMunerisCallback { }
 
-	// banner zones are registered, but no banner ever loads
+	// no banner ever loads
 	public static class BannerAds {
-		public static readonly Dictionary<string, BannerPosition> Zones = new Dictionary<string, BannerPosition>();
-
 		public static void SetDefaultBannerAd(BannerPosition position, BannerSize size, bool autoRefresh) {
 			RegisterBannerAd("default", position, size, autoRefresh);
 		}
 
 		public static void RegisterBannerAd(string zone, BannerPosition position, BannerSize size, bool autoRefresh) {
-			Zones[zone] = position;
 			Debug.Log("[Muneris] banner zone " + zone + " at " + position);
 		}
 	}
@@ -149,9 +144,8 @@ namespace Muneris.AppState {
 
 	// a conflict between the local app state and its backup: the game keeps one of them
 	public class AppStateConflict {
-		public bool? Replaced { get; private set; }
-		public void Replace() { Replaced = true; }
-		public void Restore() { Replaced = false; }
+		public void Replace() { }
+		public void Restore() { }
 	}
 
 	public interface IAppStateCallback : IMunerisCallback { }

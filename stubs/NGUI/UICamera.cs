@@ -17,7 +17,6 @@ public class UICamera : MonoBehaviour
 	static public MouseOrTouch currentTouch = new MouseOrTouch();
 	static public RaycastHit lastHit;
 	static public GameObject hoveredObject;
-	static public GameObject genericEventHandler;
 	static GameObject mSel;
 
 	static public GameObject selectedObject
@@ -39,8 +38,6 @@ public class UICamera : MonoBehaviour
 	{
 		if (go == null) return;
 		go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
-		if (genericEventHandler != null && genericEventHandler != go)
-			genericEventHandler.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
 	}
 
 	void Awake() { if (currentCamera == null) currentCamera = GetComponent<Camera>(); }

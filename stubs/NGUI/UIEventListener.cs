@@ -9,11 +9,9 @@ public class UIEventListener : MonoBehaviour
 
 	public VoidDelegate onClick;
 	public BoolDelegate onPress;
-	public BoolDelegate onSelect;
 
 	void OnClick() { if (onClick != null) onClick(gameObject); }
 	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
-	void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
 
 	static public UIEventListener Get(GameObject go)
 	{

@@ -1,13 +1,10 @@
 // Replacement for NGUI 2.x UIGrid: Reposition lays the active children out in fixed-size cells,
-// maxPerLine to a line (0 = one line), horizontally or vertically.
+// maxPerLine to a line (0 = one line), horizontally.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -32,7 +29,7 @@ public class UIGrid : MonoBehaviour
 		foreach (Transform t in children)
 		{
 			float z = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x, -cellHeight * y, z) : new Vector3(cellWidth * y, -cellHeight * x, z);
+			t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
 			if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
 		}
 	}

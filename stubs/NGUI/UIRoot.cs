@@ -1,27 +1,17 @@
-// Replacement for NGUI 2.x UIRoot: scales the UI so that the screen is manualHeight (or the clamped
-// pixel height) units tall; also broadcasts messages to every UI tree.
+// Replacement for NGUI 2.x UIRoot: scales the UI so that the screen is manualHeight units tall; also
+// broadcasts messages to every UI tree.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIRoot : MonoBehaviour
 {
-	public enum Scaling { FixedSize }
-
 	static public List<UIRoot> list = new List<UIRoot>();
 
-	public Scaling scalingStyle = Scaling.FixedSize;
 	public int manualHeight = 720;
 	public int minimumHeight = 320;
 	public int maximumHeight = 1536;
 
-	public int activeHeight
-	{
-		get
-		{
-			if (scalingStyle == Scaling.FixedSize) return Mathf.Max(2, manualHeight);
-			return Mathf.Max(2, Mathf.Clamp(Screen.height, minimumHeight, Mathf.Max(minimumHeight, maximumHeight)));
-		}
-	}
+	public int activeHeight { get { return Mathf.Max(2, manualHeight); } }
 
 	void OnEnable() { if (!list.Contains(this)) list.Add(this); }
 	void OnDisable() { list.Remove(this); }

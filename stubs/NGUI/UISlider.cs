@@ -4,12 +4,10 @@ using UnityEngine;
 
 public class UISlider : MonoBehaviour
 {
-	public enum Direction { Horizontal }
 	public delegate void OnValueChange(float val);
 
 	public Transform foreground;
 	public Transform thumb;
-	public Direction direction = Direction.Horizontal;
 	public GameObject eventReceiver;
 	public string functionName = "OnSliderChange";
 	public int numberOfSteps = 0;
@@ -51,12 +49,11 @@ public class UISlider : MonoBehaviour
 		if (filled != null) { filled.fillAmount = val; return; }
 		if (fullSize == Vector2.zero) fullSize = new Vector2(foreground.localScale.x, foreground.localScale.y);
 		Vector3 s = foreground.localScale;
-		foreground.localScale = direction == Direction.Horizontal ? new Vector3(fullSize.x * val, s.y, s.z) : new Vector3(s.x, fullSize.y * val, s.z);
+		foreground.localScale = new Vector3(fullSize.x * val, s.y, s.z);
 		if (thumb != null)
 		{
 			Vector3 p = foreground.localPosition;
-			thumb.localPosition = direction == Direction.Horizontal ? new Vector3(p.x + fullSize.x * val, thumb.localPosition.y, thumb.localPosition.z)
-				: new Vector3(thumb.localPosition.x, p.y + fullSize.y * val, thumb.localPosition.z);
+			thumb.localPosition = new Vector3(p.x + fullSize.x * val, thumb.localPosition.y, thumb.localPosition.z);
 		}
 	}
 }

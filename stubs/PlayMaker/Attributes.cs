@@ -1,4 +1,4 @@
-// Stand-in for PlayMaker's action attributes and ActionCategory enum (HutongGames.PlayMaker): editor hints, kept as plain data.
+// Stand-in for PlayMaker's action attributes and ActionCategory enum (HutongGames.PlayMaker): editor hints with nothing to keep.
 using System;
 
 namespace HutongGames.PlayMaker
@@ -10,16 +10,14 @@ namespace HutongGames.PlayMaker
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ActionCategoryAttribute : Attribute
 	{
-		public readonly string Category;
-		public ActionCategoryAttribute(string category) { Category = category; }
-		public ActionCategoryAttribute(ActionCategory category) { Category = category.ToString(); }
+		public ActionCategoryAttribute(string category) { }
+		public ActionCategoryAttribute(ActionCategory category) { }
 	}
 
 	[AttributeUsage(AttributeTargets.All)]
 	public sealed class TooltipAttribute : Attribute
 	{
-		public readonly string Text;
-		public TooltipAttribute(string text) { Text = text; }
+		public TooltipAttribute(string text) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -28,21 +26,18 @@ namespace HutongGames.PlayMaker
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public sealed class CheckForComponentAttribute : Attribute
 	{
-		public readonly Type Type;
-		public CheckForComponentAttribute(Type type) { Type = type; }
+		public CheckForComponentAttribute(Type type) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class UIHintAttribute : Attribute
 	{
-		public readonly UIHint Hint;
-		public UIHintAttribute(UIHint hint) { Hint = hint; }
+		public UIHintAttribute(UIHint hint) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HasFloatSliderAttribute : Attribute
 	{
-		public readonly float MinValue, MaxValue;
-		public HasFloatSliderAttribute(float minValue, float maxValue) { MinValue = minValue; MaxValue = maxValue; }
+		public HasFloatSliderAttribute(float minValue, float maxValue) { }
 	}
 }

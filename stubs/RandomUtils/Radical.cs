@@ -5,16 +5,7 @@ using UnityEngine;
 
 // the namespace ResultPopup, RevivePopup and ShopPopup import; the rest of the game calls Radical without it
 namespace RandomUtils {
-	public static class Hierarchy {
-		public static void SetParentKeepLocal(Transform child, Transform parent) {
-			Vector3 position = child.localPosition, scale = child.localScale;
-			Quaternion rotation = child.localRotation;
-			child.parent = parent;
-			child.localPosition = position;
-			child.localRotation = rotation;
-			child.localScale = scale;
-		}
-	}
+	public static class Hierarchy { }
 }
 
 public static class Radical {
@@ -29,10 +20,15 @@ public static class Radical {
 	}
 
 	public static void SetParent(Transform child, Transform parent) {
-		RandomUtils.Hierarchy.SetParentKeepLocal(child, parent);
+		Vector3 position = child.localPosition, scale = child.localScale;
+		Quaternion rotation = child.localRotation;
+		child.parent = parent;
+		child.localPosition = position;
+		child.localRotation = rotation;
+		child.localScale = scale;
 	}
 
 	public static void SetParent(this GameObject child, GameObject parent) {
-		RandomUtils.Hierarchy.SetParentKeepLocal(child.transform, parent.transform);
+		SetParent(child.transform, parent.transform);
 	}
 }

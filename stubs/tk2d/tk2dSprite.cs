@@ -26,8 +26,5 @@ public class tk2dTextMesh : MonoBehaviour
 {
 	public Color color = Color.white;
 	public Vector3 scale = Vector3.one;
-	// Values set on the text mesh and applied by Commit.
-	public int commitCount;
-
-	public void Commit() { commitCount++; }
+	public void Commit() { }
 }
