@@ -1,5 +1,4 @@
 // Stand-in for Unity's Component, Behaviour and MonoBehaviour (UnityEngine): shortcuts to the GameObject, enabled, Invoke and coroutines.
-using System;
 using System.Collections;
 
 namespace UnityEngine
