@@ -27,6 +27,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) => go.BroadcastMessage(methodName, value, options);
+		public void SendMessageUpwards(string methodName, object value) => go.SendMessageUpwards(methodName, value);
 	}
 
 	public class Behaviour : Component

@@ -79,6 +79,12 @@ namespace UnityEngine
 			Engine.Message(new[] { this }, methodName, value, options);
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) =>
 			Engine.Message(transform.Walk().Select(t => t.gameObject).ToList(), methodName, value, options);
+		public void SendMessageUpwards(string methodName, object value)
+		{
+			List<GameObject> chain = new List<GameObject>();
+			for (Transform t = transform; t != null; t = t.parent) chain.Add(t.gameObject);
+			Engine.Message(chain, methodName, value, SendMessageOptions.RequireReceiver);
+		}
 
 		public Renderer renderer => GetComponent<Renderer>();
 		public Collider collider => GetComponent<Collider>();
