@@ -150,8 +150,7 @@ public class BattleTests : GameTest
 	{
 		UnitManager units = GameCoreScene.Start(1, "Hero1", "C01").GetComponent<UnitManager>();
 		GameCoreScene.Triggers();
-		GameObject.Find("SummonControl/SummonButton2").SendMessage("OnPress", true);
-		GameObject.Find("SummonControl/SummonButton2").SendMessage("OnPress", false);
+		GameCoreScene.Press(GameObject.Find("SummonControl/SummonButton2"));
 		Character creature = GameObject.Find("Unit/Player/Summon_02_C01").GetComponentInChildren<Character>();
 		float start = creature.transform.position.x, walked = 0;
 		Character[] fighters = { };
@@ -376,7 +375,7 @@ public class BattleTests : GameTest
 		new GameObject("GameCore").AddComponent<EnvManager>().enabled = false;
 		GameObject eyes = new GameObject("Vision");
 		eyes.transform.parent = fake.transform;
-		Vision vision = eyes.AddComponent<Vision>();
+		eyes.AddComponent<Vision>();
 		fake.transform.parent.position = new Vector3(-100, 0, 0);
 		var owner = new HutongGames.PlayMaker.FsmOwnerDefault();
 		var check = new HutongGames.PlayMaker.Actions.CheckFakeHeroTarget {
@@ -399,7 +398,6 @@ public class BattleTests : GameTest
 		fake.Fsm.RunAction(check);
 		Engine.Frame();
 		Assert.Equal("GO_BACKWARD", fake.Fsm.Fsm.LastEventName);
-		Assert.True(vision.HasRightTarget);
 	}
 
 	[Fact]

@@ -6,12 +6,7 @@ public class BootTests : GameTest
 	// What InitScene and the host do: the level, the Manager object, frames until Title; returns the log.
 	static string Boot(int width = 720, int height = 1280, float dpi = 320)
 	{
-		Screen.SetResolution(width, height, true);
-		Screen.dpi = dpi;
-		Application.LoadLevel("InitScene");
-		Engine.Frame();
-		Object.Instantiate(Resources.Load("Prefabs/Core/Manager"));
-		for (int i = 0; i < 100 && Application.loadedLevelName != "Title"; i++) Engine.Frame();
+		GameCoreScene.Boot(width, height, dpi);
 		Assert.Empty(Engine.Exceptions);
 		Assert.Equal("Title", Application.loadedLevelName);
 		return string.Join("\n", Engine.Logs);

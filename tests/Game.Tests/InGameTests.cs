@@ -6,22 +6,6 @@ using Xunit;
 
 public class InGameTests : GameTest
 {
-	static void Press(GameObject button)
-	{
-		button.SendMessage("OnPress", true);
-		button.SendMessage("OnPress", false);
-	}
-
-	// The GameCore FSM's GameEnd state once LevelManager has sent GAME_END: the result popup, shown, saves the result.
-	static ResultPopup EndGame(GameObject core)
-	{
-		Engine.Run(5);
-		Assert.Equal("GameCore/GAME_END", core.GetComponent<PlayMakerFSM>().Fsm.LastEventName);
-		GameCoreScene.EndGame(core);
-		Engine.Run(1);
-		return (ResultPopup)Object.FindObjectOfType(typeof(ResultPopup));
-	}
-
 	[Fact]
 	public void TheStageSetsBothSidesAndSpawnsEachEnemyWaveAfterItsInterval()
 	{
@@ -88,7 +72,7 @@ public class InGameTests : GameTest
 		Engine.Run(2);
 		Assert.InRange(MPGenerator.PlayerMP, 60, 61);
 
-		Press(button);
+		GameCoreScene.Press(button);
 		Assert.InRange(MPGenerator.PlayerMP, 30, 31);
 		Character creature = GameObject.Find("Unit/Player/Summon_02_C01").GetComponentInChildren<Character>();
 		Assert.Equal(UnitOwner.Player, creature.UnitOwner);
@@ -104,13 +88,13 @@ public class InGameTests : GameTest
 	{
 		GameCoreScene.Start(1, "Hero1", "C01");
 		GameObject button = GameObject.Find("SummonControl/SummonButton2");
-		Press(button);
+		GameCoreScene.Press(button);
 		Engine.Run(2.6f);
 		Assert.True(MPGenerator.PlayerMP > 30);
-		Press(button);
+		GameCoreScene.Press(button);
 		Assert.Equal(3, GameCoreScene.Units("Player").Count);
 		Engine.Run(0.5f);
-		Press(button);
+		GameCoreScene.Press(button);
 		Assert.Equal(4, GameCoreScene.Units("Player").Count);
 	}
 
@@ -128,10 +112,10 @@ public class InGameTests : GameTest
 		Assert.Equal(1, mp.CurrentMPLevel);
 
 		GameObject button = GameObject.Find("SummonControl/SummonButton2");
-		Press(button);
+		GameCoreScene.Press(button);
 		Assert.Equal(2, GameCoreScene.Units("Player").Count);
 		Engine.Run(3);
-		Press(button);
+		GameCoreScene.Press(button);
 		Assert.Equal(3, GameCoreScene.Units("Player").Count);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -146,20 +130,20 @@ public class InGameTests : GameTest
 		GameCoreScene.Start(1);
 		GameObject button = GameObject.Find("SummonControl/SummonButton0");
 		Engine.Run(10);
-		Press(button);
+		GameCoreScene.Press(button);
 		Assert.Equal(2, GameCoreScene.Units("Player").Count);
 		GameObject.Find("MPButton").SendMessage("OnClick");
 		Engine.Run(14);
-		Press(button);
+		GameCoreScene.Press(button);
 		Character assistant = GameObject.Find("Unit/Player/Summon_02_B02").GetComponentInChildren<Character>();
 		Assert.Equal(300, assistant.MaxHp);
 
 		Engine.Run(31);
-		Press(button);
+		GameCoreScene.Press(button);
 		Assert.Equal(3, GameCoreScene.Units("Player").Count);
 		GameCoreScene.Kill(assistant);
 		Engine.Run(2);
-		Press(button);
+		GameCoreScene.Press(button);
 		Assert.Equal("Summon_03_B02", GameCoreScene.Units("Player")[2]);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -172,7 +156,7 @@ public class InGameTests : GameTest
 		GameCoreScene.Kill(core.GetComponent<UnitManager>().EnemyPortal);
 		Assert.Equal(PlayerWinLose.Win, core.GetComponent<LevelManager>().playerWinLose);
 
-		ResultPopup result = EndGame(core);
+		ResultPopup result = GameCoreScene.Result(core, 5);
 		Assert.Equal("Victory!", result.transform.Find("Frame/Title").GetComponent<UILabel>().text);
 		Assert.Equal("100", result.transform.Find("Frame/Coins").GetComponent<UILabel>().text);
 		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
@@ -189,7 +173,7 @@ public class InGameTests : GameTest
 		GameCoreScene.Kill(core.GetComponent<UnitManager>().SummonedHero);
 		Assert.Equal(PlayerWinLose.Lose, core.GetComponent<LevelManager>().playerWinLose);
 
-		ResultPopup result = EndGame(core);
+		ResultPopup result = GameCoreScene.Result(core, 5);
 		Assert.Equal("Defeated", result.transform.Find("Frame/Title").GetComponent<UILabel>().text);
 		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
 		Assert.Equal(0, profile.Coins);

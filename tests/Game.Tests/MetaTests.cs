@@ -16,28 +16,10 @@ public class MetaTests : GameTest
 
 	static UserProfile SceneOf(string level, params string[] popups)
 	{
-		Application.LoadLevel(level);
-		Engine.Frame();
-		GameObject root = new GameObject("PopupRoot");
-		root.AddComponent<PopupRoot>().preloadPopupList = popups.Select(p => Resources.Load<BasicPopup>("Prefabs/Popup/" + p)).ToArray();
-		new GameObject("Camera").AddComponent<Camera>().transform.parent = root.transform;
+		GameCoreScene.Menu(level, popups);
 		Manager.UserProfileManager.RestoreDefaultProfile("Hero1");
 		Engine.Frame();
 		return Manager.UserProfileManager.GetSelectedProfile();
-	}
-
-	static void Escape()
-	{
-		Input.SetKey(KeyCode.Escape, true);
-		Engine.Frame();
-		Input.SetKey(KeyCode.Escape, false);
-		Engine.Frame();
-	}
-
-	static void Click(BasicPopup popup, string button)
-	{
-		popup.transform.Find(button).gameObject.SendMessage("OnClick");
-		Engine.Frame();
 	}
 
 	[Fact]
@@ -51,7 +33,7 @@ public class MetaTests : GameTest
 		Assert.Equal("Leave this stage?", popup.transform.Find("Message").GetComponent<UILabel>().text);
 		Assert.Equal("Yes", popup.transform.Find("ConfirmButton/Label").GetComponent<UILabel>().text);
 		Assert.True(Manager.PopupManager.IsShowing);
-		Click(popup, "CancelButton");
+		GameCoreScene.Click(popup, "CancelButton");
 		Assert.Equal(new[] { PopupResponse.FinishShow, PopupResponse.Cancel, PopupResponse.FinishHide }, answers);
 		Assert.False(Manager.PopupManager.IsShowing);
 		Assert.True(popup == null);
@@ -74,7 +56,7 @@ public class MetaTests : GameTest
 		Assert.Equal(200, profile.Coins);
 		Assert.Equal(1, Manager.UserProfileManager.LastAwardDay);
 		Assert.False(Manager.DailyRewardManager.HasDailyReward());
-		Click(popup, "CloseButton");
+		GameCoreScene.Click(popup, "CloseButton");
 		Manager.DailyRewardManager.ShowDailyRewardPopup();
 		Engine.Frame();
 		profile.ReloadUserProfile();
@@ -126,7 +108,7 @@ public class MetaTests : GameTest
 			Assert.Equal(visit == 0, popup != null);
 			if (popup != null) {
 				Assert.Equal("You won a reward!", popup.transform.Find("Message").GetComponent<UILabel>().text);
-				Click(popup, "ConfirmButton");
+				GameCoreScene.Click(popup, "ConfirmButton");
 			}
 		}
 		Assert.Empty(Manager.UserProfileManager.PendRewardList);
@@ -265,7 +247,7 @@ public class MetaTests : GameTest
 		Assert.True(icon.collider.enabled);
 		icon.SendMessage("OnClick");
 		Engine.Frame();
-		Click(Manager.PopupManager.GetPopupByType(PopupType.Dungeon), "ConfirmButton");
+		GameCoreScene.Click(Manager.PopupManager.GetPopupByType(PopupType.Dungeon), "ConfirmButton");
 		return icon;
 	}
 
@@ -320,7 +302,7 @@ public class MetaTests : GameTest
 		BasicPopup popup = Manager.PopupManager.GetPopupByType(PopupType.Message);
 		Assert.Equal("Reset", popup.transform.Find("Title").GetComponent<UILabel>().text);
 		Assert.Equal("Reset all progress of Garfield?", popup.transform.Find("Message").GetComponent<UILabel>().text);
-		Click(popup, "ConfirmButton");
+		GameCoreScene.Click(popup, "ConfirmButton");
 		Assert.Equal(1, profile.HeroLevel);
 		Assert.Equal(0, profile.Coins);
 		Assert.Equal(1, profile.GetLastDungeon());
@@ -347,7 +329,7 @@ public class MetaTests : GameTest
 		Assert.StartsWith("Nermal is the cutest kitten", description.text);
 		Assert.Equal("Lv. 2", screen.transform.Find("Info").GetComponent<UILabel>().text);
 		screen.transform.Find("ResetButton").SendMessage("OnPress", true);
-		Click(Manager.PopupManager.GetPopupByType(PopupType.Message), "ConfirmButton");
+		GameCoreScene.Click(Manager.PopupManager.GetPopupByType(PopupType.Message), "ConfirmButton");
 		Assert.Equal("Lv. 1", screen.transform.Find("Info").GetComponent<UILabel>().text);
 		screen.transform.Find("ContinueButton").SendMessage("OnClick");
 		Assert.Equal("Hero3", Manager.UserProfileManager.GetSelectedHero());
@@ -363,10 +345,10 @@ public class MetaTests : GameTest
 		reward.SendMessage("OnClick");
 		Assert.False(reward.activeSelf);
 		Assert.True(Manager.PopupManager.IsShowing);
-		Escape();
+		GameCoreScene.Escape();
 		Assert.False(Manager.PopupManager.IsShowing);
 		Assert.Equal("Map", Application.loadedLevelName);
-		Escape();
+		GameCoreScene.Escape();
 		GameCoreScene.ThroughLoading();
 		Assert.Equal("Title", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
@@ -377,13 +359,13 @@ public class MetaTests : GameTest
 	{
 		SceneOf("Title", "MessagePopup");
 		Object.Instantiate(Resources.Load("Prefabs/Menu/Title"));
-		Escape();
+		GameCoreScene.Escape();
 		BasicPopup popup = Manager.PopupManager.GetPopupByType(PopupType.Message);
 		Assert.Equal("Do you want to quit the game?", popup.transform.Find("Message").GetComponent<UILabel>().text);
-		Escape();
+		GameCoreScene.Escape();
 		Assert.False(Manager.PopupManager.IsShowing);
-		Escape();
-		Click(Manager.PopupManager.GetPopupByType(PopupType.Message), "ConfirmButton");
+		GameCoreScene.Escape();
+		GameCoreScene.Click(Manager.PopupManager.GetPopupByType(PopupType.Message), "ConfirmButton");
 		Assert.Equal("Quit", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}

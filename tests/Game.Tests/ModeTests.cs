@@ -19,20 +19,6 @@ public class ModeTests : GameTest
 		return button;
 	}
 
-	static void Click(BasicPopup popup, string button)
-	{
-		popup.transform.Find(button).gameObject.SendMessage("OnClick");
-		Engine.Frame();
-	}
-
-	static void Escape()
-	{
-		Input.SetKey(KeyCode.Escape, true);
-		Engine.Frame();
-		Input.SetKey(KeyCode.Escape, false);
-		Engine.Frame();
-	}
-
 	[Fact]
 	public void ThePauseButtonStopsTheBattleAndContinueResumesIt()
 	{
@@ -43,7 +29,7 @@ public class ModeTests : GameTest
 		float mp = MPGenerator.PlayerMP;
 		Engine.Run(1);
 		Assert.Equal(mp, MPGenerator.PlayerMP);
-		Click(Manager.PopupManager.GetPopupByType(PopupType.Pause), "ContinueButton");
+		GameCoreScene.Click(Manager.PopupManager.GetPopupByType(PopupType.Pause), "ContinueButton");
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(Manager.PopupManager.IsShowing);
 		Engine.Run(1);
@@ -58,10 +44,10 @@ public class ModeTests : GameTest
 		button.SendMessage("OnClick");
 		Engine.Frame();
 		BasicPopup pause = Manager.PopupManager.GetPopupByType(PopupType.Pause);
-		Click(pause, "ExitButton");
+		GameCoreScene.Click(pause, "ExitButton");
 		BasicPopup ask = Manager.PopupManager.GetPopupByType(PopupType.Message);
 		Assert.Equal("Leave this stage?", ask.transform.Find("Message").GetComponent<UILabel>().text);
-		Click(ask, "ConfirmButton");
+		GameCoreScene.Click(ask, "ConfirmButton");
 		Assert.Equal(1, Time.timeScale);
 		GameCoreScene.ThroughLoading();
 		Assert.Equal("Map", Application.loadedLevelName);
@@ -74,8 +60,8 @@ public class ModeTests : GameTest
 		GameObject button = PauseScene();
 		button.SendMessage("OnClick");
 		Engine.Frame();
-		Click(Manager.PopupManager.GetPopupByType(PopupType.Pause), "RestartButton");
-		Click(Manager.PopupManager.GetPopupByType(PopupType.Message), "ConfirmButton");
+		GameCoreScene.Click(Manager.PopupManager.GetPopupByType(PopupType.Pause), "RestartButton");
+		GameCoreScene.Click(Manager.PopupManager.GetPopupByType(PopupType.Message), "ConfirmButton");
 		Assert.Equal(1, Time.timeScale);
 		GameCoreScene.ThroughLoading();
 		Assert.Equal("InGame", Application.loadedLevelName);
@@ -86,10 +72,10 @@ public class ModeTests : GameTest
 	public void TheBackKeyPausesTheBattleAndThenClosesThePause()
 	{
 		PauseScene();
-		Escape();
+		GameCoreScene.Escape();
 		Assert.Equal(0, Time.timeScale);
 		Assert.NotNull(Manager.PopupManager.GetPopupByType(PopupType.Pause));
-		Escape();
+		GameCoreScene.Escape();
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(Manager.PopupManager.IsShowing);
 		Assert.Empty(Engine.Exceptions);
@@ -202,28 +188,12 @@ public class ModeTests : GameTest
 		GameObject label = new GameObject("Label");
 		label.transform.parent = time.transform;
 		GameCoreScene.Set(GameObject.Find("InGamePanel").GetComponent<InGamePanel>(), "timeLeftLabel", label.AddComponent<UILabel>());
-		PlayMakerFSM fsm = core.GetComponent<PlayMakerFSM>();
-		fsm.RunAction(new LoadStage { gameCoreObject = new FsmOwnerDefault(), sendEvent = new FsmEvent("LOADED") });
-		for (int i = 0; i < 10 && fsm.ActiveStateName == "LoadStage"; i++) Engine.Frame();
+		GameCoreScene.Play(core);
 		Assert.Empty(Engine.Exceptions);
-		Assert.Equal("LOADED", fsm.Fsm.LastEventName);
-		fsm.RunAction(new SummonSetup { UnitManagerObject = new FsmOwnerDefault() });
-		fsm.Fsm.EnterState("InGame", new StartInGame { spawnTimerObject = GameCoreScene.Owner(GameObject.Find("Timer")), mpGeneratorObject = new FsmOwnerDefault() },
-			new SummonControl { UnitManagerObject = new FsmOwnerDefault() }, new HeroControl { gameObject = new FsmOwnerDefault() });
 		UnitManager units = core.GetComponent<UnitManager>();
 		units.SummonedEnemyHero = units.HeroSpawn("Hero2", new Vector3(-180, units.SummonedHero.transform.position.y, 5), UnitOwner.Enemy);
 		Engine.Frame();
 		return core;
-	}
-
-	// The end of a PVP battle: the GameEnd state's result popup, once LevelManager has sent GAME_END.
-	static ResultPopup PvpResult(GameObject core)
-	{
-		Engine.Run(3);
-		Assert.Equal("GameCore/GAME_END", core.GetComponent<PlayMakerFSM>().Fsm.LastEventName);
-		GameCoreScene.EndGame(core);
-		Engine.Run(1);
-		return (ResultPopup)Object.FindObjectOfType(typeof(ResultPopup));
 	}
 
 	[Fact]
@@ -232,7 +202,7 @@ public class ModeTests : GameTest
 		GameObject core = PvpStage();
 		Engine.Run(1.1f);
 		GameCoreScene.Kill(core.GetComponent<UnitManager>().SummonedEnemyHero);
-		ResultPopup result = PvpResult(core);
+		ResultPopup result = GameCoreScene.Result(core, 3);
 		Assert.Equal("100", result.transform.Find("Frame/Coins").GetComponent<UILabel>().text);
 		Assert.Equal("100", Manager.UserProfileManager.GetKeyPairConfig("CoinTotal"));
 		Assert.Equal("1", Manager.UserProfileManager.GetKeyPairConfig("PvpWin"));
@@ -249,7 +219,7 @@ public class ModeTests : GameTest
 		profile.SlotItemKey[1] = new List<string> { "CI01", "CI03", "CI23_SkillSpeedUp", "RI01", "CI24_FreezeSkill", "BI01", "CI03" };
 		profile.InGameItemQty["CI24_FreezeSkill"] = 1;
 		GameCoreScene.Kill(core.GetComponent<UnitManager>().SummonedHero);
-		ResultPopup result = PvpResult(core);
+		ResultPopup result = GameCoreScene.Result(core, 3);
 		Assert.Equal("50", result.transform.Find("Frame/Coins").GetComponent<UILabel>().text);
 		Assert.Equal("50", Manager.UserProfileManager.GetKeyPairConfig("CoinTotal"));
 		Assert.Equal("1", Manager.UserProfileManager.GetKeyPairConfig("PvpLose"));
@@ -272,7 +242,7 @@ public class ModeTests : GameTest
 		for (int i = 0; i < 3; i++) GameCoreScene.Kill(units.UnitSpawn("C01", new Vector3(-100, 80, 5), UnitOwner.Enemy).GetComponentInChildren<Character>());
 		GameCoreScene.Kill(units.UnitSpawn("C01", new Vector3(100, 80, 5), UnitOwner.Player).GetComponentInChildren<Character>());
 		core.GetComponent<LevelManager>().ProcessGameEnd(PlayerWinLose.Draw);
-		ResultPopup result = PvpResult(core);
+		ResultPopup result = GameCoreScene.Result(core, 3);
 		Assert.Equal("27", result.transform.Find("Frame/Coins").GetComponent<UILabel>().text);
 		Assert.Equal("27", Manager.UserProfileManager.GetKeyPairConfig("CoinTotal"));
 		Assert.Equal("0", Manager.UserProfileManager.GetKeyPairConfig("PvpWin"));
@@ -289,7 +259,7 @@ public class ModeTests : GameTest
 		Engine.Frame();
 		BasicPopup popup = Manager.PopupManager.GetPopupByType(PopupType.Message);
 		Assert.Equal("Play again with the same opponent?", popup.transform.Find("Message").GetComponent<UILabel>().text);
-		Click(popup, "ConfirmButton");
+		GameCoreScene.Click(popup, "ConfirmButton");
 		Assert.Equal("FINISHED", fsm.Fsm.LastEventName);
 		Assert.Empty(Engine.Exceptions);
 	}

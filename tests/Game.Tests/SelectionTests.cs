@@ -11,11 +11,7 @@ public class SelectionTests : GameTest
 	// the given coins.
 	internal static UserProfile Scene(string level, int coins, params string[] popups)
 	{
-		Application.LoadLevel(level);
-		Engine.Frame();
-		GameObject root = new GameObject("PopupRoot");
-		root.AddComponent<PopupRoot>().preloadPopupList = popups.Select(p => Resources.Load<BasicPopup>("Prefabs/Popup/" + p)).ToArray();
-		new GameObject("Camera").AddComponent<Camera>().transform.parent = root.transform;
+		GameCoreScene.Menu(level, popups);
 		SoundControl sound = new GameObject("SoundControl").AddComponent<SoundControl>();
 		GameCoreScene.Set(sound, "CommonSFXList", new AudioClip[0]);
 		Manager.UserProfileManager.RestoreDefaultProfile("Hero1");

@@ -41,12 +41,9 @@ public class SkillItemTests : GameTest
 
 		PlayMakerFSM fsm = core.GetComponent<PlayMakerFSM>();
 		fsm.FsmVariables.GetFsmFloat("skillCDSpeed").Value = 1;
-		fsm.RunAction(new LoadStage { gameCoreObject = new FsmOwnerDefault(), sendEvent = new FsmEvent("LOADED") });
-		for (int i = 0; i < 10 && fsm.ActiveStateName == "LoadStage"; i++) Engine.Frame();
-		fsm.Fsm.EnterState("Setup", new SummonSetup { UnitManagerObject = new FsmOwnerDefault() }, new SkillSetup(), new ItemSetup());
 		heroControl = new HeroControl { gameObject = new FsmOwnerDefault(), skillCDSpeed = fsm.FsmVariables.GetFsmFloat("skillCDSpeed") };
-		fsm.Fsm.EnterState("InGame", new StartInGame { spawnTimerObject = GameCoreScene.Owner(GameObject.Find("Timer")), mpGeneratorObject = new FsmOwnerDefault() },
-			new SummonControl { UnitManagerObject = new FsmOwnerDefault() }, heroControl, new ItemControl { itemMgrObject = new FsmOwnerDefault() });
+		GameCoreScene.Play(core, new FsmStateAction[] { new SummonSetup { UnitManagerObject = new FsmOwnerDefault() }, new SkillSetup(), new ItemSetup() },
+			heroControl, new ItemControl { itemMgrObject = new FsmOwnerDefault() });
 		Engine.Frame();
 		Assert.Empty(Engine.Exceptions);
 		units = core.GetComponent<UnitManager>();

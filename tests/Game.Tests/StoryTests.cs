@@ -20,12 +20,7 @@ public class StoryTests : GameTest
 		GameCoreScene.Set(panel, "staircaseIconGroupRight", new GameObject("StaircaseIconsRight").transform);
 		Manager.PopupManager.AddPopController(Resources.Load<DialogPopup>("Prefabs/Popup/DialogPopup"));
 		Manager.DramaDirector.OnLevelWasLoaded(Application.loadedLevel);
-		PlayMakerFSM fsm = core.GetComponent<PlayMakerFSM>();
-		fsm.RunAction(new LoadStage { gameCoreObject = new FsmOwnerDefault(), sendEvent = new FsmEvent("LOADED") });
-		for (int i = 0; i < 10 && fsm.ActiveStateName == "LoadStage"; i++) Engine.Frame();
-		fsm.RunAction(new SummonSetup { UnitManagerObject = new FsmOwnerDefault() });
-		fsm.Fsm.EnterState("InGame", new StartInGame { spawnTimerObject = GameCoreScene.Owner(GameObject.Find("Timer")), mpGeneratorObject = new FsmOwnerDefault() },
-			new SummonControl { UnitManagerObject = new FsmOwnerDefault() }, new HeroControl { gameObject = new FsmOwnerDefault() });
+		GameCoreScene.Play(core);
 		core.SendMessage("StartWave");
 		return core;
 	}
@@ -79,8 +74,7 @@ public class StoryTests : GameTest
 		Engine.Run(12);
 		Assert.Equal(new[] { "U01" }, GameCoreScene.Units("Enemy"));
 		GameObject button = GameObject.Find("SummonControl/SummonButton2");
-		button.SendMessage("OnPress", true);
-		button.SendMessage("OnPress", false);
+		GameCoreScene.Press(button);
 		Assert.Equal("Summon_03_C01", GameCoreScene.Units("Player")[3]);
 		Engine.Run(10);
 		Assert.Equal(new[] { "U01", "Wave02_01_E01", "Wave02_02_E01" }, GameCoreScene.Units("Enemy").GetRange(0, 3));
@@ -164,8 +158,7 @@ public class StoryTests : GameTest
 		Engine.Frame();
 		pause.OnClick();
 		Engine.Frame();
-		Manager.PopupManager.GetPopupByType(PopupType.Pause).transform.Find("ExitButton").gameObject.SendMessage("OnClick");
-		Engine.Frame();
+		GameCoreScene.Click(Manager.PopupManager.GetPopupByType(PopupType.Pause), "ExitButton");
 		Manager.PopupManager.GetPopupByType(PopupType.Message).transform.Find("ConfirmButton").gameObject.SendMessage("OnClick");
 	}
 

@@ -45,8 +45,7 @@ public class UpgradeTests : GameTest
 
 	static void Buy(BasicPopup info)
 	{
-		info.transform.Find("BuyButton").gameObject.SendMessage("OnClick");
-		Engine.Frame();
+		GameCoreScene.Click(info, "BuyButton");
 	}
 
 	[Fact]
