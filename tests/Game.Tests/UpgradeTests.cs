@@ -148,4 +148,20 @@ public class UpgradeTests : GameTest
 		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
 		Assert.Equal(new[] { 150, 0 }, new[] { profile.Coins, profile.Gems });
 	}
+
+	[Fact]
+	public void TheMenusTransferButtonOpensTheTransferAndItsCloseRefreshesTheTab()
+	{
+		Menu(50, 1);
+		Assert.True(Tab("AllyTab")[0].NotEnoughCash);
+		Find("TransferButton").SendMessage("OnClick");
+		Engine.Frame();
+		BasicPopup transfer = Manager.PopupManager.GetPopupByType(PopupType.Transfer);
+		transfer.transform.Find("Package/Button").SendMessage("OnPress", false);
+		Engine.Run(1f);
+		transfer.transform.Find("CloseButton").SendMessage("OnClick");
+		Engine.Run(1f);
+		Assert.False(Find("List/Grid").GetComponentsInChildren<UpgradeButton>()[0].NotEnoughCash);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

@@ -99,42 +99,45 @@ public class UpgradeButton : MonoBehaviour
 	/// <summary>
 	/// Price and buy unit of the next level: the unlock price when locked (-1), else the current level's upgrade price.
 	/// </summary>
-	private int GetUpgradePrice(Definition def, ObjectLevelDefinition levelDef, out BuyUnit buyUnit) {
+	private int GetUpgradePrice (Definition def, ObjectLevelDefinition levelDef, out BuyUnit buyUnit)
+	{
 		string unit = null;
 		string price = null;
 		if (levelDef == null || levelDef.LevelNum == "-1") {
-			unit = def.AttributeMap[UpgradeManager.KEY_BUY_UNIT] as string;
-			price = (def.AttributeMap[KEY_UNLOCK_PRICE] ?? def.AttributeMap[UpgradeManager.KEY_UPGRADE_PRICE]) as string;
+			unit = def.AttributeMap [UpgradeManager.KEY_BUY_UNIT] as string;
+			price = (def.AttributeMap [KEY_UNLOCK_PRICE] ?? def.AttributeMap [UpgradeManager.KEY_UPGRADE_PRICE]) as string;
 		} else {
-			unit = levelDef.GetAttributeValue(UpgradeManager.KEY_BUY_UNIT);
-			price = levelDef.GetAttributeValue(UpgradeManager.KEY_UPGRADE_PRICE);
+			unit = levelDef.GetAttributeValue (UpgradeManager.KEY_BUY_UNIT);
+			price = levelDef.GetAttributeValue (UpgradeManager.KEY_UPGRADE_PRICE);
 		}
-		buyUnit = (BuyUnit)System.Enum.Parse(typeof(BuyUnit), unit ?? "0");
-		return price == null ? 0 : int.Parse(price);
+		buyUnit = (BuyUnit)System.Enum.Parse (typeof (BuyUnit), unit ?? "0");
+		return price == null ? 0 : int.Parse (price);
 	}
 
-	private bool IsMaxLevel(Definition def, int level) {
+	private bool IsMaxLevel (Definition def, int level)
+	{
 		return level >= def.LevelArray.Count;
 	}
 
 	/// <summary>
 	/// Buys the next level of a unit, special skill or support and saves it as the profile's level for its key.
 	/// </summary>
-	private bool PurchaseLevel(Configuration config, Definition def) {
-		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
-		ObjectLevelDefinition levelDef = profile.GetCurrectLevel(config, def.Key);
-		int level = levelDef == null ? -1 : int.Parse(levelDef.LevelNum);
-		if (IsMaxLevel(def, level)) {
+	private bool PurchaseLevel (Configuration config, Definition def)
+	{
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile ();
+		ObjectLevelDefinition levelDef = profile.GetCurrectLevel (config, def.Key);
+		int level = levelDef == null ? -1 : int.Parse (levelDef.LevelNum);
+		if (IsMaxLevel (def, level)) {
 			return false;
 		}
 		BuyUnit buyUnit;
-		int price = GetUpgradePrice(def, levelDef, out buyUnit);
-		if (Manager.UpgradeManager.GetCash(buyUnit) < price) {
+		int price = GetUpgradePrice (def, levelDef, out buyUnit);
+		if (Manager.UpgradeManager.GetCash (buyUnit) < price) {
 			return false;
 		}
-		Manager.UpgradeManager.Purchase(buyUnit, price);
-		Manager.UserProfileManager.AddKeyPairConfig(profile.HeroKey + "_" + def.Key, (level < 1 ? 1 : level + 1).ToString());
-		profile.ReloadUserProfile();
+		Manager.UpgradeManager.Purchase (buyUnit, price);
+		Manager.UserProfileManager.AddKeyPairConfig (profile.HeroKey + "_" + def.Key, (level < 1 ? 1 : level + 1).ToString ());
+		profile.ReloadUserProfile ();
 		return true;
 	}
 }
