@@ -314,11 +314,7 @@ public class MetaTests : GameTest
 	public void TheHeroScreenDescribesThePickedHeroResetsItAndContinuesWithIt()
 	{
 		SceneOf("Profile", "MessagePopup");
-		GameObject sound = new GameObject("SoundControl");
-		sound.SetActive(false);
-		GameCoreScene.Set(sound.AddComponent<SoundControl>(), "CommonSFXList", new AudioClip[0]);
-		GameCoreScene.Set(sound.GetComponent<SoundControl>(), "SFXList", new AudioClip[0]);
-		sound.SetActive(true);
+		GameCoreScene.MenuSound();
 		Manager.UserProfileManager.ReceivedWelcomeGift = true;
 		Manager.UserProfileManager.AddKeyPairConfig("Hero3_Hero3", "2");
 		GameObject screen = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Menu/UserProfilePanel"));
