@@ -126,6 +126,22 @@ public class BattleTests : GameTest
 		Assert.All(attacks, attack => Assert.True(attack.HasTarget));
 	}
 
+	[Fact]
+	public void TheHealerHealsItsOwnSideNotTheEnemy()
+	{
+		GameCoreScene.Triggers();
+		Character healer = Spawn(UnitManager.RESOURCE_ARMY_DIR, "C03", UnitOwner.Player, 1);
+		Character creature = Spawn(UnitManager.RESOURCE_ARMY_DIR, "C01", UnitOwner.Player, 1), enemy = Spawn("E01", 1);
+		creature.transform.parent.position = new Vector3(-50, 0, 0);
+		enemy.transform.parent.position = new Vector3(50, 0, 0);
+		creature.DealDamage(50, 0, 0);
+		enemy.DealDamage(50, 0, 0);
+		Engine.Frame();
+		healer.SendMessage("Heal");
+		Assert.Equal(60, creature.Hp);
+		Assert.Equal(30, enemy.Hp);
+	}
+
 	// The army units' FSM graph (an asset, not shipped) as PlayMaker plays it: Move (MoveCharacter, CheckTarget) until a target is
 	// in sight, Attack (its clip's DoMeleeDamage event), Cooldown (CoolDownMeleeAttack, CheckTarget) back to Attack, or to Move
 	// once no target is left, Death (GoToHell) on DEATH.
