@@ -16,7 +16,14 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 center, size = Vector3.one;
-		public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale));
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 scaled = Vector3.Scale(size, transform.lossyScale);
+				return new Bounds(transform.TransformPoint(center), new Vector3(Mathf.Abs(scaled.x), Mathf.Abs(scaled.y), Mathf.Abs(scaled.z)));
+			}
+		}
 	}
 
 	public class Rigidbody : Component

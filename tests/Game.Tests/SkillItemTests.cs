@@ -227,10 +227,16 @@ public class SkillItemTests : GameTest
 				root.position = new Vector3(stairs.doorSight.position.x + inward * 100, stairs.doorSight.position.y + 30, 5);
 				GameObject button = GameObject.Find(stairs.isLeft ? "MoveLeft" : "MoveRight");
 				button.SendMessage("OnPress", true);
-				units.SummonedHero.Fsm.Fsm.EnterState("Move", new MoveCharacter { gameObject = GameCoreScene.Owner(root.gameObject), characterObject = new FsmOwnerDefault() });
+				units.SummonedHero.Fsm.Fsm.EnterState("Move", new MoveCharacter { gameObject = GameCoreScene.Owner(root.gameObject), characterObject = new FsmOwnerDefault() },
+					new RefreshCharacterDirection { gameObject = new FsmOwnerDefault() });
 				Engine.Run(1.5f);
 				button.SendMessage("OnPress", false);
 				Assert.InRange(inward * (root.position.x - stairs.doorSight.position.x), 50, 52);
+				GameObject back = GameObject.Find(stairs.isLeft ? "MoveRight" : "MoveLeft");
+				back.SendMessage("OnPress", true);
+				Engine.Run(0.5f);
+				back.SendMessage("OnPress", false);
+				Assert.True(inward * (root.position.x - stairs.doorSight.position.x) > 60);
 			}
 		}
 		Assert.Empty(Engine.Exceptions);
