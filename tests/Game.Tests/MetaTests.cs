@@ -301,7 +301,7 @@ public class MetaTests : GameTest
 		GameObject.Find("OptionPanel(Clone)/ResetButton").SendMessage("OnClick");
 		BasicPopup popup = Manager.PopupManager.GetPopupByType(PopupType.Message);
 		Assert.Equal("Reset", popup.transform.Find("Title").GetComponent<UILabel>().text);
-		Assert.Equal("Reset all progress of Garfield?", popup.transform.Find("Message").GetComponent<UILabel>().text);
+		Assert.Equal("Reset all progress?", popup.transform.Find("Message").GetComponent<UILabel>().text);
 		GameCoreScene.Click(popup, "ConfirmButton");
 		Assert.Equal(1, profile.HeroLevel);
 		Assert.Equal(0, profile.Coins);
