@@ -1,6 +1,7 @@
 // Replacement for NGUI 2.x Localization (with the project's Get(key, languageIndex)): loads the language
 // file Resources/Localization/<language>.txt of `key = value` lines, remembers the language in
-// PlayerPrefs "Language", tells the UI (OnLocalize) and answers Get(key) with the value or the key.
+// PlayerPrefs "Language" (a language with no file is dropped for the first listed one), tells the UI
+// (OnLocalize) and answers Get(key) with the value or the key.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -57,9 +58,9 @@ public class Localization : MonoBehaviour
 		{
 			if (mLanguage == value) return;
 			TextAsset asset = FindLanguage(value);
-			mLanguage = value;
+			mLanguage = asset != null ? value : null;
 			mDictionary = asset != null ? Parse(asset.text) : new Dictionary<string, string>();
-			if (asset == null) Debug.LogWarning("Localization: no language file for " + value);
+			if (asset == null) { Debug.LogWarning("Localization: no language file for " + value); PlayerPrefs.DeleteKey("Language"); }
 			else PlayerPrefs.SetString("Language", value);
 			UIRoot.Broadcast("OnLocalize", this);
 		}

@@ -159,6 +159,17 @@ public class ModeTests : GameTest
 	}
 
 	[Fact]
+	public void ASavedLanguageWithNoFileFallsBackToEnglish()
+	{
+		EncryptedPlayerPrefs.SetString(UserProfileManager.KEY_LANGUAGE, "Korean");
+		PlayerPrefs.SetString("Language", "Korean");
+		GameCoreScene.Boot();
+		Assert.Equal("Do you want to quit the game?", Localization.instance.Get("txt_QuitMessage"));
+		Assert.Equal("English", PlayerPrefs.GetString("Language"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void TheStagePlaysItsBattleMusicAtTheSavedVolumeUntilTheResult()
 	{
 		GameCoreScene.Boot();
