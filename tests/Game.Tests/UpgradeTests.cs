@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The upgrade menu from its shipped prefab: the hero, allies and item tabs, the info popup and the gems-to-coins transfer, for the
+// The upgrade menu from its shipped prefab: the hero, allies and item tabs, the info popup, the gems-to-coins transfer and the shop, for the
 // default Hero1 profile.
 public class UpgradeTests : GameTest
 {
@@ -150,7 +150,7 @@ public class UpgradeTests : GameTest
 	}
 
 	[Fact]
-	public void TheMenusTransferButtonOpensTheTransferAndItsCloseRefreshesTheTab()
+	public void TheMenusTransferAndBuyButtonsOpenTheirPopupsAndTheirCloseRefreshesTheTab()
 	{
 		Menu(50, 1);
 		Assert.True(Tab("AllyTab")[0].NotEnoughCash);
@@ -161,7 +161,20 @@ public class UpgradeTests : GameTest
 		Engine.Run(1f);
 		transfer.transform.Find("CloseButton").SendMessage("OnClick");
 		Engine.Run(1f);
-		Assert.False(Find("List/Grid").GetComponentsInChildren<UpgradeButton>()[0].NotEnoughCash);
+		UpgradeButton[] buttons = Find("List/Grid").GetComponentsInChildren<UpgradeButton>();
+		Assert.False(buttons[0].NotEnoughCash);
+		Assert.True(buttons[2].NotEnoughCash);
+
+		Find("BuyButton").SendMessage("OnClick");
+		Engine.Frame();
+		BasicPopup shop = Manager.PopupManager.GetPopupByType(PopupType.Shop);
+		Muneris.VirtualStore.VirtualStore.TestPurchasesSucceed = true;
+		shop.GetComponentsInChildren<ShopPackage>().Single(p => p.name.EndsWith("_package2")).SendMessage("OnClick");
+		Engine.Frame();
+		GameCoreScene.Click(Manager.PopupManager.GetPopupByType(PopupType.Message), "ConfirmButton");
+		shop.transform.Find("CloseButton").SendMessage("OnClick");
+		Engine.Run(1f);
+		Assert.False(Find("List/Grid").GetComponentsInChildren<UpgradeButton>()[2].NotEnoughCash);
 		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -96,9 +96,6 @@ public class UpgradeButton : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// Price and buy unit of the next level: the unlock price when locked (-1), else the current level's upgrade price.
-	/// </summary>
 	private int GetUpgradePrice (Definition def, ObjectLevelDefinition levelDef, out BuyUnit buyUnit)
 	{
 		string unit = null;
@@ -119,9 +116,6 @@ public class UpgradeButton : MonoBehaviour
 		return level >= def.LevelArray.Count;
 	}
 
-	/// <summary>
-	/// Buys the next level of a unit, special skill or support and saves it as the profile's level for its key.
-	/// </summary>
 	private bool PurchaseLevel (Configuration config, Definition def)
 	{
 		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile ();
