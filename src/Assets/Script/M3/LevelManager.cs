@@ -145,7 +145,7 @@ public class LevelManager : MonoBehaviour {
 			playerWinLose = manager.CheckWinLose();
 		}
 		
-		if (this.playerWinLose != playerWinLose && playerWinLose != PlayerWinLose.Normal)
+		if (this.playerWinLose == PlayerWinLose.Normal && playerWinLose != PlayerWinLose.Normal)
 			ProcessGameEnd(playerWinLose);
 	}
 	
