@@ -65,7 +65,7 @@ public class WaveResolver : MonoBehaviour
                 criticalWaveHandler(nextWave.CriticalWave);
 
                 StopCoroutine("PendingSpwan");
-                StartCoroutine(PendingSpwan());
+                StartCoroutine("PendingSpwan");
             }
             else
             {
