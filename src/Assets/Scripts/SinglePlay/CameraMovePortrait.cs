@@ -35,7 +35,7 @@ public class CameraMovePortrait : MonoBehaviour {
 			yMax= stageSize.y - resizedScreenWidth/2;
 		} else {
 			yMin= resizedScreenWidth/2 - 158f*resizedScreenWidth/1280f;
-			yMax= stageSize.y - resizedScreenWidth/2 + 110f;
+			yMax= stageSize.y - resizedScreenWidth/2 + 110f*resizedScreenWidth/1280f;
 		}
 
 		transform.localPosition= new Vector3(0, yMin, 0);

@@ -52,7 +52,7 @@ public class CameraMove : MonoBehaviour {
 	
 	public void OnGUI2() {
 		if(Manager.UserProfileManager.GetSelectedProfile().GameMode == GamePlayMode.PVP && GUI.Button(new Rect(Screen.width - 100, 60, 100, 40), "Chase other hero"))	{
-			if(this.targetObject == unitManager.SummonedHero.gameObject) {
+			if(this.targetObject == unitManager.SummonedHero.gameObject || this.targetObject == unitManager.SummonedHero.transform.parent.gameObject) {
 				this.targetObject = unitManager.SummonedEnemyHero.gameObject;
 			} else {
 				this.targetObject = unitManager.SummonedHero.gameObject;
