@@ -52,7 +52,7 @@ namespace HutongGames.PlayMaker.Actions
 
             Definition gameDef = Manager.GameConfig.GetDefinitionByInternalKey("game");
             summonInterval = Fsm.GetFsmFloat("summonInterval");
-            summonInterval.Value = float.Parse((string)gameDef.AttributeMap["summonCoolDownTime"]);
+            summonInterval.Value = float.Parse((string)gameDef.AttributeMap["summonCoolDownTime"], System.Globalization.CultureInfo.InvariantCulture);
 
             List<SummonButton> sBtn = new List<SummonButton>();
             summonButtons = UnityEngine.GameObject.Find(GlobalConfig.GAMEOBJ_SUMMONCONTROL[(int)Manager.UserProfileManager.LayoutSetting]).GetComponentsInChildren<SummonButton>();
@@ -84,9 +84,9 @@ namespace HutongGames.PlayMaker.Actions
 
 	    public override void OnExit()
 	    {
-            if (heroSummonButtons != null && summonButtons != null)
+            if (summonButtons != null)
             {
-                List<SummonButton> sBtn = new List<SummonButton>(heroSummonButtons);
+                List<SummonButton> sBtn = new List<SummonButton>(heroSummonButtons ?? new AutoHeroSummonButton[0]);
                 sBtn.AddRange(summonButtons);
 
                 for (int i = 0; i < sBtn.Count; i++)
@@ -305,7 +305,7 @@ namespace HutongGames.PlayMaker.Actions
 
             Definition gameDef = Manager.GameConfig.GetDefinitionByInternalKey("game");
             FsmFloat summonInterval = Fsm.GetFsmFloat("summonInterval");
-            summonInterval.Value = float.Parse((string)gameDef.AttributeMap["summonCoolDownTime"]);
+            summonInterval.Value = float.Parse((string)gameDef.AttributeMap["summonCoolDownTime"], System.Globalization.CultureInfo.InvariantCulture);
 
             List<string> summonList = userProfile.SelectedSummonArmy;
             if (summonList[0] == "Lock" && summonList[1] != "Lock")
