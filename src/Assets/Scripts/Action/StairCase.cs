@@ -25,6 +25,7 @@ public class Staircase : MonoBehaviour
     }
 
     private int numOfUnitInside;
+    private System.Collections.Generic.List<Character> unitsInside = new System.Collections.Generic.List<Character>();
     private bool isHeroInside;
     
     [SerializeField]
@@ -41,6 +42,20 @@ public class Staircase : MonoBehaviour
             doorSight.GetComponent<PhysicsEventDispatcher>().TriggerEnterHandler += new PhysicsEventDispatcher.TriggerHandler(HandleUnitEnterDoor);
             doorSight.GetComponent<PhysicsEventDispatcher>().TriggerExitHandler += new PhysicsEventDispatcher.TriggerHandler(HandleUnitExitDoor);
             doorSight.GetComponent<PhysicsEventDispatcher>().TriggerStayHandler += new PhysicsEventDispatcher.TriggerHandler(HandleUnitStayDoor);
+        }
+    }
+
+    protected virtual void OnDisable()
+    {
+        if(enterSight && enterSight.GetComponent<PhysicsEventDispatcher>() != null)
+        {
+            enterSight.GetComponent<PhysicsEventDispatcher>().TriggerEnterHandler -= new PhysicsEventDispatcher.TriggerHandler(HandleUnitEnterStaircase);
+        }
+        if(doorSight && doorSight.GetComponent<PhysicsEventDispatcher>() != null)
+        {
+            doorSight.GetComponent<PhysicsEventDispatcher>().TriggerEnterHandler -= new PhysicsEventDispatcher.TriggerHandler(HandleUnitEnterDoor);
+            doorSight.GetComponent<PhysicsEventDispatcher>().TriggerExitHandler -= new PhysicsEventDispatcher.TriggerHandler(HandleUnitExitDoor);
+            doorSight.GetComponent<PhysicsEventDispatcher>().TriggerStayHandler -= new PhysicsEventDispatcher.TriggerHandler(HandleUnitStayDoor);
         }
     }
 
@@ -63,6 +78,7 @@ public class Staircase : MonoBehaviour
         {
             target.beforeDeadEvent += new UnitEventHandler(HandleUnitDeadInStaircase);
 
+            unitsInside.Add(target);
             numOfUnitInside++;
             unitIcon.SetEnable(true);
         }
@@ -126,7 +142,7 @@ public class Staircase : MonoBehaviour
                 heroIcon.SetEnable(false);
             }
         }
-        else
+        else if(unitsInside.Remove(characterController))
         {
             characterController.beforeDeadEvent -= new UnitEventHandler(HandleUnitDeadInStaircase);
 
@@ -222,6 +238,7 @@ public class Staircase : MonoBehaviour
     {
         var deadUnit = (Character)sender;
         deadUnit.beforeDeadEvent -= new UnitEventHandler(HandleUnitDeadInStaircase);
+        unitsInside.Remove(deadUnit);
 
         numOfUnitInside = Mathf.Max(0, numOfUnitInside - 1);
         unitIcon.SetEnable(numOfUnitInside > 0);
