@@ -136,7 +136,7 @@ public class EnvManager : MonoBehaviour
 	public int GetFloorNumberFromPositionY(float positionY){
 		int posFloorNumber = 0;
 		float offsetFloor = STAGE_OFFSET_Y;
-		for(int i = 0; i < numFloor; ++i){
+		for(int i = 0; i < floorsHeight.Count; ++i){
 			offsetFloor += floorsHeight[i] + floorGap;
 			if(offsetFloor <= positionY){
 				posFloorNumber = i + 1;
@@ -215,6 +215,7 @@ public class EnvManager : MonoBehaviour
 		}
 		catch(ArgumentException e){
 			Debug.LogWarning("** EXCEPTION " + e.Message + " " + backgroudResourcePath);
+			throw;
 		}
 	}
 
