@@ -66,7 +66,7 @@ public class PauseButton : MonoBehaviour {
 
 	void OnApplicationPause(bool pause){
 		if(pause){
-			if(levelManager == null || levelManager != null && !levelManager.isGamePaused ()){
+			if(levelManager != null && !levelManager.isGamePaused ()){
 				if(!Manager.PopupManager.IsShowing){
 					
 					try{
