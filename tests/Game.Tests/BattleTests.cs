@@ -440,5 +440,12 @@ public class BattleTests : GameTest
 		Assert.True(xs[0] < 60 && xs[1] < 300 && xs[2] == 300);
 		Engine.Run(0.6f);
 		Assert.Empty(Object.FindObjectsOfType(typeof(TailTargetEffect)));
+
+		// The drainer left as the FSM's owner (the action's default) draws the tails to itself too.
+		drainer.Fsm.RunAction(new HutongGames.PlayMaker.Actions.DrainMP { gameObject = new HutongGames.PlayMaker.FsmOwnerDefault(),
+			isEffect = new HutongGames.PlayMaker.FsmBool { Value = true }, effectPrefab = (GameObject)Resources.Load("Prefabs/Effects/MPTail") });
+		tails = (TailTargetEffect[])Object.FindObjectsOfType(typeof(TailTargetEffect));
+		Assert.Equal(3, tails.Length);
+		Assert.All(tails, tail => Assert.Equal(new Vector3(-300, 150, 0), tail.TargetPosition));
 	}
 }

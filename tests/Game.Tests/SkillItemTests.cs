@@ -295,6 +295,13 @@ public class SkillItemTests : GameTest
 		float y = root.position.y - env.GetStageBGPositionY(env.GetFloorNumberFromPositionY(root.position.y));
 		Assert.Equal(80 - env.GetStageBGPositionY(0), y, 3);
 		Assert.Empty(Engine.Exceptions);
+
+		// With the root left as the FSM owner (the default), the jump moves the owner.
+		jumper.Fsm.RunAction(new JumpFloor { gameObject = new FsmOwnerDefault(), root = new FsmOwnerDefault(), sendIdleEvent = new FsmEvent("IDLE") });
+		Engine.Run(1.2f);
+		Assert.Equal(2, jumper.Fsm.Fsm.Events.Count);
+		Assert.InRange(jumper.transform.position.x, -216, 216);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]

@@ -89,7 +89,7 @@ namespace HutongGames.PlayMaker.Actions
           var portalPos = unitManager.HomePortal.transform.parent.position;
           effectScript.transform.position = new Vector3(portalPos.x, portalPos.y + 50, 0);
 
-          var heroPos = gameObject.GameObject.Value.transform.parent.position;
+          var heroPos = Fsm.GetOwnerDefaultTarget(gameObject).transform.parent.position;
           effectScript.TargetPosition = new Vector3(heroPos.x, heroPos.y + 50, 0);
 
           effectScript.Delay = (i + 1) * 0.15f;

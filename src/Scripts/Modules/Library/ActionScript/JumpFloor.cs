@@ -56,7 +56,7 @@ namespace HutongGames.PlayMaker.Actions
       var xPos = UnityEngine.Random.Range(Screen.width*0.2f, Screen.width*0.8f) - Screen.width/2;
 
       targetPos = envManager.GetPositionOnTargetFloor(
-        new Vector3(xPos, root.GameObject.Value.transform.position.y, root.GameObject.Value.transform.position.z), newFloor);
+        new Vector3(xPos, Fsm.GetOwnerDefaultTarget(root).transform.position.y, Fsm.GetOwnerDefaultTarget(root).transform.position.z), newFloor);
 
       fadeOut = true;
     }
@@ -69,7 +69,7 @@ namespace HutongGames.PlayMaker.Actions
         if (unit.CharAnimation.skeleton.A < 0f)
         {
           fadeOut = false;
-          root.GameObject.Value.transform.position = targetPos;
+          Fsm.GetOwnerDefaultTarget(root).transform.position = targetPos;
         }
       }
       else
