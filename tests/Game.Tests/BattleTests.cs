@@ -448,4 +448,26 @@ public class BattleTests : GameTest
 		Assert.Equal(3, tails.Length);
 		Assert.All(tails, tail => Assert.Equal(new Vector3(-300, 150, 0), tail.TargetPosition));
 	}
+
+	// The attack state plays the clip of the current combo ("Attack" + "01"); leaving the state with stopOnExit stops it.
+	[Fact]
+	public void LeavingAnAttackStateStopsTheComboClipItPlays()
+	{
+		foreach (Character attacker in new[] { Spawn("E01", 1), Spawn("E02", 1) }) {
+			exSpriteAnimation sprite = attacker.gameObject.AddComponent<exSpriteAnimation>();
+			foreach (string clip in new[] { "Attack00", "Attack01" }) sprite.animations.Add(new exSpriteAnimClip { name = clip, length = 2 });
+			Action attack = attacker.GetComponent<Action>();
+			attack.numberOfCombo = 2;
+			attack.AccumulateCombo();
+			var animName = new HutongGames.PlayMaker.FsmString { Value = "Attack" };
+			if (attack is MeleeAttack)
+				attacker.Fsm.RunAction(new HutongGames.PlayMaker.Actions.PlayMeleeAttackAnimation { gameObject = new HutongGames.PlayMaker.FsmOwnerDefault(), animName = animName, stopOnExit = true });
+			else
+				attacker.Fsm.RunAction(new HutongGames.PlayMaker.Actions.PlayRangedAttackAnimation { gameObject = new HutongGames.PlayMaker.FsmOwnerDefault(), animName = animName, stopOnExit = true });
+			Engine.Frame();
+			Assert.True(sprite.IsPlaying("Attack01"));
+			attacker.DealDamage(1000);
+			Assert.False(sprite.IsPlaying(null));
+		}
+	}
 }

@@ -115,6 +115,7 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				Fsm.Event(loopEvent);
 			}
+			prevAnimTime = anim.time;
 		}
 
     public override void OnExit()
@@ -133,7 +134,7 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				var exsa = go.GetComponent<exSpriteAnimation>();
 				
-				if(exsa != null && exsa.IsPlaying(this.animName.Value)){
+				if(exsa != null && anim != null && exsa.IsPlaying(anim.name)){
 					exsa.Stop();
 				}
 			}

@@ -111,6 +111,7 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				Fsm.Event(loopEvent);
 			}
+			prevAnimTime = anim.time;
 		}
 
     public override void OnExit()
@@ -129,7 +130,7 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				var exsa = go.GetComponent<exSpriteAnimation>();
 				
-				if(exsa != null && exsa.IsPlaying(this.animName.Value)){
+				if(exsa != null && anim != null && exsa.IsPlaying(anim.name)){
 					exsa.Stop();
 				}
 			}

@@ -110,6 +110,7 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				Fsm.Event(loopEvent);
 			}
+			prevAnimTime = anim.time;
 		}
 
     public override void OnExit()
