@@ -470,4 +470,31 @@ public class BattleTests : GameTest
 			Assert.False(sprite.IsPlaying(null));
 		}
 	}
+
+	// A state that hides the unit (reset on exit) shows it again when the unit leaves it.
+	[Fact]
+	public void AUnitHiddenByAStateShowsAgainWhenItLeavesTheState()
+	{
+		Character enemy = Spawn("E01", 1);
+		var self = new HutongGames.PlayMaker.FsmOwnerDefault();
+		enemy.Fsm.Fsm.EnterState("Hidden", new HutongGames.PlayMaker.Actions.SetUnitVisibility { gameObject = self, visible = false, resetOnExit = true },
+			new HutongGames.PlayMaker.Actions.CoolDownMeleeAttack { gameObject = self });
+		Engine.Frame();
+		Assert.False(enemy.IsVisible);
+		enemy.DealDamage(1000);
+		Assert.True(enemy.IsVisible);
+	}
+
+	[Fact]
+	public void ADeadUnitSendsItsDieEventWhenTheDeathAnimationEnds()
+	{
+		Character enemy = Spawn("E01", 1);
+		enemy.DealDamage(1000);
+		enemy.CharAnimation.state.SetAnimation("Die", false);
+		enemy.Fsm.RunAction(new HutongGames.PlayMaker.Actions.WaitToDie { gameObject = new HutongGames.PlayMaker.FsmOwnerDefault(), dieEvent = new HutongGames.PlayMaker.FsmEvent("DIE") });
+		Engine.Run(0.5f);
+		Assert.NotEqual("DIE", enemy.Fsm.Fsm.LastEventName);
+		Engine.Run(0.6f);
+		Assert.Equal("DIE", enemy.Fsm.Fsm.LastEventName);
+	}
 }

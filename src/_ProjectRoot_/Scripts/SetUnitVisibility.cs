@@ -61,5 +61,13 @@ namespace HutongGames.PlayMaker.Actions
 
             unit.IsVisible = visible.Value;
 		}
+
+		public override void OnExit()
+		{
+			if (resetOnExit && unit != null)
+			{
+				unit.IsVisible = initialVisibility;
+			}
+		}
 	}
 }

@@ -21,6 +21,10 @@ namespace HutongGames.PlayMaker.Actions
             gameObject = null;
         }
 
+        public override void Awake() {
+            Fsm.HandleFixedUpdate = true;
+        }
+
         public override void OnEnter() {
             var go = Fsm.GetOwnerDefaultTarget (gameObject);
             unit = go.GetComponent<Unit>();
