@@ -39,8 +39,9 @@ namespace HutongGames.PlayMaker.Actions
 			
 			noTargetsEvent = null;
 			cooldownEvent = null;
+			healingEvent = null;
 			meleeAttackEvent = null;
-			mightyAttack = null;
+			mightyAttackEvent = null;
 			powerAttackEvent = null;
 			rangedAttackEvent = null;
 		}
