@@ -440,5 +440,61 @@ public class BattleTests : GameTest
 		Assert.True(xs[0] < 60 && xs[1] < 300 && xs[2] == 300);
 		Engine.Run(0.6f);
 		Assert.Empty(Object.FindObjectsOfType(typeof(TailTargetEffect)));
+
+		// The drainer left as the FSM's owner (the action's default) draws the tails to itself too.
+		drainer.Fsm.RunAction(new HutongGames.PlayMaker.Actions.DrainMP { gameObject = new HutongGames.PlayMaker.FsmOwnerDefault(),
+			isEffect = new HutongGames.PlayMaker.FsmBool { Value = true }, effectPrefab = (GameObject)Resources.Load("Prefabs/Effects/MPTail") });
+		tails = (TailTargetEffect[])Object.FindObjectsOfType(typeof(TailTargetEffect));
+		Assert.Equal(3, tails.Length);
+		Assert.All(tails, tail => Assert.Equal(new Vector3(-300, 150, 0), tail.TargetPosition));
+	}
+
+	// The attack state plays the clip of the current combo ("Attack" + "01"); leaving the state with stopOnExit stops it.
+	[Fact]
+	public void LeavingAnAttackStateStopsTheComboClipItPlays()
+	{
+		foreach (Character attacker in new[] { Spawn("E01", 1), Spawn("E02", 1) }) {
+			exSpriteAnimation sprite = attacker.gameObject.AddComponent<exSpriteAnimation>();
+			foreach (string clip in new[] { "Attack00", "Attack01" }) sprite.animations.Add(new exSpriteAnimClip { name = clip, length = 2 });
+			Action attack = attacker.GetComponent<Action>();
+			attack.numberOfCombo = 2;
+			attack.AccumulateCombo();
+			var animName = new HutongGames.PlayMaker.FsmString { Value = "Attack" };
+			if (attack is MeleeAttack)
+				attacker.Fsm.RunAction(new HutongGames.PlayMaker.Actions.PlayMeleeAttackAnimation { gameObject = new HutongGames.PlayMaker.FsmOwnerDefault(), animName = animName, stopOnExit = true });
+			else
+				attacker.Fsm.RunAction(new HutongGames.PlayMaker.Actions.PlayRangedAttackAnimation { gameObject = new HutongGames.PlayMaker.FsmOwnerDefault(), animName = animName, stopOnExit = true });
+			Engine.Frame();
+			Assert.True(sprite.IsPlaying("Attack01"));
+			attacker.DealDamage(1000);
+			Assert.False(sprite.IsPlaying(null));
+		}
+	}
+
+	// A state that hides the unit (reset on exit) shows it again when the unit leaves it.
+	[Fact]
+	public void AUnitHiddenByAStateShowsAgainWhenItLeavesTheState()
+	{
+		Character enemy = Spawn("E01", 1);
+		var self = new HutongGames.PlayMaker.FsmOwnerDefault();
+		enemy.Fsm.Fsm.EnterState("Hidden", new HutongGames.PlayMaker.Actions.SetUnitVisibility { gameObject = self, visible = false, resetOnExit = true },
+			new HutongGames.PlayMaker.Actions.CoolDownMeleeAttack { gameObject = self });
+		Engine.Frame();
+		Assert.False(enemy.IsVisible);
+		enemy.DealDamage(1000);
+		Assert.True(enemy.IsVisible);
+	}
+
+	[Fact]
+	public void ADeadUnitSendsItsDieEventWhenTheDeathAnimationEnds()
+	{
+		Character enemy = Spawn("E01", 1);
+		enemy.DealDamage(1000);
+		enemy.CharAnimation.state.SetAnimation("Die", false);
+		enemy.Fsm.RunAction(new HutongGames.PlayMaker.Actions.WaitToDie { gameObject = new HutongGames.PlayMaker.FsmOwnerDefault(), dieEvent = new HutongGames.PlayMaker.FsmEvent("DIE") });
+		Engine.Run(0.5f);
+		Assert.NotEqual("DIE", enemy.Fsm.Fsm.LastEventName);
+		Engine.Run(0.6f);
+		Assert.Equal("DIE", enemy.Fsm.Fsm.LastEventName);
 	}
 }
