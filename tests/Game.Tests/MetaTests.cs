@@ -365,4 +365,22 @@ public class MetaTests : GameTest
 		Assert.Equal("Quit", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// A popup prefab whose buttons have no labels assigned still sets up, shows its buttons and answers them.
+	[Fact]
+	public void AMessagePopupWithNoButtonLabelsStillAnswersItsButtons()
+	{
+		Scene("MessagePopup");
+		BasicPopup prefab = GameObject.Find("PopupRoot").GetComponent<PopupRoot>().preloadPopupList[0];
+		GameCoreScene.Set(prefab, "confirmButtonLabel", null);
+		GameCoreScene.Set(prefab, "cancelButtonLabel", null);
+		List<PopupResponse> answers = new List<PopupResponse>();
+		BasicPopup popup = Manager.PopupManager.ShowPopup(r => answers.Add(r), Manager.PopupConfig.GetMessageSettingHash("exit"));
+		Engine.Frame();
+		Assert.True(popup.transform.Find("CancelButton").gameObject.activeSelf);
+		GameCoreScene.Click(popup, "ConfirmButton");
+		Assert.Equal(new[] { PopupResponse.FinishShow, PopupResponse.Confirm, PopupResponse.FinishHide }, answers);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 }

@@ -281,7 +281,7 @@ public class BasicPopup : MonoBehaviour
 					confirmButtonLabel.GetComponent<UIEnhancedLocalize>().textKey = (string)pAttributeHash[ATTKEY_POPUP_YES_BTN_LABLE];
 					confirmButtonLabel.text = (string)pAttributeHash[ATTKEY_POPUP_YES_BTN_LABLE];
 				}
-				else
+				else if(confirmButtonLabel)
 				{
 					confirmButtonLabel.text = Localization.instance.Get("txt_Yes");
 				}
@@ -316,7 +316,7 @@ public class BasicPopup : MonoBehaviour
 					cancelButtonLabel.GetComponent<UIEnhancedLocalize>().textKey = (string)pAttributeHash[ATTKEY_POPUP_NO_BTN_LABLE];
 					cancelButtonLabel.text = (string)pAttributeHash[ATTKEY_POPUP_NO_BTN_LABLE];
 				}
-				else
+				else if(cancelButtonLabel)
 				{
 					cancelButtonLabel.text = Localization.instance.Get("txt_No");
 				}
