@@ -383,4 +383,17 @@ public class MetaTests : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// A daily gift of several of one item credits them all.
+	[Fact]
+	public void ADailyGiftOfSeveralItemsCreditsThemAll()
+	{
+		UserProfile profile = Scene("DailyRewardPopup");
+		((Definition)Manager.GiftConfig.GetDefinitionByInternalKey("2").ChildObjectMap["ItemGift"]).AttributeMap["CI01"] = "3";
+		Manager.UserProfileManager.FirstAwardDayTime = System.DateTime.Today.AddDays(-1);
+		Manager.UserProfileManager.LastAwardDay = 1;
+		Manager.DailyRewardManager.ShowDailyRewardPopup();
+		Engine.Frame();
+		profile.ReloadUserProfile();
+		Assert.Equal(3, profile.InGameItemQty["CI01"]);
+	}
 }

@@ -160,9 +160,9 @@ public class DailyRewardManager : MonoBehaviour {
 		
 		foreach(string key in itemGift.AttributeMap.Keys){
 			if(Manager.UserProfileManager.GetSelectedProfile().BeforeGameItemQty.ContainsKey(key)){
-				Manager.UserProfileManager.GetSelectedProfile().BeforeGameItemQty[key]++;
+				Manager.UserProfileManager.GetSelectedProfile().BeforeGameItemQty[key] += int.Parse((string)itemGift.AttributeMap[key]);
 			}else if(Manager.UserProfileManager.GetSelectedProfile().InGameItemQty.ContainsKey(key)){
-				Manager.UserProfileManager.GetSelectedProfile().InGameItemQty[key]++;
+				Manager.UserProfileManager.GetSelectedProfile().InGameItemQty[key] += int.Parse((string)itemGift.AttributeMap[key]);
 			}
 			Debug.Log(key+" "+float.Parse((string)itemGift.AttributeMap[key]));
 		}
