@@ -324,4 +324,17 @@ public class SkillItemTests : GameTest
 		Engine.Run(2.1f);
 		Assert.All(enemies, enemy => Assert.Equal(0.8f, enemy.MoveSpeed));
 	}
+
+	// A staircase icon follows its door up and down only: it keeps its place across the screen.
+	[Fact]
+	public void AStaircaseIconFollowsItsDoorOnlyUpAndDown()
+	{
+		Battle(3);
+		Camera.mainCamera.orthographicSize = 640;
+		StaircaseIcon icon = GameObject.Find("StageBG").GetComponentsInChildren<TowerFloor>()[0].leftStaircase.unitIcon;
+		icon.transform.localPosition = new Vector3(40, 7, 0);
+		Engine.Frame();
+		Assert.True(icon.icon.gameObject.activeSelf);
+		Assert.Equal(new Vector3(40, 0, 0), icon.transform.localPosition);
+	}
 }

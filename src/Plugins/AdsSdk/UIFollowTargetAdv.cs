@@ -28,10 +28,11 @@ public class UIFollowTargetAdv : UIFollowTarget
 		if (isVisible)
 		{
 			// Move the widget's position
+			Vector3 original = mTrans.localPosition;
 			transform.position = uiCamera.ViewportToWorldPoint(pos);
 			
-		   	if (followX) pos.x = mTrans.localPosition.x;
-			if (followY) pos.y = mTrans.localPosition.y;
+		   	pos.x = followX ? mTrans.localPosition.x : original.x;
+			pos.y = followY ? mTrans.localPosition.y : original.y;
 			  
 			pos.z = mTrans.localPosition.z;
 			pos.x = Mathf.FloorToInt(pos.x);
