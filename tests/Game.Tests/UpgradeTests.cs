@@ -177,4 +177,18 @@ public class UpgradeTests : GameTest
 		Assert.False(Find("List/Grid").GetComponentsInChildren<UpgradeButton>()[2].NotEnoughCash);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// Closing the top panel brings the one under it back to its own depth in the sequence, with the screen plane behind it.
+	[Fact]
+	public void ClosingTheLastPanelPutsTheOneUnderItBackAtItsDepth()
+	{
+		SelectionTests.Scene("Upgrade", 0);
+		UIPanelGroup first = new GameObject("First").AddComponent<UIPanelGroup>();
+		new GameObject("Second").AddComponent<UIPanelGroup>();
+		Manager.PanelManager.ShowPanel("First");
+		Manager.PanelManager.ShowPanel("Second");
+		Manager.PanelManager.CloseLastPanel();
+		Assert.Equal(-5f, first.transform.localPosition.z);
+		Assert.Equal(-4.5f, Manager.PanelManager.ScreenPlaneClone.transform.position.z);
+	}
 }

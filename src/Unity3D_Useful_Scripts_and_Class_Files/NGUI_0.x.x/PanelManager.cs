@@ -90,9 +90,9 @@ public class PanelManager : MonoBehaviour
 		}
 		if(panelSequence.Count > 0)
 		{
-			Vector3 tmppos = panelGroup[panelSequence[panelSequence.Count - 1]].transform.position;
-			tmppos.z = panelSequence.Count;
-			panelGroup[panelSequence[panelSequence.Count - 1]].transform.position = tmppos;
+			Vector3 tmppos = panelGroup[panelSequence[panelSequence.Count - 1]].transform.localPosition;
+			tmppos.z = -panelDiff * panelSequence.Count;
+			panelGroup[panelSequence[panelSequence.Count - 1]].transform.localPosition = tmppos;
 			
 			panelGroup[panelSequence[panelSequence.Count - 1]].Show();	
 			
