@@ -310,7 +310,7 @@ public class UpgradePopup : BasicPopup
 
         if (resource < float.Parse(infoLabels[(int)InfoLabel.Price].text))
         {
-            warningIcon.enabled = false;
+            warningIcon.enabled = true;
             infoLabels[(int)InfoLabel.Price].color = Color.red;
         }
         else {

@@ -78,7 +78,9 @@ public class UIEnhancedLocalize : MonoBehaviour {
                 if ((string.IsNullOrEmpty(mLanguage) && string.IsNullOrEmpty(this.textKey))) {
                     this.textKey = lbl.text;
                 }
-                lbl.font = GetFontTextrure(loc, lbl.font);
+                if (lbl.font != null) {
+                    lbl.font = GetFontTextrure(loc, lbl.font);
+                }
                 string newText = this.textKey;
 
                 if (!string.IsNullOrEmpty(this.textKey) && this.textKey.StartsWith("txt_")) {

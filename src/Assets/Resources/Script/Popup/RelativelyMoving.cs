@@ -26,7 +26,7 @@ public class RelativelyMoving : MonoBehaviour {
 		
 		if(relativeTransform.localPosition.y < 0)
 		{
-		float movePercent = Mathf.Min(1, Mathf.Abs (relativeTransform.localPosition.y)/maxRelativeMoveDis);
+		float movePercent = Mathf.Clamp01(Mathf.Abs (relativeTransform.localPosition.y)/maxRelativeMoveDis);
 		
 		newPosition.y = maxTargetMoveDis * movePercent * -1;
 		}else{

@@ -90,7 +90,7 @@ public class UserProfilePanel : MonoBehaviour {
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape) && canUseBackButton)
         {
             if (!Manager.PopupManager.HandleBackButtonDown())
             {
@@ -122,6 +122,29 @@ public class UserProfilePanel : MonoBehaviour {
         UIButtonEventDispatcher resetButtonEventDispatcher = resetButton.GetComponent<UIButtonEventDispatcher>();
         if (resetButtonEventDispatcher != null)
             resetButtonEventDispatcher.ClickHandler += HandleResetButtonClick;
+    }
+
+    public void OnDisable()
+    {
+        UIButtonEventDispatcher backButtonEventDispatcher = backButton.GetComponent<UIButtonEventDispatcher>();
+        if (backButtonEventDispatcher != null)
+            backButtonEventDispatcher.ClickHandler -= HandleBackButtonClick;
+
+        UIButtonEventDispatcher continueButtonEventDispatcher = continueButton.GetComponent<UIButtonEventDispatcher>();
+        if (continueButtonEventDispatcher != null)
+            continueButtonEventDispatcher.ClickHandler -= HandleContinueButtonClick;
+
+        UIButtonEventDispatcher leftButtonEventDispatcher = leftButton.GetComponent<UIButtonEventDispatcher>();
+        if (leftButtonEventDispatcher != null)
+            leftButtonEventDispatcher.ClickHandler -= OnClickArrowLeft;
+
+        UIButtonEventDispatcher rightButtonEventDispatcher = rightButton.GetComponent<UIButtonEventDispatcher>();
+        if (rightButtonEventDispatcher != null)
+            rightButtonEventDispatcher.ClickHandler -= OnClickArrowRight;
+
+        UIButtonEventDispatcher resetButtonEventDispatcher = resetButton.GetComponent<UIButtonEventDispatcher>();
+        if (resetButtonEventDispatcher != null)
+            resetButtonEventDispatcher.ClickHandler -= HandleResetButtonClick;
     }
 
     public bool SetupUserProfile(int summonIndex)
