@@ -36,6 +36,7 @@ namespace UnityEngine
 	{
 		public WWW(string url) { }
 		public bool isDone => true;
+		public string error => "no network";
 		public Texture2D texture => null;
 		public void Dispose() { }
 	}

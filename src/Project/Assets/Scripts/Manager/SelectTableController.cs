@@ -55,6 +55,17 @@ public class SelectTableController : MonoBehaviour
 			rightArrowButton.ClickHandler += HandleRightClicked;	
 		}
 	}
+	
+	public void OnDisable() 
+	{
+		if (leftArrowButton != null) {
+			leftArrowButton.ClickHandler -= HandleLeftClicked;	
+		}
+		
+		if (rightArrowButton != null) {
+			rightArrowButton.ClickHandler -= HandleRightClicked;	
+		}
+	}
 					
 	public void AddCells(SelectionTab currentTab, List<Definition> defList, SelectTableCell.ClickCellHandler clickDelegate) 
 	{		

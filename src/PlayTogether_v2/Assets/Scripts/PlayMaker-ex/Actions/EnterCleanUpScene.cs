@@ -23,6 +23,14 @@ namespace HutongGames.PlayMaker.Actions
             }
 		}
 
+		public override void OnExit()
+		{
+            foreach (UIButtonEventDispatcher buttonEventDispatcher in buttonEventDispatchers)
+            {
+                buttonEventDispatcher.ClickHandler -= new UIButtonEventDispatcher.EventHandler(HandleButtonClick);
+            }
+		}
+
 		private void HandleButtonClick(GameObject sender)
 		{
             if (sender == buttonEventDispatchers[0].gameObject)

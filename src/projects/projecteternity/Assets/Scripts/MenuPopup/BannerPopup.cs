@@ -14,7 +14,7 @@ public class BannerPopup : BasicPopup
         yield return www;
 
         mTex = www.texture;
-        if (mTex != null)
+        if (string.IsNullOrEmpty(www.error) && mTex != null)
         {
             if (bannerImg.material == null)
                 mMat = new Material(Shader.Find("Unlit/Transparent Colored"));
