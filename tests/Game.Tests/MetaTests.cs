@@ -365,4 +365,35 @@ public class MetaTests : GameTest
 		Assert.Equal("Quit", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// A popup prefab whose buttons have no labels assigned still sets up, shows its buttons and answers them.
+	[Fact]
+	public void AMessagePopupWithNoButtonLabelsStillAnswersItsButtons()
+	{
+		Scene("MessagePopup");
+		BasicPopup prefab = GameObject.Find("PopupRoot").GetComponent<PopupRoot>().preloadPopupList[0];
+		GameCoreScene.Set(prefab, "confirmButtonLabel", null);
+		GameCoreScene.Set(prefab, "cancelButtonLabel", null);
+		List<PopupResponse> answers = new List<PopupResponse>();
+		BasicPopup popup = Manager.PopupManager.ShowPopup(r => answers.Add(r), Manager.PopupConfig.GetMessageSettingHash("exit"));
+		Engine.Frame();
+		Assert.True(popup.transform.Find("CancelButton").gameObject.activeSelf);
+		GameCoreScene.Click(popup, "ConfirmButton");
+		Assert.Equal(new[] { PopupResponse.FinishShow, PopupResponse.Confirm, PopupResponse.FinishHide }, answers);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A daily gift of several of one item credits them all.
+	[Fact]
+	public void ADailyGiftOfSeveralItemsCreditsThemAll()
+	{
+		UserProfile profile = Scene("DailyRewardPopup");
+		((Definition)Manager.GiftConfig.GetDefinitionByInternalKey("2").ChildObjectMap["ItemGift"]).AttributeMap["CI01"] = "3";
+		Manager.UserProfileManager.FirstAwardDayTime = System.DateTime.Today.AddDays(-1);
+		Manager.UserProfileManager.LastAwardDay = 1;
+		Manager.DailyRewardManager.ShowDailyRewardPopup();
+		Engine.Frame();
+		profile.ReloadUserProfile();
+		Assert.Equal(3, profile.InGameItemQty["CI01"]);
+	}
 }
