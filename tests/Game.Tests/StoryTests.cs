@@ -92,22 +92,28 @@ public class StoryTests : GameTest
 	// The Opening scene: the scrolled story in a clipped panel under the UI root, its skip and (hidden) next buttons, the popups.
 	static OpeningEventListener OpeningScene()
 	{
+		return ScrolledScene<OpeningEventListener>("Opening", "openingScroller");
+	}
+
+	// A scrolled story scene (the opening's or the ending's) with its listener and the scroller in the given field.
+	static T ScrolledScene<T>(string name, string scrollerField) where T : MonoBehaviour
+	{
 		GameObject popupRoot = new GameObject("PopupRoot");
 		popupRoot.AddComponent<PopupRoot>().preloadPopupList = new BasicPopup[] { Resources.Load<MessagePopup>("Prefabs/Popup/MessagePopup") };
 		new GameObject("Camera").AddComponent<Camera>().transform.parent = popupRoot.transform;
 		Manager.PopupManager.OnLevelWasLoaded(Application.loadedLevel);
 		GameObject uiRoot = new GameObject("UI Root (2D)");
 		uiRoot.AddComponent<UIRoot>().manualHeight = 1280;
-		GameObject opening = new GameObject("Opening");
+		GameObject opening = new GameObject(name);
 		opening.SetActive(false);
 		opening.transform.parent = uiRoot.transform;
-		OpeningEventListener listener = opening.AddComponent<OpeningEventListener>();
+		T listener = opening.AddComponent<T>();
 		GameObject next = new GameObject("NextButton"), skip = new GameObject("SkipButton"), scroller = new GameObject("Scroller");
 		foreach (GameObject child in new[] { next, skip, scroller }) child.transform.parent = opening.transform;
 		next.SetActive(false);
 		GameCoreScene.Set(listener, "nextButton", next.AddComponent<UIButtonEventDispatcher>());
 		GameCoreScene.Set(listener, "skipButton", skip.AddComponent<UIButtonEventDispatcher>());
-		GameCoreScene.Set(listener, "openingScroller", scroller.AddComponent<TweenPosition>());
+		GameCoreScene.Set(listener, scrollerField, scroller.AddComponent<TweenPosition>());
 		GameCoreScene.Set(listener, "clippedPanel", opening.AddComponent<UIPanel>());
 		opening.SetActive(true);
 		return listener;
@@ -223,5 +229,36 @@ public class StoryTests : GameTest
 		Engine.Run(1);
 		Assert.Null(Object.FindObjectOfType(typeof(HintsPopup)));
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Skip pressed before the animation allows it leaves the scroll running; the back key, once allowed, skips to the next button.
+	static void SkipEarlyThenBack(MonoBehaviour listener)
+	{
+		Transform scroller = listener.transform.Find("Scroller");
+		Engine.Frame();
+		listener.transform.Find("SkipButton").gameObject.SendMessage("OnPress", true);
+		float y = scroller.localPosition.y;
+		Engine.Run(0.3f);
+		Assert.True(scroller.GetComponent<TweenPosition>().enabled);
+		Assert.True(scroller.localPosition.y > y);
+		listener.SendMessage("EnableSkip");
+		GameCoreScene.Escape();
+		Assert.Equal(2080, scroller.localPosition.y);
+		Assert.True(listener.transform.Find("NextButton").gameObject.activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheOpeningsEarlySkipKeepsItScrollingAndTheBackKeySkipsIt()
+	{
+		GameCoreScene.Boot();
+		SkipEarlyThenBack(OpeningScene());
+	}
+
+	[Fact]
+	public void TheEndingsEarlySkipKeepsItScrollingAndTheBackKeySkipsIt()
+	{
+		GameCoreScene.Boot();
+		SkipEarlyThenBack(ScrolledScene<EndingEventListener>("Ending", "scroller"));
 	}
 }

@@ -46,7 +46,7 @@ public class OpeningEventListener : MonoBehaviour {
 	}
 	
 	bool canUseBackButton = true;
-	void OnUpdate()
+	void Update()
 	{
 		if(UnityEngine.Input.GetKeyDown(KeyCode.Escape) 
 		&& canUseBackButton
@@ -95,7 +95,9 @@ public class OpeningEventListener : MonoBehaviour {
 	
 	public void OnClickSkip(GameObject sender)
 	{
-		openingScroller.enabled = false;	
+		if (canSkip) {
+			openingScroller.enabled = false;
+		}
 		
 		SkipAnimation();
 	}

@@ -49,7 +49,7 @@ public class EndingEventListener : MonoBehaviour
 
     }
 
-	private void OnUpdate(){
+	private void Update(){
 		if (Input.GetKeyDown (KeyCode.Escape) && this.canUseBackButton && !Manager.PopupManager.HandleBackButtonDown ()) {
 			this.SkipAnimation ();
 			base.StartCoroutine (this.BlockBackButton (0.5f));
@@ -78,7 +78,9 @@ public class EndingEventListener : MonoBehaviour
     }
 
     public void OnClickSkip(GameObject sender){
-        this.scroller.enabled = false;
+        if (this.canSkip){
+            this.scroller.enabled = false;
+        }
         this.SkipAnimation();
     }
 
