@@ -197,4 +197,25 @@ public class SelectionTests : GameTest
 		Assert.Equal(new[] { "HERO1SP01" }, new UserProfile(Manager.UserProfileManager, "Hero1").SelectedSP);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// A tab host with no default tab: it starts with no tab shown, and a tab clicked becomes the current one.
+	[Fact]
+	public void ATabHostWithNoDefaultTabStartsAndShowsTheTabClicked()
+	{
+		GameObject host = new GameObject("Tabs"), tab = new GameObject("SkillTab");
+		host.SetActive(false);
+		host.AddComponent<UIPanel>();
+		UITabHost tabHost = host.AddComponent<UITabHost>();
+		tab.transform.parent = host.transform;
+		UITab uiTab = tab.AddComponent<UITab>();
+		GameCoreScene.Set(uiTab, "tabHost", tabHost);
+		GameCoreScene.Set(uiTab, "panel", tab.AddComponent<UIPanel>());
+		GameCoreScene.Set(uiTab, "tabController", tab.AddComponent<UITabController>());
+		host.SetActive(true);
+		Engine.Frame();
+		Assert.Null(tabHost.CurrentTab);
+		tab.SendMessage("OnClick");
+		Assert.Same(uiTab, tabHost.CurrentTab);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

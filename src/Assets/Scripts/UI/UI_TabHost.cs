@@ -28,13 +28,13 @@ public class UITabHost : MonoBehaviour {
             currentTab = defaultTab;
             UICamera.selectedObject = currentTab.gameObject;
        
+            currentTab.ShowPanel(true, true);
+            if (currentDraggablePanel != null) {
+                currentDraggablePanel.draggablePanel = currentTab.Panel.GetComponent<UIDraggablePanel>();
+                currentDraggablePanel.draggablePanel.ResetPosition();
+            }
+            currentTab.TabController.CenterPanelObject();
         }
-        currentTab.ShowPanel(true, true);
-        if (currentDraggablePanel != null) {
-            currentDraggablePanel.draggablePanel = currentTab.Panel.GetComponent<UIDraggablePanel>();
-            currentDraggablePanel.draggablePanel.ResetPosition();
-        }
-        currentTab.TabController.CenterPanelObject();
 	}
 
     public void Click(UITab tab) {
