@@ -365,4 +365,21 @@ public class MetaTests : GameTest
 		Assert.Equal("Quit", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void APopupsCloseButtonClosesItAndAnswersClose()
+	{
+		Scene("MessagePopup");
+		List<PopupResponse> answers = new List<PopupResponse>();
+		BasicPopup popup = Manager.PopupManager.ShowPopup(PopupType.Message, r => answers.Add(r));
+		Engine.Frame();
+		GameObject close = new GameObject("CornerCloseButton");
+		close.transform.parent = popup.transform;
+		close.AddComponent<PopupClose>().popController = popup;
+		close.SendMessage("OnClick");
+		Engine.Frame();
+		Assert.Equal(new[] { PopupResponse.FinishShow, PopupResponse.Close, PopupResponse.FinishHide }, answers);
+		Assert.True(popup == null);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

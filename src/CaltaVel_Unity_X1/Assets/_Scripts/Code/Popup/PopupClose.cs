@@ -3,7 +3,7 @@ using UnityEngine;
 public class PopupClose : MonoBehaviour {
 	public BasicPopup popController;
 
-	public void Onclick(){
+	public void OnClick(){
 	
 		popController.OnClickClose(gameObject);
 	}
