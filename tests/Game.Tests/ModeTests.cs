@@ -37,6 +37,7 @@ public class ModeTests : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// The pause popup, disabled and enabled again on the way, asks once.
 	[Fact]
 	public void QuittingFromThePauseAsksFirstAndGoesBackToTheMapUnpaused()
 	{
@@ -44,7 +45,10 @@ public class ModeTests : GameTest
 		button.SendMessage("OnClick");
 		Engine.Frame();
 		BasicPopup pause = Manager.PopupManager.GetPopupByType(PopupType.Pause);
+		pause.gameObject.SetActive(false);
+		pause.gameObject.SetActive(true);
 		GameCoreScene.Click(pause, "ExitButton");
+		Assert.Single(Object.FindObjectsOfType(typeof(MessagePopup)));
 		BasicPopup ask = Manager.PopupManager.GetPopupByType(PopupType.Message);
 		Assert.Equal("Leave this stage?", ask.transform.Find("Message").GetComponent<UILabel>().text);
 		GameCoreScene.Click(ask, "ConfirmButton");

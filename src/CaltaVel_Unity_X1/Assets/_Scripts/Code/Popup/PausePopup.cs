@@ -37,6 +37,22 @@ public class PausePopup : BasicPopup {
             UIEventListener.Get(exitButtonGO).onClick += onExitPressed;
         }
 	}
+
+	protected override void OnDisable ()
+	{
+        if (continueButtonGO)
+        {
+            UIEventListener.Get(continueButtonGO).onClick -= onResumeGame;
+        }
+        if (restartButtonGO)
+        {
+            UIEventListener.Get(restartButtonGO).onClick -= onRestartPressed;
+        }
+        if (exitButtonGO)
+        {
+            UIEventListener.Get(exitButtonGO).onClick -= onExitPressed;
+        }
+	}
         
     #region implemented abstract members of BasicPopup
     public override void SetupUI(System.Collections.Hashtable pAttributeHash)
