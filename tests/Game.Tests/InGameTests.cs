@@ -276,4 +276,22 @@ public class InGameTests : GameTest
 		Assert.Null(GameObject.Find("SummonShot(Clone)"));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void AResultPopupEnabledAgainConfirmsOnceAClick()
+	{
+		GameObject core = GameCoreScene.Start(1);
+		GameCoreScene.Kill(core.GetComponent<UnitManager>().SummonedHero);
+		ResultPopup result = GameCoreScene.Result(core, 5);
+		result.gameObject.SetActive(false);
+		result.gameObject.SetActive(true);
+		UIButtonEventDispatcher ok = result.transform.Find("Frame/OkButton").GetComponent<UIButtonEventDispatcher>();
+		System.Delegate click = (System.Delegate)typeof(UIButtonEventDispatcher).GetField("ClickHandler", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(ok);
+		Assert.Single(click.GetInvocationList());
+		ok.SendMessage("OnClick");
+		Assert.Equal("FINISHED", core.GetComponent<PlayMakerFSM>().Fsm.LastEventName);
+		Engine.Run(1);
+		Assert.True(result == null);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

@@ -96,6 +96,15 @@ public class ResultPopup : BasicPopup
 		}
 	}
 
+	protected override void OnDisable()
+	{
+		UIButtonEventDispatcher component = okButton.GetComponent<UIButtonEventDispatcher>();
+		if (component != null)
+		{
+			component.ClickHandler -= HandleBackButtonClick;
+		}
+	}
+
 	private void Update()
 	{
 		if (Input.GetKeyUp(KeyCode.Escape) && isReady && isShowing)
