@@ -9,7 +9,7 @@ public class LanguageButtonControl : MonoBehaviour {
 	
 	void OnEnable(){
 		foreach(UIButtonEventDispatcher button in langButtonDispatchers){
-			button.ClickHandler += HandleLanguageButtonClick; 
+			button.ClickHandler -= HandleLanguageButtonClick; 
 		}
 		for(int j = 0; j < langButtonDispatchers.Length; j++){
 			if(j < Localization.instance.languages.Length){
