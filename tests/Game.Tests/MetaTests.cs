@@ -396,4 +396,21 @@ public class MetaTests : GameTest
 		profile.ReloadUserProfile();
 		Assert.Equal(3, profile.InGameItemQty["CI01"]);
 	}
+
+	[Fact]
+	public void APopupsCloseButtonClosesItAndAnswersClose()
+	{
+		Scene("MessagePopup");
+		List<PopupResponse> answers = new List<PopupResponse>();
+		BasicPopup popup = Manager.PopupManager.ShowPopup(PopupType.Message, r => answers.Add(r));
+		Engine.Frame();
+		GameObject close = new GameObject("CornerCloseButton");
+		close.transform.parent = popup.transform;
+		close.AddComponent<PopupClose>().popController = popup;
+		close.SendMessage("OnClick");
+		Engine.Frame();
+		Assert.Equal(new[] { PopupResponse.FinishShow, PopupResponse.Close, PopupResponse.FinishHide }, answers);
+		Assert.True(popup == null);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

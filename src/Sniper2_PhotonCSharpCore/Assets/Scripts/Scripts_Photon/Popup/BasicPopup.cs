@@ -126,6 +126,20 @@ public class BasicPopup : MonoBehaviour
 	
 	protected virtual void OnDisable()
 	{
+		if(confirmBtnGO)
+		{
+			UIEventListener.Get(confirmBtnGO).onClick -= OnClickConfirm;
+		}
+		
+		if(cancelBtnGO)
+		{
+			UIEventListener.Get(cancelBtnGO).onClick -= OnClickCancel;
+		}
+		
+		if(closeBtnGO)
+		{
+			UIEventListener.Get(closeBtnGO).onClick -= OnClickClose;
+		}
 	}	
 	
 	public virtual void SetupPopUp(Hashtable pAttributeHash)
