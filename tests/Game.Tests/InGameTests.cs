@@ -276,4 +276,15 @@ public class InGameTests : GameTest
 		Assert.Null(GameObject.Find("SummonShot(Clone)"));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void TheStagePreloadsTheArmyOncePerUnitAndTheLevelsEnemiesAndSpawnsWavesFromThePreloadedCopies()
+	{
+		GameObject core = GameCoreScene.Start(1, "Hero1", "C01", "C01");
+		System.Func<string, int> idle = key => System.Array.FindAll(core.GetComponentsInChildren<Character>(true), c => c.transform.parent.name.StartsWith(key)).Length;
+		Assert.Equal(10, idle("C01"));
+		Assert.Equal(10, idle("E02"));
+		Engine.Run(3.2f);
+		Assert.Equal(7, idle("E01"));
+	}
 }

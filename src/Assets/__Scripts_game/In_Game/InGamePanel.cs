@@ -283,7 +283,7 @@ public class InGamePanel : MonoBehaviour
 			
 			AudioClip clip = Resources.Load(path) as AudioClip;
 			
-			summonSFX.Add(key, clip);
+			summonSFX[key] = clip;
 		}
 	}
 	

@@ -250,7 +250,7 @@ public class UnitManager : MonoBehaviour {
 			// New Architecture : Pre-Load Resource and  Instantite X Copy as a pool
 			if (preloadedUnit.ContainsKey(unitDef.Key))
 			{
-				unit = (GameObject)this.pool.Spawn( ((GameObject)preloadedUnit[unitDef.Key]).transform).gameObject ;
+				unit = (GameObject)(owner == UnitOwner.Player ? PoolManager.Pools[Enum.GetName(typeof(UnitOwner), UnitOwner.Player)] : this.pool).Spawn( ((GameObject)preloadedUnit[unitDef.Key]).transform).gameObject ;
 			}
 			else
 			{
@@ -609,11 +609,11 @@ public class UnitManager : MonoBehaviour {
 		foreach(Definition unitDef in unitDefList )
 		{
 		resourcePath = this.GetResourcePath(unitDef, userProfile.GameMode, UnitOwner.Player);
-		this.preloadedUnit.Add( unitDef.Key, Resources.Load(resourcePath, typeof(GameObject))) ;
             if (!this.preloadedUnit.ContainsKey(unitDef.Key))
             {
+			   bool pooled = preloadedUnit.ContainsValue(Resources.Load(resourcePath, typeof(GameObject)));
          	   this.preloadedUnit.Add(unitDef.Key, Resources.Load(resourcePath, typeof(GameObject)));
-			   if (!preloadedUnit.ContainsValue(preloadedUnit[unitDef.Key]))
+			   if (!pooled)
 				{
                 PrefabPool playerPool = new PrefabPool( ((GameObject)this.preloadedUnit[unitDef.Key]).transform );
                 playerPool.preloadAmount = X_RANDOM ;
@@ -663,8 +663,9 @@ public class UnitManager : MonoBehaviour {
 	            // Create Dictionary mapping to fast access in future
 				if (!this.preloadedUnit.ContainsKey(unitDef.Key))
                	{
+				   bool pooled = preloadedUnit.ContainsValue(Resources.Load(resourcePath, typeof(GameObject)));
             	   this.preloadedUnit.Add(unitDef.Key, Resources.Load(resourcePath, typeof(GameObject)));
-				   if (!preloadedUnit.ContainsValue(preloadedUnit[unitDef.Key]))
+				   if (!pooled)
 				   {
 	                PrefabPool playerPool = new PrefabPool( ((GameObject)this.preloadedUnit[unitDef.Key]).transform );
                 playerPool.preloadAmount = X_RANDOM ;
