@@ -34,7 +34,7 @@ namespace HutongGames.PlayMaker.Actions
 			GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
             levelManager = go.GetComponent<LevelManager>();
 
-			global::Definition energies = null;
+			global::Definition energies = Manager.ItemConfig.GetDefinitionByInternalKey(energyKey);
 			if (energies != null && energies.AttributeMap["name"] != null)
 			{
 				energyDisplayKey = (string)energies.AttributeMap["name"];
@@ -111,7 +111,7 @@ namespace HutongGames.PlayMaker.Actions
 						
                         hash.Add("ConfirmButtonLabel", "Close");
                         hash.Add("PopupIcon", "icon_caution");
-                        hash.Add("PopupHandler", new BasicPopup.PopupHandler(PressRetryPopup));
+                        hash.Add("PopupHandler", new BasicPopup.PopupHandler(PressEPWarningPopup));
                         Manager.PopupManager.ShowPopup(hash);
                         if (!sendRetryRequest)
                         {
