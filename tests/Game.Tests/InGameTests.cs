@@ -287,4 +287,23 @@ public class InGameTests : GameTest
 		Engine.Run(3.2f);
 		Assert.Equal(7, idle("E01"));
 	}
+
+	[Fact]
+	public void AFallenHeroIsRevivedWithAPotionThePlayerOwnsThoughTheGemsWouldNotBuyOne()
+	{
+		GameCoreScene.Boot();
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+		profile.Gems = 0;
+		profile.InGameItemQty["RI01"] = 1;
+		GameObject core = GameCoreScene.Start(1);
+		Hero hero = core.GetComponent<UnitManager>().SummonedHero;
+		hero.DealDamage(100000);
+		RevivePopup popup = (RevivePopup)Object.FindObjectOfType(typeof(RevivePopup));
+		popup.transform.Find("ConfirmButton").gameObject.SendMessage("OnClick");
+		Assert.Equal(0, profile.InGameItemQty["RI01"]);
+		Assert.Equal(500, hero.Hp);
+		Engine.Run(1);
+		Assert.Equal(PlayerWinLose.Normal, core.GetComponent<LevelManager>().playerWinLose);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

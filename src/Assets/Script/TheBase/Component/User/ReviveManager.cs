@@ -59,7 +59,7 @@ public class ReviveManager : MonoBehaviour {
 			diamondPrice = int.Parse (def.GetAttributeValue ("upgradePrice"));
 		}
 		
-		if ( userProfile.Gems < diamondPrice ){
+		if ( userProfile.Gems < diamondPrice && !(userProfile.InGameItemQty.ContainsKey(reviveItemKey) && userProfile.InGameItemQty[reviveItemKey] > 0) ){
 			//報脆，錢不夠就當不復生囉
 			targetUnit.ProcessRevive(false);
 			isReviving = false;
