@@ -224,4 +224,19 @@ public class StoryTests : GameTest
 		Assert.Null(Object.FindObjectOfType(typeof(HintsPopup)));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void AnActionWithoutAnimationEndsThePerformanceWithoutPerformingOrCountingALoop()
+	{
+		StoryScene(3);
+		Engine.Frame();
+		PlayMakerFSM actor = GameObject.Find("Unit/Player/A01/ActorFSM(Clone)").GetComponent<PlayMakerFSM>();
+		Act(actor, false);
+		actor.FsmVariables.GetFsmInt("loopTime").Value = 2;
+		actor.RunAction(new SetupPerform { actionID = actor.FsmVariables.GetFsmInt("actionID"), performEvent = new FsmEvent("PERFORM"), endEvent = new FsmEvent("END") });
+		Assert.Equal("END", actor.Fsm.LastEventName);
+		Assert.DoesNotContain("PERFORM", actor.Fsm.Events);
+		Assert.Equal(2, actor.FsmVariables.GetFsmInt("loopTime").Value);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

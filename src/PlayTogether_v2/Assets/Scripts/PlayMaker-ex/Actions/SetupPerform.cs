@@ -22,6 +22,7 @@ namespace HutongGames.PlayMaker.Actions
             else
             {
                 Fsm.Event(endEvent);
+                return;
             }
 
             // get loop time
