@@ -145,7 +145,10 @@ public class SummonButton : MonoBehaviour
 		
     public void EndReadyEffect()
     {
-        this.glowTweenAlpha.enabled = false;
+		if (this.glowTweenAlpha != null)
+		{
+			this.glowTweenAlpha.enabled = false;
+		}
         this.glowBG.enabled = false;
     }
 	

@@ -306,4 +306,16 @@ public class InGameTests : GameTest
 		Assert.Equal(PlayerWinLose.Normal, core.GetComponent<LevelManager>().playerWinLose);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void ASummonButtonWithoutAGlowTweenStillSummonsOnRelease()
+	{
+		GameCoreScene.Start(1, "Hero1", "C01");
+		GameObject button = GameObject.Find("SummonControl/SummonButton2");
+		GameCoreScene.Set(button.GetComponent<SummonButton>(), "glowTweenAlpha", null);
+		Engine.Run(2);
+		GameCoreScene.Press(button);
+		Assert.NotNull(GameObject.Find("Unit/Player/Summon_02_C01"));
+		Assert.Empty(Engine.Exceptions);
+	}
 }
