@@ -161,7 +161,7 @@ public class DropItemsManager : MonoBehaviour
 				return;
 			}
 			
-			StartDropItem(deadChar, basicItem, deadChar.BasicItemDict.ContainsKey(basicItem), false);
+			StartDropItem(deadChar, basicItem, deadChar.BasicItemDict != null && deadChar.BasicItemDict.ContainsKey(basicItem), false);
 		}
 	}
 
@@ -379,7 +379,7 @@ public class DropItemsManager : MonoBehaviour
 		}
 		for(int i = 0; i < forceDropItemList.Count; ++i){
 			Debug.Log("forceDropItemList  " + forceDropItemList[i]);
-			StartDropItem(deadChar, forceDropItemList[i], deadChar.BasicItemDict.ContainsKey(forceDropItemList[i]), true);
+			StartDropItem(deadChar, forceDropItemList[i], deadChar.BasicItemDict != null && deadChar.BasicItemDict.ContainsKey(forceDropItemList[i]), true);
 		}
 
 		return forceDropItemList.Count > 0;
