@@ -44,7 +44,11 @@ public class HomeAlert : MonoBehaviour {
 	
 	private void HomePortalBeingAttack()
 	{ 
-		if(homePortalTransform != null)
+		if(heroTransform == null && unitManager.SummonedHero)
+		{
+			heroTransform = unitManager.SummonedHero.transform.parent;
+		}
+		if(homePortalTransform != null && heroTransform != null)
 		{
 			if(heroTransform.localPosition.y - homePortalTransform.localPosition.y > heroDistance)
 			{
