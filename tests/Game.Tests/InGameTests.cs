@@ -318,4 +318,22 @@ public class InGameTests : GameTest
 		Assert.NotNull(GameObject.Find("Unit/Player/Summon_02_C01"));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void ThePausedGameAndWaveTimersCountNoTimeUntilTheyResume()
+	{
+		GameCoreScene.Start(1);
+		GameTimer timer = GameObject.Find("Timer").GetComponent<GameTimer>();
+		SpawnWaveTimer waveTimer = new GameObject("WaveTimer").AddComponent<SpawnWaveTimer>();
+		waveTimer.PauseTimer();
+		Engine.Run(2);
+		timer.PauseTimer();
+		waveTimer.PauseTimer();
+		float paused = timer.GetTimeBaseOnSecond();
+		Engine.Run(5);
+		timer.PauseTimer();
+		waveTimer.PauseTimer();
+		Assert.Equal(paused, timer.GetTimeBaseOnSecond(), 0.01f);
+		Assert.Equal(2, waveTimer.GetTimeBaseOnSecond(), 0.1f);
+	}
 }

@@ -80,6 +80,11 @@ public class GameTimer : MonoBehaviour {
     public void PauseTimer()
     {
         timerTrigger = !timerTrigger;
+        if (timerTrigger)
+        {
+            // resumed: the paused span is not counted
+            startTime = Time.time - ellapsedTime;
+        }
         UpdateTimer();
     }
 

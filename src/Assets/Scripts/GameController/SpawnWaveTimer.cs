@@ -62,6 +62,11 @@ public class SpawnWaveTimer : MonoBehaviour
     public void PauseTimer()
     {
         timerTrigger = !timerTrigger;
+        if (timerTrigger)
+        {
+            // resumed: the paused span is not counted
+            startTime = Time.time - ellapsedTime;
+        }
         UpdateTimer();
     }
 
