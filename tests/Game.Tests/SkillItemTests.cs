@@ -324,4 +324,15 @@ public class SkillItemTests : GameTest
 		Engine.Run(2.1f);
 		Assert.All(enemies, enemy => Assert.Equal(0.8f, enemy.MoveSpeed));
 	}
+
+	[Fact]
+	public void AHerosBuffItemPressedBeforeTheHeroIsSummonedIsRefused()
+	{
+		GameCoreScene.Build(1, "Hero1");
+		Definition speed = new Definition("SpeedPotion") { AttributeMap = Utils.Hash("affectedKey", "Speed", "affectedValue", "1.5", "affectedDuration", "5") };
+		Item[] items = { new GameObject("SpeedPotion").AddComponent<SpeedPotion>(), new GameObject("SkillSpeedUp").AddComponent<SkillSpeedUp>() };
+		items[0].ItemDef = speed;
+		items[1].ItemDef = Manager.ItemConfig.GetDefinitionByInternalKey("CI23_SkillSpeedUp");
+		foreach (Item item in items) Assert.False(item.TriggerEffect(GameEventType.PlayerPressItem, Utils.Hash(ItemArgsKey.EventSender, "Host")));
+	}
 }

@@ -93,7 +93,7 @@ public class SkillSpeedUp : Item {
 			float affectedDuration = float.Parse(itemDef.GetAttributeValue("affectedDuration"));
 			string targetType = itemDef.GetAttributeValue("target");
 
-			if(targetType==null || args[ItemArgsKey.EventSender]==null) return false;
+			if(targetType==null || args[ItemArgsKey.EventSender]==null || unitManager.SummonedHero==null) return false;
 
 			Hero target = null;
 			

@@ -41,7 +41,7 @@ public class SpeedPotion : Item {
 			data.value=affectedValue;
 			data.length=affectedDuration;
 			
-			if(target.GetComponent<SpeedBuff>()==null){
+			if(target != null && target.GetComponent<SpeedBuff>()==null){
 
 				AddBuff<SpeedBuff>(target,data);
 			}else{
