@@ -276,4 +276,64 @@ public class InGameTests : GameTest
 		Assert.Null(GameObject.Find("SummonShot(Clone)"));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void TheStagePreloadsTheArmyOncePerUnitAndTheLevelsEnemiesAndSpawnsWavesFromThePreloadedCopies()
+	{
+		GameObject core = GameCoreScene.Start(1, "Hero1", "C01", "C01");
+		System.Func<string, int> idle = key => System.Array.FindAll(core.GetComponentsInChildren<Character>(true), c => c.transform.parent.name.StartsWith(key)).Length;
+		Assert.Equal(10, idle("C01"));
+		Assert.Equal(10, idle("E02"));
+		Engine.Run(3.2f);
+		Assert.Equal(7, idle("E01"));
+	}
+
+	[Fact]
+	public void AFallenHeroIsRevivedWithAPotionThePlayerOwnsThoughTheGemsWouldNotBuyOne()
+	{
+		GameCoreScene.Boot();
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+		profile.Gems = 0;
+		profile.InGameItemQty["RI01"] = 1;
+		GameObject core = GameCoreScene.Start(1);
+		Hero hero = core.GetComponent<UnitManager>().SummonedHero;
+		hero.DealDamage(100000);
+		RevivePopup popup = (RevivePopup)Object.FindObjectOfType(typeof(RevivePopup));
+		popup.transform.Find("ConfirmButton").gameObject.SendMessage("OnClick");
+		Assert.Equal(0, profile.InGameItemQty["RI01"]);
+		Assert.Equal(500, hero.Hp);
+		Engine.Run(1);
+		Assert.Equal(PlayerWinLose.Normal, core.GetComponent<LevelManager>().playerWinLose);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ASummonButtonWithoutAGlowTweenStillSummonsOnRelease()
+	{
+		GameCoreScene.Start(1, "Hero1", "C01");
+		GameObject button = GameObject.Find("SummonControl/SummonButton2");
+		GameCoreScene.Set(button.GetComponent<SummonButton>(), "glowTweenAlpha", null);
+		Engine.Run(2);
+		GameCoreScene.Press(button);
+		Assert.NotNull(GameObject.Find("Unit/Player/Summon_02_C01"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ThePausedGameAndWaveTimersCountNoTimeUntilTheyResume()
+	{
+		GameCoreScene.Start(1);
+		GameTimer timer = GameObject.Find("Timer").GetComponent<GameTimer>();
+		SpawnWaveTimer waveTimer = new GameObject("WaveTimer").AddComponent<SpawnWaveTimer>();
+		waveTimer.PauseTimer();
+		Engine.Run(2);
+		timer.PauseTimer();
+		waveTimer.PauseTimer();
+		float paused = timer.GetTimeBaseOnSecond();
+		Engine.Run(5);
+		timer.PauseTimer();
+		waveTimer.PauseTimer();
+		Assert.Equal(paused, timer.GetTimeBaseOnSecond(), 0.01f);
+		Assert.Equal(2, waveTimer.GetTimeBaseOnSecond(), 0.1f);
+	}
 }
