@@ -441,4 +441,25 @@ public class BattleTests : GameTest
 		Engine.Run(0.6f);
 		Assert.Empty(Object.FindObjectsOfType(typeof(TailTargetEffect)));
 	}
+
+	[Fact]
+	public void TheHealerHealsALivingAllyPastADeadOneAndCoolsDownInItsCooldownState()
+	{
+		GameCoreScene.Triggers();
+		Character healer = Spawn(UnitManager.RESOURCE_ARMY_DIR, "C03", UnitOwner.Player, 1);
+		Character dead = Spawn(UnitManager.RESOURCE_ARMY_DIR, "C01", UnitOwner.Player, 1), hurt = Spawn(UnitManager.RESOURCE_ARMY_DIR, "C01", UnitOwner.Player, 1);
+		dead.transform.parent.position = new Vector3(-50, 0, 0);
+		hurt.transform.parent.position = new Vector3(-60, 0, 0);
+		dead.DealDamage(500, 0, 0);
+		hurt.DealDamage(50, 0, 0);
+		Engine.Frame();
+		healer.SendMessage("Heal");
+		Assert.Equal(60, hurt.Hp);
+
+		HealingSpell spell = healer.GetComponent<HealingSpell>();
+		Assert.False(spell.CanAttack);
+		healer.Fsm.Fsm.EnterState("Cooldown", new HutongGames.PlayMaker.Actions.CoolDownHealingSpell { gameObject = new HutongGames.PlayMaker.FsmOwnerDefault() });
+		Engine.Run(2.1f);
+		Assert.True(spell.CanAttack);
+	}
 }

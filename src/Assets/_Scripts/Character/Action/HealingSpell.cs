@@ -118,7 +118,7 @@ public class HealingSpell : Action
 		ResetCooldown();
 		foreach (var target in targets)
 		{
-			if (target.Hp < target.MaxHp)
+			if (target.Hp > 0 && target.Hp < target.MaxHp)
 			{
 				target.HealDamage(power, criticalRate);
 				if (hitEffects.Length > currentCombo)

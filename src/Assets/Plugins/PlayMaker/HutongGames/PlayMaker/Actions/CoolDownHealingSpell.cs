@@ -18,6 +18,11 @@ namespace HutongGames.PlayMaker.Actions
 			gameObject = null;
 		}
 		
+		public override void Awake()
+		{
+			Fsm.HandleFixedUpdate = true;
+		}
+		
 		public override void OnEnter()
 		{
 			GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
