@@ -197,6 +197,7 @@ public class BattleTests : GameTest
 		Assert.Equal("BOSS_ACTION", boss.Fsm.Fsm.LastEventName);
 		boss.Fsm.Fsm.EnterState("Floor Attack", new HutongGames.PlayMaker.Actions.FloorAttack { gameObject = self, center = new HutongGames.PlayMaker.FsmBool { Value = true },
 			LoopToUpperFloor = new HutongGames.PlayMaker.FsmBool(), sendIdleEvent = new HutongGames.PlayMaker.FsmEvent("IDLE") });
+		Assert.Equal(new Vector3(0, units.SummonedHero.transform.parent.localPosition.y, -200), boss.transform.parent.localPosition);
 		Engine.Frame();
 		boss.SendMessage("DoFloorDamage");
 		Assert.Equal(450, units.SummonedHero.Hp);

@@ -22,7 +22,7 @@ namespace HutongGames.PlayMaker.Actions
         public FsmBool center;
         public int loopCount;
         public bool startLoop;
-        Vector3 resetPos;
+        Vector3 resetPos = new Vector3(-3000, 50, -200);
 
 		public override void Reset()
 		{
