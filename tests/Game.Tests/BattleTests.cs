@@ -463,4 +463,38 @@ public class BattleTests : GameTest
 		Engine.Run(2.1f);
 		Assert.True(spell.CanAttack);
 	}
+
+	// An ammo prefab's parts (not shipped): its rigidbody, its box and the ammo with these serialized fields, awoken as the game's Instantiate does.
+	static T Ammo<T>(params object[] fields) where T : Ammo
+	{
+		GameObject ammo = new GameObject(typeof(T).Name);
+		ammo.SetActive(false);
+		ammo.AddComponent<Rigidbody>();
+		ammo.AddComponent<BoxCollider>().isTrigger = true;
+		T component = ammo.AddComponent<T>();
+		for (int i = 0; i < fields.Length; i += 2) GameCoreScene.Set(component, (string)fields[i], fields[i + 1]);
+		ammo.SetActive(true);
+		return component;
+	}
+
+	[Fact]
+	public void TheMindControlSpellHurtsEachEnemyInItOnceAndNoAlly()
+	{
+		UnitManager units = GameCoreScene.Start(1).GetComponent<UnitManager>();
+		Character ally = units.UnitSpawn("C01", new Vector3(-100, 0, 0), UnitOwner.Player).GetComponentInChildren<Character>();
+		Character first = units.UnitSpawn("E01", new Vector3(-120, 0, 0), UnitOwner.Enemy).GetComponentInChildren<Character>();
+		Character second = units.UnitSpawn("E01", new Vector3(-140, 0, 0), UnitOwner.Enemy).GetComponentInChildren<Character>();
+		tk2dAnimatedSprite animation = new GameObject("Animation").AddComponent<tk2dAnimatedSprite>();
+		MindControlSpell spell = Ammo<MindControlSpell>("defaultAnimation", animation);
+		spell.SpecialKeyConfig = new System.Collections.Generic.Dictionary<string, string> { { "summonPool", "C01" }, { "summonHpLimit", "40" }, { "chance", "0" } };
+		spell.AttackPower = 1;
+		Engine.Frame();
+		foreach (Character unit in new[] { ally, first, first, second }) spell.SendMessage("OnTriggerEnter", unit.BodyCollider);
+
+		animation.animationEventDelegate(animation, null, new tk2dSpriteAnimationFrame { eventInfo = "DoDamage" }, 0);
+		Assert.Equal(ally.MaxHp, ally.Hp);
+		Assert.Equal(first.MaxHp - 20, first.Hp);
+		Assert.Equal(second.MaxHp - 20, second.Hp);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

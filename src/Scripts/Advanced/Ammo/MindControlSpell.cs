@@ -71,7 +71,7 @@ public class MindControlSpell : Ammo {
         {			
             Character target = other.attachedRigidbody.GetComponent<Character> ();
             
-            if (target != null )
+            if (target != null && target.UnitOwner != UnitOwner.Player && !targets.Contains (target))
             {
                 targets.Add (target);
             }
