@@ -497,4 +497,19 @@ public class BattleTests : GameTest
 		Assert.Equal(second.MaxHp - 20, second.Hp);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void ARockRollsAcrossTheStageFromItsOwnSideOnTheFirstFloorToo()
+	{
+		GameCoreScene.Start(1);
+		Rock rock = Ammo<Rock>("speed", 1120f), playerRock = Ammo<Rock>("speed", 1120f);
+		playerRock.FlyingDirection = Character.Direction.Right;
+		Engine.Frame();
+		Assert.InRange(rock.transform.position.x, -560, -500);
+		Assert.InRange(playerRock.transform.position.x, 500, 560);
+		Engine.Run(0.5f);
+		Assert.InRange(rock.transform.position.x, -50, 50);
+		Assert.InRange(playerRock.transform.position.x, -50, 50);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

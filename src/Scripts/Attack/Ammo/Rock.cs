@@ -86,8 +86,8 @@ public class Rock : Ammo
         distance.x = 1120f;
         distance.y = 0;
 
-        ammoTransform.position = new Vector3(distance.x / 2, envManager.GetStageBGPositionY(currentFloor) + rockSize / 2, 0);
         RefreshFlyingDirection();
+        ammoTransform.position = new Vector3(-distance.x / 2, envManager.GetStageBGPositionY(currentFloor) + rockSize / 2, 0);
 
         ActivateCollision(true);
         iTween.MoveTo(gameObject,
