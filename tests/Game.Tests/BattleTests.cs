@@ -512,4 +512,26 @@ public class BattleTests : GameTest
 		Assert.InRange(playerRock.transform.position.x, -50, 50);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void AWaveRunsItsDistanceFromTheFrontEnemyWhereverThatIsOnEitherSide()
+	{
+		GameCoreScene.Start(1);
+		foreach (Character.Direction direction in new[] { Character.Direction.None, Character.Direction.Right }) {
+			GameObject sprite = new GameObject("WaveSprite");
+			sprite.AddComponent<MeshRenderer>();
+			Wave wave = Ammo<Wave>("orgSprite", sprite.AddComponent<tk2dAnimatedSprite>(), "moveOffsetX", 50f);
+			wave.distance = new Vector2(200, 0);
+			wave.FlyingDirection = direction;
+			Engine.Frame();
+			Assert.NotEqual(0, wave.transform.position.x);
+			int steps = 0;
+			for (; wave.IsFlying && steps < 100; steps++) {
+				wave.MoveWave();
+				wave.NextWave();
+			}
+			Assert.Equal(4, steps);
+		}
+		Assert.Empty(Engine.Exceptions);
+	}
 }

@@ -36,6 +36,7 @@ public class Wave : Ammo
 
     private List<Unit> targets;
     private float maxAttackPower;
+    private float startX;
 
     #region method
 
@@ -86,6 +87,7 @@ public class Wave : Ammo
         }
 
         ammoTransform.position = new Vector3(xPos + offset, ammoTransform.position.y, ammoTransform.position.z);
+        startX = ammoTransform.position.x;
 
         RefreshFlyingDirection();
 
@@ -107,7 +109,7 @@ public class Wave : Ammo
 
     public void NextWave()
     {
-        if (ammoTransform.position.x < distance.x)
+        if (ammoTransform.position.x - startX < Mathf.Abs(distance.x))
         {
             tk2dAnimatedSprite sprite = spriteQueue.Dequeue();
 
