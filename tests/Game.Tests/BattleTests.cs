@@ -534,4 +534,16 @@ public class BattleTests : GameTest
 		}
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void AMissileCarrierDropsItsMissilesOverTheScreenWhereTheCameraHasScrolled()
+	{
+		GameCoreScene.Start(1);
+		Camera.main.transform.position = new Vector3(1000, 0, -10);
+		Ammo<MissileCarrier>("bullet", Ammo<DropMissle>().gameObject);
+		Engine.Frame();
+		DropMissle[] missiles = Array.FindAll(Object.FindObjectsOfType<DropMissle>(), missile => missile.name == "DropMissle(Clone)");
+		Assert.Equal(5, missiles.Length);
+		Assert.All(missiles, missile => Assert.InRange(missile.transform.position.x, 1000 - Screen.width / 2, 1000 + Screen.width / 2));
+	}
 }

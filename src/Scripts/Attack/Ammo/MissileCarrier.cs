@@ -31,7 +31,7 @@ public class MissileCarrier : Ammo
         List<float> targetList = new List<float>();
         for (int i = 0; i < noOfBullet; i++)
         {
-            targetList.Add((Screen.width / 2) - i * Screen.width / (noOfBullet - 1));
+            targetList.Add(Camera.main.transform.position.x + (Screen.width / 2) - i * Screen.width / (noOfBullet - 1));
         }
 
         Vector3 ammoLocation = transform.position;
