@@ -546,4 +546,19 @@ public class BattleTests : GameTest
 		Assert.Equal(5, missiles.Length);
 		Assert.All(missiles, missile => Assert.InRange(missile.transform.position.x, 1000 - Screen.width / 2, 1000 + Screen.width / 2));
 	}
+
+	[Fact]
+	public void ABombThatSpendsItsPowerOnItsSingleTargetExplodesOnce()
+	{
+		Character enemy = Spawn("E01", 1);
+		Bomb bomb = Ammo<Bomb>("costDamage", true, "explosionPrefab", new GameObject("Boom"));
+		bomb.transform.position = new Vector3(0, 100, 0);
+		bomb.AttackPower = 10;
+		Engine.Frame();
+		bomb.SendMessage("OnTriggerEnter", enemy.BodyCollider);
+		Engine.Frame();
+		Assert.Equal(70, enemy.Hp);
+		Assert.Single(Object.FindObjectsOfType<Transform>(), boom => boom.name == "Boom(Clone)");
+		Assert.Empty(Engine.Exceptions);
+	}
 }

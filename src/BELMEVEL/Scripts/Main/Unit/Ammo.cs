@@ -120,7 +120,7 @@ public abstract class Ammo : MonoBehaviour
                     tempHP = (originalHP - Mathf.Max (tempUnit.Hp, 0f));
                     AttackPower = AttackPower - tempHP;
 
-                    if (AttackPower <= 0) {
+                    if (AttackPower <= 0 && !singleTarget) {
                         Explode ();
                     }
                 }
