@@ -92,10 +92,11 @@ public class SpecialAttackPool : MonoBehaviour
 			}
 			else
 			{
+				Effect tmpEffect = effectPrefabs[index].GetComponent<Effect>();
 				GameObject go = (GameObject)Instantiate(effectPrefabs[index], 
-				                          new Vector3(transform.position.x - effectPrefabs[index].transform.position.x, 
-				                                      transform.position.y + effectPrefabs[index].transform.position.y, 
-				                                      transform.position.z + effectPrefabs[index].transform.position.z), 
+				                          new Vector3(tmpEffect != null && tmpEffect.fixPositionX ? effectPrefabs[index].transform.position.x : transform.position.x - effectPrefabs[index].transform.position.x, 
+				                                      tmpEffect != null && tmpEffect.fixPositionY ? effectPrefabs[index].transform.position.y : transform.position.y + effectPrefabs[index].transform.position.y, 
+				                                      tmpEffect != null && tmpEffect.fixPositionZ ? effectPrefabs[index].transform.position.z : transform.position.z + effectPrefabs[index].transform.position.z), 
 				                          Quaternion.identity);
 				go.transform.localScale = Vector3.Scale(go.transform.localScale, new Vector3(-1, 1, 1));
 			}

@@ -53,6 +53,10 @@ public class MPBuff : Buff {
 		}
 	}
 	
+	void OnDestroy() {
+		this.mpGenerator.genMPRateChangeEvent -= HandleOriginalValueChange;
+	}
+	
 	public void HandleOriginalValueChange(UnitOwner unitOwner, float genMPRate)
 	{
 		if(this.cc.UnitOwner == unitOwner) {

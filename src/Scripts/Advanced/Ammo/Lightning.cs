@@ -59,7 +59,7 @@ public class Lightning : Ammo
 	
 	protected override void OnTriggerEnter(Collider other)
 	{
-		Unit target = other.attachedRigidbody.GetComponent<Unit>();
+		Unit target = other.attachedRigidbody != null ? other.attachedRigidbody.GetComponent<Unit>() : null;
 		
 		if (target != null && !targets.Contains(target))
 		{
@@ -69,7 +69,7 @@ public class Lightning : Ammo
 	
 	protected void OnTriggerExit(Collider other)
 	{
-		Unit target = other.attachedRigidbody.GetComponent<Unit>();
+		Unit target = other.attachedRigidbody != null ? other.attachedRigidbody.GetComponent<Unit>() : null;
 		
 		if (target != null)
 		{

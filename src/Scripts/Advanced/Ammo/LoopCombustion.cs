@@ -120,7 +120,7 @@ public class LoopCombustion : Ammo
 	
 	protected override void OnTriggerEnter(Collider other)
 	{
-        Unit target = other.attachedRigidbody.GetComponent<Unit>();
+        Unit target = other.attachedRigidbody != null ? other.attachedRigidbody.GetComponent<Unit>() : null;
         
         if (target != null && !targets.Contains(target))
         {
@@ -130,7 +130,7 @@ public class LoopCombustion : Ammo
 	
 	protected void OnTriggerExit(Collider other)
 	{
-		Unit target = other.attachedRigidbody.GetComponent<Unit>();
+		Unit target = other.attachedRigidbody != null ? other.attachedRigidbody.GetComponent<Unit>() : null;
 		
 		if (target != null)
 		{

@@ -67,7 +67,7 @@ public class MindControlSpell : Ammo {
     
     protected override void OnTriggerEnter(Collider other)
     {
-        if (IsFlying == true)
+        if (IsFlying == true && other.attachedRigidbody != null)
         {			
             Character target = other.attachedRigidbody.GetComponent<Character> ();
             

@@ -103,7 +103,7 @@ public class Rock : Ammo
 
     protected override void OnTriggerEnter(Collider other)
     {
-        if (IsFlying)
+        if (IsFlying && other.attachedRigidbody != null)
         {
             Unit target = other.attachedRigidbody.GetComponent<Unit>();
             if (target != null && !targets.Contains(target))

@@ -87,7 +87,7 @@ public class Tide : Ammo
 
     protected override void OnTriggerEnter(Collider other)
     {
-        if (IsFlying)
+        if (IsFlying && other.attachedRigidbody != null)
         {
 
             Unit target = other.attachedRigidbody.GetComponent<Unit>();

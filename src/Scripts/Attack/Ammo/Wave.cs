@@ -144,7 +144,7 @@ public class Wave : Ammo
     protected override void OnTriggerEnter(Collider other)
     {
         Debug.Log("Wave OnTriggerEnter - " + AttackPower);
-        if (IsFlying)
+        if (IsFlying && other.attachedRigidbody != null)
         {
 
             Unit target = other.attachedRigidbody.GetComponent<Unit>();

@@ -82,7 +82,7 @@ public abstract class Ammo : MonoBehaviour
 
     protected virtual void OnTriggerEnter(Collider other)
     {
-        if (IsFlying) {
+        if (IsFlying && other.attachedRigidbody != null) {
             var tempUnit = other.attachedRigidbody.GetComponent<Unit> ();
 
             if (tempUnit != null) {

@@ -59,7 +59,7 @@ public class Blowout : Ammo
 
     protected override void OnTriggerEnter(Collider other)
     {   
-        if (IsFlying) {
+        if (IsFlying && other.attachedRigidbody != null) {
             var character = other.attachedRigidbody.GetComponent<Character> ();
 
             if (character != null && !targets.Contains(character)) {
@@ -70,7 +70,7 @@ public class Blowout : Ammo
 
     protected void OnTriggerExit(Collider other)
     {   
-        if (IsFlying) {
+        if (IsFlying && other.attachedRigidbody != null) {
             var character = other.attachedRigidbody.GetComponent<Character> ();
             if (targets.Contains (character)) {
                 targets.Remove (character);

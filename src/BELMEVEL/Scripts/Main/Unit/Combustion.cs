@@ -65,7 +65,7 @@ public class Combustion : Ammo
 
     protected override void OnTriggerEnter(Collider other)
     {
-        var tempUnit = other.attachedRigidbody.GetComponent<Unit> ();
+        var tempUnit = other.attachedRigidbody != null ? other.attachedRigidbody.GetComponent<Unit> () : null;
 
         if (tempUnit != null && !targets.Contains (tempUnit)) {
             targets.Add (tempUnit);
@@ -74,7 +74,7 @@ public class Combustion : Ammo
 
     protected void OnTriggerExit(Collider other)
     {
-        var tempUnit = other.attachedRigidbody.GetComponent<Unit> ();
+        var tempUnit = other.attachedRigidbody != null ? other.attachedRigidbody.GetComponent<Unit> () : null;
 
         if (tempUnit != null) {
             targets.Remove (tempUnit);
