@@ -197,6 +197,7 @@ public class BattleTests : GameTest
 		Assert.Equal("BOSS_ACTION", boss.Fsm.Fsm.LastEventName);
 		boss.Fsm.Fsm.EnterState("Floor Attack", new HutongGames.PlayMaker.Actions.FloorAttack { gameObject = self, center = new HutongGames.PlayMaker.FsmBool { Value = true },
 			LoopToUpperFloor = new HutongGames.PlayMaker.FsmBool(), sendIdleEvent = new HutongGames.PlayMaker.FsmEvent("IDLE") });
+		Assert.Equal(new Vector3(0, units.SummonedHero.transform.parent.localPosition.y, -200), boss.transform.parent.localPosition);
 		Engine.Frame();
 		boss.SendMessage("DoFloorDamage");
 		Assert.Equal(450, units.SummonedHero.Hp);
@@ -496,5 +497,124 @@ public class BattleTests : GameTest
 		Assert.NotEqual("DIE", enemy.Fsm.Fsm.LastEventName);
 		Engine.Run(0.6f);
 		Assert.Equal("DIE", enemy.Fsm.Fsm.LastEventName);
+	}
+
+	[Fact]
+	public void TheHealerHealsALivingAllyPastADeadOneAndCoolsDownInItsCooldownState()
+	{
+		GameCoreScene.Triggers();
+		Character healer = Spawn(UnitManager.RESOURCE_ARMY_DIR, "C03", UnitOwner.Player, 1);
+		Character dead = Spawn(UnitManager.RESOURCE_ARMY_DIR, "C01", UnitOwner.Player, 1), hurt = Spawn(UnitManager.RESOURCE_ARMY_DIR, "C01", UnitOwner.Player, 1);
+		dead.transform.parent.position = new Vector3(-50, 0, 0);
+		hurt.transform.parent.position = new Vector3(-60, 0, 0);
+		dead.DealDamage(500, 0, 0);
+		hurt.DealDamage(50, 0, 0);
+		Engine.Frame();
+		healer.SendMessage("Heal");
+		Assert.Equal(60, hurt.Hp);
+
+		HealingSpell spell = healer.GetComponent<HealingSpell>();
+		Assert.False(spell.CanAttack);
+		healer.Fsm.Fsm.EnterState("Cooldown", new HutongGames.PlayMaker.Actions.CoolDownHealingSpell { gameObject = new HutongGames.PlayMaker.FsmOwnerDefault() });
+		Engine.Run(2.1f);
+		Assert.True(spell.CanAttack);
+	}
+
+	// An ammo prefab's parts (not shipped): its rigidbody, its box and the ammo with these serialized fields, awoken as the game's Instantiate does.
+	static T Ammo<T>(params object[] fields) where T : Ammo
+	{
+		GameObject ammo = new GameObject(typeof(T).Name);
+		ammo.SetActive(false);
+		ammo.AddComponent<Rigidbody>();
+		ammo.AddComponent<BoxCollider>().isTrigger = true;
+		T component = ammo.AddComponent<T>();
+		for (int i = 0; i < fields.Length; i += 2) GameCoreScene.Set(component, (string)fields[i], fields[i + 1]);
+		ammo.SetActive(true);
+		return component;
+	}
+
+	[Fact]
+	public void TheMindControlSpellHurtsEachEnemyInItOnceAndNoAlly()
+	{
+		UnitManager units = GameCoreScene.Start(1).GetComponent<UnitManager>();
+		Character ally = units.UnitSpawn("C01", new Vector3(-100, 0, 0), UnitOwner.Player).GetComponentInChildren<Character>();
+		Character first = units.UnitSpawn("E01", new Vector3(-120, 0, 0), UnitOwner.Enemy).GetComponentInChildren<Character>();
+		Character second = units.UnitSpawn("E01", new Vector3(-140, 0, 0), UnitOwner.Enemy).GetComponentInChildren<Character>();
+		tk2dAnimatedSprite animation = new GameObject("Animation").AddComponent<tk2dAnimatedSprite>();
+		MindControlSpell spell = Ammo<MindControlSpell>("defaultAnimation", animation);
+		spell.SpecialKeyConfig = new System.Collections.Generic.Dictionary<string, string> { { "summonPool", "C01" }, { "summonHpLimit", "40" }, { "chance", "0" } };
+		spell.AttackPower = 1;
+		Engine.Frame();
+		foreach (Character unit in new[] { ally, first, first, second }) spell.SendMessage("OnTriggerEnter", unit.BodyCollider);
+
+		animation.animationEventDelegate(animation, null, new tk2dSpriteAnimationFrame { eventInfo = "DoDamage" }, 0);
+		Assert.Equal(ally.MaxHp, ally.Hp);
+		Assert.Equal(first.MaxHp - 20, first.Hp);
+		Assert.Equal(second.MaxHp - 20, second.Hp);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ARockRollsAcrossTheStageFromItsOwnSideOnTheFirstFloorToo()
+	{
+		GameCoreScene.Start(1);
+		Rock rock = Ammo<Rock>("speed", 1120f), playerRock = Ammo<Rock>("speed", 1120f);
+		playerRock.FlyingDirection = Character.Direction.Right;
+		Engine.Frame();
+		Assert.InRange(rock.transform.position.x, -560, -500);
+		Assert.InRange(playerRock.transform.position.x, 500, 560);
+		Engine.Run(0.5f);
+		Assert.InRange(rock.transform.position.x, -50, 50);
+		Assert.InRange(playerRock.transform.position.x, -50, 50);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AWaveRunsItsDistanceFromTheFrontEnemyWhereverThatIsOnEitherSide()
+	{
+		GameCoreScene.Start(1);
+		foreach (Character.Direction direction in new[] { Character.Direction.None, Character.Direction.Right }) {
+			GameObject sprite = new GameObject("WaveSprite");
+			sprite.AddComponent<MeshRenderer>();
+			Wave wave = Ammo<Wave>("orgSprite", sprite.AddComponent<tk2dAnimatedSprite>(), "moveOffsetX", 50f);
+			wave.distance = new Vector2(200, 0);
+			wave.FlyingDirection = direction;
+			Engine.Frame();
+			Assert.NotEqual(0, wave.transform.position.x);
+			int steps = 0;
+			for (; wave.IsFlying && steps < 100; steps++) {
+				wave.MoveWave();
+				wave.NextWave();
+			}
+			Assert.Equal(4, steps);
+		}
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AMissileCarrierDropsItsMissilesOverTheScreenWhereTheCameraHasScrolled()
+	{
+		GameCoreScene.Start(1);
+		Camera.main.transform.position = new Vector3(1000, 0, -10);
+		Ammo<MissileCarrier>("bullet", Ammo<DropMissle>().gameObject);
+		Engine.Frame();
+		DropMissle[] missiles = Array.FindAll(Object.FindObjectsOfType<DropMissle>(), missile => missile.name == "DropMissle(Clone)");
+		Assert.Equal(5, missiles.Length);
+		Assert.All(missiles, missile => Assert.InRange(missile.transform.position.x, 1000 - Screen.width / 2, 1000 + Screen.width / 2));
+	}
+
+	[Fact]
+	public void ABombThatSpendsItsPowerOnItsSingleTargetExplodesOnce()
+	{
+		Character enemy = Spawn("E01", 1);
+		Bomb bomb = Ammo<Bomb>("costDamage", true, "explosionPrefab", new GameObject("Boom"));
+		bomb.transform.position = new Vector3(0, 100, 0);
+		bomb.AttackPower = 10;
+		Engine.Frame();
+		bomb.SendMessage("OnTriggerEnter", enemy.BodyCollider);
+		Engine.Frame();
+		Assert.Equal(70, enemy.Hp);
+		Assert.Single(Object.FindObjectsOfType<Transform>(), boom => boom.name == "Boom(Clone)");
+		Assert.Empty(Engine.Exceptions);
 	}
 }

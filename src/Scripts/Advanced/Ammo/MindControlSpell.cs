@@ -67,11 +67,11 @@ public class MindControlSpell : Ammo {
     
     protected override void OnTriggerEnter(Collider other)
     {
-        if (IsFlying == true)
+        if (IsFlying == true && other.attachedRigidbody != null)
         {			
             Character target = other.attachedRigidbody.GetComponent<Character> ();
             
-            if (target != null )
+            if (target != null && target.UnitOwner != UnitOwner.Player && !targets.Contains (target))
             {
                 targets.Add (target);
             }

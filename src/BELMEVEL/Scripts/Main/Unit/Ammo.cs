@@ -82,7 +82,7 @@ public abstract class Ammo : MonoBehaviour
 
     protected virtual void OnTriggerEnter(Collider other)
     {
-        if (IsFlying) {
+        if (IsFlying && other.attachedRigidbody != null) {
             var tempUnit = other.attachedRigidbody.GetComponent<Unit> ();
 
             if (tempUnit != null) {
@@ -120,7 +120,7 @@ public abstract class Ammo : MonoBehaviour
                     tempHP = (originalHP - Mathf.Max (tempUnit.Hp, 0f));
                     AttackPower = AttackPower - tempHP;
 
-                    if (AttackPower <= 0) {
+                    if (AttackPower <= 0 && !singleTarget) {
                         Explode ();
                     }
                 }
