@@ -276,4 +276,20 @@ public class InGameTests : GameTest
 		Assert.Null(GameObject.Find("SummonShot(Clone)"));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void WinningAReplayedStageOfACompletedDungeonGoesOnToItsNextStage()
+	{
+		GameCoreScene.Boot();
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+		profile.LevelProgress[1] = 4;
+		profile.LevelProgress[2] = 1;
+		GameObject core = GameCoreScene.Start(1);
+		Engine.Run(1.1f);
+		GameCoreScene.Kill(core.GetComponent<UnitManager>().EnemyPortal);
+		GameCoreScene.Result(core, 5);
+		Assert.Equal(1, profile.CurrentDungeon);
+		Assert.Equal(2, profile.CurrentStage);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

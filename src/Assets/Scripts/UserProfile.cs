@@ -219,7 +219,7 @@ public class UserProfile {
         }
 
         int stageNum = Manager.DungeonConfig.GetTotalStages (this.currentLevel [MAP_INDEX]);
-        if (levelProgress[this.currentLevel[MAP_INDEX]] > stageNum) {
+        if (this.currentLevel[STAGE_INDEX] > stageNum) {
             this.currentLevel[MAP_INDEX]++;
 
             int mapCount = Manager.DungeonConfig.GetTotalDungeons();
