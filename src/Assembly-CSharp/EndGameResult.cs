@@ -73,8 +73,8 @@ namespace HutongGames.PlayMaker.Actions
                     float diamondLootFactor = 1f;
                     if(Manager.UserProfileManager.GetSelectedProfile().IsReplay())
                     {
-                        lootFactor = float.Parse((string)game.AttributeMap["coinsAwardReplayFactor"]);
-                        diamondLootFactor = float.Parse((string)game.AttributeMap["gemsAwardReplayFactor"]);
+                        lootFactor = float.Parse((string)game.AttributeMap["coinsAwardReplayFactor"], System.Globalization.CultureInfo.InvariantCulture);
+                        diamondLootFactor = float.Parse((string)game.AttributeMap["gemsAwardReplayFactor"], System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     Definition latestLevel = Manager.LevelConfig.GetLevelSetting(Manager.DungeonConfig.GetStageLevel(userProfile.CurrentDungeon, userProfile.CurrentStage));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class SpecialAttackConfiguration: Configuration
@@ -83,10 +84,10 @@ public class SpecialAttackConfiguration: Configuration
         }
 
 
-        action.Power = float.Parse(levelAttr.GetAttributeValue(KEY_ATTACK_DAMAGE[(int)attackType]));
+        action.Power = float.Parse(levelAttr.GetAttributeValue(KEY_ATTACK_DAMAGE[(int)attackType]), CultureInfo.InvariantCulture);
         if (levelAttr.HasAttribute(KEY_ATTACK_CRITICAL[(int)attackType]))
         {
-            action.CriticalRate = float.Parse(levelAttr.GetAttributeValue(KEY_ATTACK_CRITICAL[(int)attackType]));
+            action.CriticalRate = float.Parse(levelAttr.GetAttributeValue(KEY_ATTACK_CRITICAL[(int)attackType]), CultureInfo.InvariantCulture);
         }
 
 
@@ -134,27 +135,27 @@ public class SpecialAttackConfiguration: Configuration
             buffData.name = def.GetAttributeValue("name");
             if (levelDef.GetAttributeValue("duration") != null)
             {
-                buffData.length = float.Parse(levelDef.GetAttributeValue("duration"));
+                buffData.length = float.Parse(levelDef.GetAttributeValue("duration"), CultureInfo.InvariantCulture);
             }
             else
             {
-                buffData.length = float.Parse(def.GetAttributeValue("duration"));
+                buffData.length = float.Parse(def.GetAttributeValue("duration"), CultureInfo.InvariantCulture);
             }
             if (levelDef.GetAttributeValue("chance") != null)
             {
-                buffData.chance = float.Parse(levelDef.GetAttributeValue("chance"));
+                buffData.chance = float.Parse(levelDef.GetAttributeValue("chance"), CultureInfo.InvariantCulture);
             }
             else
             {
-                buffData.chance = float.Parse(def.GetAttributeValue("chance"));
+                buffData.chance = float.Parse(def.GetAttributeValue("chance"), CultureInfo.InvariantCulture);
             }
             if (levelDef.GetAttributeValue("value") != null)
             {
-                buffData.value = float.Parse(levelDef.GetAttributeValue("value"));
+                buffData.value = float.Parse(levelDef.GetAttributeValue("value"), CultureInfo.InvariantCulture);
             }
             else
             {
-                buffData.value = float.Parse(def.GetAttributeValue("value"));
+                buffData.value = float.Parse(def.GetAttributeValue("value"), CultureInfo.InvariantCulture);
             }
             list.Add(buffData);
             return list;

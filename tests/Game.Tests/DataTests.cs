@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -196,5 +197,36 @@ public class DataTests : GameTest
 		items.itemDefinitionXmlName = Data("items");
 		items.LoadDefinitions();
 		Assert.Throws<InvalidOperationException>(() => items.GetDefinitionByInternalKey("CI01").GetAttributeValue("owner"));
+	}
+
+	[Fact]
+	public void DecimalPointDataIsReadAlikeUnderADecimalCommaLocale()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try {
+			Configurations();
+			ArmyUnitConfiguration army = Manager.ArmyUnitConfig;
+			GameObject hero = new GameObject("Hero1");
+			Character character = hero.AddComponent<Character>();
+			MeleeAttack melee = hero.AddComponent<MeleeAttack>();
+			character.ResistCritical = 0.25f;
+			army.SetupConfig(army.GetDefinitionByInternalKey("Hero1"), character, 2);
+			Assert.Equal(1.5f, character.MoveSpeed);
+			Assert.Equal(0.1f, melee.CriticalRate);
+			Assert.Equal(0.25f, character.ResistCritical);
+
+			GameObject go = new GameObject("SpecialAttacks");
+			go.SetActive(false);
+			SpecialAttackConfiguration sp = go.AddComponent<SpecialAttackConfiguration>();
+			sp.spAttacklDefinitionXMLName = Data("specialAttacks");
+			sp.LoadDefinitions();
+			SpecialAttack attack = hero.AddComponent<SpecialAttack>();
+			sp.SetupConfig(sp.GetDefinitionByInternalKey("HERO1SP02"), attack, 2);
+			Assert.Equal(0.15f, attack.CriticalRate);
+			Assert.Equal(0.5f, attack.BuffDataList.Single().chance);
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 }

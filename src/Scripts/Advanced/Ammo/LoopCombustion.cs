@@ -140,7 +140,7 @@ public class LoopCombustion : Ammo
 	
 	private void DoCombustionDamage()
 	{
-        chance = float.Parse(SpecialKeyConfig[KEY_SPECIAL_ATTACK_KEY[0]]);
+        chance = float.Parse(SpecialKeyConfig[KEY_SPECIAL_ATTACK_KEY[0]], System.Globalization.CultureInfo.InvariantCulture);
 
 		foreach(Unit target in targets)
 		{

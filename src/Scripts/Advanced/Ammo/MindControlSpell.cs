@@ -82,7 +82,7 @@ public class MindControlSpell : Ammo {
     {
         Character selectTarget = null;
         
-        float chance = float.Parse(SpecialKeyConfig[KEY_SPECIAL_ATTACK_KEY[2]]);
+        float chance = float.Parse(SpecialKeyConfig[KEY_SPECIAL_ATTACK_KEY[2]], System.Globalization.CultureInfo.InvariantCulture);
         
         float rate = 0;
         

@@ -58,7 +58,7 @@ public class Rock : Ammo
     {
         if (repulseEnemy && SpecialKeyConfig.ContainsKey(KEY_SPECIAL_ATTACK_KEY[0]))
         {
-            repulseChance = float.Parse(SpecialKeyConfig[KEY_SPECIAL_ATTACK_KEY[0]]);
+            repulseChance = float.Parse(SpecialKeyConfig[KEY_SPECIAL_ATTACK_KEY[0]], System.Globalization.CultureInfo.InvariantCulture);
         }
 		
         IsFlying = true;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class ArmyUnitConfiguration : Configuration, IConfiguration {
 	private const string KEY_UNIT_TYPE = "unitType";
@@ -86,11 +87,11 @@ public class ArmyUnitConfiguration : Configuration, IConfiguration {
 		}
 
 		if (levelDef.GetAttributeValue("maxLife") != null) {
-			generatedChar.MaxHp = float.Parse(levelDef.GetAttributeValue("maxLife"));
+			generatedChar.MaxHp = float.Parse(levelDef.GetAttributeValue("maxLife"), CultureInfo.InvariantCulture);
 			generatedChar.Hp = generatedChar.MaxHp;
 		}
-		generatedChar.ResistCritical = float.Parse((string) levelDef.GetAttributeValue("resistCritical", generatedChar.ResistCritical));
-		generatedChar.MoveSpeed = float.Parse((string) levelDef.GetAttributeValue("moveSpeed", generatedChar.MoveSpeed));
+		generatedChar.ResistCritical = float.Parse((string) levelDef.GetAttributeValue("resistCritical", generatedChar.ResistCritical), CultureInfo.InvariantCulture);
+		generatedChar.MoveSpeed = float.Parse((string) levelDef.GetAttributeValue("moveSpeed", generatedChar.MoveSpeed), CultureInfo.InvariantCulture);
 
 		generatedChar.BasicItemDict = new Dictionary<string, Dictionary<string, string>>();
 		generatedChar.ItemList = new Dictionary<string, float>();
@@ -108,7 +109,7 @@ public class ArmyUnitConfiguration : Configuration, IConfiguration {
 		}
 		if (unitDef.ChildObjectMap != null && unitDef.ChildObjectMap.ContainsKey(KEY_DROP_ITEM)) {
 			foreach (DictionaryEntry entry in ((Definition) unitDef.ChildObjectMap[KEY_DROP_ITEM]).AttributeMap) {
-				generatedChar.ItemList.Add((string) entry.Key, float.Parse((string) entry.Value));
+				generatedChar.ItemList.Add((string) entry.Key, float.Parse((string) entry.Value, CultureInfo.InvariantCulture));
 			}
 		}
 
@@ -123,9 +124,9 @@ public class ArmyUnitConfiguration : Configuration, IConfiguration {
 	private void SetupAction(Action action, ObjectLevelDefinition levelDef, string powerKey, string criticalKey, string intervalKey, List<BuffData> buffDataList) {
 		if (action != null) {
 			action.ClearTarget();
-			action.Power = float.Parse((string) levelDef.GetAttributeValue(powerKey, action.Power));
-			action.CriticalRate = float.Parse((string) levelDef.GetAttributeValue(criticalKey, action.CriticalRate));
-			action.interval = float.Parse((string) levelDef.GetAttributeValue(intervalKey, action.interval));
+			action.Power = float.Parse((string) levelDef.GetAttributeValue(powerKey, action.Power), CultureInfo.InvariantCulture);
+			action.CriticalRate = float.Parse((string) levelDef.GetAttributeValue(criticalKey, action.CriticalRate), CultureInfo.InvariantCulture);
+			action.interval = float.Parse((string) levelDef.GetAttributeValue(intervalKey, action.interval), CultureInfo.InvariantCulture);
 			action.BuffDataList = buffDataList;
 		}
 	}

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class EnvUnitConfiguration : Configuration , IConfiguration{
 	private const string KEY_UNIT_TYPE = "unitType";
@@ -69,7 +70,7 @@ public class EnvUnitConfiguration : Configuration , IConfiguration{
 
 		try {
 			if (unitDef.AttributeMap["maxLife"] != null) {
-				generatedChar.MaxHp       = float.Parse ((string) unitDef.AttributeMap ["maxLife"]);
+				generatedChar.MaxHp       = float.Parse ((string) unitDef.AttributeMap ["maxLife"], CultureInfo.InvariantCulture);
 				generatedChar.Hp   = generatedChar.MaxHp;
 			}
 
@@ -79,42 +80,42 @@ public class EnvUnitConfiguration : Configuration , IConfiguration{
 			RangedAttack rangedAttack = paramChar.GetComponent<RangedAttack>();
 			if( rangedAttack != null ){
 				rangedAttack.ClearTarget();
-				rangedAttack.Power    = float.Parse (unitDef.GetAttributeValue("rangeAtkDamage"));
-				rangedAttack.interval = float.Parse (unitDef.GetAttributeValue("rangeAtkIntervalTime"));
-				rangedAttack.CriticalRate = float.Parse (unitDef.GetAttributeValue("rangeAtkCritical"));
+				rangedAttack.Power    = float.Parse (unitDef.GetAttributeValue("rangeAtkDamage"), CultureInfo.InvariantCulture);
+				rangedAttack.interval = float.Parse (unitDef.GetAttributeValue("rangeAtkIntervalTime"), CultureInfo.InvariantCulture);
+				rangedAttack.CriticalRate = float.Parse (unitDef.GetAttributeValue("rangeAtkCritical"), CultureInfo.InvariantCulture);
 			}
 
 			MeleeAttack meleeAttack = paramChar.GetComponent<MeleeAttack>();
 			if( meleeAttack != null && unitDef.GetAttributeValue("attackDamage") != null ){
 				meleeAttack.ClearTarget();
-				meleeAttack.Power    = float.Parse (unitDef.GetAttributeValue("attackDamage"));
-				meleeAttack.CriticalRate = float.Parse (unitDef.GetAttributeValue("attackCritical"));
-				meleeAttack.interval = float.Parse (unitDef.GetAttributeValue("attackIntervalTime"));
+				meleeAttack.Power    = float.Parse (unitDef.GetAttributeValue("attackDamage"), CultureInfo.InvariantCulture);
+				meleeAttack.CriticalRate = float.Parse (unitDef.GetAttributeValue("attackCritical"), CultureInfo.InvariantCulture);
+				meleeAttack.interval = float.Parse (unitDef.GetAttributeValue("attackIntervalTime"), CultureInfo.InvariantCulture);
 			}
 
 			if (level != -1) {
 				ObjectLevelDefinition levelDef = (ObjectLevelDefinition) unitDef.LevelArray[level - 1];
 
 				if (levelDef.GetAttributeValue("maxLife") != null) {
-					generatedChar.MaxHp       = float.Parse ((string) levelDef.GetAttributeValue("maxLife",generatedChar.MaxHp));
+					generatedChar.MaxHp       = float.Parse ((string) levelDef.GetAttributeValue("maxLife",generatedChar.MaxHp), CultureInfo.InvariantCulture);
 					generatedChar.Hp   = generatedChar.MaxHp;
 				}
 
 				if( rangedAttack != null ){
-					rangedAttack.Power    = float.Parse ((string) levelDef.GetAttributeValue("rangeAtkDamage",rangedAttack.Power));
-					rangedAttack.interval = float.Parse ((string) levelDef.GetAttributeValue("rangeAtkIntervalTime",rangedAttack.interval));
-					rangedAttack.CriticalRate = float.Parse ((string) levelDef.GetAttributeValue("rangeAtkCritical",rangedAttack.CriticalRate));
+					rangedAttack.Power    = float.Parse ((string) levelDef.GetAttributeValue("rangeAtkDamage",rangedAttack.Power), CultureInfo.InvariantCulture);
+					rangedAttack.interval = float.Parse ((string) levelDef.GetAttributeValue("rangeAtkIntervalTime",rangedAttack.interval), CultureInfo.InvariantCulture);
+					rangedAttack.CriticalRate = float.Parse ((string) levelDef.GetAttributeValue("rangeAtkCritical",rangedAttack.CriticalRate), CultureInfo.InvariantCulture);
 					rangedAttack.BuffDataList = RetrieveBuffData(unitDef,levelDef);
 				}
 				if( meleeAttack != null ){
-					meleeAttack.Power    = float.Parse ((string) levelDef.GetAttributeValue("attackDamage",meleeAttack.Power));
-					meleeAttack.CriticalRate = float.Parse ((string) levelDef.GetAttributeValue("attackCritical",meleeAttack.CriticalRate));
-					meleeAttack.interval = float.Parse ((string) levelDef.GetAttributeValue("attackIntervalTime",meleeAttack.interval));
+					meleeAttack.Power    = float.Parse ((string) levelDef.GetAttributeValue("attackDamage",meleeAttack.Power), CultureInfo.InvariantCulture);
+					meleeAttack.CriticalRate = float.Parse ((string) levelDef.GetAttributeValue("attackCritical",meleeAttack.CriticalRate), CultureInfo.InvariantCulture);
+					meleeAttack.interval = float.Parse ((string) levelDef.GetAttributeValue("attackIntervalTime",meleeAttack.interval), CultureInfo.InvariantCulture);
 					meleeAttack.BuffDataList = RetrieveBuffData(unitDef,levelDef);
 				}
 
 				if (levelDef.GetAttributeValue("resistCritical") != null) {
-					generatedChar.ResistCritical = float.Parse ((string) levelDef.GetAttributeValue("resistCritical",generatedChar.ResistCritical));
+					generatedChar.ResistCritical = float.Parse ((string) levelDef.GetAttributeValue("resistCritical",generatedChar.ResistCritical), CultureInfo.InvariantCulture);
 				}
 
 			}
@@ -157,19 +158,19 @@ public class EnvUnitConfiguration : Configuration , IConfiguration{
 			buffData.visualEffectAnchor = buffDef.AttributeMap.ContainsKey("visualEffectAnchor")? buffDef.GetAttributeValue("visualEffectAnchor") : "Top";
 			buffData.name = buffDef.GetAttributeValue("name");
 			if (levelDef.GetAttributeValue("duration") != null) {
-				buffData.length  = float.Parse(levelDef.GetAttributeValue("duration"));
+				buffData.length  = float.Parse(levelDef.GetAttributeValue("duration"), CultureInfo.InvariantCulture);
 			}else{
-				buffData.length  = float.Parse(buffDef.GetAttributeValue("duration"));
+				buffData.length  = float.Parse(buffDef.GetAttributeValue("duration"), CultureInfo.InvariantCulture);
 			}
 			if (levelDef.GetAttributeValue("chance") != null) {
-				buffData.chance  = float.Parse(levelDef.GetAttributeValue("chance"));
+				buffData.chance  = float.Parse(levelDef.GetAttributeValue("chance"), CultureInfo.InvariantCulture);
 			}else{
-				buffData.chance  = float.Parse(buffDef.GetAttributeValue("chance"));
+				buffData.chance  = float.Parse(buffDef.GetAttributeValue("chance"), CultureInfo.InvariantCulture);
 			}
 			if (levelDef.GetAttributeValue("value") != null) {
-				buffData.value  = float.Parse(levelDef.GetAttributeValue("value"));
+				buffData.value  = float.Parse(levelDef.GetAttributeValue("value"), CultureInfo.InvariantCulture);
 			}else{
-				buffData.value  = float.Parse(buffDef.GetAttributeValue("value"));
+				buffData.value  = float.Parse(buffDef.GetAttributeValue("value"), CultureInfo.InvariantCulture);
 			}
 
 			returnList.Add(buffData);

@@ -120,7 +120,7 @@ public class ObjectLevelDefinition
 		}
 		else
 		{
-			returnValue = origValue.ToString();
+			returnValue = Convert.ToString(origValue, System.Globalization.CultureInfo.InvariantCulture);
 		}
 		return returnValue;
 	}

@@ -55,7 +55,7 @@ public class DropItemsManager : MonoBehaviour
 
 		LevelDefinition level = Manager.LevelConfig.GetLevel(LevelManager.CurrentLevel);
 		if(level.LevelSetting.ContainsKey("bonusRate")){
-			bonusRate = float.Parse(level.LevelSetting["bonusRate"]);
+			bonusRate = float.Parse(level.LevelSetting["bonusRate"], System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		if(hero == null){
@@ -364,7 +364,7 @@ public class DropItemsManager : MonoBehaviour
 		List<string> forceDropItemList = new List<string>();
 		if(deadChar.BasicItemDict != null){
 			foreach(KeyValuePair<string, Dictionary<string, string>> count in deadChar.BasicItemDict){
-				if(float.Parse(count.Value[KEY_ITEM_PROB]) >= 1){
+				if(float.Parse(count.Value[KEY_ITEM_PROB], System.Globalization.CultureInfo.InvariantCulture) >= 1){
 					forceDropItemList.Add(count.Key);
 				}
 			}
@@ -393,12 +393,12 @@ public class DropItemsManager : MonoBehaviour
 			return null;
 		}
 		foreach(KeyValuePair<string, Dictionary<string, string>> count in deadCharacter.BasicItemDict){
-			float currentZone = lastProb + float.Parse(count.Value[KEY_ITEM_PROB]);
+			float currentZone = lastProb + float.Parse(count.Value[KEY_ITEM_PROB], System.Globalization.CultureInfo.InvariantCulture);
 			if(maxRange < currentZone){
 				return count.Key;
 			}
 			else{
-				lastProb += float.Parse(count.Value[KEY_ITEM_PROB]);
+				lastProb += float.Parse(count.Value[KEY_ITEM_PROB], System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 		return null;
