@@ -229,4 +229,13 @@ public class DataTests : GameTest
 			CultureInfo.CurrentCulture = culture;
 		}
 	}
+
+	[Fact]
+	public void VerifyCheckGoesThroughTheChildObjects()
+	{
+		Configurations();
+		Manager.ArmyUnitConfig.DefParser.VerifyCheck();
+		Assert.Contains("childobject key Gems verify end", Engine.Logs);
+		Assert.Contains("childobject key E03 verify end", Engine.Logs);
+	}
 }

@@ -203,8 +203,11 @@ public class DefinitionParser {
 				key in childObjectMap.Keys)
 			{
 				Debug.Log("childobject key " + key + " verify call");
-				DefinitionParser def = (DefinitionParser)
-					childObjectMap[key];
+				Definition child = (Definition)childObjectMap[key];
+				DefinitionParser def = new DefinitionParser();
+				def.attributeMap = child.AttributeMap;
+				def.childObjectMap = child.ChildObjectMap;
+				def.levelArray = child.LevelArray;
 				def.VerifyCheck();
 				Debug.Log("childobject key " + key + " verify end");
 			}
