@@ -168,9 +168,10 @@ public class UserProfileManager : MonoBehaviour
             || !EncryptedPlayerPrefs.HasKey(FirstAwardMonthKey)
             || !EncryptedPlayerPrefs.HasKey(FirstAwardDayKey) )
             {
-                EncryptedPlayerPrefs.SetInt(FirstAwardYearKey, today.Year - 50);
-                EncryptedPlayerPrefs.SetInt(FirstAwardMonthKey, today.Month);
-                EncryptedPlayerPrefs.SetInt(FirstAwardDayKey, today.Day);
+                DateTime longAgo = today.AddYears(-50);
+                EncryptedPlayerPrefs.SetInt(FirstAwardYearKey, longAgo.Year);
+                EncryptedPlayerPrefs.SetInt(FirstAwardMonthKey, longAgo.Month);
+                EncryptedPlayerPrefs.SetInt(FirstAwardDayKey, longAgo.Day);
             }
 
             return new DateTime(
