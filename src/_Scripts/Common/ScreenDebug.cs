@@ -26,7 +26,7 @@ public class ScreenDebug : MonoBehaviour {
         string[] keyStr = keyList.ToArray();
         selectionGridInt = GUI.SelectionGrid(new Rect(myPos.x,myPos.y,100,20),selectionGridInt,keyStr,keyStr.Length);
         
-        if(selectionGridInt > -1){
+        if(selectionGridInt > -1 && selectionGridInt < keyStr.Length){
             scrollViewVector = GUI.BeginScrollView(new Rect(myPos.x,myPos.y+20,200,80),scrollViewVector,new Rect(0,0,400,200));
             GUI.TextArea(new Rect(0, 0, 400, 200), keyStr[selectionGridInt] + "\n=======\n"+screenMessage[keyStr[selectionGridInt]]);
             GUI.EndScrollView();

@@ -196,7 +196,7 @@ public class AudioManager : MonoBehaviour
         {
             source.loop = loop;
         }else{
-            Destroy(go, clip.length);
+            Destroy(go, clip.length / pitch);
         }
         
         return source;

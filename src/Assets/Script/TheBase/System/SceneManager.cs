@@ -107,7 +107,7 @@ public class SceneManager : MonoBehaviour {
 			yield break;
 		}
 		
-		async = Application.LoadLevelAsync(sceneName[nextScene]);
+		async = Application.LoadLevelAsync(sceneName[scene]);
 		loadStart = Time.time;
 		loadEnd = loadStart + 9;
 		LoadProgress = 0;

@@ -113,6 +113,10 @@ public class WaveLevelDefinition
 
 		for (int i = 0; i < childNodeList.Count; i++)
 		{
+			if (childNodeList[i].NodeType != XmlNodeType.Element)
+			{
+				continue;
+			}
 			XmlAttributeCollection tmpAttributes = childNodeList[i].Attributes;
 			string subKey = tmpAttributes.GetNamedItem("name").Value;
 			string subVal = tmpAttributes.GetNamedItem("value").Value;

@@ -357,7 +357,7 @@ public class Manager : MonoBehaviour {
 	public bool IsTabLet(float tabletInch) {
 		float screenSize = Mathf.Sqrt( Screen.width*Screen.width+Screen.height*Screen.height) / Screen.dpi;
 		Debug.Log("Screen.width :" + Screen.width + " Screen.dpi : " + Screen.dpi + " IsTabLet :" + screenSize);
-		return (screenSize >= tabletInch);
+		return (Screen.dpi > 0 && screenSize >= tabletInch);
 	}
 	
 	public void OnGUI2() {
@@ -394,7 +394,7 @@ public class Manager : MonoBehaviour {
 		
 		UserProfile userProf = UserProfileManager.GetSelectedProfile();
 		
-		GUI.Label(new Rect(110, 10, 200, 20), "Dungeon :" + (userProf.CurrentDungeon+1));
+		GUI.Label(new Rect(110, 10, 200, 20), "Dungeon :" + userProf.CurrentDungeon);
 		if (userProfileMgr != null && userProfileMgr.GetSelectedHero () != null) {
 			GUI.Label(new Rect(Screen.width-150, 10, 200, 20), "Selected Hero:" + userProfileMgr.GetSelectedHero());
 		}
