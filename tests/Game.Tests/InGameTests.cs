@@ -336,4 +336,20 @@ public class InGameTests : GameTest
 		Assert.Equal(paused, timer.GetTimeBaseOnSecond(), 0.01f);
 		Assert.Equal(2, waveTimer.GetTimeBaseOnSecond(), 0.1f);
 	}
+
+	[Fact]
+	public void WinningAReplayedStageOfACompletedDungeonGoesOnToItsNextStage()
+	{
+		GameCoreScene.Boot();
+		UserProfile profile = Manager.UserProfileManager.GetSelectedProfile();
+		profile.LevelProgress[1] = 4;
+		profile.LevelProgress[2] = 1;
+		GameObject core = GameCoreScene.Start(1);
+		Engine.Run(1.1f);
+		GameCoreScene.Kill(core.GetComponent<UnitManager>().EnemyPortal);
+		GameCoreScene.Result(core, 5);
+		Assert.Equal(1, profile.CurrentDungeon);
+		Assert.Equal(2, profile.CurrentStage);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
