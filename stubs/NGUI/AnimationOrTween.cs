@@ -1,5 +1,4 @@
 // NGUI 2.x AnimationOrTween (NGUI's own enums file): triggers, play directions and enable/disable conditions.
-// The first commit's own file, moved here from src/Assets/Scripts/Utility/AnimationOrTween.cs.
 using UnityEngine;
 
 namespace AnimationOrTween
