@@ -327,7 +327,7 @@ namespace UnityEngine
 				if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
 				c.frame = Time.frameCount;
 				c.wait = y;
-				c.kind = y is WaitForSeconds ws ? Wait.Seconds : y is WaitForFixedUpdate ? Wait.Fixed : y is WaitForEndOfFrame ? Wait.EndOfFrame
+				c.kind = y is WaitForSeconds ? Wait.Seconds : y is WaitForFixedUpdate ? Wait.Fixed : y is WaitForEndOfFrame ? Wait.EndOfFrame
 					: y is Coroutine || y is AsyncOperation || y is WWW ? Wait.Other : Wait.Frame;
 				if (y is WaitForSeconds w) c.until = Time.time + w.seconds;
 				return;
