@@ -104,18 +104,18 @@ public class StoryTests : GameTest
 		Manager.PopupManager.OnLevelWasLoaded(Application.loadedLevel);
 		GameObject uiRoot = new GameObject("UI Root (2D)");
 		uiRoot.AddComponent<UIRoot>().manualHeight = 1280;
-		GameObject opening = new GameObject(name);
-		opening.SetActive(false);
-		opening.transform.parent = uiRoot.transform;
-		T listener = opening.AddComponent<T>();
+		GameObject scene = new GameObject(name);
+		scene.SetActive(false);
+		scene.transform.parent = uiRoot.transform;
+		T listener = scene.AddComponent<T>();
 		GameObject next = new GameObject("NextButton"), skip = new GameObject("SkipButton"), scroller = new GameObject("Scroller");
-		foreach (GameObject child in new[] { next, skip, scroller }) child.transform.parent = opening.transform;
+		foreach (GameObject child in new[] { next, skip, scroller }) child.transform.parent = scene.transform;
 		next.SetActive(false);
 		GameCoreScene.Set(listener, "nextButton", next.AddComponent<UIButtonEventDispatcher>());
 		GameCoreScene.Set(listener, "skipButton", skip.AddComponent<UIButtonEventDispatcher>());
 		GameCoreScene.Set(listener, scrollerField, scroller.AddComponent<TweenPosition>());
-		GameCoreScene.Set(listener, "clippedPanel", opening.AddComponent<UIPanel>());
-		opening.SetActive(true);
+		GameCoreScene.Set(listener, "clippedPanel", scene.AddComponent<UIPanel>());
+		scene.SetActive(true);
 		return listener;
 	}
 
