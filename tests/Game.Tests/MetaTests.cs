@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -27,8 +26,7 @@ public class MetaTests : GameTest
 	{
 		Scene("MessagePopup");
 		List<PopupResponse> answers = new List<PopupResponse>();
-		Hashtable hash = Manager.PopupConfig.GetMessageSettingHash("exit");
-		BasicPopup popup = Manager.PopupManager.ShowPopup(r => answers.Add(r), hash);
+		BasicPopup popup = Manager.PopupManager.ShowPopup(r => answers.Add(r), Manager.PopupConfig.GetMessageSettingHash("exit"));
 		Engine.Frame();
 		Assert.Equal("Leave this stage?", popup.transform.Find("Message").GetComponent<UILabel>().text);
 		Assert.Equal("Yes", popup.transform.Find("ConfirmButton/Label").GetComponent<UILabel>().text);
