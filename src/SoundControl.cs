@@ -87,8 +87,8 @@ public class SoundControl : MonoBehaviour
 
 			// Find object which has AudioListener component
 			AudioListener[] currentAudioListener = FindObjectsOfType(typeof(AudioListener)) as AudioListener[];
-			foreach(AudioListener b in currentAudioListener)
-				Debug.Log(b.name);
+			foreach(AudioListener listener in currentAudioListener)
+				Debug.Log(listener.name);
 		}
 		// --- Code for debugging ---
 		

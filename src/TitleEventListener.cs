@@ -152,9 +152,9 @@ public class TitleEventListener : MonoBehaviour
 		}
 	}
 	
-	IEnumerator WaitAndPlay(float num)
+	IEnumerator WaitAndPlay(float delay)
 	{
-		yield return new WaitForSeconds(num);
+		yield return new WaitForSeconds(delay);
 		
 		if (Manager.UserProfileManager.isWatchedOpening)//check Open story opened
 		{

@@ -7,7 +7,7 @@ public class UnlockWatcher : MonoBehaviour
 	private UserProfile userProfile;
 	
 	private int currentLevel;
-	private int unlockNoteLever;
+	private int unlockNoteLevel;
 	
 	[SerializeField]
 	private UILabel[] newLabels;
@@ -19,9 +19,9 @@ public class UnlockWatcher : MonoBehaviour
 		int currentStage = userProfile.GetLastStage(currentDungeon);
 		currentLevel = Manager.DungeonConfig.GetStageLevel(currentDungeon, currentStage);
 		
-		unlockNoteLever = userProfile.UnlockNotificationLevel;
+		unlockNoteLevel = userProfile.UnlockNotificationLevel;
 		
-		if (unlockNoteLever < currentLevel)
+		if (unlockNoteLevel < currentLevel)
 		{
 			if (currentLevel != 1)
 			{

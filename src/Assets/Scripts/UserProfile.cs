@@ -499,16 +499,16 @@ public class UserProfile {
             userProfileMgr.AddListConfig(heroKey + "_" + "SelectedSP", sp[i]);
         }
 
-        foreach(KeyValuePair<string, ObjectLevelDefinition> temp in spLevel) {
-            userProfileMgr.AddKeyPairConfig(heroKey + "_" + temp.Key, temp.Value.LevelNum);
+        foreach(KeyValuePair<string, ObjectLevelDefinition> unitLevel in spLevel) {
+            userProfileMgr.AddKeyPairConfig(heroKey + "_" + unitLevel.Key, unitLevel.Value.LevelNum);
         }
 
-        foreach(KeyValuePair<string, ObjectLevelDefinition> temp in allAutoHeroLevel) {
-            userProfileMgr.AddKeyPairConfig(heroKey + "_" + temp.Key, temp.Value.LevelNum);
+        foreach(KeyValuePair<string, ObjectLevelDefinition> unitLevel in allAutoHeroLevel) {
+            userProfileMgr.AddKeyPairConfig(heroKey + "_" + unitLevel.Key, unitLevel.Value.LevelNum);
         }
         SaveSelectedArmy();
-        foreach(KeyValuePair<string, ObjectLevelDefinition> temp in allArmyLevel) {
-            userProfileMgr.AddKeyPairConfig(heroKey + "_" + temp.Key, temp.Value.LevelNum.ToString());
+        foreach(KeyValuePair<string, ObjectLevelDefinition> unitLevel in allArmyLevel) {
+            userProfileMgr.AddKeyPairConfig(heroKey + "_" + unitLevel.Key, unitLevel.Value.LevelNum.ToString());
         }
 
         SaveUsedItem();
@@ -516,8 +516,8 @@ public class UserProfile {
         SaveSlotItemKey();
         SaveInGameQty();
 
-        foreach(KeyValuePair<string, ObjectLevelDefinition> temp in allSupportLevel) {
-            userProfileMgr.AddKeyPairConfig(heroKey + "_" + temp.Key, temp.Value.LevelNum.ToString());
+        foreach(KeyValuePair<string, ObjectLevelDefinition> unitLevel in allSupportLevel) {
+            userProfileMgr.AddKeyPairConfig(heroKey + "_" + unitLevel.Key, unitLevel.Value.LevelNum.ToString());
         }
 
         SaveLevelProgress();
@@ -565,10 +565,10 @@ public class UserProfile {
         userProfileMgr.ResetListConfig(heroKey + "_" + "SummonList");
         userProfileMgr.ResetListConfig(heroKey + "_" + "AutoHeroSummonList");
         userProfileMgr.ResetListConfig(heroKey + "_" + "ArmySummonList");
-        foreach(KeyValuePair<string, ObjectLevelDefinition> Key in allAutoHeroLevel){
-            if(Key.Value.LevelNum != "-1") {
-                userProfileMgr.AddListConfig(heroKey + "_" + "AutoHeroSummonList", Key.Key);
-                userProfileMgr.AddListConfig (heroKey + "_" + "SummonList", Key.Key);
+        foreach(KeyValuePair<string, ObjectLevelDefinition> autoHeroLevel in allAutoHeroLevel){
+            if(autoHeroLevel.Value.LevelNum != "-1") {
+                userProfileMgr.AddListConfig(heroKey + "_" + "AutoHeroSummonList", autoHeroLevel.Key);
+                userProfileMgr.AddListConfig (heroKey + "_" + "SummonList", autoHeroLevel.Key);
             }
             else {
                 userProfileMgr.AddListConfig (heroKey + "_" + "SummonList", "Lock");

@@ -74,16 +74,16 @@ public class SpecialAttackPool : MonoBehaviour
 		{
 			if(!OwnerCharacter.InverseDirection)
 			{
-				Effect tmpEffect = effectPrefabs[index].GetComponent<Effect>();
+				Effect effect = effectPrefabs[index].GetComponent<Effect>();
 				Vector3 pos = transform.position + effectPrefabs[index].transform.position;
-				if(tmpEffect != null){
-					if(tmpEffect.fixPositionX){
+				if(effect != null){
+					if(effect.fixPositionX){
 						pos.x = effectPrefabs[index].transform.position.x;
 					}
-					if(tmpEffect.fixPositionY){
+					if(effect.fixPositionY){
 						pos.y = effectPrefabs[index].transform.position.y;
 					}
-					if(tmpEffect.fixPositionZ){
+					if(effect.fixPositionZ){
 						pos.z = effectPrefabs[index].transform.position.z;
 					}
 				}
@@ -92,11 +92,11 @@ public class SpecialAttackPool : MonoBehaviour
 			}
 			else
 			{
-				Effect tmpEffect = effectPrefabs[index].GetComponent<Effect>();
+				Effect effect = effectPrefabs[index].GetComponent<Effect>();
 				GameObject go = (GameObject)Instantiate(effectPrefabs[index], 
-				                          new Vector3(tmpEffect != null && tmpEffect.fixPositionX ? effectPrefabs[index].transform.position.x : transform.position.x - effectPrefabs[index].transform.position.x, 
-				                                      tmpEffect != null && tmpEffect.fixPositionY ? effectPrefabs[index].transform.position.y : transform.position.y + effectPrefabs[index].transform.position.y, 
-				                                      tmpEffect != null && tmpEffect.fixPositionZ ? effectPrefabs[index].transform.position.z : transform.position.z + effectPrefabs[index].transform.position.z), 
+				                          new Vector3(effect != null && effect.fixPositionX ? effectPrefabs[index].transform.position.x : transform.position.x - effectPrefabs[index].transform.position.x, 
+				                                      effect != null && effect.fixPositionY ? effectPrefabs[index].transform.position.y : transform.position.y + effectPrefabs[index].transform.position.y, 
+				                                      effect != null && effect.fixPositionZ ? effectPrefabs[index].transform.position.z : transform.position.z + effectPrefabs[index].transform.position.z), 
 				                          Quaternion.identity);
 				go.transform.localScale = Vector3.Scale(go.transform.localScale, new Vector3(-1, 1, 1));
 			}

@@ -130,12 +130,12 @@ public class DramaDirector : MonoBehaviour
 			onCutHandler();
 		}
 
-		List<string> keepKeys = new List<string>();
+		List<string> removedKeys = new List<string>();
 		foreach(string key in actorFSMDict.Keys)
 		{
 			if(actorFSMDict[key] == null)
 			{
-				keepKeys.Add(key);
+				removedKeys.Add(key);
 			}
 			else
 			{
@@ -143,7 +143,7 @@ public class DramaDirector : MonoBehaviour
 			}
 		}
 
-		foreach(string key in keepKeys)
+		foreach(string key in removedKeys)
 		{
 			if(actorFSMDict[key] !=null)
 			{
@@ -259,10 +259,10 @@ public class DramaDirector : MonoBehaviour
 				}
 
 				dummyCollider = (GameObject)Instantiate(dummyColliderPrefab);
-				PhysicsEventDispatcher ched = dummyCollider.GetComponent<PhysicsEventDispatcher>();
-				ched.transform.parent = checkingTarget.transform.parent;
-				ched.transform.localPosition = pos;
-				ched.TriggerEnterHandler += HandleAllyTriggerEnter;
+				PhysicsEventDispatcher dispatcher = dummyCollider.GetComponent<PhysicsEventDispatcher>();
+				dispatcher.transform.parent = checkingTarget.transform.parent;
+				dispatcher.transform.localPosition = pos;
+				dispatcher.TriggerEnterHandler += HandleAllyTriggerEnter;
 
 				break;
 			case CHECKING_TYPE.SKILL_READY:
@@ -730,7 +730,7 @@ public class DramaDirector : MonoBehaviour
 
 		Debug.Log("SetupAction " + actionID + " actionDef.Key - " + actionDef.Key);
 
-		string actorVCounterID = actionDef.GetAttributeValue("actorID");
+		string actorID = actionDef.GetAttributeValue("actorID");
 		bool focusTarget = false;
 		if(actionDef.AttributeMap["cameraFocus"] != null)
 		{
@@ -748,19 +748,19 @@ public class DramaDirector : MonoBehaviour
 			return;
 		}
 
-		if(actorFSMDict.ContainsKey(actorVCounterID))
+		if(actorFSMDict.ContainsKey(actorID))
 		{
 			if(actorAction == ACTORBEHAVIOR.SETUP)
 			{
-				SetupActor(actorFSMDict[actorVCounterID].FsmVariables.GetFsmGameObject("script").Value.GetComponent<Character>(), actionDef);
+				SetupActor(actorFSMDict[actorID].FsmVariables.GetFsmGameObject("script").Value.GetComponent<Character>(), actionDef);
 				return;
 			}
 
-			actorFSMDict[actorVCounterID].FsmVariables.GetFsmInt("actionID").Value = currentActionID;
+			actorFSMDict[actorID].FsmVariables.GetFsmInt("actionID").Value = currentActionID;
 
-			actorWorker = actorFSMDict[actorVCounterID].FsmVariables.GetFsmGameObject("root").Value;
+			actorWorker = actorFSMDict[actorID].FsmVariables.GetFsmGameObject("root").Value;
 
-			if(!actorFSMDict[actorVCounterID].enabled)
+			if(!actorFSMDict[actorID].enabled)
 			{
 				PlayMakerFSM[] subFSMs = actorWorker.GetComponentsInChildren<PlayMakerFSM>();
 				foreach(PlayMakerFSM fsm in subFSMs)
@@ -768,38 +768,38 @@ public class DramaDirector : MonoBehaviour
 					fsm.enabled = false;
 				}
 			}
-			actorFSMDict[actorVCounterID].enabled = true;
+			actorFSMDict[actorID].enabled = true;
 
-			actorFSMDict[actorVCounterID].SendEvent("ACTION");
+			actorFSMDict[actorID].SendEvent("ACTION");
 		}
-		else if(actorVCounterID == "HERO" || actorVCounterID == "H_PORTAL" || actorVCounterID == "E_PORTAL" || actorVCounterID == "SUMMON")
+		else if(actorID == "HERO" || actorID == "H_PORTAL" || actorID == "E_PORTAL" || actorID == "SUMMON")
 		{
-			Character heroCharacter;
+			Character actorCharacter;
 
-			if(actorVCounterID == "HERO")
+			if(actorID == "HERO")
 			{
-				heroCharacter = unitManager.SummonedHero;
+				actorCharacter = unitManager.SummonedHero;
 			}
-			else if(actorVCounterID == "H_PORTAL")
+			else if(actorID == "H_PORTAL")
 			{
-				heroCharacter = unitManager.HomePortal;
+				actorCharacter = unitManager.HomePortal;
 			}
-			else if(actorVCounterID == "E_PORTAL")
+			else if(actorID == "E_PORTAL")
 			{
-				heroCharacter = unitManager.EnemyPortal;
+				actorCharacter = unitManager.EnemyPortal;
 			}
 			else
 			{
-				heroCharacter = summonUnit;
+				actorCharacter = summonUnit;
 			}
 
 			if(actorAction == ACTORBEHAVIOR.SETUP)
 			{
-				SetupActor(heroCharacter, actionDef);
+				SetupActor(actorCharacter, actionDef);
 				return;
 			}
 
-			actorWorker = heroCharacter.gameObject;
+			actorWorker = actorCharacter.gameObject;
 			PlayMakerFSM stateFSM = actorWorker.transform.parent.gameObject.GetComponentInChildren<PlayMakerFSM>();
 			if(stateFSM)
 			{
@@ -817,7 +817,7 @@ public class DramaDirector : MonoBehaviour
 				actorFSM.FsmVariables.GetFsmGameObject("root").Value = actorWorker.transform.parent.gameObject;
 				actorFSM.GetComponent<FSMEnentTransporter>().onTrggerBoolEvent += EndActionHandler;
 	
-				actorFSMDict.Add(actorVCounterID, actorFSM);
+				actorFSMDict.Add(actorID, actorFSM);
 	
 				actorFSM.SendEvent("ACTION");
 				actorWorker = actorFSM.FsmVariables.GetFsmGameObject("root").Value;
@@ -830,14 +830,14 @@ public class DramaDirector : MonoBehaviour
 				Debug.LogError("Need to creat actor before SETUP");
 				return;
 			}
-			Definition actorUnitKey = Manager.ArmyUnitConfig.GetDefinitionByInternalKey(actionDef.GetAttributeValue("actorUnit"));
-			UnitType unitType = (UnitType)System.Enum.Parse(typeof(UnitType), (string)actorUnitKey.AttributeMap["unitType"], true);
+			Definition actorUnitDef = Manager.ArmyUnitConfig.GetDefinitionByInternalKey(actionDef.GetAttributeValue("actorUnit"));
+			UnitType unitType = (UnitType)System.Enum.Parse(typeof(UnitType), (string)actorUnitDef.AttributeMap["unitType"], true);
 			UnitOwner owner = UnitOwner.Player;
 			if(unitType == UnitType.EnemyUnit || unitType == UnitType.Boss)
 			{
 				owner = UnitOwner.Enemy;
 			}
-			Vector3 startPos = unitManager.GetNextSpawnPosition(actorUnitKey, owner);
+			Vector3 startPos = unitManager.GetNextSpawnPosition(actorUnitDef, owner);
 			if(actionDef.AttributeMap["startPoint"] != null)
 			{
 				string[] posArr = actionDef.GetAttributeValue("startPoint").Split(new char[]{','});
@@ -847,7 +847,7 @@ public class DramaDirector : MonoBehaviour
 					startPos.x = float.Parse(posArr[0]);
 				}
 			}
-			actorWorker = unitManager.UnitSpawn(actorVCounterID, actorUnitKey, startPos, owner, true);
+			actorWorker = unitManager.UnitSpawn(actorID, actorUnitDef, startPos, owner, true);
 
 			PlayMakerFSM stateFSM = actorWorker.GetComponentInChildren<PlayMakerFSM>();
 			if(stateFSM)
@@ -861,12 +861,12 @@ public class DramaDirector : MonoBehaviour
 				actorFSM.transform.parent = actorWorker.transform;
 				actorFSM.transform.localPosition = Vector3.zero;
 				actorFSM.FsmVariables.GetFsmInt("actionID").Value = currentActionID;
-				actorFSM.FsmVariables.GetFsmString("unitKey").Value = actorUnitKey.Key;
+				actorFSM.FsmVariables.GetFsmString("unitKey").Value = actorUnitDef.Key;
 				actorFSM.FsmVariables.GetFsmGameObject("script").Value = actorWorker.GetComponentInChildren<Unit>().gameObject;
 				actorFSM.FsmVariables.GetFsmGameObject("root").Value = actorWorker;
 				actorFSM.GetComponent<FSMEnentTransporter>().onTrggerBoolEvent += EndActionHandler;
 	
-				actorFSMDict.Add(actorVCounterID, actorFSM);
+				actorFSMDict.Add(actorID, actorFSM);
 	
 				actorFSM.SendEvent("ACTION");
 				actorWorker = actorFSM.FsmVariables.GetFsmGameObject("root").Value;

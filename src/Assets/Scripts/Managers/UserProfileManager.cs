@@ -453,8 +453,8 @@ public class UserProfileManager : MonoBehaviour
                 AddKeyPairConfig(heroKey + "_" + armyList[i].Key, "-1");
             }
         }
-        Definition bd = Manager.EnvUnitConfig.BaseDef;
-        AddKeyPairConfig(heroKey + "_" + bd.Key, "1");
+        Definition baseDef = Manager.EnvUnitConfig.BaseDef;
+        AddKeyPairConfig(heroKey + "_" + baseDef.Key, "1");
         AddKeyPairConfig(heroKey + "_" + KEY_MP_GENERATOR_LEVEL, "1");
 
         AddKeyPairConfig(heroKey + "_" + KEY_SUMMON_SLOT_LIMIT, "1");

@@ -20,9 +20,9 @@ public class SummonCoolDownBuff : Buff {
 		originalCoolDown = coolDown.Value;
 		unit = GetComponentInChildren<Hero>();
 		AutoHeroSummonButton[] summonControls = GameObject.Find ("AutoHeroControl").GetComponentsInChildren<AutoHeroSummonButton>();
-		SummonButton[] summonControls2 = GameObject.Find (GlobalConfig.GAMEOBJ_SUMMONCONTROL[(int)Manager.UserProfileManager.LayoutSetting]).GetComponentsInChildren<SummonButton>();
+		SummonButton[] unitSummonControls = GameObject.Find (GlobalConfig.GAMEOBJ_SUMMONCONTROL[(int)Manager.UserProfileManager.LayoutSetting]).GetComponentsInChildren<SummonButton>();
 		this.summonButtons = new List<SummonButton>(summonControls);
-		this.summonButtons.AddRange(summonControls2);
+		this.summonButtons.AddRange(unitSummonControls);
 	}
 	
 	public override void AddBuff (BuffData buff)

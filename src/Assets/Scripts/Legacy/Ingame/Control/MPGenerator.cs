@@ -207,8 +207,8 @@ public class MPGenerator : MonoBehaviour
             return;
         }
         Hero targetHero = (unitOwner == UnitOwner.Player) ? unitManager.SummonedHero : unitManager.SummonedEnemyHero;
-        GameObject obj = Instantiate(levelup, targetHero.transform.position, Quaternion.identity) as GameObject;
-        obj.transform.parent = targetHero.transform;
+        GameObject levelupEffect = Instantiate(levelup, targetHero.transform.position, Quaternion.identity) as GameObject;
+        levelupEffect.transform.parent = targetHero.transform;
     }
 
     public void SyncMPInfo(MPData mpData)

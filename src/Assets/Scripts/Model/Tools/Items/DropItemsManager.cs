@@ -303,10 +303,10 @@ public class DropItemsManager : MonoBehaviour
 	}
 
 	public GameObject LoadItemResource(GameObject sourceObject, Definition itemDef, float xForce){
-		GameObject gameObject = sourceObject;
+		GameObject itemObject = sourceObject;
 		string resourcePath = null;
 		try{
-			if(gameObject == null){
+			if(itemObject == null){
 				resourcePath = RESOURCE_ITEM_DIR + itemDef.Key;
 				
 				if(itemDef.AttributeMap.ContainsKey("hidden") && (string)itemDef.AttributeMap["hidden"] != "0"){
@@ -324,14 +324,14 @@ public class DropItemsManager : MonoBehaviour
 						}
 					}
 				}
-				gameObject = (GameObject) Instantiate (Resources.Load(resourcePath, typeof(GameObject)));
+				itemObject = (GameObject) Instantiate (Resources.Load(resourcePath, typeof(GameObject)));
 			}
 			else{            
-				gameObject = (GameObject) Instantiate (sourceObject);
+				itemObject = (GameObject) Instantiate (sourceObject);
 			}
-			gameObject.transform.parent = itemParent;
+			itemObject.transform.parent = itemParent;
 			
-			Item itemController = gameObject.GetComponent<Item> ();
+			Item itemController = itemObject.GetComponent<Item> ();
 			itemController.ItemDef = itemDef;
 			
 			string configAppearDuration = "appearDuration";
@@ -356,24 +356,24 @@ public class DropItemsManager : MonoBehaviour
 			Debug.Log(resourcePath);
 			Debug.Log("** EXCEPTION " + e.Message);
 		}
-		return gameObject;
+		return itemObject;
 	}	
 
 
 	bool ProcessForceDrop(Character deadChar){
 		List<string> forceDropItemList = new List<string>();
 		if(deadChar.BasicItemDict != null){
-			foreach(KeyValuePair<string, Dictionary<string, string>> count in deadChar.BasicItemDict){
-				if(float.Parse(count.Value[KEY_ITEM_PROB], System.Globalization.CultureInfo.InvariantCulture) >= 1){
-					forceDropItemList.Add(count.Key);
+			foreach(KeyValuePair<string, Dictionary<string, string>> item in deadChar.BasicItemDict){
+				if(float.Parse(item.Value[KEY_ITEM_PROB], System.Globalization.CultureInfo.InvariantCulture) >= 1){
+					forceDropItemList.Add(item.Key);
 				}
 			}
 		}
 
 		if(deadChar.ItemList != null){
-			foreach(KeyValuePair<string, float> count in deadChar.ItemList){
-				if(count.Value >= 1){
-					forceDropItemList.Add(count.Key);
+			foreach(KeyValuePair<string, float> item in deadChar.ItemList){
+				if(item.Value >= 1){
+					forceDropItemList.Add(item.Key);
 				}
 			}
 		}
@@ -392,13 +392,13 @@ public class DropItemsManager : MonoBehaviour
 		if(deadCharacter.BasicItemDict == null){
 			return null;
 		}
-		foreach(KeyValuePair<string, Dictionary<string, string>> count in deadCharacter.BasicItemDict){
-			float currentZone = lastProb + float.Parse(count.Value[KEY_ITEM_PROB], System.Globalization.CultureInfo.InvariantCulture);
+		foreach(KeyValuePair<string, Dictionary<string, string>> item in deadCharacter.BasicItemDict){
+			float currentZone = lastProb + float.Parse(item.Value[KEY_ITEM_PROB], System.Globalization.CultureInfo.InvariantCulture);
 			if(maxRange < currentZone){
-				return count.Key;
+				return item.Key;
 			}
 			else{
-				lastProb += float.Parse(count.Value[KEY_ITEM_PROB], System.Globalization.CultureInfo.InvariantCulture);
+				lastProb += float.Parse(item.Value[KEY_ITEM_PROB], System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 		return null;
