@@ -172,11 +172,7 @@ public class UpgradeCreature : UITabController
 	}
 	private string GetUnitResourcePath(Definition unitDef)
 	{
-		string path = null;
-	
-		path = "Prefabs/Creatures/Allies/Units/" + unitDef.Key;
-	
-		return path;
+		return "Prefabs/Creatures/Allies/Units/" + unitDef.Key;
 	}
 	#endregion
 }

@@ -65,7 +65,6 @@ public class UpgradeHero : UITabController
 		this.upgradeButtonList.Add (button);
 
 		int cnt = 0;
-		cnt = 0;
 		Dictionary<string, ObjectLevelDefinition> unlockHero = new Dictionary<string, ObjectLevelDefinition> (userProfileManager.GetSelectedProfile ().SPLevel);
 		foreach (KeyValuePair<string, ObjectLevelDefinition> kv in unlockHero) {
 			Configuration selectedConfig = Manager.SpConfig;

@@ -43,11 +43,11 @@ public class UpgradeItem : UITabController
 		Dictionary<string, int> inGameItem = new Dictionary<string, int> (userProfile.InGameItemQty);
 		List<Definition> spIngamelIst;
 		if (userProfile.GameMode == GamePlayMode.PVE) {
-			spIngamelIst = Manager.ItemConfig.GetSharedInGameItemList ().ArrayToList ();;
+			spIngamelIst = Manager.ItemConfig.GetSharedInGameItemList ().ArrayToList ();
 			spIngamelIst.AddRange (Manager.ItemConfig.GetPVEInGameItemList ().ArrayToList ());
 		}
 		else {
-			spIngamelIst = Manager.ItemConfig.GetSharedInGameItemList ().ArrayToList ();;
+			spIngamelIst = Manager.ItemConfig.GetSharedInGameItemList ().ArrayToList ();
 			spIngamelIst.AddRange (Manager.ItemConfig.GetPVPInGameItemList ().ArrayToList ());
 		}
 

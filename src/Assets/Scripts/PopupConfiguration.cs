@@ -38,9 +38,7 @@ public class PopupConfiguration : Configuration
         ArrayList keys = new ArrayList();
         keys.Add(pKey);
 
-        Definition popupDef = GetDefinitionByKeyPath(keys);
-
-        return popupDef;
+        return GetDefinitionByKeyPath(keys);
     }
 
     public Definition GetPopupSetting(string pInternalKey, string pSubKey)

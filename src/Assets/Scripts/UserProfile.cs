@@ -485,8 +485,7 @@ public class UserProfile {
     public ObjectLevelDefinition GetCurrectLevel(Configuration config, string key) {
         var levelString = userProfileMgr.GetKeyPairConfig(heroKey + "_" + key);
         int level = levelString == null ? -1 : int.Parse(levelString);
-        ObjectLevelDefinition currentLevel = config.GetSpecificLevel(key, level);
-        return currentLevel;
+        return config.GetSpecificLevel(key, level);
     }
 
     public void SaveUserProfile() {

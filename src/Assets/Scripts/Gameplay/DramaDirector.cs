@@ -742,8 +742,7 @@ public class DramaDirector : MonoBehaviour
 		ACTORBEHAVIOR actorAction = (ACTORBEHAVIOR)System.Enum.Parse(typeof(ACTORBEHAVIOR), actionDef.GetAttributeValue("actionType"), true);
 		if(actorAction == ACTORBEHAVIOR.DROP)
 		{
-			Vector3 summonPos = lastUintDeadPos;
-			DropItem(actionDef.GetAttributeValue("itemKey"), summonPos);
+			DropItem(actionDef.GetAttributeValue("itemKey"), lastUintDeadPos);
 			EndActionHandler(false);
 			return;
 		}

@@ -48,6 +48,6 @@ public class SummonCoolDownBuff : Buff {
 	}
 	
 	override protected void UpdateValue(float value) {
-		fsm.FsmVariables.GetFsmFloat("summonInterval").Value = (float)value;
+		fsm.FsmVariables.GetFsmFloat("summonInterval").Value = value;
 	}
 }

@@ -49,8 +49,6 @@ public class AutoHeight : MonoBehaviour {
 		System.Type T = System.Type.GetType("UnityEditor.GameView,UnityEditor");
 		System.Reflection.MethodInfo GetSizeOfMainGameView = T.GetMethod("GetSizeOfMainGameView",System.Reflection.BindingFlags.NonPublic| System.Reflection.BindingFlags.Static);
 		
-		  System.Object Res = GetSizeOfMainGameView.Invoke(null,null);
-		
-		  return (Vector2)Res;
+		  return (Vector2)GetSizeOfMainGameView.Invoke(null,null);
 	}
 }

@@ -58,9 +58,9 @@ public class UIEnhancedLocalize : MonoBehaviour {
         if (mLanguage != loc.currentLanguage) {
             UIWidget widget = GetComponent<UIWidget>();
 
-            UISysFontLabel usflb = (object)widget as UISysFontLabel;
-            UILabel lbl = (object)widget as UILabel;
-            UISprite sp = (object)widget as UISprite;
+            UISysFontLabel usflb = widget as UISysFontLabel;
+            UILabel lbl = widget as UILabel;
+            UISprite sp = widget as UISprite;
 
             if (usflb != null) {
                 if ((string.IsNullOrEmpty(mLanguage) && string.IsNullOrEmpty(this.textKey))) {
@@ -90,8 +90,7 @@ public class UIEnhancedLocalize : MonoBehaviour {
                 AdjustLangStyle(lbl);
             } else if (sp != null) {
                 sp.atlas = GetAltasTextrure(loc, sp.atlas);
-                string newContent = string.IsNullOrEmpty(this.imageKey) ? sp.spriteName : loc.Get(this.imageKey);
-                sp.spriteName = newContent;
+                sp.spriteName = string.IsNullOrEmpty(this.imageKey) ? sp.spriteName : loc.Get(this.imageKey);
                 //因為轉換語系後，圖形會有大小不一致的情形
                 //因此在這邊做圖片初始大小，適應於每個語系
                 if (this.makePixelPerfect) {

@@ -124,8 +124,7 @@ public class MPGenerator : MonoBehaviour
 
     public bool IsMaxMPLevel()
     {
-        bool isMaxLevel = (currentMPLevel + 1 >= mpDef.LevelArray.Count) ? true : false;
-        return isMaxLevel;
+        return (currentMPLevel + 1 >= mpDef.LevelArray.Count) ? true : false;
     }
 
     public bool UpgradeMPGenerator()
