@@ -89,7 +89,7 @@ public class SlotGroupControl : MonoBehaviour
 		{
 			if(user.GameMode == GamePlayMode.PVE)
 			{
-				currentSlotLimit = 1;
+				currentSlotLimit = ItemConfiguration.PVE_ITEM_SLOT_LIMIT;
 				selectedKeyList = user.ActivatedItem;
 			}
 			else
@@ -97,7 +97,7 @@ public class SlotGroupControl : MonoBehaviour
 				List<string> itemKeyList = user.SlotItemKey[(int)GamePlayMode.PVP];
 				selectedKeyList = itemKeyList.GetRange(4, itemKeyList.Count - 4);
 				
-				currentSlotLimit = 4;
+				currentSlotLimit = ItemConfiguration.PVP_ITEM_SLOT_LIMIT;
 			}
 			
 			conf = Manager.ItemConfig;

@@ -574,7 +574,7 @@ public class UserProfile {
             }
         }
 
-        for(int i = 0; i < 5; i++) {
+        for(int i = 0; i < UserProfileManager.MAX_SELECT_ARMY; i++) {
             if(i < selectedArmy.Count) {
                 userProfileMgr.AddListConfig (heroKey + "_" + "ArmySummonList", selectedArmy [i]);
                 userProfileMgr.AddListConfig (heroKey + "_" + "SummonList", selectedArmy [i]);

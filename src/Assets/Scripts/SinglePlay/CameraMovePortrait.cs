@@ -31,11 +31,11 @@ public class CameraMovePortrait : MonoBehaviour {
 
 		float resizedScreenWidth= (Screen.height * screenWidth / Screen.width);
 		if( Manager.UserProfileManager.LayoutSetting == UILayout.Tablet01 ) {
-			yMin= resizedScreenWidth/2 - 300f*resizedScreenWidth/1280f;
+			yMin= resizedScreenWidth/2 - EnvManager.CONTROL_UI_HEIGHT_TABLET*resizedScreenWidth/1280f;
 			yMax= stageSize.y - resizedScreenWidth/2;
 		} else {
-			yMin= resizedScreenWidth/2 - 158f*resizedScreenWidth/1280f;
-			yMax= stageSize.y - resizedScreenWidth/2 + 110f*resizedScreenWidth/1280f;
+			yMin= resizedScreenWidth/2 - EnvManager.CONTROL_UI_HEIGHT*resizedScreenWidth/1280f;
+			yMax= stageSize.y - resizedScreenWidth/2 + EnvManager.HUD_HEIGHT*resizedScreenWidth/1280f;
 		}
 
 		transform.localPosition= new Vector3(0, yMin, 0);
@@ -53,11 +53,11 @@ public class CameraMovePortrait : MonoBehaviour {
 			Vector3 stageSize= envManager.GetStageSize();
 			float factor= resizedScreenWidth/1280f;
 			if( Manager.UserProfileManager.LayoutSetting == UILayout.Tablet01 ) {
-				yMin= resizedScreenWidth/2 - 300f*factor;
-				yMax= stageSize.y - resizedScreenWidth/2 + 0f*factor;
+				yMin= resizedScreenWidth/2 - EnvManager.CONTROL_UI_HEIGHT_TABLET*factor;
+				yMax= stageSize.y - resizedScreenWidth/2 + EnvManager.HUD_HEIGHT_TABLET*factor;
 			} else {
-				yMin= resizedScreenWidth/2 - 158f*factor;
-				yMax= stageSize.y - resizedScreenWidth/2 + 110f*factor;
+				yMin= resizedScreenWidth/2 - EnvManager.CONTROL_UI_HEIGHT*factor;
+				yMax= stageSize.y - resizedScreenWidth/2 + EnvManager.HUD_HEIGHT*factor;
 			}
 		}
 	}

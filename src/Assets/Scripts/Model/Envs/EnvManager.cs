@@ -96,7 +96,7 @@ public class EnvManager : MonoBehaviour
 
 	void SetupStageBound(){
 		numFloor = levelConfig.GetLevel(currentLevel).StageBackgrounds.Count;
-		floorGap = 50f;
+		floorGap = DEFAULT_FLOOR_GAP;
 		Debug.Log("floorGap - " + floorGap);
 		
 		bgParent = GameObject.Find("StageBG");
