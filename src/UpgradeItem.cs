@@ -41,29 +41,29 @@ public class UpgradeItem : UITabController
 		UpgradeButton button;
 
 		Dictionary<string, int> inGameItem = new Dictionary<string, int> (userProfile.InGameItemQty);
-		List<Definition> spIngamelIst;
+		List<Definition> itemList;
 		if (userProfile.GameMode == GamePlayMode.PVE) {
-			spIngamelIst = Manager.ItemConfig.GetSharedInGameItemList ().ArrayToList ();
-			spIngamelIst.AddRange (Manager.ItemConfig.GetPVEInGameItemList ().ArrayToList ());
+			itemList = Manager.ItemConfig.GetSharedInGameItemList ().ArrayToList ();
+			itemList.AddRange (Manager.ItemConfig.GetPVEInGameItemList ().ArrayToList ());
 		}
 		else {
-			spIngamelIst = Manager.ItemConfig.GetSharedInGameItemList ().ArrayToList ();
-			spIngamelIst.AddRange (Manager.ItemConfig.GetPVPInGameItemList ().ArrayToList ());
+			itemList = Manager.ItemConfig.GetSharedInGameItemList ().ArrayToList ();
+			itemList.AddRange (Manager.ItemConfig.GetPVPInGameItemList ().ArrayToList ());
 		}
 
 
 		for (int nCnt = 0; nCnt < Manager.ItemConfig.BeforeItemList.Count; ++nCnt) {
 			unitDef = (Definition)(Manager.ItemConfig.BeforeItemList [nCnt] );
 			if ((string)unitDef.AttributeMap [System.Enum.GetName (typeof(GamePlayMode), userProfile.GameMode)] == "1") {
-				spIngamelIst.Add (unitDef);
+				itemList.Add (unitDef);
 				int qty = 0;
 				Manager.UserProfileManager.GetSelectedProfile ().BeforeGameItemQty.TryGetValue (unitDef.Key, out qty);
 				inGameItem.Add (unitDef.Key, qty);
 			}
 		}
-		for (int nCnt = 0; nCnt < spIngamelIst.Count; ++nCnt) 
+		for (int nCnt = 0; nCnt < itemList.Count; ++nCnt) 
 		{
-			if (inGameItem.ContainsKey(spIngamelIst[nCnt].Key))
+			if (inGameItem.ContainsKey(itemList[nCnt].Key))
 			{
 				Configuration selectedConfig = Manager.ItemConfig;
 				
@@ -73,7 +73,7 @@ public class UpgradeItem : UITabController
 				cloneObject.transform.localPosition = Vector3.zero;
 				
 				button = cloneObject.GetComponentInChildren<UpgradeItemObj> ();
-				button.SetupButton (owner, PurchaseType.Item, selectedConfig, spIngamelIst [nCnt], inGameItem [spIngamelIst [nCnt].Key]);
+				button.SetupButton (owner, PurchaseType.Item, selectedConfig, itemList [nCnt], inGameItem [itemList [nCnt].Key]);
 				
 				button.OnNotEnoughCash = this.OnNotEnoughCash;
 				this.upgradeButtonList.Add (button);

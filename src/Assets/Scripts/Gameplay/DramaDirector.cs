@@ -8,10 +8,10 @@ public class DramaDirector : MonoBehaviour
 	private int currentShotID = 0;
 	private int currentActionID = 0;
 
-	private Definition shotDif;
+	private Definition shotDef;
 	private List<Definition> actionList;
 
-	private Vector3 lastUintDeadPos = Vector3.zero;
+	private Vector3 lastUnitDeadPos = Vector3.zero;
 
 	private Dictionary<string, PlayMakerFSM> actorFSMDict;
 
@@ -35,7 +35,7 @@ public class DramaDirector : MonoBehaviour
 	private GameObject checkingButtonObject;
 	private Character summonUnit;
 	private Item dropedItem;
-	private CHECKING_TYPE currentYype;
+	private CHECKING_TYPE currentCheckingType;
 	private string checkValue;
 
 	private double origMpRate;
@@ -102,7 +102,7 @@ public class DramaDirector : MonoBehaviour
 		currentShotID = pShotID;
 		this.onCutHandler += endShotHandler;
 
-		shotDif = Manager.StoryboardConfig.GetShotDefinition(pShotID);
+		shotDef = Manager.StoryboardConfig.GetShotDefinition(pShotID);
 		actionList = Manager.StoryboardConfig.GetShotActionList(pShotID);
 
 		mPGenerator.TriggerTimer = false;
@@ -114,9 +114,9 @@ public class DramaDirector : MonoBehaviour
 	{
 		mPGenerator.TriggerTimer = true;
 
-		if(beforeChecking && shotDif.ChildObjectMap.ContainsKey("checking"))
+		if(beforeChecking && shotDef.ChildObjectMap.ContainsKey("checking"))
 		{
-			checkingDef = (Definition)shotDif.ChildObjectMap["checking"];
+			checkingDef = (Definition)shotDef.ChildObjectMap["checking"];
 			SetupChecking(checkingDef);
 			return;
 		}
@@ -235,7 +235,7 @@ public class DramaDirector : MonoBehaviour
 			Manager.PopupManager.HidePopup(hintsPopup.showTicket);
 		}
 
-		currentYype = (CHECKING_TYPE)System.Enum.Parse(typeof(CHECKING_TYPE), checkingDef.GetAttributeValue("checkingType"), true);
+		currentCheckingType = (CHECKING_TYPE)System.Enum.Parse(typeof(CHECKING_TYPE), checkingDef.GetAttributeValue("checkingType"), true);
 
 		string targetKey = checkingDef.GetAttributeValue("target");
 		checkValue = checkingDef.GetAttributeValue("targetValue");
@@ -247,7 +247,7 @@ public class DramaDirector : MonoBehaviour
 		}
 		checkingTarget = actorFSMDict[targetKey].FsmVariables.GetFsmGameObject("root").Value;
 
-		switch(currentYype)
+		switch(currentCheckingType)
 		{
 			case CHECKING_TYPE.MOVE:
 				Vector3 pos = Vector3.zero;
@@ -384,7 +384,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleDropedItemitemPickEvent(Item sender)
 	{
-		if(currentYype != CHECKING_TYPE.PICK_ITEM)
+		if(currentCheckingType != CHECKING_TYPE.PICK_ITEM)
 		{
 			return;
 		}
@@ -394,7 +394,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleHitTargetDelegate()
 	{
-		if(currentYype != CHECKING_TYPE.HIT)
+		if(currentCheckingType != CHECKING_TYPE.HIT)
 		{
 			return;
 		}
@@ -410,13 +410,13 @@ public class DramaDirector : MonoBehaviour
 	//------------------------------------------------------
 	private void HandleUnitDead(object sender)
 	{
-		if(currentYype != CHECKING_TYPE.DEAD)
+		if(currentCheckingType != CHECKING_TYPE.DEAD)
 		{
 			return;
 		}
 		if(checkingTarget)
 		{
-			lastUintDeadPos = checkingTarget.transform.position;
+			lastUnitDeadPos = checkingTarget.transform.position;
 			checkingTarget.GetComponentInChildren<Character>().unitDeadEvent -= HandleUnitDead;
 		}
 		checkingTarget = null;
@@ -426,7 +426,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleAllyTriggerEnter(Collider other)
 	{
-		if(currentYype != CHECKING_TYPE.MOVE)
+		if(currentCheckingType != CHECKING_TYPE.MOVE)
 		{
 			return;
 		}
@@ -443,7 +443,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleSkillReady(int spIndex)
 	{
-		if(currentYype != CHECKING_TYPE.SKILL_READY)
+		if(currentCheckingType != CHECKING_TYPE.SKILL_READY)
 		{
 			return;
 		}
@@ -454,7 +454,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleSkillActived(int spIndex)
 	{
-		if(currentYype != CHECKING_TYPE.SKILL_USED)
+		if(currentCheckingType != CHECKING_TYPE.SKILL_USED)
 		{
 			return;
 		}
@@ -465,7 +465,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleSummonReady(int summonIndex)
 	{
-		if(currentYype != CHECKING_TYPE.SUMMON_READY)
+		if(currentCheckingType != CHECKING_TYPE.SUMMON_READY)
 		{
 			return;
 		}
@@ -476,7 +476,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleSummonedUnit(GameObject unitGameObject)
 	{
-		if(currentYype != CHECKING_TYPE.SUMMON_USED)
+		if(currentCheckingType != CHECKING_TYPE.SUMMON_USED)
 		{
 			return;
 		}
@@ -489,7 +489,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleItemPanelTrigger(GameObject sender, bool Swapped)
 	{
-		if(currentYype != CHECKING_TYPE.ITEM_SWITCH)
+		if(currentCheckingType != CHECKING_TYPE.ITEM_SWITCH)
 		{
 			return;
 		}
@@ -506,7 +506,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleItemUsed(string key)
 	{
-		if(currentYype != CHECKING_TYPE.USE_ITEM)
+		if(currentCheckingType != CHECKING_TYPE.USE_ITEM)
 		{
 			return;
 		}
@@ -517,7 +517,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleMpLevelUp()
 	{
-		if(currentYype != CHECKING_TYPE.MP_UPGRADE)
+		if(currentCheckingType != CHECKING_TYPE.MP_UPGRADE)
 		{
 			return;
 		}
@@ -528,7 +528,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandlePanelSwapped(GameObject sender, bool Swapped)
 	{
-		if(currentYype != CHECKING_TYPE.PANEL_SLIDED)
+		if(currentCheckingType != CHECKING_TYPE.PANEL_SLIDED)
 		{
 			return;
 		}
@@ -742,7 +742,7 @@ public class DramaDirector : MonoBehaviour
 		ACTORBEHAVIOR actorAction = (ACTORBEHAVIOR)System.Enum.Parse(typeof(ACTORBEHAVIOR), actionDef.GetAttributeValue("actionType"), true);
 		if(actorAction == ACTORBEHAVIOR.DROP)
 		{
-			DropItem(actionDef.GetAttributeValue("itemKey"), lastUintDeadPos);
+			DropItem(actionDef.GetAttributeValue("itemKey"), lastUnitDeadPos);
 			EndActionHandler(false);
 			return;
 		}

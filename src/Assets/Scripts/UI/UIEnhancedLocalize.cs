@@ -58,20 +58,20 @@ public class UIEnhancedLocalize : MonoBehaviour {
         if (mLanguage != loc.currentLanguage) {
             UIWidget widget = GetComponent<UIWidget>();
 
-            UISysFontLabel usflb = widget as UISysFontLabel;
+            UISysFontLabel sysFontLabel = widget as UISysFontLabel;
             UILabel lbl = widget as UILabel;
             UISprite sp = widget as UISprite;
 
-            if (usflb != null) {
+            if (sysFontLabel != null) {
                 if ((string.IsNullOrEmpty(mLanguage) && string.IsNullOrEmpty(this.textKey))) {
-                    this.textKey = usflb.Text;
+                    this.textKey = sysFontLabel.Text;
                 }
                 string newText = this.textKey;
                 if (!string.IsNullOrEmpty(this.textKey) && this.textKey.StartsWith("txt_")) {
                     newText = loc.Get(this.textKey);
                 }
-                usflb.Text = newText;
-                AdjustLangStyle(usflb);
+                sysFontLabel.Text = newText;
+                AdjustLangStyle(sysFontLabel);
             }
 
             if (lbl != null) {
@@ -154,10 +154,10 @@ public class UIEnhancedLocalize : MonoBehaviour {
         }
     }
 
-    void AdjustLangStyle(UISysFontLabel sflb) {
+    void AdjustLangStyle(UISysFontLabel sysFontLabel) {
         for (int i = 0; i < lblSize.Length; i++) {
             if (Localization.instance.currentLanguage == Localization.instance.languages[i].name) {
-                sflb.FontSize = lblSize[i];
+                sysFontLabel.FontSize = lblSize[i];
             }
         }
     }
