@@ -37,7 +37,7 @@ public class UpgradeItem : UITabController
 		this.upgradeButtonList = new List<UpgradeButton> ();
 
 		GameObject cloneObject;
-		Definition unitDef;
+		Definition itemDef;
 		UpgradeButton button;
 
 		Dictionary<string, int> inGameItem = new Dictionary<string, int> (userProfile.InGameItemQty);
@@ -53,12 +53,12 @@ public class UpgradeItem : UITabController
 
 
 		for (int nCnt = 0; nCnt < Manager.ItemConfig.BeforeItemList.Count; ++nCnt) {
-			unitDef = (Definition)(Manager.ItemConfig.BeforeItemList [nCnt] );
-			if ((string)unitDef.AttributeMap [System.Enum.GetName (typeof(GamePlayMode), userProfile.GameMode)] == "1") {
-				itemList.Add (unitDef);
+			itemDef = (Definition)(Manager.ItemConfig.BeforeItemList [nCnt] );
+			if ((string)itemDef.AttributeMap [System.Enum.GetName (typeof(GamePlayMode), userProfile.GameMode)] == "1") {
+				itemList.Add (itemDef);
 				int qty = 0;
-				Manager.UserProfileManager.GetSelectedProfile ().BeforeGameItemQty.TryGetValue (unitDef.Key, out qty);
-				inGameItem.Add (unitDef.Key, qty);
+				Manager.UserProfileManager.GetSelectedProfile ().BeforeGameItemQty.TryGetValue (itemDef.Key, out qty);
+				inGameItem.Add (itemDef.Key, qty);
 			}
 		}
 		for (int nCnt = 0; nCnt < itemList.Count; ++nCnt) 
