@@ -63,8 +63,7 @@ public class DropItemsManager : MonoBehaviour
 			hero = unitManager.SummonedHero;
 		}
 
-		int currentLevel = LevelManager.CurrentLevel;
-		levelDef = levelConfig.GetLevel(currentLevel);
+		levelDef = levelConfig.GetLevel(LevelManager.CurrentLevel);
 
 		dropLimit = new Dictionary<string, int>();
 		float coinsLimitBonus = 1;
