@@ -8,10 +8,10 @@ public class DramaDirector : MonoBehaviour
 	private int currentShotID = 0;
 	private int currentActionID = 0;
 
-	private Definition shotDif;
+	private Definition shotDef;
 	private List<Definition> actionList;
 
-	private Vector3 lastUintDeadPos = Vector3.zero;
+	private Vector3 lastUnitDeadPos = Vector3.zero;
 
 	private Dictionary<string, PlayMakerFSM> actorFSMDict;
 
@@ -35,7 +35,7 @@ public class DramaDirector : MonoBehaviour
 	private GameObject checkingButtonObject;
 	private Character summonUnit;
 	private Item dropedItem;
-	private CHECKING_TYPE currentYype;
+	private CHECKING_TYPE currentCheckingType;
 	private string checkValue;
 
 	private double origMpRate;
@@ -102,7 +102,7 @@ public class DramaDirector : MonoBehaviour
 		currentShotID = pShotID;
 		this.onCutHandler += endShotHandler;
 
-		shotDif = Manager.StoryboardConfig.GetShotDefinition(pShotID);
+		shotDef = Manager.StoryboardConfig.GetShotDefinition(pShotID);
 		actionList = Manager.StoryboardConfig.GetShotActionList(pShotID);
 
 		mPGenerator.TriggerTimer = false;
@@ -114,9 +114,9 @@ public class DramaDirector : MonoBehaviour
 	{
 		mPGenerator.TriggerTimer = true;
 
-		if(beforeChecking && shotDif.ChildObjectMap.ContainsKey("checking"))
+		if(beforeChecking && shotDef.ChildObjectMap.ContainsKey("checking"))
 		{
-			checkingDef = (Definition)shotDif.ChildObjectMap["checking"];
+			checkingDef = (Definition)shotDef.ChildObjectMap["checking"];
 			SetupChecking(checkingDef);
 			return;
 		}
@@ -130,12 +130,12 @@ public class DramaDirector : MonoBehaviour
 			onCutHandler();
 		}
 
-		List<string> keepKeys = new List<string>();
+		List<string> removedKeys = new List<string>();
 		foreach(string key in actorFSMDict.Keys)
 		{
 			if(actorFSMDict[key] == null)
 			{
-				keepKeys.Add(key);
+				removedKeys.Add(key);
 			}
 			else
 			{
@@ -143,7 +143,7 @@ public class DramaDirector : MonoBehaviour
 			}
 		}
 
-		foreach(string key in keepKeys)
+		foreach(string key in removedKeys)
 		{
 			if(actorFSMDict[key] !=null)
 			{
@@ -235,7 +235,7 @@ public class DramaDirector : MonoBehaviour
 			Manager.PopupManager.HidePopup(hintsPopup.showTicket);
 		}
 
-		currentYype = (CHECKING_TYPE)System.Enum.Parse(typeof(CHECKING_TYPE), checkingDef.GetAttributeValue("checkingType"), true);
+		currentCheckingType = (CHECKING_TYPE)System.Enum.Parse(typeof(CHECKING_TYPE), checkingDef.GetAttributeValue("checkingType"), true);
 
 		string targetKey = checkingDef.GetAttributeValue("target");
 		checkValue = checkingDef.GetAttributeValue("targetValue");
@@ -247,7 +247,7 @@ public class DramaDirector : MonoBehaviour
 		}
 		checkingTarget = actorFSMDict[targetKey].FsmVariables.GetFsmGameObject("root").Value;
 
-		switch(currentYype)
+		switch(currentCheckingType)
 		{
 			case CHECKING_TYPE.MOVE:
 				Vector3 pos = Vector3.zero;
@@ -259,10 +259,10 @@ public class DramaDirector : MonoBehaviour
 				}
 
 				dummyCollider = (GameObject)Instantiate(dummyColliderPrefab);
-				PhysicsEventDispatcher ched = dummyCollider.GetComponent<PhysicsEventDispatcher>();
-				ched.transform.parent = checkingTarget.transform.parent;
-				ched.transform.localPosition = pos;
-				ched.TriggerEnterHandler += HandleAllyTriggerEnter;
+				PhysicsEventDispatcher dispatcher = dummyCollider.GetComponent<PhysicsEventDispatcher>();
+				dispatcher.transform.parent = checkingTarget.transform.parent;
+				dispatcher.transform.localPosition = pos;
+				dispatcher.TriggerEnterHandler += HandleAllyTriggerEnter;
 
 				break;
 			case CHECKING_TYPE.SKILL_READY:
@@ -384,7 +384,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleDropedItemitemPickEvent(Item sender)
 	{
-		if(currentYype != CHECKING_TYPE.PICK_ITEM)
+		if(currentCheckingType != CHECKING_TYPE.PICK_ITEM)
 		{
 			return;
 		}
@@ -394,7 +394,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleHitTargetDelegate()
 	{
-		if(currentYype != CHECKING_TYPE.HIT)
+		if(currentCheckingType != CHECKING_TYPE.HIT)
 		{
 			return;
 		}
@@ -410,13 +410,13 @@ public class DramaDirector : MonoBehaviour
 	//------------------------------------------------------
 	private void HandleUnitDead(object sender)
 	{
-		if(currentYype != CHECKING_TYPE.DEAD)
+		if(currentCheckingType != CHECKING_TYPE.DEAD)
 		{
 			return;
 		}
 		if(checkingTarget)
 		{
-			lastUintDeadPos = checkingTarget.transform.position;
+			lastUnitDeadPos = checkingTarget.transform.position;
 			checkingTarget.GetComponentInChildren<Character>().unitDeadEvent -= HandleUnitDead;
 		}
 		checkingTarget = null;
@@ -426,7 +426,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleAllyTriggerEnter(Collider other)
 	{
-		if(currentYype != CHECKING_TYPE.MOVE)
+		if(currentCheckingType != CHECKING_TYPE.MOVE)
 		{
 			return;
 		}
@@ -443,7 +443,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleSkillReady(int spIndex)
 	{
-		if(currentYype != CHECKING_TYPE.SKILL_READY)
+		if(currentCheckingType != CHECKING_TYPE.SKILL_READY)
 		{
 			return;
 		}
@@ -454,7 +454,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleSkillActived(int spIndex)
 	{
-		if(currentYype != CHECKING_TYPE.SKILL_USED)
+		if(currentCheckingType != CHECKING_TYPE.SKILL_USED)
 		{
 			return;
 		}
@@ -465,7 +465,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleSummonReady(int summonIndex)
 	{
-		if(currentYype != CHECKING_TYPE.SUMMON_READY)
+		if(currentCheckingType != CHECKING_TYPE.SUMMON_READY)
 		{
 			return;
 		}
@@ -476,7 +476,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleSummonedUnit(GameObject unitGameObject)
 	{
-		if(currentYype != CHECKING_TYPE.SUMMON_USED)
+		if(currentCheckingType != CHECKING_TYPE.SUMMON_USED)
 		{
 			return;
 		}
@@ -489,7 +489,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleItemPanelTrigger(GameObject sender, bool Swapped)
 	{
-		if(currentYype != CHECKING_TYPE.ITEM_SWITCH)
+		if(currentCheckingType != CHECKING_TYPE.ITEM_SWITCH)
 		{
 			return;
 		}
@@ -506,7 +506,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleItemUsed(string key)
 	{
-		if(currentYype != CHECKING_TYPE.USE_ITEM)
+		if(currentCheckingType != CHECKING_TYPE.USE_ITEM)
 		{
 			return;
 		}
@@ -517,7 +517,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandleMpLevelUp()
 	{
-		if(currentYype != CHECKING_TYPE.MP_UPGRADE)
+		if(currentCheckingType != CHECKING_TYPE.MP_UPGRADE)
 		{
 			return;
 		}
@@ -528,7 +528,7 @@ public class DramaDirector : MonoBehaviour
 
 	private void HandlePanelSwapped(GameObject sender, bool Swapped)
 	{
-		if(currentYype != CHECKING_TYPE.PANEL_SLIDED)
+		if(currentCheckingType != CHECKING_TYPE.PANEL_SLIDED)
 		{
 			return;
 		}
@@ -730,7 +730,7 @@ public class DramaDirector : MonoBehaviour
 
 		Debug.Log("SetupAction " + actionID + " actionDef.Key - " + actionDef.Key);
 
-		string actorVCounterID = actionDef.GetAttributeValue("actorID");
+		string actorID = actionDef.GetAttributeValue("actorID");
 		bool focusTarget = false;
 		if(actionDef.AttributeMap["cameraFocus"] != null)
 		{
@@ -742,25 +742,24 @@ public class DramaDirector : MonoBehaviour
 		ACTORBEHAVIOR actorAction = (ACTORBEHAVIOR)System.Enum.Parse(typeof(ACTORBEHAVIOR), actionDef.GetAttributeValue("actionType"), true);
 		if(actorAction == ACTORBEHAVIOR.DROP)
 		{
-			Vector3 summonPos = lastUintDeadPos;
-			DropItem(actionDef.GetAttributeValue("itemKey"), summonPos);
+			DropItem(actionDef.GetAttributeValue("itemKey"), lastUnitDeadPos);
 			EndActionHandler(false);
 			return;
 		}
 
-		if(actorFSMDict.ContainsKey(actorVCounterID))
+		if(actorFSMDict.ContainsKey(actorID))
 		{
 			if(actorAction == ACTORBEHAVIOR.SETUP)
 			{
-				SetupActor(actorFSMDict[actorVCounterID].FsmVariables.GetFsmGameObject("script").Value.GetComponent<Character>(), actionDef);
+				SetupActor(actorFSMDict[actorID].FsmVariables.GetFsmGameObject("script").Value.GetComponent<Character>(), actionDef);
 				return;
 			}
 
-			actorFSMDict[actorVCounterID].FsmVariables.GetFsmInt("actionID").Value = currentActionID;
+			actorFSMDict[actorID].FsmVariables.GetFsmInt("actionID").Value = currentActionID;
 
-			actorWorker = actorFSMDict[actorVCounterID].FsmVariables.GetFsmGameObject("root").Value;
+			actorWorker = actorFSMDict[actorID].FsmVariables.GetFsmGameObject("root").Value;
 
-			if(!actorFSMDict[actorVCounterID].enabled)
+			if(!actorFSMDict[actorID].enabled)
 			{
 				PlayMakerFSM[] subFSMs = actorWorker.GetComponentsInChildren<PlayMakerFSM>();
 				foreach(PlayMakerFSM fsm in subFSMs)
@@ -768,38 +767,38 @@ public class DramaDirector : MonoBehaviour
 					fsm.enabled = false;
 				}
 			}
-			actorFSMDict[actorVCounterID].enabled = true;
+			actorFSMDict[actorID].enabled = true;
 
-			actorFSMDict[actorVCounterID].SendEvent("ACTION");
+			actorFSMDict[actorID].SendEvent("ACTION");
 		}
-		else if(actorVCounterID == "HERO" || actorVCounterID == "H_PORTAL" || actorVCounterID == "E_PORTAL" || actorVCounterID == "SUMMON")
+		else if(actorID == "HERO" || actorID == "H_PORTAL" || actorID == "E_PORTAL" || actorID == "SUMMON")
 		{
-			Character heroCharacter;
+			Character actorCharacter;
 
-			if(actorVCounterID == "HERO")
+			if(actorID == "HERO")
 			{
-				heroCharacter = unitManager.SummonedHero;
+				actorCharacter = unitManager.SummonedHero;
 			}
-			else if(actorVCounterID == "H_PORTAL")
+			else if(actorID == "H_PORTAL")
 			{
-				heroCharacter = unitManager.HomePortal;
+				actorCharacter = unitManager.HomePortal;
 			}
-			else if(actorVCounterID == "E_PORTAL")
+			else if(actorID == "E_PORTAL")
 			{
-				heroCharacter = unitManager.EnemyPortal;
+				actorCharacter = unitManager.EnemyPortal;
 			}
 			else
 			{
-				heroCharacter = summonUnit;
+				actorCharacter = summonUnit;
 			}
 
 			if(actorAction == ACTORBEHAVIOR.SETUP)
 			{
-				SetupActor(heroCharacter, actionDef);
+				SetupActor(actorCharacter, actionDef);
 				return;
 			}
 
-			actorWorker = heroCharacter.gameObject;
+			actorWorker = actorCharacter.gameObject;
 			PlayMakerFSM stateFSM = actorWorker.transform.parent.gameObject.GetComponentInChildren<PlayMakerFSM>();
 			if(stateFSM)
 			{
@@ -817,7 +816,7 @@ public class DramaDirector : MonoBehaviour
 				actorFSM.FsmVariables.GetFsmGameObject("root").Value = actorWorker.transform.parent.gameObject;
 				actorFSM.GetComponent<FSMEnentTransporter>().onTrggerBoolEvent += EndActionHandler;
 	
-				actorFSMDict.Add(actorVCounterID, actorFSM);
+				actorFSMDict.Add(actorID, actorFSM);
 	
 				actorFSM.SendEvent("ACTION");
 				actorWorker = actorFSM.FsmVariables.GetFsmGameObject("root").Value;
@@ -830,14 +829,14 @@ public class DramaDirector : MonoBehaviour
 				Debug.LogError("Need to creat actor before SETUP");
 				return;
 			}
-			Definition actorUnitKey = Manager.ArmyUnitConfig.GetDefinitionByInternalKey(actionDef.GetAttributeValue("actorUnit"));
-			UnitType unitType = (UnitType)System.Enum.Parse(typeof(UnitType), (string)actorUnitKey.AttributeMap["unitType"], true);
+			Definition actorUnitDef = Manager.ArmyUnitConfig.GetDefinitionByInternalKey(actionDef.GetAttributeValue("actorUnit"));
+			UnitType unitType = (UnitType)System.Enum.Parse(typeof(UnitType), (string)actorUnitDef.AttributeMap["unitType"], true);
 			UnitOwner owner = UnitOwner.Player;
 			if(unitType == UnitType.EnemyUnit || unitType == UnitType.Boss)
 			{
 				owner = UnitOwner.Enemy;
 			}
-			Vector3 startPos = unitManager.GetNextSpawnPosition(actorUnitKey, owner);
+			Vector3 startPos = unitManager.GetNextSpawnPosition(actorUnitDef, owner);
 			if(actionDef.AttributeMap["startPoint"] != null)
 			{
 				string[] posArr = actionDef.GetAttributeValue("startPoint").Split(new char[]{','});
@@ -847,7 +846,7 @@ public class DramaDirector : MonoBehaviour
 					startPos.x = float.Parse(posArr[0]);
 				}
 			}
-			actorWorker = unitManager.UnitSpawn(actorVCounterID, actorUnitKey, startPos, owner, true);
+			actorWorker = unitManager.UnitSpawn(actorID, actorUnitDef, startPos, owner, true);
 
 			PlayMakerFSM stateFSM = actorWorker.GetComponentInChildren<PlayMakerFSM>();
 			if(stateFSM)
@@ -861,12 +860,12 @@ public class DramaDirector : MonoBehaviour
 				actorFSM.transform.parent = actorWorker.transform;
 				actorFSM.transform.localPosition = Vector3.zero;
 				actorFSM.FsmVariables.GetFsmInt("actionID").Value = currentActionID;
-				actorFSM.FsmVariables.GetFsmString("unitKey").Value = actorUnitKey.Key;
+				actorFSM.FsmVariables.GetFsmString("unitKey").Value = actorUnitDef.Key;
 				actorFSM.FsmVariables.GetFsmGameObject("script").Value = actorWorker.GetComponentInChildren<Unit>().gameObject;
 				actorFSM.FsmVariables.GetFsmGameObject("root").Value = actorWorker;
 				actorFSM.GetComponent<FSMEnentTransporter>().onTrggerBoolEvent += EndActionHandler;
 	
-				actorFSMDict.Add(actorVCounterID, actorFSM);
+				actorFSMDict.Add(actorID, actorFSM);
 	
 				actorFSM.SendEvent("ACTION");
 				actorWorker = actorFSM.FsmVariables.GetFsmGameObject("root").Value;

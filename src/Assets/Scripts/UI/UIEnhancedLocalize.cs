@@ -58,20 +58,20 @@ public class UIEnhancedLocalize : MonoBehaviour {
         if (mLanguage != loc.currentLanguage) {
             UIWidget widget = GetComponent<UIWidget>();
 
-            UISysFontLabel usflb = (object)widget as UISysFontLabel;
-            UILabel lbl = (object)widget as UILabel;
-            UISprite sp = (object)widget as UISprite;
+            UISysFontLabel sysFontLabel = widget as UISysFontLabel;
+            UILabel lbl = widget as UILabel;
+            UISprite sp = widget as UISprite;
 
-            if (usflb != null) {
+            if (sysFontLabel != null) {
                 if ((string.IsNullOrEmpty(mLanguage) && string.IsNullOrEmpty(this.textKey))) {
-                    this.textKey = usflb.Text;
+                    this.textKey = sysFontLabel.Text;
                 }
                 string newText = this.textKey;
                 if (!string.IsNullOrEmpty(this.textKey) && this.textKey.StartsWith("txt_")) {
                     newText = loc.Get(this.textKey);
                 }
-                usflb.Text = newText;
-                AdjustLangStyle(usflb);
+                sysFontLabel.Text = newText;
+                AdjustLangStyle(sysFontLabel);
             }
 
             if (lbl != null) {
@@ -90,8 +90,7 @@ public class UIEnhancedLocalize : MonoBehaviour {
                 AdjustLangStyle(lbl);
             } else if (sp != null) {
                 sp.atlas = GetAltasTextrure(loc, sp.atlas);
-                string newContent = string.IsNullOrEmpty(this.imageKey) ? sp.spriteName : loc.Get(this.imageKey);
-                sp.spriteName = newContent;
+                sp.spriteName = string.IsNullOrEmpty(this.imageKey) ? sp.spriteName : loc.Get(this.imageKey);
                 //因為轉換語系後，圖形會有大小不一致的情形
                 //因此在這邊做圖片初始大小，適應於每個語系
                 if (this.makePixelPerfect) {
@@ -155,10 +154,10 @@ public class UIEnhancedLocalize : MonoBehaviour {
         }
     }
 
-    void AdjustLangStyle(UISysFontLabel sflb) {
+    void AdjustLangStyle(UISysFontLabel sysFontLabel) {
         for (int i = 0; i < lblSize.Length; i++) {
             if (Localization.instance.currentLanguage == Localization.instance.languages[i].name) {
-                sflb.FontSize = lblSize[i];
+                sysFontLabel.FontSize = lblSize[i];
             }
         }
     }

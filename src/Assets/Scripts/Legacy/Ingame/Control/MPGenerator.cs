@@ -124,8 +124,7 @@ public class MPGenerator : MonoBehaviour
 
     public bool IsMaxMPLevel()
     {
-        bool isMaxLevel = (currentMPLevel + 1 >= mpDef.LevelArray.Count) ? true : false;
-        return isMaxLevel;
+        return (currentMPLevel + 1 >= mpDef.LevelArray.Count) ? true : false;
     }
 
     public bool UpgradeMPGenerator()
@@ -207,8 +206,8 @@ public class MPGenerator : MonoBehaviour
             return;
         }
         Hero targetHero = (unitOwner == UnitOwner.Player) ? unitManager.SummonedHero : unitManager.SummonedEnemyHero;
-        GameObject obj = Instantiate(levelup, targetHero.transform.position, Quaternion.identity) as GameObject;
-        obj.transform.parent = targetHero.transform;
+        GameObject levelupEffect = Instantiate(levelup, targetHero.transform.position, Quaternion.identity) as GameObject;
+        levelupEffect.transform.parent = targetHero.transform;
     }
 
     public void SyncMPInfo(MPData mpData)
