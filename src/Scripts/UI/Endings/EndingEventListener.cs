@@ -39,10 +39,10 @@ public class EndingEventListener : MonoBehaviour
             this.skipButton.PressHandler += new UIButtonEventDispatcher.EventHandler(this.OnClickSkip);
         }
 
-		UIRoot i = NGUITools.FindInParents<UIRoot>(base.gameObject);
+		UIRoot uiRoot = NGUITools.FindInParents<UIRoot>(base.gameObject);
 		Vector4 clipRange = clippedPanel.clipRange;
-		clipRange.w = i.manualHeight;
-		clipRange.y = (i.manualHeight / 2) * -1;
+		clipRange.w = uiRoot.manualHeight;
+		clipRange.y = (uiRoot.manualHeight / 2) * -1;
 
 		clippedPanel.clipRange = clipRange;
 		this.scroller.to = new Vector3(this.scroller.transform.localPosition.x, this.openingHeight * this.scroller.transform.localScale.y - this.transform.localPosition.y * 2, 0);

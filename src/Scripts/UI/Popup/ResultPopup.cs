@@ -89,19 +89,19 @@ public class ResultPopup : BasicPopup
 
 	protected override void OnEnable()
 	{
-		UIButtonEventDispatcher component = okButton.GetComponent<UIButtonEventDispatcher>();
-		if (component != null)
+		UIButtonEventDispatcher dispatcher = okButton.GetComponent<UIButtonEventDispatcher>();
+		if (dispatcher != null)
 		{
-			component.ClickHandler += HandleBackButtonClick;
+			dispatcher.ClickHandler += HandleBackButtonClick;
 		}
 	}
 
 	protected override void OnDisable()
 	{
-		UIButtonEventDispatcher component = okButton.GetComponent<UIButtonEventDispatcher>();
-		if (component != null)
+		UIButtonEventDispatcher dispatcher = okButton.GetComponent<UIButtonEventDispatcher>();
+		if (dispatcher != null)
 		{
-			component.ClickHandler -= HandleBackButtonClick;
+			dispatcher.ClickHandler -= HandleBackButtonClick;
 		}
 	}
 
@@ -131,35 +131,35 @@ public class ResultPopup : BasicPopup
 				resultTitleLabel.effectColor = failOutlineColor;
 			}
 		}
-		int num = 0;
+		int coinNum = 0;
 		if (pAttributeHash.ContainsKey(KEY_AWARD_COIN_NUM))
 		{
-			num += int.Parse(pAttributeHash[KEY_AWARD_COIN_NUM].ToString());
+			coinNum += int.Parse(pAttributeHash[KEY_AWARD_COIN_NUM].ToString());
 		}
 		if (pAttributeHash.ContainsKey(KEY_PICKED_COIN_NUM))
 		{
-			num += int.Parse(pAttributeHash[KEY_PICKED_COIN_NUM].ToString());
+			coinNum += int.Parse(pAttributeHash[KEY_PICKED_COIN_NUM].ToString());
 		}
-		coinLabels[0].text = num.ToString();
+		coinLabels[0].text = coinNum.ToString();
 		if (pAttributeHash.ContainsKey("BattleResult"))
 		{
 			winLose = (PlayerWinLose)(int)pAttributeHash["BattleResult"];
 			if ((int)pAttributeHash["BattleResult"] == 1 && pAttributeHash.ContainsKey(KEY_PICKED_ITEM_ICONS))
 			{
-				string[] array = ((string)pAttributeHash[KEY_PICKED_ITEM_ICONS]).Split(',');
-				for (int i = 0; i < array.Length; i++)
+				string[] itemIcons = ((string)pAttributeHash[KEY_PICKED_ITEM_ICONS]).Split(',');
+				for (int i = 0; i < itemIcons.Length; i++)
 				{
 					ResultItem resultItem = (ResultItem)UnityEngine.Object.Instantiate(iconPrefab);
-					resultItem.ItemIcon.spriteName = array[i];
+					resultItem.ItemIcon.spriteName = itemIcons[i];
 					resultItem.ItemIcon.MakePixelPerfect();
-					Transform transform = resultItem.transform;
-					transform.parent = itemTable.transform;
+					Transform resultItemTransform = resultItem.transform;
+					resultItemTransform.parent = itemTable.transform;
 					resultItem.gameObject.transform.localPosition = Vector3.zero;
 					resultItem.gameObject.transform.localScale = Vector3.one;
-					UIPanel component = resultItem.GetComponent<UIPanel>();
-					if (component != null)
+					UIPanel resultItemPanel = resultItem.GetComponent<UIPanel>();
+					if (resultItemPanel != null)
 					{
-						UnityEngine.Object.Destroy(component);
+						UnityEngine.Object.Destroy(resultItemPanel);
 					}
 				}
 				itemTable.Reposition();
@@ -170,9 +170,9 @@ public class ResultPopup : BasicPopup
 			bgGroup[0].SetSprite("gra_victory");
 			bgGroup[1].SetSprite("gra_victory_stamp");
 			tk2dSprite[] array2 = cracks;
-			foreach (tk2dSprite tk2dSprite2 in array2)
+			foreach (tk2dSprite crack in array2)
 			{
-				((Component)tk2dSprite2).gameObject.SetActive(false);
+				((Component)crack).gameObject.SetActive(false);
 			}
 		}
 		else if ((int)pAttributeHash["BattleResult"] == 3)
@@ -180,9 +180,9 @@ public class ResultPopup : BasicPopup
 			bgGroup[0].SetSprite("gra_lose");
 			bgGroup[1].SetSprite("deco_band");
 			tk2dSprite[] array3 = cracks;
-			foreach (tk2dSprite tk2dSprite3 in array3)
+			foreach (tk2dSprite crack in array3)
 			{
-				((Component)tk2dSprite3).gameObject.SetActive(true);
+				((Component)crack).gameObject.SetActive(true);
 			}
 		}
 		bgGroup[0].ForceBuild();

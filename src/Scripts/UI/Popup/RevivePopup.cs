@@ -58,18 +58,18 @@ public class RevivePopup : BasicPopup
 		}
 		if (pAttributeHash.ContainsKey("PickedItemIcons"))
 		{
-			string[] array = ((string)pAttributeHash["PickedItemIcons"]).Split(',');
-			int num = -32 * (array.Length - 1);
-			for (int i = 0; i < array.Length; i++)
+			string[] itemIcons = ((string)pAttributeHash["PickedItemIcons"]).Split(',');
+			int iconX = -32 * (itemIcons.Length - 1);
+			for (int i = 0; i < itemIcons.Length; i++)
 			{
-				UISprite uISprite = (UISprite)UnityEngine.Object.Instantiate(iconPrefab);
-				uISprite.spriteName = array[i];
-				uISprite.MakePixelPerfect();
-				Transform transform = uISprite.transform;
-				transform.parent = itemPanel;
-				transform.localScale = new Vector3(iconScale, transform.localScale.y * ((float)iconScale / transform.localScale.x), 1f);
-				transform.localPosition = new Vector3(num, 0f, 1f);
-				num += 64;
+				UISprite icon = (UISprite)UnityEngine.Object.Instantiate(iconPrefab);
+				icon.spriteName = itemIcons[i];
+				icon.MakePixelPerfect();
+				Transform iconTransform = icon.transform;
+				iconTransform.parent = itemPanel;
+				iconTransform.localScale = new Vector3(iconScale, iconTransform.localScale.y * ((float)iconScale / iconTransform.localScale.x), 1f);
+				iconTransform.localPosition = new Vector3(iconX, 0f, 1f);
+				iconX += 64;
 			}
 		}
 		isReady = true;

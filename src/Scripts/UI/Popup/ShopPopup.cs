@@ -40,34 +40,34 @@ public class ShopPopup : BasicPopup
     {
         base.SetupUI(pAttributeHash);
         def = Manager.ArmyUnitConfig.GetDefinitionByInternalKey(Manager.UserProfileManager.GetSelectedHero());
-        GameObject gameObject = Manager.UpgradeManager.SetUpModel(def);
-        gameObject.transform.parent = bg.transform;
-        Manager.UpgradeManager.SetLayerRecursively(gameObject, LayerMask.NameToLayer("Popup"));
-        gameObject.transform.localPosition = new Vector3(124f, -409f, -1f);
-        gameObject.transform.localScale = new Vector3(1.3f, 1.3f, 1f);
-        List<string> list = new List<string>();
-        list.Add("package1");
-        list.Add("package2");
-        list.Add("package3");
-        list.Add("package4");
-        list.Add("package5");
-        list.Add("package6");
-        float num = 200f;
-        float num2 = 1.0471976f;
-        Vector2 vector = Vector2.zero;
-        int num3 = 0;
-        foreach (string item in list)
+        GameObject heroModel = Manager.UpgradeManager.SetUpModel(def);
+        heroModel.transform.parent = bg.transform;
+        Manager.UpgradeManager.SetLayerRecursively(heroModel, LayerMask.NameToLayer("Popup"));
+        heroModel.transform.localPosition = new Vector3(124f, -409f, -1f);
+        heroModel.transform.localScale = new Vector3(1.3f, 1.3f, 1f);
+        List<string> packageKeys = new List<string>();
+        packageKeys.Add("package1");
+        packageKeys.Add("package2");
+        packageKeys.Add("package3");
+        packageKeys.Add("package4");
+        packageKeys.Add("package5");
+        packageKeys.Add("package6");
+        float radius = 200f;
+        float angleStep = 1.0471976f;
+        Vector2 center = Vector2.zero;
+        int index = 0;
+        foreach (string packageKey in packageKeys)
         {
             ShopPackage shopPackage = (ShopPackage)UnityEngine.Object.Instantiate(this.shopPackage);
-            Transform transform = shopPackage.gameObject.transform;
-            transform.parent = package;
-            transform.localScale = Vector3.one;
+            Transform packageTransform = shopPackage.gameObject.transform;
+            packageTransform.parent = package;
+            packageTransform.localScale = Vector3.one;
             Vector3 position = Vector3.one;
-            position.x = vector.x + num * Mathf.Sin(num2 * (float)num3);
-            position.y = vector.y + num * Mathf.Cos(num2 * (float)num3);
-            transform.localPosition = position;
-            shopPackage.SetupPackage(item, num3);
-            num3++;
+            position.x = center.x + radius * Mathf.Sin(angleStep * (float)index);
+            position.y = center.y + radius * Mathf.Cos(angleStep * (float)index);
+            packageTransform.localPosition = position;
+            shopPackage.SetupPackage(packageKey, index);
+            index++;
         }
         if (!Manager.M3Wrapper.HasOffers())
         {

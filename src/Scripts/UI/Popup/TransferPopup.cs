@@ -77,9 +77,9 @@ public class TransferPopup : BasicPopup
 		((Behaviour)tweenTransferGemColor).enabled = true;
 	}
 
-	private void TransferPressed(int gemNum, int coinNmu)
+	private void TransferPressed(int gemNum, int coinNum)
 	{
-		transferCoinsNum = coinNmu;
+		transferCoinsNum = coinNum;
 		transferGemNum = gemNum;
 		if (Manager.UserProfileManager.GetSelectedProfile().Gems >= transferGemNum && transferGemNum != 0)
 		{
@@ -98,15 +98,15 @@ public class TransferPopup : BasicPopup
 			Manager.Audio.SoundControl.PlayCommonSFX(SoundControl.CommonSFX.Button02);
 			return;
 		}
-		Localization instance = Localization.instance;
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add(ATTKEY_POPUP_TITLE, instance.Get("txt_NotEnoughGemsTitle"));
-		hashtable.Add(ATTKEY_POPUP_MSG, instance.Get("txt_NotEnoughGemsMsg"));
-		hashtable.Add(ATTKEY_POPUP_ICON, "icon_caution");
-		hashtable.Add(ATTKEY_POPUP_YES_BTN_LABLE, " ");
-		hashtable.Add(ATTKEY_POPUP_NO_BTN_LABLE, " ");
-		hashtable.Add(ATTKEY_POPUP_CLOSE_BTN_VISIBLE, "false");
-		Manager.PopupManager.ShowPopup(PopupType.Message, ShopPopupResponse, hashtable);
+		Localization localization = Localization.instance;
+		Hashtable popupAttributes = new Hashtable();
+		popupAttributes.Add(ATTKEY_POPUP_TITLE, localization.Get("txt_NotEnoughGemsTitle"));
+		popupAttributes.Add(ATTKEY_POPUP_MSG, localization.Get("txt_NotEnoughGemsMsg"));
+		popupAttributes.Add(ATTKEY_POPUP_ICON, "icon_caution");
+		popupAttributes.Add(ATTKEY_POPUP_YES_BTN_LABLE, " ");
+		popupAttributes.Add(ATTKEY_POPUP_NO_BTN_LABLE, " ");
+		popupAttributes.Add(ATTKEY_POPUP_CLOSE_BTN_VISIBLE, "false");
+		Manager.PopupManager.ShowPopup(PopupType.Message, ShopPopupResponse, popupAttributes);
 	}
 
 	private void ShopPopupResponse(PopupResponse response)

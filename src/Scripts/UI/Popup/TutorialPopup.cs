@@ -91,12 +91,12 @@ public class TutorialPopup : BasicPopup
             charSprite.spriteName = def.GetAttributeValue("tutorFace");
             charSprite.MakePixelPerfect();
         }
-        string text = string.Empty;
+        string charDirection = string.Empty;
         if (def.AttributeMap["charDirection"] != null)
         {
-            text = def.GetAttributeValue("charDirection");
+            charDirection = def.GetAttributeValue("charDirection");
         }
-        if (text == "RIGHT")
+        if (charDirection == "RIGHT")
         {
             ((Component)charSprite).transform.eulerAngles = new Vector3(0f, 0f, 0f);
             if (charSprite.cachedTransform.localPosition.x != 124f)
@@ -120,10 +120,10 @@ public class TutorialPopup : BasicPopup
         }
         if (def.AttributeMap["dialogPosition"] != null)
         {
-            string[] array = def.GetAttributeValue("dialogPosition").Split(',');
-            if (array.Length == 2)
+            string[] dialogPosition = def.GetAttributeValue("dialogPosition").Split(',');
+            if (dialogPosition.Length == 2)
             {
-                dialogBox.cachedTransform.localPosition = new Vector3(float.Parse(array[0]), float.Parse(array[1]), 0f);
+                dialogBox.cachedTransform.localPosition = new Vector3(float.Parse(dialogPosition[0]), float.Parse(dialogPosition[1]), 0f);
                 dialogBoxMoveEnd();
             }
             else
@@ -143,21 +143,21 @@ public class TutorialPopup : BasicPopup
         {
             if (def.AttributeMap["messageTag"] != null)
             {
-                string empty = string.Empty;
+                string heroNameKey = string.Empty;
                 string selectedHero = Manager.UserProfileManager.GetSelectedHero();
                 if (selectedHero == "Hero1")
                 {
-                    empty = "txt_Hero01Name";
+                    heroNameKey = "txt_Hero01Name";
                 }
                 if (selectedHero == "Hero2")
                 {
-                    empty = "txt_Hero02Name";
+                    heroNameKey = "txt_Hero02Name";
                 }
                 if (selectedHero == "Hero3")
                 {
-                    empty = "txt_Hero03Name";
+                    heroNameKey = "txt_Hero03Name";
                 }
-                message.text = string.Format(Localization.instance.Get(def.GetAttributeValue("message")), Localization.instance.Get(empty));
+                message.text = string.Format(Localization.instance.Get(def.GetAttributeValue("message")), Localization.instance.Get(heroNameKey));
             }
             else
             {
