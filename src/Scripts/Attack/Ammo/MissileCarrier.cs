@@ -39,13 +39,13 @@ public class MissileCarrier : Ammo
         for (int i = 0; i < noOfBullet; i++)
         {
             int targetIndex = Random.Range(0, targetList.Count);
-            GameObject temp = Instantiate(bullet, new Vector3(targetList[targetIndex], Camera.main.transform.position.y + (Screen.height / 2) + Random.Range(0, 50) + 200, ammoLocation.z), Quaternion.identity) as GameObject;
-            DropMissle bullet1 = (DropMissle)temp.GetComponent<DropMissle>();
-            bullet1.AttackPower = AttackPower;
-            bullet1.CriticalRate = CriticalRate;
-            bullet1.KnockbackDistance = KnockbackDistance;
-            bullet1.targetLocation = new Vector2(targetList[targetIndex], ammoLocation.y + 30);
-            bullet1.dropDuration = Random.Range(0.5f, 1.2f);
+            GameObject missileObject = Instantiate(bullet, new Vector3(targetList[targetIndex], Camera.main.transform.position.y + (Screen.height / 2) + Random.Range(0, 50) + 200, ammoLocation.z), Quaternion.identity) as GameObject;
+            DropMissle missile = (DropMissle)missileObject.GetComponent<DropMissle>();
+            missile.AttackPower = AttackPower;
+            missile.CriticalRate = CriticalRate;
+            missile.KnockbackDistance = KnockbackDistance;
+            missile.targetLocation = new Vector2(targetList[targetIndex], ammoLocation.y + 30);
+            missile.dropDuration = Random.Range(0.5f, 1.2f);
             targetList.RemoveAt(targetIndex);
         }
 
@@ -57,11 +57,11 @@ public class MissileCarrier : Ammo
         iTween.Stop(gameObject);
         if (explosion != null)
         {
-            GameObject temp = Instantiate(explosion, transform.position, Quaternion.identity) as GameObject;
-            Ammo tempAmmo = temp.GetComponent<Ammo>();
-            tempAmmo.AttackPower = AttackPower;
-            tempAmmo.CriticalRate = CriticalRate;
-            tempAmmo.KnockbackDistance = KnockbackDistance;
+            GameObject explosionObject = Instantiate(explosion, transform.position, Quaternion.identity) as GameObject;
+            Ammo explosionAmmo = explosionObject.GetComponent<Ammo>();
+            explosionAmmo.AttackPower = AttackPower;
+            explosionAmmo.CriticalRate = CriticalRate;
+            explosionAmmo.KnockbackDistance = KnockbackDistance;
         }
         Destroy(gameObject);
     }

@@ -27,12 +27,12 @@ public class Missle : Ammo
         IsFlying = false;
         if (explosion != null)
         {
-            GameObject temp = Instantiate(explosion, transform.position, Quaternion.identity) as GameObject;
-            Ammo tempAmmo = temp.GetComponent<Ammo>();
-            tempAmmo.AttackPower = AttackPower;
-            tempAmmo.CriticalRate = CriticalRate;
-            tempAmmo.KnockbackDistance = KnockbackDistance;
-            tempAmmo.FlyingDirection = FlyingDirection;
+            GameObject explosionObject = Instantiate(explosion, transform.position, Quaternion.identity) as GameObject;
+            Ammo explosionAmmo = explosionObject.GetComponent<Ammo>();
+            explosionAmmo.AttackPower = AttackPower;
+            explosionAmmo.CriticalRate = CriticalRate;
+            explosionAmmo.KnockbackDistance = KnockbackDistance;
+            explosionAmmo.FlyingDirection = FlyingDirection;
         }
         Destroy(gameObject);
     }

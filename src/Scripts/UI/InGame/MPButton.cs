@@ -55,8 +55,8 @@ public class MPButton : MonoBehaviour {
 	}
 	
 	public void Update () {
-		float max = Mathf.Max(0.01f, this.mpBarMaxWidth[3] * (float)(MPGenerator.PlayerMP / this.mpGenerator.Capacity));
-		this.mpBar.transform.localScale = new Vector3(max, this.mpBar.transform.localScale.y, this.mpBar.transform.localScale.z);
+		float barWidth = Mathf.Max(0.01f, this.mpBarMaxWidth[3] * (float)(MPGenerator.PlayerMP / this.mpGenerator.Capacity));
+		this.mpBar.transform.localScale = new Vector3(barWidth, this.mpBar.transform.localScale.y, this.mpBar.transform.localScale.z);
 		mpText.text = Mathf.Floor(MPGenerator.PlayerMP).ToString("0.");
 
 		if(MPGenerator.PlayerMP >= this.mpGenerator.RequireMP && !this.mpGenerator.IsMaxMPLevel() && !this.isEnoughToUpgrade) {

@@ -36,8 +36,8 @@ namespace HutongGames.PlayMaker.Actions
 		{
       var go = Fsm.GetOwnerDefaultTarget(gameObject);
       transform = go.transform;
-      var gg = Fsm.GetOwnerDefaultTarget(characterObject);
-      character = gg.GetComponent<Character>();
+      var characterGo = Fsm.GetOwnerDefaultTarget(characterObject);
+      character = characterGo.GetComponent<Character>();
 
       // set correct move derection
       if (character.UnitType != UnitType.Hero)
