@@ -40,7 +40,7 @@ public class MissileCarrier : Ammo
         {
             int targetIndex = Random.Range(0, targetList.Count);
             GameObject missileObject = Instantiate(bullet, new Vector3(targetList[targetIndex], Camera.main.transform.position.y + (Screen.height / 2) + Random.Range(0, 50) + 200, ammoLocation.z), Quaternion.identity) as GameObject;
-            DropMissle missile = (DropMissle)missileObject.GetComponent<DropMissle>();
+            DropMissle missile = missileObject.GetComponent<DropMissle>();
             missile.AttackPower = AttackPower;
             missile.CriticalRate = CriticalRate;
             missile.KnockbackDistance = KnockbackDistance;

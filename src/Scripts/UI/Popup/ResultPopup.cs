@@ -116,7 +116,7 @@ public class ResultPopup : BasicPopup
 	public override void SetupUI(Hashtable pAttributeHash)
 	{
 		base.SetupUI(pAttributeHash);
-		if ((bool)resultTitleLabel && pAttributeHash.ContainsKey(KEY_RESULT_TITLE))
+		if (resultTitleLabel && pAttributeHash.ContainsKey(KEY_RESULT_TITLE))
 		{
 			if ((string)pAttributeHash[KEY_RESULT_TITLE] == "Victory")
 			{
@@ -172,7 +172,7 @@ public class ResultPopup : BasicPopup
 			tk2dSprite[] array2 = cracks;
 			foreach (tk2dSprite crack in array2)
 			{
-				((Component)crack).gameObject.SetActive(false);
+				crack.gameObject.SetActive(false);
 			}
 		}
 		else if ((int)pAttributeHash["BattleResult"] == 3)
@@ -182,11 +182,11 @@ public class ResultPopup : BasicPopup
 			tk2dSprite[] array3 = cracks;
 			foreach (tk2dSprite crack in array3)
 			{
-				((Component)crack).gameObject.SetActive(true);
+				crack.gameObject.SetActive(true);
 			}
 		}
 		bgGroup[0].ForceBuild();
-		((Component)bgGroup[0]).gameObject.SetActive(true);
+		bgGroup[0].gameObject.SetActive(true);
 	}
 
 	private void HandleBackButtonClick(GameObject sender)
@@ -210,7 +210,7 @@ public class ResultPopup : BasicPopup
 			Radical.RemoveComponent(pGameObject, typeof(UITweener));
 		}
 		TweenPosition tweenPosition = popupTweenerObject.AddComponent<TweenPosition>();
-		((Behaviour)tweenPosition).enabled = false;
+		tweenPosition.enabled = false;
 		tweenPosition.method = UITweener.Method.Linear;
 		tweenPosition.style = UITweener.Style.Once;
 		tweenPosition.animationCurve.AddKey(new Keyframe(0.8f, 1.1f));

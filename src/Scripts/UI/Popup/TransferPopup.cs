@@ -72,9 +72,9 @@ public class TransferPopup : BasicPopup
 	private void EndCoinPosTransfer()
 	{
 		tweenTransferCoinColor.Reset();
-		((Behaviour)tweenTransferCoinColor).enabled = true;
+		tweenTransferCoinColor.enabled = true;
 		tweenTransferGemColor.Reset();
-		((Behaviour)tweenTransferGemColor).enabled = true;
+		tweenTransferGemColor.enabled = true;
 	}
 
 	private void TransferPressed(int gemNum, int coinNum)
@@ -88,13 +88,13 @@ public class TransferPopup : BasicPopup
 			transferGemEffect.text = "- " + transferGemNum;
 			transferCoinEffect.text = "+ " + transferCoinsNum;
 			tweenTransferCoinPos.Reset();
-			((Behaviour)tweenTransferCoinPos).enabled = true;
+			tweenTransferCoinPos.enabled = true;
 			tweenTransferGemPos.Reset();
-			((Behaviour)tweenTransferGemPos).enabled = true;
+			tweenTransferGemPos.enabled = true;
 			tweenTransferCoinColor.Reset();
-			((Behaviour)tweenTransferCoinColor).enabled = false;
+			tweenTransferCoinColor.enabled = false;
 			tweenTransferGemColor.Reset();
-			((Behaviour)tweenTransferGemColor).enabled = false;
+			tweenTransferGemColor.enabled = false;
 			Manager.Audio.SoundControl.PlayCommonSFX(SoundControl.CommonSFX.Button02);
 			return;
 		}

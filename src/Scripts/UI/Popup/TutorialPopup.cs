@@ -52,9 +52,9 @@ public class TutorialPopup : BasicPopup
 
     public override void Show()
     {
-        ((Behaviour)GetComponent<UIPanel>()).enabled = true;
-        ((Behaviour)screenPlane).enabled = false;
-        ((Component)screenPlane).gameObject.active = true;
+        GetComponent<UIPanel>().enabled = true;
+        screenPlane.enabled = false;
+        screenPlane.gameObject.active = true;
         isShowing = true;
         isReady = false;
         OnShowAnimationEnd();
@@ -62,30 +62,30 @@ public class TutorialPopup : BasicPopup
 
     public override void Hide()
     {
-        ((Behaviour)screenPlane).enabled = false;
+        screenPlane.enabled = false;
         isReady = false;
         OnHideAnimationEnd();
     }
 
     public override void FinishShow()
     {
-        ((Behaviour)screenPlane).enabled = true;
+        screenPlane.enabled = true;
         base.FinishShow();
     }
 
     public override void FinishHide()
     {
-        ((Behaviour)GetComponent<UIPanel>()).enabled = false;
-        ((Component)screenPlane).gameObject.active = false;
+        GetComponent<UIPanel>().enabled = false;
+        screenPlane.gameObject.active = false;
         base.FinishHide();
         UnityEngine.Object.Destroy(base.gameObject);
     }
 
     private void LoadDialog()
     {
-        ((Component)nextButton).gameObject.active = false;
+        nextButton.gameObject.active = false;
         nextButtonLabel.text = string.Empty;
-        ((Behaviour)message).enabled = false;
+        message.enabled = false;
         if (def.AttributeMap["tutorFace"] != null)
         {
             charSprite.spriteName = def.GetAttributeValue("tutorFace");
@@ -98,24 +98,24 @@ public class TutorialPopup : BasicPopup
         }
         if (charDirection == "RIGHT")
         {
-            ((Component)charSprite).transform.eulerAngles = new Vector3(0f, 0f, 0f);
+            charSprite.transform.eulerAngles = new Vector3(0f, 0f, 0f);
             if (charSprite.cachedTransform.localPosition.x != 124f)
             {
                 charTween.from = charSprite.cachedTransform.localPosition;
                 charTween.to = new Vector3(124f, charSprite.cachedTransform.localPosition.y, charSprite.cachedTransform.localPosition.z);
                 charTween.Reset();
-                ((Behaviour)charTween).enabled = true;
+                charTween.enabled = true;
             }
         }
         else
         {
-            ((Component)charSprite).transform.eulerAngles = new Vector3(0f, -180f, 0f);
+            charSprite.transform.eulerAngles = new Vector3(0f, -180f, 0f);
             if (charSprite.cachedTransform.localPosition.x != -124f)
             {
                 charTween.from = charSprite.cachedTransform.localPosition;
                 charTween.to = new Vector3(-124f, charSprite.cachedTransform.localPosition.y, charSprite.cachedTransform.localPosition.z);
                 charTween.Reset();
-                ((Behaviour)charTween).enabled = true;
+                charTween.enabled = true;
             }
         }
         if (def.AttributeMap["dialogPosition"] != null)
@@ -164,7 +164,7 @@ public class TutorialPopup : BasicPopup
                 message.text = Localization.instance.Get(def.GetAttributeValue("message"));
             }
 
-            ((Behaviour)message).enabled = true;
+            message.enabled = true;
         }
         if (def.AttributeMap["nextButtonLabel"] != null)
         {
@@ -184,14 +184,14 @@ public class TutorialPopup : BasicPopup
                     Debug.Log("Fail to play SFX");
                 }
             }
-            ((Component)nextButton).gameObject.active = true;
+            nextButton.gameObject.active = true;
         }
     }
 
     private IEnumerator WaitToActivateButton(float length)
     {
         yield return new WaitForSeconds(length);
-        ((Component)nextButton).gameObject.active = true;
+        nextButton.gameObject.active = true;
     }
 
     private void NextPressed()
