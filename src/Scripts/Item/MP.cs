@@ -30,7 +30,7 @@ public class MP : Item {
 	
 	public override void PlaySfx(){
 		
-		Manager.Audio.SoundControl.PlaySFX(4);
+		Manager.Audio.SoundControl.PlaySFX((int)SoundControl.InGameSFX.PickMP);
 
 		
 	}

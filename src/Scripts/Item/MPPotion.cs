@@ -31,7 +31,7 @@ public class MPPotion : Item {
 	{
 		font.text = "X 1";
 		
-		Manager.Audio.SoundControl.PlaySFX(4);
+		Manager.Audio.SoundControl.PlaySFX((int)SoundControl.InGameSFX.PickMP);
 
 		
 		AddToUserProfile(1);
@@ -90,7 +90,7 @@ public class MPPotion : Item {
 		}
 
 		
-		Manager.Audio.SoundControl.PlaySFX(4);
+		Manager.Audio.SoundControl.PlaySFX((int)SoundControl.InGameSFX.PickMP);
 		
 		return true;
 	}

@@ -23,7 +23,7 @@ public class SummonCoolDown : Item {
 	{
 		font.text = "X 1";
 		
-		Manager.Audio.SoundControl.PlaySFX(6);
+		Manager.Audio.SoundControl.PlaySFX((int)SoundControl.InGameSFX.PickItem);
 
 		
 		AddToUserProfile(1);

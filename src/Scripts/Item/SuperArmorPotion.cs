@@ -24,7 +24,7 @@ public class SuperArmorPotion : Item {
 	{
 		font.text = "X 1";
 
-		Manager.Audio.SoundControl.PlaySFX(6);
+		Manager.Audio.SoundControl.PlaySFX((int)SoundControl.InGameSFX.PickItem);
 
 		AddToUserProfile(1);
 		

@@ -129,7 +129,7 @@ public class MPButton : MonoBehaviour {
 	            case GamePlayMode.PVE:
 	            case GamePlayMode.FakePVP:
 					if (this.mpGenerator.UpgradeMPGenerator()) {
-	                    Manager.Audio.SoundControl.PlaySFX(8, false);
+	                    Manager.Audio.SoundControl.PlaySFX((int)SoundControl.InGameSFX.MPLevelUp, false);
 	                    this.StartLevelUpAnimation(false);
 	                    this.UpdateMPColor(this.mpGenerator.CurrentMPLevel);
 						if(this.mpLevelUpHandler != null){

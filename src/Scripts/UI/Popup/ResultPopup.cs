@@ -144,7 +144,7 @@ public class ResultPopup : BasicPopup
 		if (pAttributeHash.ContainsKey("BattleResult"))
 		{
 			winLose = (PlayerWinLose)(int)pAttributeHash["BattleResult"];
-			if ((int)pAttributeHash["BattleResult"] == 1 && pAttributeHash.ContainsKey(KEY_PICKED_ITEM_ICONS))
+			if ((int)pAttributeHash["BattleResult"] == (int)PlayerWinLose.Win && pAttributeHash.ContainsKey(KEY_PICKED_ITEM_ICONS))
 			{
 				string[] itemIcons = ((string)pAttributeHash[KEY_PICKED_ITEM_ICONS]).Split(',');
 				for (int i = 0; i < itemIcons.Length; i++)
@@ -165,7 +165,7 @@ public class ResultPopup : BasicPopup
 				itemTable.Reposition();
 			}
 		}
-		if ((int)pAttributeHash["BattleResult"] == 1 || (int)pAttributeHash["BattleResult"] == 2)
+		if ((int)pAttributeHash["BattleResult"] == (int)PlayerWinLose.Win || (int)pAttributeHash["BattleResult"] == (int)PlayerWinLose.Draw)
 		{
 			bgGroup[0].SetSprite("gra_victory");
 			bgGroup[1].SetSprite("gra_victory_stamp");
@@ -175,7 +175,7 @@ public class ResultPopup : BasicPopup
 				crack.gameObject.SetActive(false);
 			}
 		}
-		else if ((int)pAttributeHash["BattleResult"] == 3)
+		else if ((int)pAttributeHash["BattleResult"] == (int)PlayerWinLose.Lose)
 		{
 			bgGroup[0].SetSprite("gra_lose");
 			bgGroup[1].SetSprite("deco_band");

@@ -99,10 +99,10 @@ public class TutorialPopup : BasicPopup
         if (charDirection == "RIGHT")
         {
             charSprite.transform.eulerAngles = new Vector3(0f, 0f, 0f);
-            if (charSprite.cachedTransform.localPosition.x != 124f)
+            if (charSprite.cachedTransform.localPosition.x != CHAR_SHOW_RPOINTX)
             {
                 charTween.from = charSprite.cachedTransform.localPosition;
-                charTween.to = new Vector3(124f, charSprite.cachedTransform.localPosition.y, charSprite.cachedTransform.localPosition.z);
+                charTween.to = new Vector3(CHAR_SHOW_RPOINTX, charSprite.cachedTransform.localPosition.y, charSprite.cachedTransform.localPosition.z);
                 charTween.Reset();
                 charTween.enabled = true;
             }
@@ -110,10 +110,10 @@ public class TutorialPopup : BasicPopup
         else
         {
             charSprite.transform.eulerAngles = new Vector3(0f, -180f, 0f);
-            if (charSprite.cachedTransform.localPosition.x != -124f)
+            if (charSprite.cachedTransform.localPosition.x != CHAR_SHOW_LPOINTX)
             {
                 charTween.from = charSprite.cachedTransform.localPosition;
-                charTween.to = new Vector3(-124f, charSprite.cachedTransform.localPosition.y, charSprite.cachedTransform.localPosition.z);
+                charTween.to = new Vector3(CHAR_SHOW_LPOINTX, charSprite.cachedTransform.localPosition.y, charSprite.cachedTransform.localPosition.z);
                 charTween.Reset();
                 charTween.enabled = true;
             }
