@@ -148,7 +148,6 @@ public class ItemConfiguration : Configuration
 
         Dictionary<string, string> externalKeyMap = new Dictionary<string, string>();
         externalKeyMap.Add(KEY_UNLOCK_LEVEL, unlockLevel.ToString());
-        ArrayList list = this.filterByAttributeMap(externalKeyMap);
-        return list;
+        return this.filterByAttributeMap(externalKeyMap);
     }
 }

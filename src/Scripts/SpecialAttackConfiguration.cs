@@ -118,8 +118,7 @@ public class SpecialAttackConfiguration: Configuration
         Dictionary<string, string> externalKeyMap = new Dictionary<string, string>();
         externalKeyMap.Add(KEY_OWNER, owner);
         externalKeyMap.Add(KEY_UNLOCK_LEVEL, unlockLevel.ToString());
-        ArrayList list = this.filterByAttributeMap(externalKeyMap);
-        return list;
+        return this.filterByAttributeMap(externalKeyMap);
     }
 
     private List<BuffData> RetrieveSPBuffData(Definition spDef, ObjectLevelDefinition levelDef)

@@ -59,9 +59,7 @@ public class StoryboardConfiguration : Configuration
         ArrayList keys = new ArrayList();
         keys.Add(KEY_SHOT_INTERNAL_KEY + shotId.ToString("0000"));
 
-        Definition def = GetDefinitionByKeyPath(keys);
-
-        return def;
+        return GetDefinitionByKeyPath(keys);
     }
 
     public List<Definition> GetShotActionList(int shotId)

@@ -152,8 +152,7 @@ public class ResultPopup : BasicPopup
 					ResultItem resultItem = (ResultItem)UnityEngine.Object.Instantiate(iconPrefab);
 					resultItem.ItemIcon.spriteName = itemIcons[i];
 					resultItem.ItemIcon.MakePixelPerfect();
-					Transform resultItemTransform = resultItem.transform;
-					resultItemTransform.parent = itemTable.transform;
+					resultItem.transform.parent = itemTable.transform;
 					resultItem.gameObject.transform.localPosition = Vector3.zero;
 					resultItem.gameObject.transform.localScale = Vector3.one;
 					UIPanel resultItemPanel = resultItem.GetComponent<UIPanel>();

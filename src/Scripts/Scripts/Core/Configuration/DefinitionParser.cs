@@ -152,8 +152,7 @@ public class DefinitionParser {
 	
 	public ArrayList GetAttributeKeys()
 	{
-		ArrayList keyList = new ArrayList(this.attributeMap.Keys);
-		return keyList;
+		return new ArrayList(this.attributeMap.Keys);
 	}
 	
 	public string GetAttributeValue(string name)

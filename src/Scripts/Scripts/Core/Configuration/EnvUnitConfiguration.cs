@@ -144,8 +144,7 @@ public class EnvUnitConfiguration : Configuration , IConfiguration{
 		condition.Add (KEY_UNIT_TYPE, Enum.GetName (typeof(UnitType), UnitType.EnvUnit));
 		condition.Add (KEY_UNLOCK_LEVEL, unlockLevel.ToString ());
 
-		ArrayList envUnitUndersetList = filterByAttributeMap(condition);
-		return envUnitUndersetList;
+		return filterByAttributeMap(condition);
 	}
 
 	public static List<BuffData> RetrieveBuffData(Definition def,ObjectLevelDefinition levelDef){

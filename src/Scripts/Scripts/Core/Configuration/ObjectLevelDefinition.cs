@@ -106,8 +106,7 @@ public class ObjectLevelDefinition
 
 	public ArrayList GetAttributeKeys()
 	{
-		ArrayList keyList = new ArrayList(attributeMap.Keys);
-		return keyList;
+		return new ArrayList(attributeMap.Keys);
 	}
 
 	public object GetAttributeValue(string name, object origValue)

@@ -92,8 +92,7 @@ public class WaveDefinition
 
 	public Definition CurrentArmyDef()
 	{
-		Definition array = (Definition) armyList[cursor];
-		return array;
+		return (Definition) armyList[cursor];
 	}
 
 	public int CurrentArmyLv()

@@ -162,8 +162,7 @@ public class WaveLevelDefinition
 	
 	public ArrayList GetAttributeKeys()
 	{
-		ArrayList keyList = new ArrayList(attributeMap.Keys);
-		return keyList;
+		return new ArrayList(attributeMap.Keys);
 	}
 
 	public void VerifyCheck()
