@@ -18,10 +18,10 @@ public class SkillPower : Item {
 		{
 			if(args[key] is Hero)
 			{
-				Hero attackedHero = ((Hero)args[key]);
+				Hero hero = ((Hero)args[key]);
 				float increaceAttackPercent = float.Parse(itemDef.GetAttributeValue("affectedValue"));
 				
-				foreach(Definition skillDef in attackedHero.SpDef ){
+				foreach(Definition skillDef in hero.SpDef ){
 					ArrayList levels = skillDef.LevelArray;
 					
 					for(int i=0;i<levels.Count;i++){

@@ -63,7 +63,7 @@ public class SkillSpeedUp : Item {
 				{
 					Hero hero = (Hero)args[key];
 					targetKey = hero.HeroKey;
-					float increaceAttackPercent = float.Parse(itemDef.GetAttributeValue("affectedValue"));
+					float coolDownReducePercent = float.Parse(itemDef.GetAttributeValue("affectedValue"));
 					
 					foreach(Definition skillDef in hero.SpDef )
 					{
@@ -73,7 +73,7 @@ public class SkillSpeedUp : Item {
 						if(hash.ContainsKey("attackCoolDown"))
 						{
 							float coolDown = float.Parse((string)hash["attackCoolDown"]);
-							hash["attackCoolDown"] = (coolDown - coolDown*increaceAttackPercent*0.01f).ToString();
+							hash["attackCoolDown"] = (coolDown - coolDown*coolDownReducePercent*0.01f).ToString();
 							
 							originalCoolDownDict.Add(skillDef.Key,coolDown);
 						}

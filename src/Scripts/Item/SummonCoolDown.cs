@@ -37,12 +37,12 @@ public class SummonCoolDown : Item {
 	{
 		if(args[ItemArgsKey.EventSender]!=null)
 		{
-			float damageRedcutPercent = float.Parse(itemDef.GetAttributeValue("affectedValue"));
+			float summonInterval = float.Parse(itemDef.GetAttributeValue("affectedValue"));
 			float affectedDuration = float.Parse(itemDef.GetAttributeValue("affectedDuration"));
 
 			BuffData data = new BuffData();
 			data.id="SummonCoolDown";
-			data.value=damageRedcutPercent;
+			data.value=summonInterval;
 			data.length=affectedDuration;
 			
 			hero = unitManager.SummonedHero;

@@ -94,7 +94,7 @@ public class MindControlSpell : Ammo {
             rateList.Add(rate);
         }
         
-        bool notFind = false;
+        bool converted = false;
         
         for (int i = 0 ;i < targets.Count ; i++)
         {
@@ -107,12 +107,12 @@ public class MindControlSpell : Ammo {
                 {
                     DestroyEnemy(selectTarget);
                     SummonArmy();
-                    notFind = true;
+                    converted = true;
                 }
             }
         }
         
-        if (notFind == false)
+        if (converted == false)
         {
             int summonHpLimit = int.Parse(SpecialKeyConfig[KEY_SPECIAL_ATTACK_KEY[1]]);
 			
