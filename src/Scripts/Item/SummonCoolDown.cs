@@ -23,7 +23,7 @@ public class SummonCoolDown : Item {
 	{
 		font.text = "X 1";
 		
-		Manager.Audio.SoundControl.PlaySFX(6);
+		Manager.Audio.SoundControl.PlaySFX((int)SoundControl.InGameSFX.PickItem);
 
 		
 		AddToUserProfile(1);
@@ -37,12 +37,12 @@ public class SummonCoolDown : Item {
 	{
 		if(args[ItemArgsKey.EventSender]!=null)
 		{
-			float damageRedcutPercent = float.Parse(itemDef.GetAttributeValue("affectedValue"));
+			float summonInterval = float.Parse(itemDef.GetAttributeValue("affectedValue"));
 			float affectedDuration = float.Parse(itemDef.GetAttributeValue("affectedDuration"));
 
 			BuffData data = new BuffData();
 			data.id="SummonCoolDown";
-			data.value=damageRedcutPercent;
+			data.value=summonInterval;
 			data.length=affectedDuration;
 			
 			hero = unitManager.SummonedHero;

@@ -72,14 +72,14 @@ public class TransferPopup : BasicPopup
 	private void EndCoinPosTransfer()
 	{
 		tweenTransferCoinColor.Reset();
-		((Behaviour)tweenTransferCoinColor).enabled = true;
+		tweenTransferCoinColor.enabled = true;
 		tweenTransferGemColor.Reset();
-		((Behaviour)tweenTransferGemColor).enabled = true;
+		tweenTransferGemColor.enabled = true;
 	}
 
-	private void TransferPressed(int gemNum, int coinNmu)
+	private void TransferPressed(int gemNum, int coinNum)
 	{
-		transferCoinsNum = coinNmu;
+		transferCoinsNum = coinNum;
 		transferGemNum = gemNum;
 		if (Manager.UserProfileManager.GetSelectedProfile().Gems >= transferGemNum && transferGemNum != 0)
 		{
@@ -88,25 +88,25 @@ public class TransferPopup : BasicPopup
 			transferGemEffect.text = "- " + transferGemNum;
 			transferCoinEffect.text = "+ " + transferCoinsNum;
 			tweenTransferCoinPos.Reset();
-			((Behaviour)tweenTransferCoinPos).enabled = true;
+			tweenTransferCoinPos.enabled = true;
 			tweenTransferGemPos.Reset();
-			((Behaviour)tweenTransferGemPos).enabled = true;
+			tweenTransferGemPos.enabled = true;
 			tweenTransferCoinColor.Reset();
-			((Behaviour)tweenTransferCoinColor).enabled = false;
+			tweenTransferCoinColor.enabled = false;
 			tweenTransferGemColor.Reset();
-			((Behaviour)tweenTransferGemColor).enabled = false;
+			tweenTransferGemColor.enabled = false;
 			Manager.Audio.SoundControl.PlayCommonSFX(SoundControl.CommonSFX.Button02);
 			return;
 		}
-		Localization instance = Localization.instance;
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add(ATTKEY_POPUP_TITLE, instance.Get("txt_NotEnoughGemsTitle"));
-		hashtable.Add(ATTKEY_POPUP_MSG, instance.Get("txt_NotEnoughGemsMsg"));
-		hashtable.Add(ATTKEY_POPUP_ICON, "icon_caution");
-		hashtable.Add(ATTKEY_POPUP_YES_BTN_LABLE, " ");
-		hashtable.Add(ATTKEY_POPUP_NO_BTN_LABLE, " ");
-		hashtable.Add(ATTKEY_POPUP_CLOSE_BTN_VISIBLE, "false");
-		Manager.PopupManager.ShowPopup(PopupType.Message, ShopPopupResponse, hashtable);
+		Localization localization = Localization.instance;
+		Hashtable popupAttributes = new Hashtable();
+		popupAttributes.Add(ATTKEY_POPUP_TITLE, localization.Get("txt_NotEnoughGemsTitle"));
+		popupAttributes.Add(ATTKEY_POPUP_MSG, localization.Get("txt_NotEnoughGemsMsg"));
+		popupAttributes.Add(ATTKEY_POPUP_ICON, "icon_caution");
+		popupAttributes.Add(ATTKEY_POPUP_YES_BTN_LABLE, " ");
+		popupAttributes.Add(ATTKEY_POPUP_NO_BTN_LABLE, " ");
+		popupAttributes.Add(ATTKEY_POPUP_CLOSE_BTN_VISIBLE, "false");
+		Manager.PopupManager.ShowPopup(PopupType.Message, ShopPopupResponse, popupAttributes);
 	}
 
 	private void ShopPopupResponse(PopupResponse response)

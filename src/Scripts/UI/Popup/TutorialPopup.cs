@@ -52,9 +52,9 @@ public class TutorialPopup : BasicPopup
 
     public override void Show()
     {
-        ((Behaviour)GetComponent<UIPanel>()).enabled = true;
-        ((Behaviour)screenPlane).enabled = false;
-        ((Component)screenPlane).gameObject.active = true;
+        GetComponent<UIPanel>().enabled = true;
+        screenPlane.enabled = false;
+        screenPlane.gameObject.active = true;
         isShowing = true;
         isReady = false;
         OnShowAnimationEnd();
@@ -62,68 +62,68 @@ public class TutorialPopup : BasicPopup
 
     public override void Hide()
     {
-        ((Behaviour)screenPlane).enabled = false;
+        screenPlane.enabled = false;
         isReady = false;
         OnHideAnimationEnd();
     }
 
     public override void FinishShow()
     {
-        ((Behaviour)screenPlane).enabled = true;
+        screenPlane.enabled = true;
         base.FinishShow();
     }
 
     public override void FinishHide()
     {
-        ((Behaviour)GetComponent<UIPanel>()).enabled = false;
-        ((Component)screenPlane).gameObject.active = false;
+        GetComponent<UIPanel>().enabled = false;
+        screenPlane.gameObject.active = false;
         base.FinishHide();
         UnityEngine.Object.Destroy(base.gameObject);
     }
 
     private void LoadDialog()
     {
-        ((Component)nextButton).gameObject.active = false;
+        nextButton.gameObject.active = false;
         nextButtonLabel.text = string.Empty;
-        ((Behaviour)message).enabled = false;
+        message.enabled = false;
         if (def.AttributeMap["tutorFace"] != null)
         {
             charSprite.spriteName = def.GetAttributeValue("tutorFace");
             charSprite.MakePixelPerfect();
         }
-        string text = string.Empty;
+        string charDirection = string.Empty;
         if (def.AttributeMap["charDirection"] != null)
         {
-            text = def.GetAttributeValue("charDirection");
+            charDirection = def.GetAttributeValue("charDirection");
         }
-        if (text == "RIGHT")
+        if (charDirection == "RIGHT")
         {
-            ((Component)charSprite).transform.eulerAngles = new Vector3(0f, 0f, 0f);
-            if (charSprite.cachedTransform.localPosition.x != 124f)
+            charSprite.transform.eulerAngles = new Vector3(0f, 0f, 0f);
+            if (charSprite.cachedTransform.localPosition.x != CHAR_SHOW_RPOINTX)
             {
                 charTween.from = charSprite.cachedTransform.localPosition;
-                charTween.to = new Vector3(124f, charSprite.cachedTransform.localPosition.y, charSprite.cachedTransform.localPosition.z);
+                charTween.to = new Vector3(CHAR_SHOW_RPOINTX, charSprite.cachedTransform.localPosition.y, charSprite.cachedTransform.localPosition.z);
                 charTween.Reset();
-                ((Behaviour)charTween).enabled = true;
+                charTween.enabled = true;
             }
         }
         else
         {
-            ((Component)charSprite).transform.eulerAngles = new Vector3(0f, -180f, 0f);
-            if (charSprite.cachedTransform.localPosition.x != -124f)
+            charSprite.transform.eulerAngles = new Vector3(0f, -180f, 0f);
+            if (charSprite.cachedTransform.localPosition.x != CHAR_SHOW_LPOINTX)
             {
                 charTween.from = charSprite.cachedTransform.localPosition;
-                charTween.to = new Vector3(-124f, charSprite.cachedTransform.localPosition.y, charSprite.cachedTransform.localPosition.z);
+                charTween.to = new Vector3(CHAR_SHOW_LPOINTX, charSprite.cachedTransform.localPosition.y, charSprite.cachedTransform.localPosition.z);
                 charTween.Reset();
-                ((Behaviour)charTween).enabled = true;
+                charTween.enabled = true;
             }
         }
         if (def.AttributeMap["dialogPosition"] != null)
         {
-            string[] array = def.GetAttributeValue("dialogPosition").Split(',');
-            if (array.Length == 2)
+            string[] dialogPosition = def.GetAttributeValue("dialogPosition").Split(',');
+            if (dialogPosition.Length == 2)
             {
-                dialogBox.cachedTransform.localPosition = new Vector3(float.Parse(array[0]), float.Parse(array[1]), 0f);
+                dialogBox.cachedTransform.localPosition = new Vector3(float.Parse(dialogPosition[0]), float.Parse(dialogPosition[1]), 0f);
                 dialogBoxMoveEnd();
             }
             else
@@ -143,28 +143,28 @@ public class TutorialPopup : BasicPopup
         {
             if (def.AttributeMap["messageTag"] != null)
             {
-                string empty = string.Empty;
+                string heroNameKey = string.Empty;
                 string selectedHero = Manager.UserProfileManager.GetSelectedHero();
                 if (selectedHero == "Hero1")
                 {
-                    empty = "txt_Hero01Name";
+                    heroNameKey = "txt_Hero01Name";
                 }
                 if (selectedHero == "Hero2")
                 {
-                    empty = "txt_Hero02Name";
+                    heroNameKey = "txt_Hero02Name";
                 }
                 if (selectedHero == "Hero3")
                 {
-                    empty = "txt_Hero03Name";
+                    heroNameKey = "txt_Hero03Name";
                 }
-                message.text = string.Format(Localization.instance.Get(def.GetAttributeValue("message")), Localization.instance.Get(empty));
+                message.text = string.Format(Localization.instance.Get(def.GetAttributeValue("message")), Localization.instance.Get(heroNameKey));
             }
             else
             {
                 message.text = Localization.instance.Get(def.GetAttributeValue("message"));
             }
 
-            ((Behaviour)message).enabled = true;
+            message.enabled = true;
         }
         if (def.AttributeMap["nextButtonLabel"] != null)
         {
@@ -184,14 +184,14 @@ public class TutorialPopup : BasicPopup
                     Debug.Log("Fail to play SFX");
                 }
             }
-            ((Component)nextButton).gameObject.active = true;
+            nextButton.gameObject.active = true;
         }
     }
 
     private IEnumerator WaitToActivateButton(float length)
     {
         yield return new WaitForSeconds(length);
-        ((Component)nextButton).gameObject.active = true;
+        nextButton.gameObject.active = true;
     }
 
     private void NextPressed()
