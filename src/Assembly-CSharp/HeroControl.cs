@@ -138,7 +138,7 @@ namespace HutongGames.PlayMaker.Actions {
 			
             try
             {
-                if (spCoolDownTimer[spIndex] <= 0 && !(bool)freezeSkill.Value && !hero.Fsm.ActiveStateName.Equals("Special Attack"))
+                if (spCoolDownTimer[spIndex] <= 0 && !freezeSkill.Value && !hero.Fsm.ActiveStateName.Equals("Special Attack"))
                 {
                     return true;
                 }
@@ -146,7 +146,7 @@ namespace HutongGames.PlayMaker.Actions {
             }
             catch (Exception e)
             {
-                Debug.Log(e.Message + "\n" + spCoolDownTimer.Count + " " + spIndex + " " + ((bool)freezeSkill.Value) + " " + hero.Fsm);
+                Debug.Log(e.Message + "\n" + spCoolDownTimer.Count + " " + spIndex + " " + (freezeSkill.Value) + " " + hero.Fsm);
             }
 			return false;
         }

@@ -26,7 +26,7 @@ namespace HutongGames.PlayMaker.Actions {
 
             UserProfile userProfile = userProfileMgr.GetSelectedProfile();
 
-			GamePlayMode gameMode = (GamePlayMode)userProfile.GameMode;
+			GamePlayMode gameMode = userProfile.GameMode;
 
 			List<string> slotItems = userProfile.SlotItemKey[gameMode == GamePlayMode.PVE ? 0 : 1];
 

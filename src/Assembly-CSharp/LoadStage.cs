@@ -102,7 +102,7 @@ namespace HutongGames.PlayMaker.Actions
 			return minute.ToString("0")+":"+realsec.ToString("00");
 		}
         public override void OnUpdate() {
-            if (Fsm.ActiveState != null && Fsm.ActiveState.Name != "GameEnd" && unitManager != null && unitManager.IsSummonedHero && envManager.IsFinishLoad && !(bool)levelManager.PendingStartGame) {
+            if (Fsm.ActiveState != null && Fsm.ActiveState.Name != "GameEnd" && unitManager != null && unitManager.IsSummonedHero && envManager.IsFinishLoad && !levelManager.PendingStartGame) {
                 
                 Debug.Log("loadstage send event " + sendEvent.Name);
                 Fsm.Event(sendEvent);

@@ -92,7 +92,7 @@ public class DailyRewardManager : MonoBehaviour {
 		Definition itemGift = (Definition)gift.ChildObjectMap["ItemGift"];
 		foreach(string key in itemGift.AttributeMap.Keys){
 			Definition item = Manager.ItemConfig.GetDefinitionByInternalKey(key);
-			icon = icon + (string)item.GetAttributeValue("icon");
+			icon = icon + item.GetAttributeValue("icon");
 			
 			icon = icon + ","+(string)itemGift.AttributeMap[key] + ";";
 		}
