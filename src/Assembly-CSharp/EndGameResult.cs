@@ -175,7 +175,7 @@ namespace HutongGames.PlayMaker.Actions
                         }
 
                         if (levelManager.playerWinLose == PlayerWinLose.Win) {
-                        	Manager.Audio.SoundControl.PlaySFX(0, false);
+                        	Manager.Audio.SoundControl.PlaySFX((int)SoundControl.InGameSFX.Victory, false);
                             Manager.UserProfileManager.GetSelectedProfile().Advance();
                             Manager.UserProfileManager.GetSelectedProfile().Coins += awardCoins;
                             Manager.UserProfileManager.GetSelectedProfile().Gems += awardGems;
@@ -183,7 +183,7 @@ namespace HutongGames.PlayMaker.Actions
 							Manager.AchManager.ProcessMapAchievemnt();
                         }
 						else {
-							Manager.Audio.SoundControl.PlaySFX(1, false);
+							Manager.Audio.SoundControl.PlaySFX((int)SoundControl.InGameSFX.Fail, false);
 						}
                         dropItemsManager.SavePickedCoins();
                     }

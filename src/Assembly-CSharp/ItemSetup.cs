@@ -28,7 +28,7 @@ namespace HutongGames.PlayMaker.Actions {
 
 			GamePlayMode gameMode = userProfile.GameMode;
 
-			List<string> slotItems = userProfile.SlotItemKey[gameMode == GamePlayMode.PVE ? 0 : 1];
+			List<string> slotItems = userProfile.SlotItemKey[gameMode == GamePlayMode.PVE ? (int)GamePlayMode.PVE : (int)GamePlayMode.PVP];
 
             Array.Sort(itemButtons);
             for (int i = 0; i < itemButtons.Length; i++)

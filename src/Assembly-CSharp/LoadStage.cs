@@ -67,7 +67,7 @@ namespace HutongGames.PlayMaker.Actions
 					AppEvents.report("[PVP] End of PVP", result);
 
                     Dictionary<string, int> slotItemList = new Dictionary<string, int>(Manager.UserProfileManager.GetSelectedProfile().InGameItemQty);
-					List<string> itemKeyList = userProfile.SlotItemKey[1];
+					List<string> itemKeyList = userProfile.SlotItemKey[(int)GamePlayMode.PVP];
 					List<string> newItemKeyList = new List<string>();
 					for(int i=0; i<itemKeyList.Count; i++)
 					{
@@ -83,7 +83,7 @@ namespace HutongGames.PlayMaker.Actions
 							}
 						}
 					}
-					userProfile.SlotItemKey[1] = newItemKeyList;
+					userProfile.SlotItemKey[(int)GamePlayMode.PVP] = newItemKeyList;
                     Manager.UserProfileManager.GetSelectedProfile().GameMode = GamePlayMode.PVP;
                     Manager.SceneManager.LoadSceneWithLoadingScreen(Scene.Lobby);
                 }

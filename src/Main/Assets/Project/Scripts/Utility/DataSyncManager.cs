@@ -34,7 +34,7 @@ public class DataSyncManager : MonoBehaviour {
 	
 	private void InterpolateHeroPosition(Hero hero,Vector3 targetPosition){
 		Vector3 currentPos = hero.transform.position;
-		if(Mathf.Abs(currentPos.x-targetPosition.x)>0.072f && hero.Fsm.ActiveStateName == "Move"){
+		if(Mathf.Abs(currentPos.x-targetPosition.x)>DataSyncManagerClient.MOVE_THRESHOLD && hero.Fsm.ActiveStateName == "Move"){
 			float moveDirection = currentPos.x>targetPosition.x?-1:1;
 			currentPos.x += hero.MoveSpeed*0.006f*moveDirection*Mathf.Clamp(Mathf.Abs(currentPos.x-targetPosition.x)/(hero.MoveSpeed*0.006f),1f,2f);
 			hero.transform.position = currentPos;
