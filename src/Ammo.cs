@@ -112,13 +112,13 @@ public abstract class Ammo : MonoBehaviour
                 }
 
                 var originalHP = tempUnit.Hp;
-                var tempHP     = tempUnit.Hp;
+                var damageDealt = tempUnit.Hp;
 
                 tempUnit.DealDamage (AttackPower, CriticalRate, KnockbackDistance);
 
                 if (costDamage) {
-                    tempHP = (originalHP - Mathf.Max (tempUnit.Hp, 0f));
-                    AttackPower = AttackPower - tempHP;
+                    damageDealt = (originalHP - Mathf.Max (tempUnit.Hp, 0f));
+                    AttackPower = AttackPower - damageDealt;
 
                     if (AttackPower <= 0 && !singleTarget) {
                         Explode ();

@@ -61,12 +61,12 @@ public class Blast : Ammo
 
         if (tempUnit != null) {
             var originalHP = tempUnit.Hp;   
-            var tempHP     = tempUnit.Hp;
+            var damageDealt = tempUnit.Hp;
             base.OnTriggerEnter (other);
 
             if (damageTideOut) {
-                tempHP = (originalHP - Mathf.Max(tempUnit.Hp, 0f));
-                AttackPower = AttackPower - tempHP;
+                damageDealt = (originalHP - Mathf.Max(tempUnit.Hp, 0f));
+                AttackPower = AttackPower - damageDealt;
             }
         }
     }

@@ -40,9 +40,9 @@ public class Blowout : Ammo
 
         foreach (var target in targets)
         {
-            var targetFloor2 = envManager.GetFloorNumberFromPositionY(target.transform.position.y);
+            var floorOfTarget = envManager.GetFloorNumberFromPositionY(target.transform.position.y);
 
-            if (targetFloor2 == targetFloor) {
+            if (floorOfTarget == targetFloor) {
                 if (AttackPower > 0) {
                     var beforeDamage = target.Hp;
                     target.DealDamage (AttackPower);

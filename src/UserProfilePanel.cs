@@ -147,34 +147,34 @@ public class UserProfilePanel : MonoBehaviour {
             resetButtonEventDispatcher.ClickHandler -= HandleResetButtonClick;
     }
 
-    public bool SetupUserProfile(int summonIndex)
+    public bool SetupUserProfile(int heroIndex)
     {
 
 
 
-        selectHeroIndex = summonIndex;
-        string heroIndex = ConvertIndexToHeroName(summonIndex);
+        selectHeroIndex = heroIndex;
+        string heroKey = ConvertIndexToHeroName(heroIndex);
 
-        userProfileMgr.SetSelectedHero(heroIndex);
+        userProfileMgr.SetSelectedHero(heroKey);
 
         UserProfile currentProfile = userProfileMgr.GetSelectedProfile();
 
-        AddStatusValue(heroIndex);
+        AddStatusValue(heroKey);
 
-        Definition heroDefinition = Manager.ArmyUnitConfig.GetDefinitionByInternalKey(heroIndex);
+        Definition heroDefinition = Manager.ArmyUnitConfig.GetDefinitionByInternalKey(heroKey);
         heroNameLb.text = Localization.instance.Get(heroDefinition.GetAttributeValue("name"));
         heroDesc.text = Localization.instance.Get(heroDefinition.GetAttributeValue("Description") + "_long");
 
 
 
-        Debug.Log("Hero Name:img_charName_" + heroIndex);
+        Debug.Log("Hero Name:img_charName_" + heroKey);
         heroInfo.text = Localization.instance.Get("txt_Level") + " " + currentProfile.HeroLevel;
 
         if (playingVO != null)
         {
             GameObject.Destroy(playingVO.gameObject);
         }
-        playingVO = Manager.Audio.SoundControl.PlaySFX(summonIndex);
+        playingVO = Manager.Audio.SoundControl.PlaySFX(heroIndex);
 
         return true;
     }

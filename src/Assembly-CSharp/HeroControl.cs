@@ -63,8 +63,8 @@ namespace HutongGames.PlayMaker.Actions {
                 spCoolDownTimer.Add(float.Parse((string)hero.SpDef[i].AttributeMap["attackCoolDown"]));
             }
             
-            string controlControlName = GlobalConfig.GAMEOBJ_SKILLCONTROL[(int)Manager.UserProfileManager.LayoutSetting];
-            skillButtons = GameObject.Find(controlControlName).GetComponentsInChildren<SkillButton>();
+            string skillControlName = GlobalConfig.GAMEOBJ_SKILLCONTROL[(int)Manager.UserProfileManager.LayoutSetting];
+            skillButtons = GameObject.Find(skillControlName).GetComponentsInChildren<SkillButton>();
             System.Array.Sort(skillButtons);
             foreach (SkillButton skillButton in skillButtons)
             {

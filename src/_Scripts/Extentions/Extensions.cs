@@ -22,12 +22,12 @@ public static class Extensions {
     /// The inputted object needs to be decoratd with [serializable] for this to work.
     /// </summary>
 #pragma warning disable SYSLIB0011
-    public static T DeepClone<T>(this T a)
+    public static T DeepClone<T>(this T source)
     {
         // obj -> binary data
         System.IO.MemoryStream stream = new System.IO.MemoryStream();
         System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-        formatter.Serialize(stream, a);
+        formatter.Serialize(stream, source);
         
         // binary data -> new obj
         stream.Position = 0;

@@ -30,11 +30,11 @@ public class SelectSkill : SelectPanel
 		Dictionary<string, ObjectLevelDefinition> userLvDic = new Dictionary<string, ObjectLevelDefinition>(profileMgr.GetSelectedProfile().SPLevel);
 		Configuration spConfig = Manager.SpConfig;
 		
-		foreach (KeyValuePair<string, ObjectLevelDefinition> levelKey in userLvDic) {
+		foreach (KeyValuePair<string, ObjectLevelDefinition> levelEntry in userLvDic) {
 			
-			if(levelKey.Value.LevelNum != "-1") {
+			if(levelEntry.Value.LevelNum != "-1") {
 
-				Definition def = spConfig.GetDefinitionByInternalKey(levelKey.Key);
+				Definition def = spConfig.GetDefinitionByInternalKey(levelEntry.Key);
 				
 				GameObject go = (GameObject) Instantiate(selectButtonObject);
 				go.transform.parent = transform;
@@ -49,8 +49,8 @@ public class SelectSkill : SelectPanel
 				float dmg = 0;	
 		
 				for (int j = 0; j < Manager.SpConfig.KEY_ATTACK_DAMAGE.Length; j++) {
-					if (levelKey.Value.HasAttribute(Manager.SpConfig.KEY_ATTACK_DAMAGE[j]))
-						dmg += float.Parse(levelKey.Value.GetAttributeValue(Manager.SpConfig.KEY_ATTACK_DAMAGE[j])) * float.Parse(def.GetAttributeValue(Manager.SpConfig.KEY_ATTACK_HIT_COUNT[j]));
+					if (levelEntry.Value.HasAttribute(Manager.SpConfig.KEY_ATTACK_DAMAGE[j]))
+						dmg += float.Parse(levelEntry.Value.GetAttributeValue(Manager.SpConfig.KEY_ATTACK_DAMAGE[j])) * float.Parse(def.GetAttributeValue(Manager.SpConfig.KEY_ATTACK_HIT_COUNT[j]));
 				}
 				
 				button.Labels[0].text = dmg.ToString();

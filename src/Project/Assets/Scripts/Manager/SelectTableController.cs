@@ -96,11 +96,11 @@ public class SelectTableController : MonoBehaviour
 		{
 			GameObject cellInstance = (GameObject) Instantiate(targetCellPrefab);
 			
-			Transform go = cellInstance.gameObject.transform;
+			Transform cellTransform = cellInstance.gameObject.transform;
 			
-			go.parent = itemTableTrans;
-			go.localScale = Vector3.one;
-			go.localPosition = Vector3.zero;
+			cellTransform.parent = itemTableTrans;
+			cellTransform.localScale = Vector3.one;
+			cellTransform.localPosition = Vector3.zero;
 			
 			SelectTableCell tableCell = cellInstance.GetComponentInChildren<SelectTableCell>();
 			tableCell.SetupCell(defList[i], i, HandlerCellClicked);

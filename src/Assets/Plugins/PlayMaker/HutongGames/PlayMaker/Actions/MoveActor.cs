@@ -32,11 +32,11 @@ namespace HutongGames.PlayMaker.Actions
 
             character = Fsm.GetOwnerDefaultTarget(characterObject).GetComponent<Character>();
 
-			GameObject obj = GameObject.Find("GameCore");
+			GameObject gameCore = GameObject.Find("GameCore");
 
-            if (obj != null)
+            if (gameCore != null)
             {
-                this.envManager = obj.GetComponent<EnvManager>();
+                this.envManager = gameCore.GetComponent<EnvManager>();
             }
 			
             Definition actionDefine = Manager.DramaDirector.getActionDefinition(this.actionID.Value);
