@@ -56,10 +56,10 @@ public class DialogPopup : BasicPopup {
 			else
 			{
 				arrowPoint.enabled = true;
-				arrowPoint.transform.localPosition = SrtingToVector3((string)pAttributeHash[ATTKEY_POPUP_ARROW_POINT], ',');
+				arrowPoint.transform.localPosition = StringToVector3((string)pAttributeHash[ATTKEY_POPUP_ARROW_POINT], ',');
 				if(pAttributeHash.ContainsKey(ATTKEY_POPUP_ARROW_DIRECTION))
 				{
-					arrowPoint.cachedTransform.eulerAngles = SrtingToVector3((string)pAttributeHash[ATTKEY_POPUP_ARROW_DIRECTION], ',');
+					arrowPoint.cachedTransform.eulerAngles = StringToVector3((string)pAttributeHash[ATTKEY_POPUP_ARROW_DIRECTION], ',');
 				}
 				
 			}
@@ -153,7 +153,7 @@ public class DialogPopup : BasicPopup {
 		return false;
 	}
 	
-	private Vector3 SrtingToVector3(string src, char sepChar)
+	private Vector3 StringToVector3(string src, char sepChar)
 	{
 		string[] sArray = src.Split(sepChar);
 		Vector3 result = Vector3.zero;

@@ -33,13 +33,13 @@ public class HintsPopup : BasicPopup
 		}
 		if(tapPoint){
 			if(pAttributeHash.ContainsKey(ATTKEY_TAP_POINT)){
-				UIFlollowTargetFromString(tapPoint,(string)pAttributeHash[ATTKEY_TAP_POINT],',');
+				UIFollowTargetFromString(tapPoint,(string)pAttributeHash[ATTKEY_TAP_POINT],',');
 				TweenRotation tr = tapPoint.GetComponentInChildren<TweenRotation>();
 				tr.cachedTransform.eulerAngles = new Vector3(0,0,0);
 				tr.cachedTransform.localPosition = new Vector3(-73,75,0);
 				tr.enabled = true;
 			}else if(pAttributeHash.ContainsKey(ATTKEY_SLIDE_POINT)){
-				UIFlollowTargetFromString(tapPoint,(string)pAttributeHash[ATTKEY_SLIDE_POINT],',');
+				UIFollowTargetFromString(tapPoint,(string)pAttributeHash[ATTKEY_SLIDE_POINT],',');
 				TweenPosition tp = tapPoint.GetComponentInChildren<TweenPosition>();
 				tp.cachedTransform.eulerAngles = new Vector3(0,0,90);
 				tp.cachedTransform.localPosition = new Vector3(-73,75,0);
@@ -51,11 +51,11 @@ public class HintsPopup : BasicPopup
 
 		if(arrowPoint){
 			if(pAttributeHash.ContainsKey(ATTKEY_ARROW_POINT)){
-				UIFlollowTargetFromString(arrowPoint,(string)pAttributeHash[ATTKEY_ARROW_POINT],',');
+				UIFollowTargetFromString(arrowPoint,(string)pAttributeHash[ATTKEY_ARROW_POINT],',');
 				UISprite arrow =arrowPoint.GetComponentInChildren<UISprite>();
 				arrow.cachedTransform.localPosition = Vector3.zero;
 				if(pAttributeHash.ContainsKey(ATTKEY_OFFSET)){
-					arrow.cachedTransform.localPosition = SrtingToVector3((string)pAttributeHash[ATTKEY_OFFSET],',');
+					arrow.cachedTransform.localPosition = StringToVector3((string)pAttributeHash[ATTKEY_OFFSET],',');
 				}
 				if(pAttributeHash.ContainsKey(ATTKEY_DIRECTION)){
 					float direction = float.Parse((string)pAttributeHash[ATTKEY_DIRECTION]);
@@ -69,7 +69,7 @@ public class HintsPopup : BasicPopup
 
 		if(image){
 			if(pAttributeHash.ContainsKey(ATTKEY_IMAGE_POINT)){
-				UIFlollowTargetFromString(image,(string)pAttributeHash[ATTKEY_IMAGE_POINT],',');
+				UIFollowTargetFromString(image,(string)pAttributeHash[ATTKEY_IMAGE_POINT],',');
 				UISprite s = image.GetComponentInChildren<UISprite>();
 				if(pAttributeHash.ContainsKey(ATTKEY_IMAGE)){
 					s.spriteName =(string)pAttributeHash[ATTKEY_IMAGE];
@@ -77,7 +77,7 @@ public class HintsPopup : BasicPopup
 				}
 				s.cachedTransform.localPosition = Vector3.zero;
 				if(pAttributeHash.ContainsKey(ATTKEY_OFFSET)){
-					s.cachedTransform.localPosition = SrtingToVector3((string)pAttributeHash[ATTKEY_OFFSET],',');
+					s.cachedTransform.localPosition = StringToVector3((string)pAttributeHash[ATTKEY_OFFSET],',');
 				}
 				if(pAttributeHash.ContainsKey(ATTKEY_DIRECTION)){
 					float direction = float.Parse((string)pAttributeHash[ATTKEY_DIRECTION]);
@@ -111,7 +111,7 @@ public class HintsPopup : BasicPopup
 		}
 	}
 	
-	private void UIFlollowTargetFromString(GameObject uiObject, string src, char sepChar){
+	private void UIFollowTargetFromString(GameObject uiObject, string src, char sepChar){
 		string[] unitInfo = src.Split(sepChar);
 		UIFollowTarget ft = uiObject.GetComponent<UIFollowTarget>();
 		if(!ft){
@@ -159,7 +159,7 @@ public class HintsPopup : BasicPopup
 		poi.z = 0;
 		return poi;
 	}
-	private Vector3 SrtingToVector3(string src, char sepChar){
+	private Vector3 StringToVector3(string src, char sepChar){
 		string[] strs = src.Split(sepChar);
 		Vector3 result = Vector3.zero;
 		if(strs.Length == 2){

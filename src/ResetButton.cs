@@ -8,10 +8,10 @@ public class ResetButton : MonoBehaviour {
     {
         if (isPressed == false)
             return;
-        ShowResetWarningPoup();
+        ShowResetWarningPopup();
     }
 
-    public void ShowResetWarningPoup()
+    public void ShowResetWarningPopup()
     {
         Manager.PopupManager.ShowPopup(PressResetWarningPopup, Manager.PopupConfig.GetMessageSettingHash("reset"));
     }

@@ -15,10 +15,10 @@ public class StaircaseIcon : MonoBehaviour {
 	public UnitType type;
 	
 
-	public void SetupIcon( UnitType pTpye , bool pIsLfet)
+	public void SetupIcon( UnitType pType , bool pIsLeft)
 	{
-		type = pTpye;
-		isLeft = pIsLfet;
+		type = pType;
+		isLeft = pIsLeft;
 		
 		UpdateUI();
 	}

@@ -54,18 +54,18 @@ namespace HutongGames.PlayMaker.Actions
 					Localization loc = Localization.instance;
                     if (receiveRetryRequest.Value)
                     {
-						ShowRetryPoup(loc.Get("txt_OpponentAskRetry"));
+						ShowRetryPopup(loc.Get("txt_OpponentAskRetry"));
                     }
                     else
                     {
-						ShowRetryPoup(loc.Get("txt_AskRetry"));
+						ShowRetryPopup(loc.Get("txt_AskRetry"));
                         levelManager.RetryPopupTicket = retryPopup.showTicket;
                     }
                 }
             }
 		}
 
-        public void ShowRetryPoup(string message)
+        public void ShowRetryPopup(string message)
         {
             Hashtable retryHash = Manager.PopupConfig.GetMessageSettingHash("YesNo");
             retryHash.Add("Message", message);

@@ -100,12 +100,12 @@ public class UIFilledButton : MonoBehaviour
 			fillTarget.fillAmount = Mathf.Max(fillTarget.fillAmount, 0f);
 			if(fillTarget.fillAmount == 0)
 			{
-				EnfFilling();
+				EndFilling();
 			}
 		}
 	}
 	
-	private void EnfFilling()
+	private void EndFilling()
 	{
 		filling = false;
 		target.spriteName = normalSprite;
