@@ -279,8 +279,7 @@ public class BasicPopup : MonoBehaviour
 			if(pAttributeHash.ContainsKey(ATTKEY_POPUP_YES_BTN_VISIBLE))
 			{
 
-				bool tmp = bool.Parse((string)pAttributeHash[ATTKEY_POPUP_YES_BTN_VISIBLE]);
-				confirmBtnGO.SetActive(tmp);
+				confirmBtnGO.SetActive(bool.Parse((string)pAttributeHash[ATTKEY_POPUP_YES_BTN_VISIBLE]));
 			}
 			else
 			{
@@ -315,8 +314,7 @@ public class BasicPopup : MonoBehaviour
 		{
 			if(pAttributeHash.ContainsKey(ATTKEY_POPUP_NO_BTN_VISIBLE))
 			{
-				bool tmp = bool.Parse((string)pAttributeHash[ATTKEY_POPUP_NO_BTN_VISIBLE]);
-				cancelBtnGO.SetActive(tmp);
+				cancelBtnGO.SetActive(bool.Parse((string)pAttributeHash[ATTKEY_POPUP_NO_BTN_VISIBLE]));
 			}
 			else
 			{
@@ -350,8 +348,7 @@ public class BasicPopup : MonoBehaviour
 		{
 			if(pAttributeHash.ContainsKey(ATTKEY_POPUP_CLOSE_BTN_VISIBLE))
 			{
-				bool tmp = bool.Parse((string)pAttributeHash[ATTKEY_POPUP_CLOSE_BTN_VISIBLE]);
-				closeBtnGO.SetActive(tmp);
+				closeBtnGO.SetActive(bool.Parse((string)pAttributeHash[ATTKEY_POPUP_CLOSE_BTN_VISIBLE]));
 			}
 			else
 			{

@@ -48,8 +48,7 @@ public class VersionControl : MonoBehaviour
         string regxVersion = @"(v\d+.\d+.\d+ \([a-z]\))";
 
         Regex rgx = new Regex(regxVersion, RegexOptions.IgnoreCase);
-        bool res = rgx.IsMatch(version);
-        return res;
+        return rgx.IsMatch(version);
     }
 
 

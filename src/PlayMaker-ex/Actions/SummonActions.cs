@@ -332,8 +332,7 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     sBtn[i].summonIndex = -1;
 
-                    int handN = userProfile.SummonLimit;
-                    if (i < handN)
+                    if (i < userProfile.SummonLimit)
                     {
                         sBtn[i].EmptyButton();
                     }

@@ -108,7 +108,7 @@ public class DataSyncManager : MonoBehaviour {
 	
 	private UnitInfo ConvertUnitToUnitInfo(Character character){
 		
-		UnitInfo unitInfo = new UnitInfo{
+		return new UnitInfo{
 			
 			Life = character.Hp,
 			PositionX = character.transform.parent.position.x,
@@ -119,8 +119,6 @@ public class DataSyncManager : MonoBehaviour {
 			MoveDirection = character.MoveDirection
 			
 		};
-		
-		return unitInfo;
 		
 	}
 	
