@@ -147,12 +147,12 @@ public class SelectionController : MonoBehaviour {
 			finalConfig = Manager.ItemConfig;
 			List<string> allItem = currentProfile.SlotItemKey [(int)GamePlayMode.PVP];
 			selectedKeys = allItem.GetRange(4, allItem.Count - 4);
-			slotLimit = 4;
+			slotLimit = ItemConfiguration.PVP_ITEM_SLOT_LIMIT;
 			break;
         case SelectionTab.Item:
 			finalConfig = Manager.ItemConfig;
 			selectedKeys = currentProfile.ActivatedItem;
-			slotLimit = 1;
+			slotLimit = ItemConfiguration.PVE_ITEM_SLOT_LIMIT;
             break;
 		}
 		

@@ -194,7 +194,7 @@ namespace HutongGames.PlayMaker.Actions
                         if (levelManager.playerWinLose == PlayerWinLose.Win)
                         {
                             //Do one off daily reward
-                            Manager.DailyRewardManager.ProcessOneOffReward("8");
+                            Manager.DailyRewardManager.ProcessOneOffReward(DailyRewardManager.KEY_PVP_FIRST_WON);
                         }
                     }
 					
