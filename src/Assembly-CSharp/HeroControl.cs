@@ -63,8 +63,8 @@ namespace HutongGames.PlayMaker.Actions {
                 spCoolDownTimer.Add(float.Parse((string)hero.SpDef[i].AttributeMap["attackCoolDown"]));
             }
             
-            string controlControlName = GlobalConfig.GAMEOBJ_SKILLCONTROL[(int)Manager.UserProfileManager.LayoutSetting];
-            skillButtons = GameObject.Find(controlControlName).GetComponentsInChildren<SkillButton>();
+            string skillControlName = GlobalConfig.GAMEOBJ_SKILLCONTROL[(int)Manager.UserProfileManager.LayoutSetting];
+            skillButtons = GameObject.Find(skillControlName).GetComponentsInChildren<SkillButton>();
             System.Array.Sort(skillButtons);
             foreach (SkillButton skillButton in skillButtons)
             {
@@ -138,7 +138,7 @@ namespace HutongGames.PlayMaker.Actions {
 			
             try
             {
-                if (spCoolDownTimer[spIndex] <= 0 && !(bool)freezeSkill.Value && !hero.Fsm.ActiveStateName.Equals("Special Attack"))
+                if (spCoolDownTimer[spIndex] <= 0 && !freezeSkill.Value && !hero.Fsm.ActiveStateName.Equals("Special Attack"))
                 {
                     return true;
                 }
@@ -146,7 +146,7 @@ namespace HutongGames.PlayMaker.Actions {
             }
             catch (Exception e)
             {
-                Debug.Log(e.Message + "\n" + spCoolDownTimer.Count + " " + spIndex + " " + ((bool)freezeSkill.Value) + " " + hero.Fsm);
+                Debug.Log(e.Message + "\n" + spCoolDownTimer.Count + " " + spIndex + " " + (freezeSkill.Value) + " " + hero.Fsm);
             }
 			return false;
         }

@@ -26,9 +26,9 @@ namespace HutongGames.PlayMaker.Actions {
 
             UserProfile userProfile = userProfileMgr.GetSelectedProfile();
 
-			GamePlayMode gameMode = (GamePlayMode)userProfile.GameMode;
+			GamePlayMode gameMode = userProfile.GameMode;
 
-			List<string> slotItems = userProfile.SlotItemKey[gameMode == GamePlayMode.PVE ? 0 : 1];
+			List<string> slotItems = userProfile.SlotItemKey[gameMode == GamePlayMode.PVE ? (int)GamePlayMode.PVE : (int)GamePlayMode.PVP];
 
             Array.Sort(itemButtons);
             for (int i = 0; i < itemButtons.Length; i++)
