@@ -1,3 +1,4 @@
+// 2D Toolkit's own interface file (tk2dRuntime): a mesh element that rebuilds when its sprite collection changes.
 using UnityEngine;
 
 namespace tk2dRuntime
