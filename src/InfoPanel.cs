@@ -94,16 +94,16 @@ public class InfoPanel : MonoBehaviour {
 				
 				Definition unitDef = Manager.ArmyUnitConfig.GetDefinitionByInternalKey( displayName );
 
-				GameObject tempGo = EnemySpawn(displayName, unitDef, pair.Value.position);
-				tempGo.transform.parent = pair.Value;
-				tempGo.transform.localScale = Vector3.one;
+				GameObject enemyObject = EnemySpawn(displayName, unitDef, pair.Value.position);
+				enemyObject.transform.parent = pair.Value;
+				enemyObject.transform.localScale = Vector3.one;
 				
-				Character tempGoChr = tempGo.GetComponentInChildren<Character>();
-				if(tempGoChr != null){
-					tempGoChr.CharAnimation.animationName = "Idle";
-					tempGoChr.CharAnimation.useAnimationName = true;
-					tempGoChr.CharAnimation.loop = true;
-					tempGoChr.CharAnimation.state.SetAnimation( tempGoChr.CharAnimation.animationName, true );
+				Character enemyCharacter = enemyObject.GetComponentInChildren<Character>();
+				if(enemyCharacter != null){
+					enemyCharacter.CharAnimation.animationName = "Idle";
+					enemyCharacter.CharAnimation.useAnimationName = true;
+					enemyCharacter.CharAnimation.loop = true;
+					enemyCharacter.CharAnimation.state.SetAnimation( enemyCharacter.CharAnimation.animationName, true );
 				}
 				
 			}

@@ -159,8 +159,8 @@ public class ItemManager : MonoBehaviour {
      
         Definition itemDef = itemConfig.GetDefinitionByInternalKey(key);
 		Item item = null;
-        string[] strArr = key.Split('_');
-        string className = strArr[1];
+        string[] keyParts = key.Split('_');
+        string className = keyParts[1];
 		if (itemDef.AttributeMap.ContainsKey("itemClass")) {
 			className = (string)itemDef.AttributeMap["itemClass"];
 		}

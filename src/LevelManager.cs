@@ -34,7 +34,7 @@ public class LevelManager : MonoBehaviour {
 	private AudioClip winVO;
 	private AudioClip loseVO;
 	
-	private bool trigger;
+	private bool isPaused;
 	
 	//For PVP RetryPopUpTicket
 	private int retryPopupTicket;
@@ -197,7 +197,7 @@ public class LevelManager : MonoBehaviour {
 	    unitManager.GameFinish();
 	    //end the game
         yield return new WaitForSeconds(waitTime);
-        this.mpGenerator.TriggerTimer = trigger;
+        this.mpGenerator.TriggerTimer = isPaused;
 
         gameTimer.StopTimer();
 
@@ -231,12 +231,12 @@ public class LevelManager : MonoBehaviour {
 	}
 	
 	public bool isGamePaused() {
-		return this.trigger;
+		return this.isPaused;
 	}
 	
 	public void PauseInGame() {
-		this.trigger = !this.trigger;
-		if (this.trigger) {
+		this.isPaused = !this.isPaused;
+		if (this.isPaused) {
 			// pause 
 			pauseTimeScale = Time.timeScale;
 			Time.timeScale = 0;

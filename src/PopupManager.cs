@@ -230,8 +230,8 @@ public class PopupManager : MonoBehaviour{
 		if (popupListSequence.Count < 1) {
 			return 0;
 		} else {
-			int index = popupListSequence[popupListSequence.Count - 1];
-			return (index%100 + 1);
+			int lastTicket = popupListSequence[popupListSequence.Count - 1];
+			return (lastTicket%100 + 1);
 		}
 	}
 	
@@ -241,8 +241,8 @@ public class PopupManager : MonoBehaviour{
 			return;
 			
 		if (popupSequence.ContainsKey(ticket)) {
-			BasicPopup newPop = popupSequence[ticket];
-			newPop.Hide();
+			BasicPopup popup = popupSequence[ticket];
+			popup.Hide();
 			popupSequence.Remove(ticket);
 			
 			for( int i=0 ; i < popupListSequence.Count ; i++){
@@ -276,9 +276,9 @@ public class PopupManager : MonoBehaviour{
 			return false;
 		}
 		
-		int index = popupListSequence[popupListSequence.Count-1];
-		if (popupSequence.ContainsKey(index) ) {
-			HidePopup(index);
+		int lastTicket = popupListSequence[popupListSequence.Count-1];
+		if (popupSequence.ContainsKey(lastTicket) ) {
+			HidePopup(lastTicket);
 			return true;
 		}
 		return false;
@@ -345,9 +345,9 @@ public class PopupManager : MonoBehaviour{
 			return false;
 		}
 	
-		int index = popupListSequence[popupListSequence.Count-1];
-		if( popupSequence.ContainsKey(index) ) {
-			BasicPopup pPopup = popupSequence[index];
+		int lastTicket = popupListSequence[popupListSequence.Count-1];
+		if( popupSequence.ContainsKey(lastTicket) ) {
+			BasicPopup pPopup = popupSequence[lastTicket];
 			return pPopup.HandleBackButtonDown();
 		}
 		

@@ -277,11 +277,11 @@ public class ReviveManager : MonoBehaviour {
 			summonedHero.Hp = summonedHero.MaxHp;
 		}
 		
-		Character player = unitManager.HomePortal;
-		if (player != null && player.GetComponent<InvincibleBuff>() == null) {
-			InvincibleBuff invincibility = player.gameObject.AddComponent<InvincibleBuff>();
+		Character homePortal = unitManager.HomePortal;
+		if (homePortal != null && homePortal.GetComponent<InvincibleBuff>() == null) {
+			InvincibleBuff invincibility = homePortal.gameObject.AddComponent<InvincibleBuff>();
 			invincibility.AddBuff(invincibileBuff);
-			player.Hp = player.MaxHp;
+			homePortal.Hp = homePortal.MaxHp;
 		}
 		
 		// ReduceCD
@@ -293,8 +293,8 @@ public class ReviveManager : MonoBehaviour {
 		invincibileBuff.length = revivingLength;
 		
 		if (summonedHero != null && summonedHero.GetComponent<SkillCoolDownBuff>() == null) {
-			SkillCoolDownBuff invincibility = summonedHero.gameObject.AddComponent<SkillCoolDownBuff>();
-			invincibility.AddBuff(invincibileBuff);
+			SkillCoolDownBuff skillCoolDown = summonedHero.gameObject.AddComponent<SkillCoolDownBuff>();
+			skillCoolDown.AddBuff(invincibileBuff);
 		}
 		
 		foreach (Character enemy in unitManager.UnitCounter.EnemySpawnList.Values) {

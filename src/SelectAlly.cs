@@ -38,9 +38,9 @@ public class SelectAlly : SelectPanel
 
 		selectButtons = new List<SelectButton>();
 		
-		GameObject tempGo;
+		GameObject buttonObject;
 		Definition def;
-		SelectButton tempSB;
+		SelectButton button;
 		Dictionary<string, ObjectLevelDefinition> copyList = new Dictionary<string, ObjectLevelDefinition>(profileManager.GetSelectedProfile().AllArmyLevel);
 		var ArmyConfig = Manager.ArmyUnitConfig;
 		foreach (KeyValuePair<string, ObjectLevelDefinition> entry in copyList)
@@ -52,29 +52,29 @@ public class SelectAlly : SelectPanel
                 {
                     // Add to ally group.
                     def = ArmyConfig.GetDefinitionByInternalKey(entry.Key);
-                    tempGo = (GameObject)Instantiate(selectButtonObject);
-                    tempGo.transform.parent = this.transform;
-                    tempGo.transform.localScale = Vector3.one;
-                    tempSB = tempGo.GetComponentInChildren<SelectButton>();
-                    tempSB.pressHandler = SelectButtonPressed;
-                    tempSB.SetupButton(def);
-                    tempSB.Labels[0].text = entry.Value.GetAttributeValue("maxLife");
+                    buttonObject = (GameObject)Instantiate(selectButtonObject);
+                    buttonObject.transform.parent = this.transform;
+                    buttonObject.transform.localScale = Vector3.one;
+                    button = buttonObject.GetComponentInChildren<SelectButton>();
+                    button.pressHandler = SelectButtonPressed;
+                    button.SetupButton(def);
+                    button.Labels[0].text = entry.Value.GetAttributeValue("maxLife");
                     if (entry.Value.GetAttributeValue("attackDamage") != null)
                     {
-                        tempSB.Labels[1].text = entry.Value.GetAttributeValue("attackDamage");
+                        button.Labels[1].text = entry.Value.GetAttributeValue("attackDamage");
                     }
                     else if (entry.Value.GetAttributeValue("rangeAtkDamage") != null)
                     {
-                        tempSB.Labels[1].text = entry.Value.GetAttributeValue("rangeAtkDamage");
+                        button.Labels[1].text = entry.Value.GetAttributeValue("rangeAtkDamage");
                     }
                     else if (entry.Value.GetAttributeValue("rangeHeal") != null)
                     {
-                        tempSB.AttributeIcon.spriteName = KEY_SPRITE_NAME_HEAL;
-                        tempSB.Labels[1].text = entry.Value.GetAttributeValue("rangeHeal");
+                        button.AttributeIcon.spriteName = KEY_SPRITE_NAME_HEAL;
+                        button.Labels[1].text = entry.Value.GetAttributeValue("rangeHeal");
                     }
 
-                    tempSB.Labels[2].text = def.GetAttributeValue("requireMP");
-                    selectButtons.Add(tempSB);
+                    button.Labels[2].text = def.GetAttributeValue("requireMP");
+                    selectButtons.Add(button);
                 }
 			}
 		}

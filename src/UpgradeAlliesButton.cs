@@ -136,15 +136,15 @@ public class UpgradeAlliesButton : UpgradeButton
             if (currentLevel != -1)
             {
                 ObjectLevelDefinition objDef = config.GetSpecificLevel(def.Key, currentLevel);
-                string henlebText = objDef.GetAttributeValue("maxLife");
-                if (henlebText == null)
+                string maxLifeText = objDef.GetAttributeValue("maxLife");
+                if (maxLifeText == null)
                 {
                     healthEnable = false;
                     healthText = "---";
                 }
                 else
                 {
-                    healthText = henlebText;
+                    healthText = maxLifeText;
                 }
                 if (def.AttributeMap["upgradeAttribute"] != null && objDef.GetAttributeValue((string)def.AttributeMap["upgradeAttribute"]) != null)
                 {

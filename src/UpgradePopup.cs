@@ -322,7 +322,7 @@ public class UpgradePopup : BasicPopup
 
     private void SetupAttackText(InfoLabel labelIndex, Definition def, int level)
     {
-        ObjectLevelDefinition obj = (ObjectLevelDefinition)def.LevelArray[Mathf.Max(level - 1, 0)];
+        ObjectLevelDefinition levelDef = (ObjectLevelDefinition)def.LevelArray[Mathf.Max(level - 1, 0)];
 
         if (config is SpecialAttackConfiguration)
         {
@@ -330,33 +330,33 @@ public class UpgradePopup : BasicPopup
 
             for (int j = 0; j < Manager.SpConfig.KEY_ATTACK_DAMAGE.Length; ++j)
             {
-                if (obj.HasAttribute(Manager.SpConfig.KEY_ATTACK_DAMAGE[j]))
+                if (levelDef.HasAttribute(Manager.SpConfig.KEY_ATTACK_DAMAGE[j]))
                 {
-                    dps += float.Parse(obj.GetAttributeValue(Manager.SpConfig.KEY_ATTACK_DAMAGE[j])) * float.Parse(def.GetAttributeValue(Manager.SpConfig.KEY_ATTACK_HIT_COUNT[j]));
+                    dps += float.Parse(levelDef.GetAttributeValue(Manager.SpConfig.KEY_ATTACK_DAMAGE[j])) * float.Parse(def.GetAttributeValue(Manager.SpConfig.KEY_ATTACK_HIT_COUNT[j]));
                 }
             }
             infoLabels[(int)labelIndex].text = dps.ToString();
         }
 
-        else if (obj.HasAttribute("attackDamage"))
+        else if (levelDef.HasAttribute("attackDamage"))
         {
-            infoLabels[(int)labelIndex].text = obj.GetAttributeValue("attackDamage");
+            infoLabels[(int)labelIndex].text = levelDef.GetAttributeValue("attackDamage");
         }
 
-        else if (obj.HasAttribute("rangeAtkDamage"))
+        else if (levelDef.HasAttribute("rangeAtkDamage"))
         {
-            infoLabels[(int)labelIndex].text = obj.GetAttributeValue("rangeAtkDamage");
+            infoLabels[(int)labelIndex].text = levelDef.GetAttributeValue("rangeAtkDamage");
         }
 
-        else if (obj.HasAttribute("rangeHeal"))
+        else if (levelDef.HasAttribute("rangeHeal"))
         {
             atkIcon.spriteName = "icon_Heal";
-            infoLabels[(int)labelIndex].text = obj.GetAttributeValue("rangeHeal");
+            infoLabels[(int)labelIndex].text = levelDef.GetAttributeValue("rangeHeal");
         }
 
-        else if (obj.HasAttribute("damage"))
+        else if (levelDef.HasAttribute("damage"))
         {
-            infoLabels[(int)labelIndex].text = obj.GetAttributeValue("damage");
+            infoLabels[(int)labelIndex].text = levelDef.GetAttributeValue("damage");
         }
 
         else

@@ -153,8 +153,8 @@ public class InGamePanel : MonoBehaviour
 			int startX = 0;
 			for(int i=0;i<itemManager.ActivitedBuffKeys.Count;i++)
 			{
-				string key2 = itemManager.ActivitedBuffKeys[i];
-				Definition buffItemRef = Manager.ItemConfig.GetDefinitionByInternalKey(key2);
+				string buffKey = itemManager.ActivitedBuffKeys[i];
+				Definition buffItemRef = Manager.ItemConfig.GetDefinitionByInternalKey(buffKey);
 				if(buffItemRef.AttributeMap["icon"]!=null)
 				{
 					UISprite clone = (UISprite)Instantiate(iconPrefab);

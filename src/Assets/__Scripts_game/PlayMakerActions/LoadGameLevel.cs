@@ -15,7 +15,7 @@ namespace HutongGames.PlayMaker.Actions
 		[Tooltip("UserProfileManager")]
 		public FsmOwnerDefault userProfileMgrObject;
 		
-		private UserProfileManager userProfile;
+		private UserProfileManager userProfileMgr;
 		
 		private int currentDungeon;
 
@@ -27,7 +27,7 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnEnter()
 		{			
 			GameObject userProfileObject = Fsm.GetOwnerDefaultTarget(userProfileMgrObject);
-			userProfile = userProfileObject.GetComponent<UserProfileManager>();
+			userProfileMgr = userProfileObject.GetComponent<UserProfileManager>();
 		}
 	}
 }

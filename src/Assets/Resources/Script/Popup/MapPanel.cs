@@ -664,12 +664,12 @@ public class MapPanel : MonoBehaviour {
 				int counter = 0;
 				for( int j = 1 ; j < levelConfig.AttributeMap.Keys.Count+1 ; j++){
 					
-					int displayText = int.Parse((string)levelConfig.AttributeMap[j.ToString()]);
+					int level = int.Parse((string)levelConfig.AttributeMap[j.ToString()]);
 					
-					if ( GUI.Button (new Rect(pivot.x +45*(counter%10),pivot.y +45*(counter/10 + i*2),40f,40f),"Lv " + displayText  )) {
+					if ( GUI.Button (new Rect(pivot.x +45*(counter%10),pivot.y +45*(counter/10 + i*2),40f,40f),"Lv " + level  )) {
 						userProfile.CurrentDungeon = (i+1);
 						userProfile.CurrentStage = j;
-						lastTouchLevel = displayText;
+						lastTouchLevel = level;
 						userProfileMgr.GetSelectedProfile().SaveUserProfile();
 						
 					}

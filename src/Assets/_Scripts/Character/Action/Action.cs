@@ -136,10 +136,10 @@ public class Action : MonoBehaviour
             }
             else
             {
-                GameObject x = Instantiate(effectPrefabs[index], new Vector3(transform.position.x + effectPrefabs[index].transform.position.x,
+                GameObject effect = Instantiate(effectPrefabs[index], new Vector3(transform.position.x + effectPrefabs[index].transform.position.x,
                     transform.position.y + effectPrefabs[index].transform.position.y,
                     transform.position.z + effectPrefabs[index].transform.position.z), Quaternion.identity) as GameObject;
-                x.transform.localScale = Vector3.Scale(x.transform.localScale, new Vector3(-1, 1, 1));
+                effect.transform.localScale = Vector3.Scale(effect.transform.localScale, new Vector3(-1, 1, 1));
             }
 				
         }

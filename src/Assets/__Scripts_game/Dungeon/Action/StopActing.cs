@@ -24,13 +24,13 @@ namespace HutongGames.PlayMaker.Actions
 				fsm.enabled = false;
 				
 				
-				Character go = scriptObject.Value.GetComponent<Character>();
-				go.MoveDirection = Character.Direction.None;
-				go.Fsm.enabled = true;
+				Character actor = scriptObject.Value.GetComponent<Character>();
+				actor.MoveDirection = Character.Direction.None;
+				actor.Fsm.enabled = true;
 				
-				go.Fsm.SendEvent("START_IDLE");
+				actor.Fsm.SendEvent("START_IDLE");
 				
-				Radical.ActivateChildren(go.transform);
+				Radical.ActivateChildren(actor.transform);
 			}
 		}
 		
@@ -38,8 +38,8 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			Transform transporter = Fsm.GetOwnerDefaultTarget(ownerObject).transform;
 			
-			FSMEnentTransporter th = transporter.GetComponent<FSMEnentTransporter>();
-			th.trggerBoolEvent(!waitForNext.Value);
+			FSMEnentTransporter eventTransporter = transporter.GetComponent<FSMEnentTransporter>();
+			eventTransporter.trggerBoolEvent(!waitForNext.Value);
 		}
 	}
 }

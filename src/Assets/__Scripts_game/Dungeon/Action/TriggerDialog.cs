@@ -16,8 +16,8 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			base.OnEnter();
 						
-			Definition shoutcut = Manager.DramaDirector.getActionDefinition(actionID.Value);
-			int dialogID = int.Parse(shoutcut.GetAttributeValue("dialogID"));
+			Definition actionDef = Manager.DramaDirector.getActionDefinition(actionID.Value);
+			int dialogID = int.Parse(actionDef.GetAttributeValue("dialogID"));
 			
 			Hashtable popupSetting = Manager.PopupConfig.GetDialogSettingHash(dialogID);			
 			Manager.PopupManager.ShowPopup(DialogPopupHandler, popupSetting);

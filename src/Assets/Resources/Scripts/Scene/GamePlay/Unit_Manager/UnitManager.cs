@@ -388,11 +388,11 @@ public class UnitManager : MonoBehaviour {
 
                 Vector3 bonusPos = new Vector3(character.transform.position.x + 275, character.transform.position.y, 15);
 
-                GameObject player2Hero = this.UnitSpawn(this.GetNextSummonUnitName(UnitOwner.Enemy, bondUnit), bondUnitDef, bonusPos, UnitOwner.Enemy, bondUnitLevel, false);
+                GameObject bondUnitObject = this.UnitSpawn(this.GetNextSummonUnitName(UnitOwner.Enemy, bondUnit), bondUnitDef, bonusPos, UnitOwner.Enemy, bondUnitLevel, false);
 
-                Character player2HeroCharacter = player2Hero.GetComponentInChildren<Character>();
+                Character bondUnitCharacter = bondUnitObject.GetComponentInChildren<Character>();
 
-                player2HeroCharacter.unitDeadEvent += character.HandleBondUnitDead;
+                bondUnitCharacter.unitDeadEvent += character.HandleBondUnitDead;
 
             }
 
@@ -441,7 +441,7 @@ public class UnitManager : MonoBehaviour {
 		
 		float posZ = 0 ;
 		string laneStr = unitDef.GetAttributeValue("lanes").ToUpper() ;
-		Lanes units = (Lanes)Enum.Parse(typeof(Lanes), laneStr) ;
+		Lanes lane = (Lanes)Enum.Parse(typeof(Lanes), laneStr) ;
         
 		// Random in defined value forlane index
 		int rnd = UnityEngine.Random.Range(0, LANES_DIFF_Z) + 1;
@@ -452,9 +452,9 @@ public class UnitManager : MonoBehaviour {
 			posX = ARMY_SPAWN_X_POINT + UnityEngine.Random.Range(UNDEFINED_LV, 0);
 
             // LANES_Position[ = {30f,50f,60f}
-			posY =  this.envManager.GetStageBGPositionY(0) + LANES_Position[(int)units] + (rnd / 20f) ;
+			posY =  this.envManager.GetStageBGPositionY(0) + LANES_Position[(int)lane] + (rnd / 20f) ;
 		
-			posZ = (LANES_DIFF_Z + (400 * ((int)units - 1)))  + rnd;
+			posZ = (LANES_DIFF_Z + (400 * ((int)lane - 1)))  + rnd;
         }
         else
         {
@@ -462,12 +462,12 @@ public class UnitManager : MonoBehaviour {
 			posX = ENEMY_SPAWN_X_POINT + UnityEngine.Random.Range(0, X_RANDOM);
 
 			// LANES_Position[ = {30f,50f,60f}
-			posY = envManager.GetStageBGPositionY(envManager.NumberOfFloor-1) + this.LANES_Position[(int)units] + (rnd / 20f) + 5;
+			posY = envManager.GetStageBGPositionY(envManager.NumberOfFloor-1) + this.LANES_Position[(int)lane] + (rnd / 20f) + 5;
 
-			posZ = 200 + (400 * ((int)units - 1)) + rnd;
+			posZ = 200 + (400 * ((int)lane - 1)) + rnd;
 
             if(unitDef.GetAttributeValue("unitType")=="Boss"){
-                posY = envManager.GetStageBGPositionY(envManager.NumberOfFloor-1) + this.LANES_Position[(int)units] - 10;
+                posY = envManager.GetStageBGPositionY(envManager.NumberOfFloor-1) + this.LANES_Position[(int)lane] - 10;
                 posZ = 10;
             }
         }
@@ -529,8 +529,8 @@ public class UnitManager : MonoBehaviour {
 
 		resourcePath = RESOURCE_ARMY_DIR  +  summonKey ;
 		string unitType = (string)unitDef.AttributeMap["unitType"] ;			
-		UnitType utyepe = (UnitType)Enum.Parse(typeof(UnitType), unitType, true) ;
-		if (utyepe == UnitType.Hero)
+		UnitType type = (UnitType)Enum.Parse(typeof(UnitType), unitType, true) ;
+		if (type == UnitType.Hero)
 		{	
             switch(playMode)
 			{
@@ -548,16 +548,16 @@ public class UnitManager : MonoBehaviour {
 				break ;
 			}
 		}
-		else if (utyepe == UnitType.SummonHero)
+		else if (type == UnitType.SummonHero)
 		{
 			resourcePath = RESOURCE_ARMY_DIR + style + summonKey ;
 		}
-		else if (utyepe ==  UnitType.Base)
+		else if (type ==  UnitType.Base)
 		{
 		    Definition levelDef = Manager.LevelConfig.GetLevelSetting(LevelManager.CurrentLevel);
 			resourcePath = RESOURCE_ARMY_DIR + levelDef.GetAttributeValue("portalResourceName");
 		}
-		else if (utyepe == UnitType.SummonUnit || utyepe == UnitType.EnvUnit)
+		else if (type == UnitType.SummonUnit || type == UnitType.EnvUnit)
 		{
 		resourcePath = resourcePath = RESOURCE_ARMY_DIR + style + summonKey ;
 		}
