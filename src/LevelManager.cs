@@ -164,9 +164,9 @@ public class LevelManager : MonoBehaviour {
         switch(currentGameMode) {
             case GamePlayMode.PVE:
                 // for AI triger
-                unitManager.BroadcastWinLoseEvent(UnitOwner.Player, (PlayerWinLose) playerWinLose);
+                unitManager.BroadcastWinLoseEvent(UnitOwner.Player, playerWinLose);
                 unitManager.BroadcastWinLoseEvent(UnitOwner.Enemy, 
-                        (PlayerWinLose) ((playerWinLose == PlayerWinLose.Win) ? PlayerWinLose.Lose : PlayerWinLose.Win));
+                        (playerWinLose == PlayerWinLose.Win) ? PlayerWinLose.Lose : PlayerWinLose.Win);
                 unitManager.StopWaveResolver();
                 break;
             default:
@@ -189,7 +189,7 @@ public class LevelManager : MonoBehaviour {
     }
 	
 	private IEnumerator WaitForSecondsGameEnd() {
-		if ((int) currentGameMode == (int)GamePlayMode.PVE)
+		if (currentGameMode == GamePlayMode.PVE)
 			yield return new WaitForSeconds(this.endGameWaitTime);
         
 		float waitTime = 1f;
@@ -221,7 +221,7 @@ public class LevelManager : MonoBehaviour {
 	
 	public void OnGUI2() {
 		
-        if( (int) currentGameMode == (int) GamePlayMode.PVE) {
+        if( currentGameMode == GamePlayMode.PVE) {
 			
     		if(GUI.Button(new Rect( Screen.width - 100, 80, 100, 40), "Win")) {
     			ProcessGameEnd(PlayerWinLose.Win);

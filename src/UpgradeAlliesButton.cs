@@ -172,8 +172,7 @@ public class UpgradeAlliesButton : UpgradeButton
             {
                 if (def.AttributeMap["maxLife"] != null)
                 {
-                    string healthMax = def.GetAttributeValue("maxLife");
-                    healthText = healthMax;
+                    healthText = def.GetAttributeValue("maxLife");
                 }
                 else
                 {

@@ -633,21 +633,21 @@ public class MapPanel : MonoBehaviour {
 			
 		}
 		
-		if (GUI.Button(new Rect((int)(Screen.width/2)+10,10f, 150f, 30f),btnTxt)) {
+		if (GUI.Button(new Rect(Screen.width/2+10,10f, 150f, 30f),btnTxt)) {
 			showLevels = ! showLevels;
 		}
 		
 		if(!showLevels) return;
 		
 		
-		Vector2 pivot = new Vector2((int)Screen.width/2 - 225,50f);
+		Vector2 pivot = new Vector2(Screen.width/2 - 225,50f);
 		GUI.Label(new Rect(110f,10f, 200f, 20f), "Dungeon :" + (userProfile.CurrentDungeon+1) );
 		if (userProfileMgr != null && userProfileMgr.GetSelectedHero () != null) {
 			GUI.Label (new Rect (Screen.width - 150, 10f, 200f, 20f), "Selected Hero:" + userProfileMgr.GetSelectedHero ());
 		}
 		if(lastTouchLevel != -1){
 			
-			GUI.Label (new Rect((int)Screen.width/2 - 150,10f, 150f, 40f), "Confirm to level " +lastTouchLevel + "?\ntap again to confirm");
+			GUI.Label (new Rect(Screen.width/2 - 150,10f, 150f, 40f), "Confirm to level " +lastTouchLevel + "?\ntap again to confirm");
 		}
 		
 

@@ -250,7 +250,7 @@ public class UnitManager : MonoBehaviour {
 			// New Architecture : Pre-Load Resource and  Instantite X Copy as a pool
 			if (preloadedUnit.ContainsKey(unitDef.Key))
 			{
-				unit = (GameObject)(owner == UnitOwner.Player ? PoolManager.Pools[Enum.GetName(typeof(UnitOwner), UnitOwner.Player)] : this.pool).Spawn( ((GameObject)preloadedUnit[unitDef.Key]).transform).gameObject ;
+				unit = (owner == UnitOwner.Player ? PoolManager.Pools[Enum.GetName(typeof(UnitOwner), UnitOwner.Player)] : this.pool).Spawn( ((GameObject)preloadedUnit[unitDef.Key]).transform).gameObject ;
 			}
 			else
 			{
@@ -510,8 +510,7 @@ public class UnitManager : MonoBehaviour {
     #region ResourceControl
 	private string GetResourcePath (Definition unitDef , GamePlayMode playMode, UnitOwner owner ) 
 	{
-		string resourcePath = string.Empty ;
-		return this.GetResourcePath(unitDef, playMode, owner, resourcePath);
+		return this.GetResourcePath(unitDef, playMode, owner, string.Empty);
 		
 	}
 	
@@ -559,7 +558,7 @@ public class UnitManager : MonoBehaviour {
 		}
 		else if (type == UnitType.SummonUnit || type == UnitType.EnvUnit)
 		{
-		resourcePath = resourcePath = RESOURCE_ARMY_DIR + style + summonKey ;
+		resourcePath = RESOURCE_ARMY_DIR + style + summonKey ;
 		}
 		else
 		{
