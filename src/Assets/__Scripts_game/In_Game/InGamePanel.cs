@@ -32,8 +32,8 @@ public class InGamePanel : MonoBehaviour
 	[SerializeField] private GameObject[] screenPanel;
 	[SerializeField] Rect tabletCamRect = new Rect(0.05f,0.034f,0.9f,0.9f);
 	private int effectID = 0;
-	int [] defaultAnimationSequence = new int[]{0,1,2,3};
-	int [] fadeAnimationSequence = new int[]{0,1,2,4,5,6};
+	int [] defaultAnimationSequence = new int[]{TWEEN_WAIT_LEFT_SCREEN,TWEEN_TRANSLATE_RIGHT,TWEEN_WAIT_AT_CENTER,TWEEN_FADE_OUT};
+	int [] fadeAnimationSequence = new int[]{TWEEN_WAIT_LEFT_SCREEN,TWEEN_TRANSLATE_RIGHT,TWEEN_WAIT_AT_CENTER,TWEEN_FADE_OUT_AT_CENTER,TWEEN_FADE_IN_AT_CENTER,TWEEN_TRANSLATE_RIGHT_OUT_SCREEN};
 	private List<int> messageSequence ;
 	private Dictionary<string, string> messageTextSequence;
 	private Dictionary<string, Vector3> messageSequenceScale;
@@ -352,8 +352,8 @@ public class InGamePanel : MonoBehaviour
 			tweenScale = messageLabel.gameObject.AddComponent<TweenScale>();
 		}
 		tweenScale.enabled = false;
-		tweenScale.from = Vector3.one*50;
-		tweenScale.to = Vector3.one*50;
+		tweenScale.from = Vector3.one*MESSAGE_INIT_SCALE;
+		tweenScale.to = Vector3.one*MESSAGE_INIT_SCALE;
 		
 		if(messageLabel.gameObject.GetComponent<TweenColor>()==null)
 		{
@@ -366,7 +366,7 @@ public class InGamePanel : MonoBehaviour
 		msgLabelTweenPos.callWhenFinished = "StageLabelNextStep";
 		
 		messageLabel.color = Color.white;
-		messageLabel.transform.localScale = Vector3.one*50;
+		messageLabel.transform.localScale = Vector3.one*MESSAGE_INIT_SCALE;
 	}
 	
 	private void TiggerCriticalWaveEffect(int criticalWave)
@@ -411,22 +411,22 @@ public class InGamePanel : MonoBehaviour
 
 		switch(step)
 		{
-		case 0:
+		case TWEEN_WAIT_LEFT_SCREEN:
 			msgLabelTweenPos.from = new Vector3(-1700,-576,0);
 			msgLabelTweenPos.to = new Vector3(-1700,-576,0);
 			msgLabelTweenPos.duration = 0.5f;
 			break;
-		case 1:
+		case TWEEN_TRANSLATE_RIGHT:
 			msgLabelTweenPos.from = new Vector3(-1700,-576,0);
 			msgLabelTweenPos.to = new Vector3(0,-576,0);
 			msgLabelTweenPos.duration = 0.5f;
 			break;
-		case 2:
+		case TWEEN_WAIT_AT_CENTER:
 			msgLabelTweenPos.from = new Vector3(0,-576,0);
 			msgLabelTweenPos.to = new Vector3(0,-576,0);
 			msgLabelTweenPos.duration = 1f;
 			break;
-		case 3:
+		case TWEEN_FADE_OUT:
 			msgLabelTweenColor.enabled = false;
 			msgLabelTweenColor.style = UITweener.Style.Once;
 			msgLabelTweenColor.method = UITweener.Method.EaseIn;
@@ -447,8 +447,8 @@ public class InGamePanel : MonoBehaviour
 			tweenScale.enabled = false;
 			tweenScale.style = UITweener.Style.Once;
 			tweenScale.method = UITweener.Method.Linear;			
-			tweenScale.from = Vector3.one*50;
-			tweenScale.to = Vector3.one*120;
+			tweenScale.from = Vector3.one*MESSAGE_INIT_SCALE;
+			tweenScale.to = Vector3.one*MESSAGE_TO_SCALE;
 			tweenScale.duration = 0.5f;
 			
 			msgLabelTweenColor.Reset();
@@ -458,7 +458,7 @@ public class InGamePanel : MonoBehaviour
 			tweenScale.enabled = true;
 			
 			break;
-		case 4:
+		case TWEEN_FADE_OUT_AT_CENTER:
 			msgLabelTweenColor.enabled = true;
 			msgLabelTweenColor.style = UITweener.Style.Once;
 			msgLabelTweenColor.method = UITweener.Method.EaseIn;
@@ -469,7 +469,7 @@ public class InGamePanel : MonoBehaviour
 			msgLabelTweenColor.duration = 1f;			
 			msgLabelTweenColor.Reset();
 			break;
-		case 5:
+		case TWEEN_FADE_IN_AT_CENTER:
 			msgLabelTweenColor.enabled = true;
 			msgLabelTweenColor.style = UITweener.Style.Once;
 			msgLabelTweenColor.method = UITweener.Method.EaseIn;
@@ -480,7 +480,7 @@ public class InGamePanel : MonoBehaviour
 			msgLabelTweenColor.duration = 1f;			
 			msgLabelTweenColor.Reset();
 			break;
-		case 6:
+		case TWEEN_TRANSLATE_RIGHT_OUT_SCREEN:
 			msgLabelTweenPos.from = new Vector3(0,400,0);
 			msgLabelTweenPos.to = new Vector3(1700,400,0);
 			msgLabelTweenPos.duration = 0.5f;
