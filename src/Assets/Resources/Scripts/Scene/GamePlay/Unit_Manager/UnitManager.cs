@@ -449,7 +449,7 @@ public class UnitManager : MonoBehaviour {
 		if( unitOwner == UnitOwner.Player)
 		{
 			// ARMY_SPAWN_X_POINT = 240
-			posX = ARMY_SPAWN_X_POINT + UnityEngine.Random.Range(UNDEFINED_LV, 0);
+			posX = ARMY_SPAWN_X_POINT + UnityEngine.Random.Range(-X_RANDOM, 0);
 
             // LANES_Position[ = {30f,50f,60f}
 			posY =  this.envManager.GetStageBGPositionY(0) + LANES_Position[(int)lane] + (rnd / 20f) ;
