@@ -45,10 +45,10 @@ public class HealingSpell : Action
 	{
 		base.Awake();
 		enemies = new List<Unit>();
-		Transform modelTransform = transform.Find("Colliders/Body");
-		if (modelTransform != null)
+		Transform bodyTransform = transform.Find("Colliders/Body");
+		if (bodyTransform != null)
 		{
-			this.body = modelTransform.GetComponent<PhysicsEventDispatcher>();
+			this.body = bodyTransform.GetComponent<PhysicsEventDispatcher>();
 		}
 	}
 

@@ -16,13 +16,13 @@ public class MeleeAttack : Action
 				if (hitEffects.Length > currentCombo)
 				{
 					// Assumption: Effect's localPosition is 0
-					BoxCollider b = target.BodyCollider;
-					Vector2 v = new Vector2(b.size.x / 4, b.size.y / 4);
+					BoxCollider bodyCollider = target.BodyCollider;
+					Vector2 randomRegion = new Vector2(bodyCollider.size.x / 4, bodyCollider.size.y / 4);
 					// Random to prevent overlay
-					Vector2 offset = new Vector2(Random.Range(-v.x, v.x), Random.Range(-v.y, v.y));
+					Vector2 offset = new Vector2(Random.Range(-randomRegion.x, randomRegion.x), Random.Range(-randomRegion.y, randomRegion.y));
 					Transform parentTransform = target.transform.parent;
-					Vector2 trans = b.transform.localPosition;
-					Vector2 center = b.center;
+					Vector2 trans = bodyCollider.transform.localPosition;
+					Vector2 center = bodyCollider.center;
 					center = new Vector2(trans.x + center.x, trans.y + center.y);
 					center = parentTransform.TransformPoint(center);
 					Vector3 position = new Vector3(center.x + offset.x, center.y + offset.y, -100f);
