@@ -633,21 +633,21 @@ public class MapPanel : MonoBehaviour {
 			
 		}
 		
-		if (GUI.Button(new Rect((int)(Screen.width/2)+10,10f, 150f, 30f),btnTxt)) {
+		if (GUI.Button(new Rect(Screen.width/2+10,10f, 150f, 30f),btnTxt)) {
 			showLevels = ! showLevels;
 		}
 		
 		if(!showLevels) return;
 		
 		
-		Vector2 pivot = new Vector2((int)Screen.width/2 - 225,50f);
+		Vector2 pivot = new Vector2(Screen.width/2 - 225,50f);
 		GUI.Label(new Rect(110f,10f, 200f, 20f), "Dungeon :" + (userProfile.CurrentDungeon+1) );
 		if (userProfileMgr != null && userProfileMgr.GetSelectedHero () != null) {
 			GUI.Label (new Rect (Screen.width - 150, 10f, 200f, 20f), "Selected Hero:" + userProfileMgr.GetSelectedHero ());
 		}
 		if(lastTouchLevel != -1){
 			
-			GUI.Label (new Rect((int)Screen.width/2 - 150,10f, 150f, 40f), "Confirm to level " +lastTouchLevel + "?\ntap again to confirm");
+			GUI.Label (new Rect(Screen.width/2 - 150,10f, 150f, 40f), "Confirm to level " +lastTouchLevel + "?\ntap again to confirm");
 		}
 		
 
@@ -664,12 +664,12 @@ public class MapPanel : MonoBehaviour {
 				int counter = 0;
 				for( int j = 1 ; j < levelConfig.AttributeMap.Keys.Count+1 ; j++){
 					
-					int displayText = int.Parse((string)levelConfig.AttributeMap[j.ToString()]);
+					int level = int.Parse((string)levelConfig.AttributeMap[j.ToString()]);
 					
-					if ( GUI.Button (new Rect(pivot.x +45*(counter%10),pivot.y +45*(counter/10 + i*2),40f,40f),"Lv " + displayText  )) {
+					if ( GUI.Button (new Rect(pivot.x +45*(counter%10),pivot.y +45*(counter/10 + i*2),40f,40f),"Lv " + level  )) {
 						userProfile.CurrentDungeon = (i+1);
 						userProfile.CurrentStage = j;
-						lastTouchLevel = displayText;
+						lastTouchLevel = level;
 						userProfileMgr.GetSelectedProfile().SaveUserProfile();
 						
 					}

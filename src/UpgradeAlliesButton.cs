@@ -136,15 +136,15 @@ public class UpgradeAlliesButton : UpgradeButton
             if (currentLevel != -1)
             {
                 ObjectLevelDefinition objDef = config.GetSpecificLevel(def.Key, currentLevel);
-                string henlebText = objDef.GetAttributeValue("maxLife");
-                if (henlebText == null)
+                string maxLifeText = objDef.GetAttributeValue("maxLife");
+                if (maxLifeText == null)
                 {
                     healthEnable = false;
                     healthText = "---";
                 }
                 else
                 {
-                    healthText = henlebText;
+                    healthText = maxLifeText;
                 }
                 if (def.AttributeMap["upgradeAttribute"] != null && objDef.GetAttributeValue((string)def.AttributeMap["upgradeAttribute"]) != null)
                 {
@@ -172,8 +172,7 @@ public class UpgradeAlliesButton : UpgradeButton
             {
                 if (def.AttributeMap["maxLife"] != null)
                 {
-                    string healthMax = def.GetAttributeValue("maxLife");
-                    healthText = healthMax;
+                    healthText = def.GetAttributeValue("maxLife");
                 }
                 else
                 {

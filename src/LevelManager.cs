@@ -34,7 +34,7 @@ public class LevelManager : MonoBehaviour {
 	private AudioClip winVO;
 	private AudioClip loseVO;
 	
-	private bool trigger;
+	private bool isPaused;
 	
 	//For PVP RetryPopUpTicket
 	private int retryPopupTicket;
@@ -164,9 +164,9 @@ public class LevelManager : MonoBehaviour {
         switch(currentGameMode) {
             case GamePlayMode.PVE:
                 // for AI triger
-                unitManager.BroadcastWinLoseEvent(UnitOwner.Player, (PlayerWinLose) playerWinLose);
+                unitManager.BroadcastWinLoseEvent(UnitOwner.Player, playerWinLose);
                 unitManager.BroadcastWinLoseEvent(UnitOwner.Enemy, 
-                        (PlayerWinLose) ((playerWinLose == PlayerWinLose.Win) ? PlayerWinLose.Lose : PlayerWinLose.Win));
+                        (playerWinLose == PlayerWinLose.Win) ? PlayerWinLose.Lose : PlayerWinLose.Win);
                 unitManager.StopWaveResolver();
                 break;
             default:
@@ -189,7 +189,7 @@ public class LevelManager : MonoBehaviour {
     }
 	
 	private IEnumerator WaitForSecondsGameEnd() {
-		if ((int) currentGameMode == (int)GamePlayMode.PVE)
+		if (currentGameMode == GamePlayMode.PVE)
 			yield return new WaitForSeconds(this.endGameWaitTime);
         
 		float waitTime = 1f;
@@ -197,7 +197,7 @@ public class LevelManager : MonoBehaviour {
 	    unitManager.GameFinish();
 	    //end the game
         yield return new WaitForSeconds(waitTime);
-        this.mpGenerator.TriggerTimer = trigger;
+        this.mpGenerator.TriggerTimer = isPaused;
 
         gameTimer.StopTimer();
 
@@ -221,7 +221,7 @@ public class LevelManager : MonoBehaviour {
 	
 	public void OnGUI2() {
 		
-        if( (int) currentGameMode == (int) GamePlayMode.PVE) {
+        if( currentGameMode == GamePlayMode.PVE) {
 			
     		if(GUI.Button(new Rect( Screen.width - 100, 80, 100, 40), "Win")) {
     			ProcessGameEnd(PlayerWinLose.Win);
@@ -231,12 +231,12 @@ public class LevelManager : MonoBehaviour {
 	}
 	
 	public bool isGamePaused() {
-		return this.trigger;
+		return this.isPaused;
 	}
 	
 	public void PauseInGame() {
-		this.trigger = !this.trigger;
-		if (this.trigger) {
+		this.isPaused = !this.isPaused;
+		if (this.isPaused) {
 			// pause 
 			pauseTimeScale = Time.timeScale;
 			Time.timeScale = 0;
