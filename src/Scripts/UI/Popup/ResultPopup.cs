@@ -168,8 +168,7 @@ public class ResultPopup : BasicPopup
 		{
 			bgGroup[0].SetSprite("gra_victory");
 			bgGroup[1].SetSprite("gra_victory_stamp");
-			tk2dSprite[] array2 = cracks;
-			foreach (tk2dSprite crack in array2)
+			foreach (tk2dSprite crack in cracks)
 			{
 				crack.gameObject.SetActive(false);
 			}
@@ -178,8 +177,7 @@ public class ResultPopup : BasicPopup
 		{
 			bgGroup[0].SetSprite("gra_lose");
 			bgGroup[1].SetSprite("deco_band");
-			tk2dSprite[] array3 = cracks;
-			foreach (tk2dSprite crack in array3)
+			foreach (tk2dSprite crack in cracks)
 			{
 				crack.gameObject.SetActive(true);
 			}
